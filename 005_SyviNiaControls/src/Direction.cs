@@ -1,0 +1,10 @@
+namespace SyviNia.Controls
+{
+	/// <summary>
+	/// Direction of travel, either forward or in reverse.
+	/// </summary>
+	enum Direction
+	{
+		Forward, Reverse
+	}
+}

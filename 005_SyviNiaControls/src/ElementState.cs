@@ -1,0 +1,14 @@
+using System.Drawing.Drawing2D;
+using System.Drawing.Text;
+using System.Windows.Forms;
+
+namespace SyviNia.Controls
+{
+	/// <summary>
+	/// Pointer state of an element: none, hovered or pressed.
+	/// </summary>
+	public enum ElementState
+	{
+		None, Hover, Down
+	}
+}

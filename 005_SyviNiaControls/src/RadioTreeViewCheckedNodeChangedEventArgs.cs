@@ -1,0 +1,7 @@
+namespace SyviNia.Controls
+{
+	/// <summary>
+	/// Handler type for a change of the single checked node in a radio tree.
+	/// </summary>
+	public delegate void RadioTreeViewCheckedNodeChangedEventHandler(object sender, RadioTreeViewCheckedNodeChangedEventArgs e);
+}

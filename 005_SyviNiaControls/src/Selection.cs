@@ -1,0 +1,10 @@
+namespace SyviNia.Controls
+{
+	/// <summary>
+	/// Selection extent: nothing or everything.
+	/// </summary>
+	enum Selection
+	{
+		None, All
+	}
+}

@@ -1,0 +1,11 @@
+namespace SyviNia.Library
+{
+  /// <summary>
+  /// Picks which of the two chart axes an operation applies to.
+  /// </summary>
+  public enum AxisDirection
+  {
+    X,
+    Y
+  }
+}

@@ -1,0 +1,7 @@
+namespace SyviNia.Library
+{
+  /// <summary>
+  /// Parameterless callback with no result, for simple notifications.
+  /// </summary>
+  public delegate void BlankDelegate();
+}

@@ -1,0 +1,15 @@
+using System.Windows.Forms;
+using System.Security;
+using System.Net.Sockets;
+using SyviNia.Collections;
+
+namespace SyviNia.Library
+{
+  public enum ChangeType
+  {
+    /// <summary>
+    /// Kind of change made to a collection.
+    /// </summary>
+    Add, Remove, Clear
+  }
+}

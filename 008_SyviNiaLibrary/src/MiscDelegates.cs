@@ -1,0 +1,7 @@
+namespace SyviNia.Library
+{
+  /// <summary>
+  /// Callback that receives a single string argument.
+  /// </summary>
+  public delegate void StringDelegate(string x);
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Windows.Forms;
+
+using SyviNia.Loader.Formats.Readers;
+using SyviNia.Loader.Formats.Writers;
+
+namespace SyviNia.Loader.Formats.Schemas {
+	/// <summary>
+	/// Placeholder schema that adds nothing to MessageSchema. Cloning it always throws, so it
+	/// cannot be copied.
+	/// </summary>
+	public class MailEnableDebug : MessageSchema {
+
+		#region ICloneable methods
+
+		public override object Clone(){
+			throw new Exception("The method or operation is not implemented.");
+		}
+
+		#endregion // ICloneable methods
+
+	}
+
+}

@@ -1,0 +1,35 @@
+using System;
+
+namespace SyviNia.Loader.Formats.Schemas
+{
+	[Serializable()]
+	[Common.DisplayName("SGOS v5 Virus Scanner")]
+	public class SGOSv5VirusSchema : ServgateVirusSchema
+	{
+		/// <summary>
+		/// Starts empty so an entry without a Sys ID reads as an empty string, not null.
+		/// </summary>
+		private string sysID = "";
+
+		public SGOSv5VirusSchema()
+		{}
+
+		/// <summary>
+		/// Returns null, so no copy comes back.
+		/// </summary>
+		public override object Clone()
+		{
+			return null;
+		}
+
+		/// <summary>
+		/// Id of the sysID filter
+		/// </summary>
+		[Common.Normalised(), Common.ImageName("Id"), Common.DisplayName("Sys ID")]
+		public string SysID
+		{
+			get{ return sysID; }
+			set{ sysID = value; }
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace SyviNia.Reports
+{
+	public enum ActionOnMatch
+	{
+		/// <summary>
+		/// Include is the default value.
+		/// </summary>
+		Include,
+		Exclude
+	}
+}

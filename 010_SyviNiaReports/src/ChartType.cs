@@ -1,0 +1,12 @@
+namespace SyviNia.Reports
+{
+	public enum ChartType
+	{
+		/// <summary>
+		/// Bar is the default value.
+		/// </summary>
+		Bar,
+		Pie,
+		HorizontalBar
+	}
+}

@@ -1,0 +1,33 @@
+using System.Drawing.Drawing2D;
+
+namespace SyviNia.Analyzer.Display
+{
+	// ElementClickEventArgs
+	public class ElementClickEventArgs
+	{
+		//
+		// Fields
+		//
+		private AnalyzerHeaderElement element;
+
+		//
+		// Constructors
+		//
+		public ElementClickEventArgs (AnalyzerHeaderElement element)
+		{
+			// Holds the element that was clicked so handlers can tell which toolbar entry raised
+			// the event.
+			this.element = element;
+		}
+
+		//
+		// Properties
+		//
+		public AnalyzerHeaderElement Element
+		{
+			get {
+				return this.element;
+			}
+		}
+	}
+}

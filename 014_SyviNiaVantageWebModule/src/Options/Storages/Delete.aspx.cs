@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using SyviNia.Vantage.WebModule.Code;
+
+namespace SyviNia.Vantage.WebModule.Options.Storages
+{
+    /// <summary>
+    /// Deletes a storage file.
+    /// </summary>
+    public partial class Delete : System.Web.UI.Page
+    {
+        /// <summary>
+        /// Fill in the storage details.
+        /// </summary>
+        /// <param name="sender">The sender object.</param>
+        /// <param name="e">The event arguments.</param>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!VantageWeb.EnsureAll(this, "Storage", true))
+                return;
+            
+            LoginInfo login = (LoginInfo)Session["Login"];
+
+            string id = Request.Params["id"];
+            if (id != null)
+            {
+                // Find the item
+                WebStorage item = VantageWeb.Storages[new Guid(id)];
+
+                // We could not find it, go back to the list
+                if (item == null)
+                {
+                    Response.Redirect(VantageWeb.VirtualPath("/Options/Storages/"));
+                    return;
+                }
+
+                // Fill in the details
+                nameLabel.Text = HttpUtility.HtmlEncode(item.Name);
+
+                // Make a list of schemas
+                System.Text.StringBuilder schemaL = new System.Text.StringBuilder();
+                foreach (Type curType in item.Schemas)
+                {
+                    schemaL.Append(HttpUtility.HtmlEncode(SyviNia.Loader.Info.GetSchemaName(curType)));
+                    schemaL.Append("<br />");
+                }
+                schemaLabel.Text = schemaL.ToString();
+
+                attributionLabel.Text = HttpUtility.HtmlEncode(VantageWeb.DisplayAttribution(login, item.Attribution));
+
+                dateLabel.Text = item.Date.ToString("yyyy-MM-dd");
+            }
+        }
+
+        /// <summary>
+        /// Go back to the main page.
+        /// </summary>
+        /// <param name="sender">The sender object ignored.</param>
+        /// <param name="e">The event args ignored.</param>
+        protected void cancelButton_Click(object sender, EventArgs e)
+        {
+            Response.Redirect(VantageWeb.VirtualPath("/Options/Storages/"));
+        }
+
+        /// <summary>
+        /// Delete the item from the library.
+        /// </summary>
+        /// <param name="sender">The sender object ignored.</param>
+        /// <param name="e">The event args ignored.</param>
+        protected void deleteButton_Click(object sender, EventArgs e)
+        {
+            VantageWeb.Storages.Delete(new Guid(Request.Params["id"]));
+
+            // Go back to the list
+            Response.Redirect(VantageWeb.VirtualPath("/Options/Storages/"));
+        }
+    }
+}
