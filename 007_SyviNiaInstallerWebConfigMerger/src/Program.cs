@@ -158,13 +158,12 @@ namespace SyviNia.Installer.WebConfigMerger
 						case "httpHandlers":
 							// Handler entries match on name or path, so a source entry with a new
 							// name but an existing path overwrites the target entry for that path
-							// instead of adding a duplicate. An entry missing the attribute
-							// compares as "", so two entries that both lack a name match each
-							// other.
-							sameName = target.ChildNodes.Find(x => x.Name == "add" && (x.AttrVal("name") == sourceChild.AttrVal("name") || x.AttrVal("path") == sourceChild.AttrVal("path")));
+							// instead of adding a duplicate. Entries that lack a name match on path alone.
+							sameName = target.ChildNodes.Find(x => x.Name == "add" && ((x.AttrVal("name") != "" && x.AttrVal("name") == sourceChild.AttrVal("name")) || x.AttrVal("path") == sourceChild.AttrVal("path")));
 							break;
 						default:
-							sameName = target.ChildNodes.Find(x => x.Name == "add" && x.AttrVal("name") == sourceChild.AttrVal("name"));
+							// Entries are identified by their name, or by their key (appSettings).
+							sameName = target.ChildNodes.Find(x => x.Name == "add" && x.AttrVal("name") == sourceChild.AttrVal("name") && x.AttrVal("key") == sourceChild.AttrVal("key"));
 							break;
 					}
 					if (sameName == null)
