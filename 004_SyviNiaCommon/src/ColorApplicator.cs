@@ -4,6 +4,7 @@ using System.Windows.Forms;
 
 using SyviNia.Controls;
 using SyviNia.Common.Display;
+using View = SyviNia.Controls.View;
 
 namespace SyviNia.Common
 {

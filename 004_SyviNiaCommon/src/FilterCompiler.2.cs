@@ -684,7 +684,7 @@ namespace SyviNia.Common
 			// The right type is found without emitting any IL, so the left operand, still on top
 			// of the stack, can be widened before the right one is pushed. Example: 3 < 2.5
 			// becomes 3.0 < 2.5.
-			rightType = FunctionParser.Verify(node.o2, inputType);
+			rightType = FunctionParser.Verify(node.o2, inputType, binder);
 			if (rightType == typeof(float) && (leftType == typeof(int) || leftType == typeof(long)))
 			{
 				// Promote the integer left hand side to float
@@ -1794,9 +1794,7 @@ namespace SyviNia.Common
 		{
 			lock (mutex)
 			{
-				// This overload of Open always passes a new DefaultBinder. The binder argument is
-				// assigned below only through the fields set in Compile.
-				Open(assemblyBuilder, moduleBuilder, parentType, constructorIL, inputType);
+				Open(assemblyBuilder, moduleBuilder, parentType, constructorIL, inputType, binder);
 				FilterCompiler.ilg = ilg;
 				FilterCompiler.cilg = constructorIL;
 				FilterCompiler.type = parentType;

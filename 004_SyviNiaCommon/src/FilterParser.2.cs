@@ -634,6 +634,8 @@ namespace SyviNia.Common
 				o = ((CupIPv6)o).IP();
 			else if (o is CupSubnet)
 				o = ((CupSubnet)o).Subnet();
+			else if (o is CupSubnetv6)
+				o = ((CupSubnetv6)o).Subnet();
 			else if (o is CupBool)
 				o = ((CupBool)o).Value;
 		}

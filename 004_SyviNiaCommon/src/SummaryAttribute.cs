@@ -234,6 +234,22 @@ namespace SyviNia.Common
 		}
 
 		/// <summary>
+		/// A string summary with no icon.
+		/// </summary>
+		public FallbackSummaryAttribute(string name, string description, string[] members)
+			: this(name, description, members, typeof(string), null)
+		{
+		}
+
+		/// <summary>
+		/// The type first, then name, description and the members.
+		/// </summary>
+		public FallbackSummaryAttribute(Type type, string name, string description, params string[] members)
+			: this(name, description, members, type, null)
+		{
+		}
+
+		/// <summary>
 		/// Initialises a new FallbackSummaryAttribute object.
 		/// </summary>
 		/// <param name="name">Friendly name of the summary.</param>

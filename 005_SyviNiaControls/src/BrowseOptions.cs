@@ -29,5 +29,11 @@ namespace SyviNia.Controls
 		BrowseForPrinter		= 0x2000,  
 		BrowseIncludeFiles		= 0x4000,  
 		Shareable				= 0x8000,   
+		/// <summary>
+		/// Other names callers use: the edit box, and the new dialog layout that carries the New
+		/// Folder button.
+		/// </summary>
+		ShowTextBox				= EditBox,
+		ShowNewFolderButton		= NewDialogStyle,
 	}
 }

@@ -9,6 +9,10 @@ namespace SyviNia.Controls
 	/// </summary>
 	public enum ElementState
 	{
-		None, Hover, Down
+		None, Hover, Down,
+		/// <summary>
+		/// Other names callers use: Normal for None, Depressed for Down.
+		/// </summary>
+		Normal = None, Depressed = Down
 	}
 }

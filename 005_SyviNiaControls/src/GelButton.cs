@@ -56,7 +56,9 @@ namespace SyviNia.Controls
         {
             Full,
             Tip,
-            TipBottom
+            TipBottom,
+            // The full-face highlight under the name callers use.
+            Gel = Full
         }
 
         private GelButtonSelectedStyle selectedStyle = GelButtonSelectedStyle.Full;

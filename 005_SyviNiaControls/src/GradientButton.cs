@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using SyviNia.Library.EyeCandy;
+using static SyviNia.Library.EyeCandy;
 
 namespace SyviNia.Controls
 {

@@ -53,7 +53,7 @@ namespace SyviNia.Database
 				// Create a new blankness
 				temp.Delete();
 
-				Filer reader = new Filer(storage, this.table, dg, FileAccess.Read, StorageOptions.Original);
+				Filer reader = new Filer(storage, this.table, dg, FileAccess.Read, StorageOptions.Original | StorageOptions.ApplicationBlob);
 				Filer writer = new Filer(storage, this.table, temp, FileAccess.Write, StorageOptions.ApplicationBlob);
 
 				try

@@ -359,7 +359,7 @@ namespace SyviNia.Database
 			int version = helper.ReadInt32(stream);
 			if (version != 1)
 				throw new StorageVersionException(
-					Strings.Localizer.GetFormat("DataGroup.VersionIncompatible", version), 
+					Strings.Localizer.GetFormat("DataGroup.VersionIncompatible", version, 1), 
 					streamLoc);
 
 			string nameCheck = helper.ReadString(stream);

@@ -94,7 +94,7 @@ namespace SyviNia.Database
 			}
 
 			public string Part { get { return part; } set { part = value; } }
-			internal FieldBuilder Field { get { return field; } set { field = value; } }
+			internal FieldBuilder Field { get { return this.field; } set { this.field = value; } }
 			internal FieldBuilder Normalisation { get { return normalisation; } set { normalisation = value; } }
 
 			/// <summary>
@@ -360,9 +360,9 @@ namespace SyviNia.Database
 
 			LocalBuilder cloneUri = null;
 
-			// Members with no column and no NonStored attribute are reset to a blank value for
-			// their type, so state left on a reused object does not survive a read.
-			foreach (Member member in tableMembers.Where(delegate(Member m) { return !FieldDef.Contains(table.Fields, m.Name) && !m.HasAttribute(typeof(NonStoredAttribute)); }).ToArray())
+			// Writable members with no column and no NonStored attribute are reset to a blank
+			// value for their type, so state left on a reused object does not survive a read.
+			foreach (Member member in tableMembers.Where(delegate(Member m) { return !FieldDef.Contains(table.Fields, m.Name) && !m.HasAttribute(typeof(NonStoredAttribute)) && !m.IsReadOnly; }).ToArray())
 			{
 				methodCopyToIL.Emit(OpCodes.Ldarg_1);
 

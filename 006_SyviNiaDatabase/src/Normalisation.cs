@@ -61,12 +61,15 @@ namespace SyviNia.Database
 
 		public NormalisationDomain Force(string name)
 		{
-			NormalisationDomain nd = this[name];
+			lock (domains)
+			{
+				NormalisationDomain nd = this[name];
 
-			if (nd == null)
-				nd = CreateDomain(name);
+				if (nd == null)
+					nd = CreateDomain(name);
 
-			return nd;
+				return nd;
+			}
 		}
 
 		/// <summary>

@@ -16,6 +16,10 @@ namespace SyviNia.Database
 		/// <summary>
 		///		Delete the record from the storage
 		/// </summary>
-		Delete
+		Delete,
+		/// <summary>
+		///		Pass over the record, writing it back unaltered
+		/// </summary>
+		Continue
 	}
 }

@@ -44,6 +44,36 @@ namespace SyviNia.Database
 		Content = 32,
 
 		/// <summary>
+		///		Hint that the records are read a single time
+		/// </summary>
+		ReadOnce = 64,
+
+		/// <summary>
+		///		Hint that the reader may serve records from the storage's caches
+		/// </summary>
+		UseCache = 128,
+
+		/// <summary>
+		///		Hint that the records are looked up by key
+		/// </summary>
+		Indexed = 256,
+
+		/// <summary>
+		///		Data read from the fixed length stream
+		/// </summary>
+		Read = Data | Fixed,
+
+		/// <summary>
+		///		The variable length stream (same bit as Variable)
+		/// </summary>
+		Attributes = Variable,
+
+		/// <summary>
+		///		The application blob stream (same bit as ApplicationBlob)
+		/// </summary>
+		Application = ApplicationBlob,
+
+		/// <summary>
 		/// Data with both serialiser kinds, and neither blobs nor internal types.
 		/// </summary>
 		ValuesOnly = Data | Fixed | Variable,

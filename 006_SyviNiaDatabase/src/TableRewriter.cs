@@ -77,6 +77,7 @@ namespace SyviNia.Database
 						switch(action)
 						{
 							case RewriteAction.Keep:
+							case RewriteAction.Continue:
 								writer.Write(original, blob);
 								break;
 
@@ -84,8 +85,8 @@ namespace SyviNia.Database
 								writer.Write(updated, blob);
 								break;
 
-							// Any action other than Keep or Update drops the record and lowers the
-							// table and group counts.
+							// Any action other than Keep, Continue or Update drops the record and
+							// lowers the table and group counts.
 							default:
 								table.Records--;
 								dg.Records--;

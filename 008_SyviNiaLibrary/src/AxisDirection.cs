@@ -6,6 +6,10 @@ namespace SyviNia.Library
   public enum AxisDirection
   {
     X,
-    Y
+    Y,
+    Horizontal = X,
+    Vertical = Y,
+    Left = X,
+    Up = Y
   }
 }

@@ -10,6 +10,10 @@ namespace SyviNia.Library
     /// <summary>
     /// Kind of change made to a collection.
     /// </summary>
-    Add, Remove, Clear
+    Add, Remove, Clear,
+    /// <summary>
+    /// Another name for Add, as read by listeners of range changes.
+    /// </summary>
+    Adding = Add
   }
 }

@@ -7,6 +7,10 @@ namespace SyviNia.Library
     /// </summary>
     None = 0,
     Auto = 1,
-    Manual = 2
+    Manual = 2,
+    /// <summary>
+    /// Leaves the credentials the proxy has by default.
+    /// </summary>
+    ProxyDefault = 3
   }
 }

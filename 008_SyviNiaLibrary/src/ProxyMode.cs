@@ -7,6 +7,10 @@ namespace SyviNia.Library
     /// </summary>
     None = 0,
     Default = 1,
-    Specified = 2
+    Specified = 2,
+    /// <summary>
+    /// The proxy the application is configured with (the system default).
+    /// </summary>
+    PerApplicationProxy = 3
   }
 }

@@ -9,6 +9,10 @@ namespace SyviNia.Library
   public enum TreeTraversalType
   {
     DepthFirst,
-    BreadthFirst
+    BreadthFirst,
+    /// <summary>
+    /// Each node before its children, like DepthFirst.
+    /// </summary>
+    PreOrder
   }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Net;
-using SyviNia.Library.Cryptography;
 
 namespace SyviNia.Library
 {

@@ -7,7 +7,7 @@ namespace SyviNia.Loader {
 		private string product;
 		private string version;
 
-		public FormatInfoAttribute(string vendor, string product, string version) {
+		public FormatInfoAttribute(string vendor, string product, string version = "") {
 			this.vendor = vendor;
 			this.product = product;
 			this.version = version;

@@ -6,7 +6,7 @@ namespace SyviNia.Loader {
 	public class FormatUriSchemeAttribute : Attribute {
 		private string[] schemes;
 
-		public FormatUriSchemeAttribute(string[] schemes) {
+		public FormatUriSchemeAttribute(params string[] schemes) {
 			this.schemes = schemes;
 		}
 

@@ -6,7 +6,6 @@ using System.Reflection;
 
 using SyviNia.Common;
 using SyviNia.Library;
-using SyviNia.Loader.Criteria;
 using SyviNia.Loader.Formats.Schemas;
 
 namespace SyviNia.Loader {

@@ -181,6 +181,10 @@ namespace SyviNia.Loader {
 		/// <returns>
 		/// Always false.
 		/// </returns>
+		public bool AddFieldCountIssue(int expectedFieldCount, int foundCount) {
+			return AddFieldCountIssue(expectedFieldCount, foundCount, "");
+		}
+
 		public bool AddFieldCountIssue(int expectedFieldCount, int foundCount, string line) {
 			if (expectedFieldCount < foundCount) {
 				Add(new Issue(Strings.Localizer.GetFormat("Issue.LongLine", foundCount, expectedFieldCount), IssuePriority.Medium, line));
@@ -201,6 +205,9 @@ namespace SyviNia.Loader {
 		}
 		public bool AddIssue(string name, string value, string line) {
 			return AddIssue(name, value, IssuePriority.High, line);
+		}
+		public bool AddIssue(string name, string value) {
+			return AddIssue(name, value, IssuePriority.High, "");
 		}
 
 		public bool AddUnsupportedLogLineIssue(string line) {

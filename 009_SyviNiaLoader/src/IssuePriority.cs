@@ -1,7 +1,5 @@
 using System.Diagnostics;
-using SyviNia.Loader.Inputs.Schemas;
 using SyviNia.Loader.Formats.Schemas;
-using SyviNia.Loader.Outputs.Schemas;
 
 namespace SyviNia.Loader
 {

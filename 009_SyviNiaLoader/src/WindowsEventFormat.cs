@@ -480,7 +480,7 @@ namespace SyviNia.Loader
         // New log retrieval & parsing
         private bool SetHit(ManagementBaseObject manObj)
         {
-            OriginalLogLine = manObj.GetText(TextFormat.Mof);
+            OriginalLogLine = manObj.GetText(System.Management.TextFormat.Mof);
 
             // Every field is reset first, so a property missing from this object cannot carry over
             // a value from the previous record.

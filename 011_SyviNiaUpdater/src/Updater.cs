@@ -181,12 +181,12 @@ namespace SyviNia.Updater
         {
             try
             {
-                const string junkFile = "https://api.ralroro.example/data/junkurls/xml";
-                const string junkDateFile = "https://api.ralroro.example/data/junkurls/lastmod";
-                const string cdnFile = "https://api.ralroro.example/data/domainsubs/xml";
-                const string cdnDateFile = "https://api.ralroro.example/data/domainsubs/lastmod";
-                const string publicSuffixFile = "https://api.ralroro.example/data/publicsuffixes/data";
-                const string publicSuffixDateFile = "https://api.ralroro.example/data/publicsuffixes/lastmod";
+                string junkFile = UpdateSettings.SiteCleanUrl + "/data/junkurls/xml";
+                string junkDateFile = UpdateSettings.SiteCleanUrl + "/data/junkurls/lastmod";
+                string cdnFile = UpdateSettings.SiteCleanUrl + "/data/domainsubs/xml";
+                string cdnDateFile = UpdateSettings.SiteCleanUrl + "/data/domainsubs/lastmod";
+                string publicSuffixFile = UpdateSettings.SiteCleanUrl + "/data/publicsuffixes/data";
+                string publicSuffixDateFile = UpdateSettings.SiteCleanUrl + "/data/publicsuffixes/lastmod";
 
                 try
                 {
@@ -361,14 +361,14 @@ namespace SyviNia.Updater
             // try to find the most appropriate version for this/those assembl(ies)
 
             // request details
-            Trace.WriteLine(String.Format("Update started", DateTime.Now));
+            Trace.WriteLine(String.Format("Update started {0}", DateTime.Now));
 
             Trace.WriteLine("Connecting to service");
 
             // connect to the service
             service = new Update();
             service.Proxy = WebAccess.ProxySettings.GetProxy();
-            service.Url = ServiceUrl;
+            service.Url = UpdateSettings.ServiceUrl(ServiceUrl);
 
             // requesting product version
             Trace.WriteLine("Requesting product version(s)");
@@ -780,7 +780,7 @@ namespace SyviNia.Updater
                 return 1;
             }
             Version other = (Version)obj;
-            if (Major < 0 || other.Major < 0)
+            if (Major < 0 && other.Major < 0)
             {
                 return 0;
             }
@@ -792,7 +792,7 @@ namespace SyviNia.Updater
             {
                 return -1;
             }
-            if (Minor < 0 || other.Minor < 0)
+            if (Minor < 0 && other.Minor < 0)
             {
                 return 0;
             }
@@ -804,7 +804,7 @@ namespace SyviNia.Updater
             {
                 return -1;
             }
-            if (Release < 0 || other.Release < 0)
+            if (Release < 0 && other.Release < 0)
             {
                 return 0;
             }
@@ -816,7 +816,7 @@ namespace SyviNia.Updater
             {
                 return -1;
             }
-            if (Build < 0 || other.Build < 0)
+            if (Build < 0 && other.Build < 0)
             {
                 return 0;
             }

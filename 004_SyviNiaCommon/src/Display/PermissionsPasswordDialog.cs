@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 using SyviNia.Controls;
-using SyviNia.Common.Resources.Strings;
+using static SyviNia.Common.Resources.Strings;
 
 namespace SyviNia.Common.Display
 {

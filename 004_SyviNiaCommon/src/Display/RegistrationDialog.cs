@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using SyviNia.Common;
 using SyviNia.Common.Display;
-using SyviNia.Common.Resources.Strings;
+using static SyviNia.Common.Resources.Strings;
 using SyviNia.Controls;
 using SyviNia.Library;
 

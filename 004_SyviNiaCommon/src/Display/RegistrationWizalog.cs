@@ -93,7 +93,7 @@ namespace SyviNia.Common.Display
 			submitResultLabel.Text = "";
 			completeResultLabel.Text = "";
 
-			localizer = Strings.Localizer.GetContext("RegistrationWizalog");
+			localizer = Strings.Localizer.GetContext("RegistrationDialog");
 			Strings.Localizer.Localize(this);
 
 			// Trial revert is offered only when permitted, when the product is not expired, and

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 using SyviNia.Library;
 using SyviNia.Controls;
-using SyviNia.Common.Resources.Strings;
+using Strings = SyviNia.Common.Resources.Strings;
 
 namespace SyviNia.Common.Display
 {
@@ -65,10 +65,10 @@ namespace SyviNia.Common.Display
 		private void AddSynopsis(Synopsis synopsis,int indent)
 		{
 			//Check the synopsis indicates a result of some kind
-			if (synopsis.Result != SynopsisResult.None)
+			if (synopsis.Result != TaskResult.Unknown)
 			{
 				//Display the result of the synopsis
-				string text = Localizer.GetFormat("SynopsisDialog." + synopsis.Result.ToString(),synopsis.Duration);
+				string text = Strings.Localizer.GetFormat("SynopsisDialog." + synopsis.Result.ToString(),synopsis.Duration);
 				// DateTime.MinValue means no date was recorded, so the date part is left off.
 				if (synopsis.Date != DateTime.MinValue)
 				{

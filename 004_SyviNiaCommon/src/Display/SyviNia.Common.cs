@@ -3,7 +3,6 @@ namespace SyviNia.Common.Display {
     using System.Resources;
     using System.ComponentModel;
     using System.Drawing;
-    using SyviNia.Library.Drawing;
     
     
     public class WizardOuterPage : SyviNia.Common.Display.WizardPage {
@@ -142,7 +141,6 @@ namespace SyviNia.Common.Display {
     using System.Resources;
     using System.ComponentModel;
     using System.Drawing;
-    using SyviNia.Library.Drawing;
     using System.Windows.Forms;
     
     
@@ -312,6 +310,7 @@ namespace SyviNia.Common
     Beta,
     RC,
     Final,
+    Registered,
   }
 
   /// <summary>

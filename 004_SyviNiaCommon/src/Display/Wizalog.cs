@@ -10,7 +10,7 @@ using System.Reflection;
 
 using SyviNia.Library;
 
-using SyviNia.Common.Resources.Strings;
+using static SyviNia.Common.Resources.Strings;
 
 namespace SyviNia.Common.Display
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 using SyviNia.Library;
-using SyviNia.Common.Resources.Strings;
+using Strings = SyviNia.Common.Resources.Strings;
 
 namespace SyviNia.Common.Queries
 {
@@ -65,7 +65,7 @@ namespace SyviNia.Common.Queries
 
 		public override void Validate(QueryDefinition query)
 		{
-			if (query.Columns[column] == null) throw new InvalidQueryException(query,Localizer.GetFormat("QueryHaving.ColumnNotExist",column));
+			if (query.Columns[column] == null) throw new InvalidQueryException(query,Strings.Localizer.GetFormat("QueryHaving.ColumnNotExist",column));
 		}
 
 		public override int GetHashCode()
@@ -222,7 +222,7 @@ namespace SyviNia.Common.Queries
 			if (name == null)
 				return "";
 
-			return Localizer.GetFormat(name,column,ValueAsString);
+			return Strings.Localizer.GetFormat(name,column,ValueAsString);
 		}
 
 

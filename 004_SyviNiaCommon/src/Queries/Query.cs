@@ -96,6 +96,7 @@ namespace SyviNia.Common.Queries
     /// Helper class to do session calculations for a list of sessions that each have their own time line
     /// </summary>
     ///<typeparam name="TPartitionKey">The key to identify each time line</typeparam>
+    [Serializable]
     public class PartitionedSessionCalculator<TPartitionKey>
     {
         /// <summary>

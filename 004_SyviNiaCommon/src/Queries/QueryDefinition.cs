@@ -5,6 +5,7 @@ using System.Collections;
 
 using SyviNia.Library;
 using SyviNia.Common.Resources;
+using AggregateType = SyviNia.Common.Queries.Aggregate;
 
 namespace SyviNia.Common.Queries
 {

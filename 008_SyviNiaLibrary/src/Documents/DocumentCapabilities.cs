@@ -15,6 +15,7 @@ namespace SyviNia.Library.Documents
     Paragraph   = 0x04,
     Link        = 0x08,
     Image       = 0x10,
+    Images      = Image,
     Table       = 0x20,
     TableChart  = 0x40,
     Styles      = 0x80

@@ -54,7 +54,7 @@ namespace SyviNia.Library.Documents
             return this.documentID.ToString();
         }
 
-        public override Document.DocumentCapabilities Capabilities
+        public override DocumentCapabilities Capabilities
         {
             get
             {

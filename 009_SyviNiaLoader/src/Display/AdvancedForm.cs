@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using SyviNia.Common.Display;
 using SyviNia.Library;
 using SyviNia.Loader.Inputs;
-using SyviNia.Loader.Resources.Strings;
+using SyviNia.Loader.Resources;
 
 namespace SyviNia.Loader.Display {
 	public class AdvancedForm : Frame, ILocalizable {

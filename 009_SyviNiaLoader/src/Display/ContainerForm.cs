@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using SyviNia.Common;
-using SyviNia.Loader.IO;
-using SyviNia.Loader.Options;
 using SyviNia.Loader.Inputs;
 using SyviNia.Loader.Resources;
 
@@ -123,9 +121,9 @@ namespace SyviNia.Loader.Display
 
 		}
 
-		public override bool Check() 
+		public override bool Validation() 
 		{
-			if (!base.Check()) 
+			if (!base.Validation()) 
 				return false;
 
 			// Tests the stored mask, not the text box; on failure the box is reset to "*", a
@@ -146,9 +144,9 @@ namespace SyviNia.Loader.Display
 			return true;
 		}
 
-		public override bool Changed() 
+		public override bool CheckForChanges() 
 		{
-			if (base.Changed()) 
+			if (base.CheckForChanges()) 
 				return true;
 
 			// Removes trailing slash from path name to avoid path escape errors
@@ -171,7 +169,7 @@ namespace SyviNia.Loader.Display
 
 			// Taken after the mask and flag are stored but before base.Commit; AlterInputs
 			// receives it only if base.Commit succeeds.
-			bool changed = Changed();
+			bool changed = CheckForChanges();
 
 			if (!base.Commit())
 			{

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using SyviNia.Common;
-using SyviNia.Common.Sessions;
 using System.Management;
 using System.IO;
 using System.Runtime.Remoting.Channels;
@@ -151,9 +150,9 @@ namespace SyviNia.Loader.Display
         #endregion
 
         #region Overrides
-        public override bool Check()
+        public override bool Validation()
         {
-            if (!base.Check())
+            if (!base.Validation())
             {
                 return false;
             }
@@ -199,9 +198,9 @@ namespace SyviNia.Loader.Display
         /// <summary>
         /// Adds the sub-folder choice to the base form's change test.
         /// </summary>
-        public override bool Changed()
+        public override bool CheckForChanges()
         {
-            if (base.Changed())
+            if (base.CheckForChanges())
             {
                 return true;
             }

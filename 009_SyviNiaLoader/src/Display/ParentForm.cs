@@ -5,11 +5,9 @@ using System.Windows.Forms;
 
 using SyviNia.Library;
 using SyviNia.Common;
-using SyviNia.Common.Manager;
 using SyviNia.Common.Display;
 using SyviNia.Loader.Inputs;
-using SyviNia.Loader.Resources.Strings;
-using SyviNia.Loader.Manager;
+using SyviNia.Loader.Resources;
 
 namespace SyviNia.Loader.Display
 {

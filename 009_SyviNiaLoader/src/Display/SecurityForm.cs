@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using SyviNia.Common;
-using SyviNia.Loader.IO;
 using SyviNia.Loader.Inputs;
 using SyviNia.Loader.Resources;
 
@@ -181,9 +180,9 @@ namespace SyviNia.Loader.Display
 			loginGroupBox.Enabled = true;
 		}
 
-		public override bool Changed() 
+		public override bool CheckForChanges() 
 		{
-			if (base.Changed()) 
+			if (base.CheckForChanges()) 
 				return true;
 
 			if (container.WindowsLogin != windowsRadioButton.Checked) 

@@ -3,14 +3,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using SyviNia.Common.LogParser;
 using SyviNia.Loader.Formats;
 using SyviNia.Loader.Formats.Schemas;
 using SyviNia.Loader.Inputs;
-using SyviNia.Loader.Inputs.Schemas;
-using SyviNia.Loader.Inputs.Schemas.Json;
-using SyviNia.Loader.Inputs.Schemas.Json.AblyNetSchema;
-using SyviNia.Loader.Outputs.Schemas;
 
 namespace SyviNia.Loader.Display
 {

@@ -4,7 +4,6 @@ using System.IO;
 using System.Net;
 using SyviNia.Library;
 using SyviNia.Loader.Formats.Schemas;
-using SyviNia.Properties;
 
 namespace SyviNia.Loader.Formats
 {

@@ -1,10 +1,8 @@
 using System;
 using System.IO;
 using System.Net;
-using SyviNia.Common.Schema.Syslog;
 using SyviNia.Library;
 using SyviNia.Loader.Formats.Schemas;
-using SyviNia.Properties;
 
 namespace SyviNia.Loader.Formats
 {

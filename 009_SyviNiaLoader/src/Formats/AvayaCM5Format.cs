@@ -1,7 +1,6 @@
 using System;
 using SyviNia.Library;
 using SyviNia.Loader.Formats.Schemas;
-using SyviNia.Properties;
 
 namespace SyviNia.Loader.Formats
 {

@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using SyviNia.Library;
 using SyviNia.Loader.Formats.Schemas;
-using SyviNia.Properties;
 
 namespace SyviNia.Loader.Formats
 {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using SyviNia.Loader.Reporting;
 using SyviNia.Library;
 using SyviNia.Loader.Formats.Schemas;
 
@@ -64,7 +63,7 @@ namespace SyviNia.Loader.Formats
 
             try
             {
-                using (StreamReader reader = new StreamReader(Formats.LoaderSupport.GetStream(this.ConnectionString)))
+                using (StreamReader reader = new StreamReader(LoaderSupport.GetStream(this.ConnectionString)))
                 {
                     string line = null;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Net;
 using SyviNia.Loader.Formats.Schemas;
-using SyviNia.Loader.Parameters;
 
 namespace SyviNia.Loader.Formats
 {

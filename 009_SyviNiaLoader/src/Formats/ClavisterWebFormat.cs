@@ -4,7 +4,6 @@ using System.IO;
 using SyviNia.Library;
 using SyviNia.Loader;
 using SyviNia.Loader.Formats.Schemas;
-using SyviNia.Controls.HelpAttributes;
 
 namespace SyviNia.Loader.Formats
 {

@@ -7,6 +7,7 @@ using System.Net;
 using System.Text;
 using SyviNia.Library;
 using SyviNia.Loader.Formats.Schemas;
+using JetBrains.Annotations;
 
 #endregion
 

@@ -5,6 +5,7 @@ using System.Collections;
 using System.IO;
 using SyviNia.Library;
 using SyviNia.Loader.Formats.Schemas;
+using JetBrains.Annotations;
 
 #endregion
 

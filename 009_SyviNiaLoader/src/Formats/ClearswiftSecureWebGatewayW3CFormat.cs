@@ -4,6 +4,7 @@ using System;
 using System.Net;
 using SyviNia.Library;
 using SyviNia.Loader.Formats.Schemas;
+using JetBrains.Annotations;
 
 #endregion
 

@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using SyviNia.Library;
 using SyviNia.Loader.Formats.Schemas;
+using JetBrains.Annotations;
 
 #endregion
 

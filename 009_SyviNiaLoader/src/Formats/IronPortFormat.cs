@@ -7,9 +7,6 @@ using System.Security;
 using System.Collections.Generic;
 
 using SyviNia.Library;
-using SyviNia.Common.Settings.Data;
-using SyviNia.Loader.Standard.API;
-using SyviNia.Loader.Standard.Data;
 using SyviNia.Loader.Formats.Schemas;
 
 namespace SyviNia.Loader.Formats

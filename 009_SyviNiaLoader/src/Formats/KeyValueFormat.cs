@@ -113,6 +113,16 @@ namespace SyviNia.Loader.Formats
             this.fieldCount = fieldIndexes.Count;
         }
 
+        protected void Extract(string line, string separator, string kvseparator)
+        {
+            Extract(line, separator, kvseparator, '\0', '"');
+        }
+
+        protected void ExtractAutoValues(string line, string separator, string kvseparator)
+        {
+            ExtractAutoValues(line, separator, kvseparator, '\0');
+        }
+
         protected void ExtractAutoValues(string line, string separator, string kvseparator, char keydelimiter)
         {
             this.fieldIndexes.Clear();

@@ -606,7 +606,7 @@ namespace SyviNia.Loader.Formats
 		protected NCSACommonLogFormatSchema current;
 
 		#region Constructors
-		protected NCSACommonLogFormat()
+		public NCSACommonLogFormat()
 		{}
 		#endregion
 

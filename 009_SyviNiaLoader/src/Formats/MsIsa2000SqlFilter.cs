@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 using SyviNia.Loader.Formats.Schemas;
 using SyviNia.Loader.Resources;
 using SyviNia.Loader.Inputs;
-using SyviNia.Loader.Filters;
 using SR = System.Reflection;
 
 namespace SyviNia.Loader.Formats

@@ -5,9 +5,6 @@ using System.Net;
 using SyviNia.Library;
 using SyviNia.Loader.Formats.Schemas;
 using SyviNia.Common;
-using SyviNia.Library.Common;
-using SyviNia.Library.Entities;
-using SyviNia.Library.Services;
 
 namespace SyviNia.Loader.Formats
 {

@@ -7,7 +7,6 @@ using SyviNia.Library;
 using ICSharpCode.SharpZipLib;
 using SyviNia.Loader.Formats.Schemas;
 using SyviNia.Controls;
-using SyviNia.Common.Loader;
 using System.Diagnostics;
 
 namespace SyviNia.Loader.Formats

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Diagnostics;
 using SyviNia.Loader.Formats.Schemas;
 using SyviNia.Library;
-using SyviNia.Common.Loader;
 using System.Diagnostics.CodeAnalysis;
 
 namespace SyviNia.Loader.Formats

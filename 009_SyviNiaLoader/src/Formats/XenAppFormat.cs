@@ -5,7 +5,6 @@ using System.Net;
 using SyviNia.Library;
 using SyviNia.Loader;
 using SyviNia.Loader.Formats.Schemas;
-using SyviNia.Controls.HelpAttributes;
 
 namespace SyviNia.Loader.Formats
 {

@@ -25,7 +25,7 @@ namespace SyviNia.Loader.Formats
 
         public override bool Detect()
         {
-            SyviNia.Loader.Formats.Issues issues;
+            IssueCollection issues;
             try
             {
                 using (System.IO.StreamReader reader = new System.IO.StreamReader(base.GetStream()))

@@ -373,25 +373,7 @@ namespace SyviNia.Loader.Inputs
 						}
 						else
 						{
-							EventLogInformation eli;
-							EventLogSession session = new EventLogSession();
-							try 
-							{
-								eli = session.GetLogInformation(connstr.Substring(8), PathType.FilePath);
-								if (eli != null)
-								{
-									Size = (long) eli.RecordCount;
-								}
-								else
-								{
-									Size = 0;
-								}
-							} 
-							catch 
-							{
-								Library.ThreadTrace.Write ("Input.Update: Couldnt retrieve size info : ", GetDisplayPath());
-								Size = 0;
-							}
+							UpdateEventLogSize(connstr);
 						}
 					} 
 					else if (connstr.StartsWith("file:///",StringComparison.Ordinal)) 
@@ -445,6 +427,35 @@ namespace SyviNia.Loader.Inputs
 				Size = 0;
 
 				Issues.AddFatal (Strings.Localizer["Input.RetrieveSizeFailed"]+" ("+ex.Message+")");
+			}
+		}
+
+		/// <summary>
+		/// Sets Size to the record count of an .evtx file. Kept apart from Update so that where the
+		/// event log reader types are missing (not Windows) only this call fails, and Update records
+		/// that as this input's issue.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void UpdateEventLogSize(string connstr)
+		{
+			EventLogInformation eli;
+			EventLogSession session = new EventLogSession();
+			try 
+			{
+				eli = session.GetLogInformation(connstr.Substring(8), PathType.FilePath);
+				if (eli != null)
+				{
+					Size = (long) eli.RecordCount;
+				}
+				else
+				{
+					Size = 0;
+				}
+			} 
+			catch 
+			{
+				Library.ThreadTrace.Write ("Input.Update: Couldnt retrieve size info : ", GetDisplayPath());
+				Size = 0;
 			}
 		}
 

@@ -28,7 +28,7 @@ namespace SyviNia.Loader.Inputs
 
 		List<string> eventLogs = new List<string>();
 
-		DateTime timeGenerated = DateTime.MinValue;
+		DateTime timeGenerated = System.DateTime.MinValue;
 		
 		public InputEventContainer()
 		{
@@ -219,7 +219,7 @@ namespace SyviNia.Loader.Inputs
 			string fullQuery = "SELECT * FROM Win32_NTLogEvent WHERE LogFile = '" + safeLog + "'";
 			// MinValue means no time filter. Otherwise only the date is kept, so 2009-10-30 14:05
 			// becomes '20091030' and the time of day is dropped.
-			if(this.TimeGenerated != DateTime.MinValue)
+			if(this.TimeGenerated != System.DateTime.MinValue)
 			{
 				// time stamp available, format '20091030'
 				fullQuery += " AND TimeGenerated > '" + this.TimeGenerated.ToString("yyyyMMdd") + "'";
@@ -302,7 +302,7 @@ namespace SyviNia.Loader.Inputs
 						useInheritedLogin = Convert.ToBoolean(reader.ReadElementString());
 						break;
 					case "TimeGenerated":
-						DateTime.TryParse(reader.ReadElementString(), out timeGenerated);
+						System.DateTime.TryParse(reader.ReadElementString(), out timeGenerated);
 						break;
 					case "EventLogs":
 						// An empty <EventLogs/> has no end tag, so it is consumed alone; calling

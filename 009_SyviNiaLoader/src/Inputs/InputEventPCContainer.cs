@@ -20,7 +20,7 @@ namespace SyviNia.Loader.Inputs
         private SecureString password;
         private string username;
         private string domain;
-        DateTime timeGeneratedFilter = DateTime.MinValue;
+        DateTime timeGeneratedFilter = System.DateTime.MinValue;
         private List<string> eventLogFilterList = new List<string>();
 		
         public InputEventPCContainer()
@@ -241,7 +241,7 @@ namespace SyviNia.Loader.Inputs
                         break;
                     case "TimeGeneratedFilter":
                         // If parsing fails, the filter becomes MinValue.
-                        DateTime.TryParse(reader.ReadElementString(), out this.timeGeneratedFilter);
+                        System.DateTime.TryParse(reader.ReadElementString(), out this.timeGeneratedFilter);
                         break;
                     case "EventLogFilterList":
                         // A self-closing element is consumed on its own because it has no end tag

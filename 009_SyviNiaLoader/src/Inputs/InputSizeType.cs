@@ -1,8 +1,4 @@
 using SyviNia.Loader.Formats;
-using SyviNia.Loader.Outputs;
-using SyviNia.Loader.Outputs.Schemas;
-using SyviNia.Loader.Inputs.Schemas;
-using SyviNia.Loader.Inputs.Schemas.Json;
 using SyviNia.Loader.Formats.Schemas;
 
 namespace SyviNia.Loader.Inputs

@@ -25,7 +25,7 @@ namespace SyviNia.Loader.Inputs
         private List<string> computers = new List<string>();
 		private ConnectionOptions options = new ConnectionOptions();
 		private List<string> eventLogs = new List<string>();
-		private DateTime timeGenerated = DateTime.MinValue;
+		private DateTime timeGenerated = System.DateTime.MinValue;
 
 		//*******************************************************************
 		//
@@ -351,7 +351,7 @@ namespace SyviNia.Loader.Inputs
 						}
 						break;
 					case "TimeGenerated":
-						DateTime.TryParse(reader.ReadElementString(), out timeGenerated);
+						System.DateTime.TryParse(reader.ReadElementString(), out timeGenerated);
 						break;
 					case "EventLogs":
 						if (reader.IsEmptyElement == true)

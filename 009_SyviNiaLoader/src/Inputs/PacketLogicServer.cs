@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using SyviNia.Loader.Display;
 using Gen = System.Collections.Generic;
 using SyviNia.Loader.Formats;
-using SyviNia.Common.Sessions;
 
 namespace SyviNia.Loader.Inputs
 {

@@ -11,7 +11,7 @@ namespace SyviNia.Analyzer.Resources {
     // with the /str option, or rebuild your VS project.
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "15.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    internal class strings {
+    internal partial class strings {
         
         private static global::System.Resources.ResourceManager resourceMan;
         

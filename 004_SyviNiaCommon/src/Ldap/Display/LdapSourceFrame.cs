@@ -215,7 +215,7 @@ namespace SyviNia.Common.Ldap.Display
                 testResultLabel.Text = validateEventArgs.Message.Trim().Replace(Environment.NewLine, ". ");
                 testResultLabel.ForeColor = Color.Red;
                 TestPictureBox.Visible = true;
-                TestPictureBox.Image = Resources.Delete;
+                TestPictureBox.Image = Properties.Resources.Delete;
                 return;
             }
             else
@@ -251,7 +251,7 @@ namespace SyviNia.Common.Ldap.Display
                         testResultLabel.Text = "Successfully connected";
                         testResultLabel.ForeColor = Color.Green;
                         TestPictureBox.Visible = true;
-                        TestPictureBox.Image = Resources.Accept;
+                        TestPictureBox.Image = Properties.Resources.Accept;
                     }
                     catch (Exception ex)
                     {
@@ -268,7 +268,7 @@ namespace SyviNia.Common.Ldap.Display
                         testResultLabel.Text = "Failed to connect: " + exceptionMessage;
                         testResultLabel.ForeColor = Color.Red;
                         TestPictureBox.Visible = true;
-                        TestPictureBox.Image = Resources.Delete;
+                        TestPictureBox.Image = Properties.Resources.Delete;
                     }
                     finally
                     {
@@ -280,7 +280,7 @@ namespace SyviNia.Common.Ldap.Display
                     testResultLabel.Text = "NeedAdapter event must be connected for connection test to function";
                     testResultLabel.ForeColor = Color.Red;
                     TestPictureBox.Visible = true;
-                    TestPictureBox.Image = Resources.Delete;
+                    TestPictureBox.Image = Properties.Resources.Delete;
                     return;
                 }
             }

@@ -5,8 +5,8 @@ using System.IO;
 using System.Windows.Forms;
 
 using SyviNia.Controls;
-using SyviNia.Library.EyeCandy;
-using SyviNia.Loader.Resources.Strings;
+using static SyviNia.Library.EyeCandy;
+using static SyviNia.Loader.Resources.Strings;
 
 namespace SyviNia.Loader.Formats.Display
 {

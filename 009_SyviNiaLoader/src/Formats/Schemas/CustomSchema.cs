@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using SyviNia.Common;
 using System.Net;
 using SyviNia.Library;
-using SyviNia.Common.Messages;
 
 namespace SyviNia.Loader.Formats.Schemas
 {

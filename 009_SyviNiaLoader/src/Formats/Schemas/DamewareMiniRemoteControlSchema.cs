@@ -3,7 +3,6 @@ using System.Linq;
 using SyviNia.Library;
 using SyviNia.Common;
 using System.Net;
-using SyviNia.Common.Messages;
 
 namespace SyviNia.Loader.Formats.Schemas
 {

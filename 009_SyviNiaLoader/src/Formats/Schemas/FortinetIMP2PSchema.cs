@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using SyviNia.Common;
-using SyviNia.Common.DisplayStrings;
 using SyviNia.Library;
 
 namespace SyviNia.Loader.Formats.Schemas

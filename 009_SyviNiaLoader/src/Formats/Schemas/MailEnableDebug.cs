@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using SyviNia.Loader.Formats.Readers;
-using SyviNia.Loader.Formats.Writers;
 
 namespace SyviNia.Loader.Formats.Schemas {
 	/// <summary>

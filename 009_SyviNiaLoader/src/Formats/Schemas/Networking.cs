@@ -735,7 +735,7 @@ namespace SyviNia.Loader.Formats.Schemas
 			// The new instance starts with all defaults, so any field left out of the list keeps
 			// Blank, empty or zero.
 			WindowsMediaServicesSchema q = new WindowsMediaServicesSchema();
-			(this as WebSchema).Clone(q);
+			base.Clone(q);
 			// Reference-typed values such as WebAddress and IPAddress are assigned directly, not
 			// rebuilt.
 			q.Agent = this.agent;

@@ -57,5 +57,11 @@ namespace SyviNia.Loader.Formats.Schemas
         public R3000Schema()
         {
         }
+
+        /// <summary>The number of fields in a line of this log.</summary>
+        public int Count()
+        {
+            return 6;
+        }
     }
 }

@@ -44,10 +44,10 @@ namespace SyviNia.Loader.Formats.Schemas
     public abstract class BaseSchema : Cloneable
 	{
         /// <summary>
-        /// Each concrete schema supplies Clone. The protected Clone(X) overloads each fill only the
-        /// fields their own level declares, and must be chained through base.Clone first.
+        /// A schema without its own Clone gets a shallow copy. The protected Clone(X) overloads each
+        /// fill only the fields their own level declares, and must be chained through base.Clone first.
         /// </summary>
-        abstract public object Clone();
+        public virtual object Clone() { return this.MemberwiseClone(); }
 
         /// <summary>
         /// DateTime.MinValue marks a record whose time was never parsed.

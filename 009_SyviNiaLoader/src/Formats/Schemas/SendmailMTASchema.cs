@@ -3,7 +3,6 @@ using SyviNia.Common;
 using SyviNia.Controls;
 using SyviNia.Library;
 using System.Net;
-using SyviNia.Library.ApplicationData;
 
 namespace SyviNia.Loader.Formats.Schemas
 {

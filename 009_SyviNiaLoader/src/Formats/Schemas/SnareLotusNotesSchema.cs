@@ -3,8 +3,6 @@ using SyviNia.Common;
 using SyviNia.Controls;
 using SyviNia.Library;
 using System.Net;
-using SyviNia.Library.ApplicationData;
-using SyviNia.Library.StringFormatting;
 
 namespace SyviNia.Loader.Formats.Schemas
 {

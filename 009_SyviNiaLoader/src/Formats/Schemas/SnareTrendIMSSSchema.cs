@@ -2,7 +2,6 @@ using System;
 using SyviNia.Common;
 using SyviNia.Controls;
 using SyviNia.Library;
-using SyviNia.Library.ApplicationData;
 
 namespace SyviNia.Loader.Formats.Schemas
 {

@@ -4,8 +4,6 @@ namespace SyviNia.Loader.Formats.Schemas {
 
 	using SyviNia.Common;
 	using SyviNia.Loader;
-	using SyviNia.Loader.Formats.Actions;
-	using SyviNia.Loader.Filters;
 	
 	using SyviNia.Library;
 	using DisplayNameAttribute = Common.DisplayNameAttribute;

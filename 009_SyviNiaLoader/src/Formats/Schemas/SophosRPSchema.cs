@@ -2,10 +2,7 @@ using System;
 using System.Net;
 using SyviNia.Common;
 using SyviNia.Controls;
-using SyviNia.Common.Utility;
 using SyviNia.Library;
-using SyviNia.Library.Apps.UrlCategoryGroup;
-using SyviNia.Library.GeoLocation;
 using System.Xml.Serialization;
 
 namespace SyviNia.Loader.Formats.Schemas

@@ -2,7 +2,6 @@ using System;
 using SyviNia.Common;
 using SyviNia.Library;
 using System.Net;
-using SyviNia.Common.Helpers;
 
 namespace SyviNia.Loader.Formats.Schemas
 {

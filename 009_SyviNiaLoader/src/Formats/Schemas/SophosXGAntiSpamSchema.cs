@@ -4,7 +4,6 @@ using SyviNia.Common;
 using SyviNia.Library;
 using System.Net;
 using System.Xml.Serialization;
-using SyviNia.Common.Helpers;
 
 namespace SyviNia.Loader.Formats.Schemas
 {

@@ -3,7 +3,6 @@ using System.Data;
 using SyviNia.Common;
 using SyviNia.Library;
 using System.Net;
-using SyviNia.Common.Helpers;
 
 namespace SyviNia.Loader.Formats.Schemas
 {

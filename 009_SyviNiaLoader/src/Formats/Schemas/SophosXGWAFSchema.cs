@@ -4,11 +4,7 @@ using System.Data;
 using System.Net;
 using SyviNia.Controls;
 using SyviNia.Common;
-using SyviNia.Common.Utility;
 using SyviNia.Library;
-using SyviNia.Library.Apps.UrlCategoryGroup;
-using SyviNia.Library.GeoLocation;
-using SyviNia.Loader.Configuration;
 
 namespace SyviNia.Loader.Formats.Schemas
 {

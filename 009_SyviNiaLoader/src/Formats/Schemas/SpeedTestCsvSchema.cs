@@ -3,7 +3,6 @@ using System.Net;
 using SyviNia.Common;
 using SyviNia.Controls;
 using SyviNia.Library;
-using SyviNia.Library.ApplicationData;
 
 namespace SyviNia.Loader.Formats.Schemas
 {

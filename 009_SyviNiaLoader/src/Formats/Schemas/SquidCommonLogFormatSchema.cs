@@ -1,8 +1,6 @@
 using System;
 using SyviNia.Common;
-using SyviNia.Library.Apps.UrlCategoryGroup;
 using SyviNia.Controls;
-using SyviNia.Common.Utility;
 
 namespace SyviNia.Loader.Formats.Schemas
 {

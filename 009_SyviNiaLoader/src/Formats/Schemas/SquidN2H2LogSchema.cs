@@ -8,7 +8,7 @@ namespace SyviNia.Loader.Formats.Schemas
     /// </summary>
     [Serializable]
     [DisplayName("Squid N2H2 Log Format")]
-    public class SquidN2H2LogSchema : Schemas.SquidNativeFormatSchema, ICloneable
+    public class SquidN2H2LogSchema : SquidNativeFormatSchema, ICloneable
     {
         /// <summary>
         /// Empty default constructor.

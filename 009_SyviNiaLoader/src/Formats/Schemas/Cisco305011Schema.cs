@@ -1,0 +1,73 @@
+using System;
+using System.Net;
+
+using SyviNia.Common;
+using SyviNia.Library;
+
+namespace SyviNia.Loader.Formats.Schemas
+{
+	/// <summary>
+	/// Record of one Cisco305011 log line, as the format fills it.
+	/// </summary>
+	[Serializable]
+	[DisplayName("Cisco305011")]
+	public class Cisco305011Schema : CiscoMsgSchema
+	{
+		private IPAddress sourceIP = IPHelper.Blank;
+		private string sourceString = "";
+		private long sourcePort = 0;
+		private IPAddress destinationIP = IPHelper.Blank;
+		private string destinationString = "";
+		private long destinationPort = 0;
+
+		public Cisco305011Schema()
+		{
+		}
+
+		[DisplayName("Source IP")]
+		[Normalised]
+		public IPAddress SourceIP
+		{
+			get { return this.sourceIP; }
+			set { this.sourceIP = value; }
+		}
+
+		[DisplayName("Source String")]
+		[Normalised]
+		public string SourceString
+		{
+			get { return this.sourceString; }
+			set { this.sourceString = value; }
+		}
+
+		[DisplayName("Source Port")]
+		public long SourcePort
+		{
+			get { return this.sourcePort; }
+			set { this.sourcePort = value; }
+		}
+
+		[DisplayName("Destination IP")]
+		[Normalised]
+		public IPAddress DestinationIP
+		{
+			get { return this.destinationIP; }
+			set { this.destinationIP = value; }
+		}
+
+		[DisplayName("Destination String")]
+		[Normalised]
+		public string DestinationString
+		{
+			get { return this.destinationString; }
+			set { this.destinationString = value; }
+		}
+
+		[DisplayName("Destination Port")]
+		public long DestinationPort
+		{
+			get { return this.destinationPort; }
+			set { this.destinationPort = value; }
+		}
+	}
+}

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.Data;
+using SyviNia.Common.Queries;
+using Xunit;
+
+namespace SyviNia.Tests.Common
+{
+    public class QueryEngineTests
+    {
+        public class Hit
+        {
+            public string User { get; set; }
+            public long Bytes { get; set; }
+        }
+
+        [Fact]
+        public void GroupsFilteredRecordsAndSumsThem()
+        {
+            List<Hit> hits = new List<Hit>
+            {
+                new Hit { User = "alice", Bytes = 100 },
+                new Hit { User = "bob", Bytes = 50 },
+                new Hit { User = "Alice", Bytes = 200 },
+                new Hit { User = "carol", Bytes = 0 },
+            };
+
+            QueryDefinition query = new QueryDefinition(typeof(Hit), new[]
+            {
+                new Column("[User]", "User", Aggregate.None),
+                new Column("[Bytes]", "Bytes", Aggregate.Sum),
+                new Column(Column.All, "Hits", Aggregate.Count),
+            });
+            query.Filter = "[Bytes] > 0";
+
+            QueryEngine engine = new QueryEngine(typeof(Hit));
+            engine.Queries.Add(query);
+            engine.Execute(hits.GetEnumerator());
+            QueryDataTable result = engine.GetResults()[0];
+            engine.Close();
+
+            Assert.Equal(2, result.Rows.Count);
+            DataRow alice = result.Select("User = 'alice'")[0];
+            Assert.Equal(300L, alice["Bytes"]);
+            Assert.Equal(2L, alice["Hits"]);
+            Assert.Equal(50L, result.Select("User = 'bob'")[0]["Bytes"]);
+        }
+    }
+}

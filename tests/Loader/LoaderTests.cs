@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using SyviNia.Loader;
+using SyviNia.Loader.Formats;
+using SyviNia.Loader.Formats.Schemas;
+using SyviNia.Loader.Inputs;
+using Xunit;
+
+namespace SyviNia.Tests.Loader
+{
+    /// <summary>
+    /// Logs go through the Loader's own path: input -> Detection -> format -> records.
+    /// </summary>
+    public class LoaderTests
+    {
+        private static readonly string DataFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Loader", "Data");
+
+        private static InputFile FileInput(string vendor, string name)
+        {
+            InputContainer folder = new InputContainer();
+            folder.Path = DataFolder;
+            folder.Group = vendor;
+            InputFile input = new InputFile();
+            input.InputName = name;
+            input.Group = vendor;
+            folder.Inputs.Add(input);
+            return input;
+        }
+
+        /// <summary>Opens the format on the input and returns a copy of every record it gives.</summary>
+        private static List<BaseSchema> Load(Format format, Input input)
+        {
+            format.ConnectionString = input.GetConnectionString();
+            List<BaseSchema> records = new List<BaseSchema>();
+            Assert.True(format.Open(), string.Join("; ", format.Issues.Select(i => i.Message)));
+            try
+            {
+                while (format.More())
+                    if (format.FoundHit())
+                        records.Add((BaseSchema)((BaseSchema)format.Current).MemberwiseClone());
+            }
+            finally
+            {
+                format.Close();
+            }
+            return records;
+        }
+
+        private static List<BaseSchema> DetectAndLoad(Input input, Type expectedFormat)
+        {
+            FormatInfo info = Detection.Detect(input);
+            Assert.NotNull(info);
+            Assert.Equal(expectedFormat, info.FormatType);
+            return Load(info.Create(), input);
+        }
+
+        [Fact]
+        public void IisW3CLogIsDetectedAndParsed()
+        {
+            List<BaseSchema> records = DetectAndLoad(FileInput("Microsoft IIS", "iis_w3c.log"), typeof(MSIISW3CFormat));
+
+            Assert.Equal(2, records.Count);
+            MSIISW3CSchema first = (MSIISW3CSchema)records[0];
+            Assert.Equal(new DateTime(2024, 3, 5, 10, 15, 1), first.DateTime);
+            Assert.Equal(IPAddress.Parse("192.168.1.20"), first.ClientIP);
+            Assert.Equal("alice", first.User);
+            Assert.Equal("GET", first.HttpMethod);
+            Assert.Equal(200, first.StatusCode);
+            Assert.Equal(5120 + 310, first.Size);
+            Assert.Equal(TimeSpan.FromMilliseconds(125), first.TimeTaken);
+            Assert.Equal(new IPEndPoint(IPAddress.Parse("10.0.0.5"), 80), first.ServerIPPort);
+            Assert.Contains("/index.html", first.Site.ToString());
+
+            MSIISW3CSchema second = (MSIISW3CSchema)records[1];
+            Assert.Equal(302, second.StatusCode);
+            Assert.Equal(443, second.ServerIPPort.Port);
+            Assert.StartsWith("https", second.Site.ToString());
+        }
+
+        [Fact]
+        public void SquidAccessLogIsDetectedAndParsed()
+        {
+            List<BaseSchema> records = DetectAndLoad(FileInput("Squid Proxy", "squid_access.log"), typeof(SquidNativeLogFormat));
+
+            Assert.Equal(2, records.Count);
+            SquidNativeFormatSchema first = (SquidNativeFormatSchema)records[0];
+            Assert.Equal(new DateTime(1970, 1, 1).AddSeconds(1709633701.25), first.DateTime);
+            Assert.Equal(3021, first.Size);
+            Assert.Equal("bob", first.User);
+            Assert.Contains("www.example.com/page.html", first.Site.ToString());
+        }
+
+        [Fact]
+        public void NcsaCommonLogIsParsedAndABadLineBecomesAnIssue()
+        {
+            InputFile input = FileInput("NCSA", "ncsa_common.log");
+            FormatInfo info = Detection.Detect(input);
+            Assert.Equal(typeof(NCSACommonLogFormat), info.FormatType);
+
+            Format format = info.Create();
+            List<BaseSchema> records = Load(format, input);
+
+            Assert.Equal(2, records.Count);
+            NCSACommonLogFormatSchema first = (NCSACommonLogFormatSchema)records[0];
+            Assert.Equal(IPAddress.Parse("192.168.1.20"), first.SourceIP);
+            Assert.Equal("alice", first.User);
+            Assert.Equal(new DateTime(2024, 3, 5, 10, 15, 1), first.DateTime);
+            Assert.Equal(TimeSpan.FromHours(1), first.TimeOffset);
+            Assert.Equal("GET", first.HttpMethod);
+            Assert.Contains("/docs/index.html", first.Site.ToString());
+            Assert.Equal(200, first.StatusCode);
+            Assert.Equal(2326, first.Size);
+            Assert.Equal(404, ((NCSACommonLogFormatSchema)records[1]).StatusCode);
+
+            Issue issue = Assert.Single(format.Issues);
+            Assert.Equal("192.168.1.99 - - [yesterday] \"GET / HTTP/1.1\" 200 10", issue.Data);
+            Assert.Equal("Invalid Value for DateTime", issue.Message);
+        }
+
+        [Fact]
+        public void CiscoAsaSyslogIsDetectedAndParsed()
+        {
+            List<BaseSchema> records = DetectAndLoad(FileInput("Cisco Firewall", "cisco_asa.log"), typeof(CiscoFirewall));
+
+            Assert.Equal(2, records.Count);
+            Cisco302013Schema built = Assert.IsType<Cisco302013Schema>(records[0]);
+            Assert.Equal("302013", built.Mnemonic);
+            Assert.Equal(IPAddress.Parse("93.184.216.34"), built.DestinationIP);
+            Assert.Equal(80, built.DestinationPort);
+            Assert.Equal(IPAddress.Parse("192.168.1.20"), built.SourceIP);
+            Assert.Equal(51000, built.SourcePort);
+            Assert.Equal(5, built.DateTime.Day);
+
+            Cisco106023Schema denied = Assert.IsType<Cisco106023Schema>(records[1]);
+            Assert.Equal("outside_access_in", denied.ACL);
+        }
+
+        [Fact]
+        public void ZipEntriesBecomeInputsThatLoad()
+        {
+            InputContainer folder = new InputContainer();
+            folder.Path = DataFolder;
+            folder.Group = "Squid Proxy";
+            InputZipContainer zip = new InputZipContainer();
+            zip.Path = "logs.zip";
+            zip.Group = "Squid Proxy";
+            folder.Inputs.Add(zip);
+
+            zip.AddInputs();
+
+            Input entry = Assert.Single(zip.Inputs.Cast<Input>());
+            Assert.Equal("squid/access.log", entry.InputName);
+            Assert.Equal(2, DetectAndLoad(entry, typeof(SquidNativeLogFormat)).Count);
+        }
+
+        [Fact]
+        public void TarEntriesBecomeInputsThatLoad()
+        {
+            InputContainer folder = new InputContainer();
+            folder.Path = DataFolder;
+            folder.Group = "NCSA";
+            InputTarContainer tar = new InputTarContainer();
+            tar.Path = "logs.tar";
+            tar.Group = "NCSA";
+            folder.Inputs.Add(tar);
+
+            tar.AddInputs();
+
+            Input entry = Assert.Single(tar.Inputs.Cast<Input>());
+            Assert.Equal("web/access.log", entry.InputName);
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(NCSACommonLogFormat)).Create(), entry);
+            Assert.Equal(2, records.Count);
+            Assert.Equal("alice", ((NCSACommonLogFormatSchema)records[0]).User);
+        }
+
+        [Fact]
+        public void UpdateMeasuresAFileAndAnUnreadableEventLogOnlyMarksItsInput()
+        {
+            InputFile log = FileInput("NCSA", "ncsa_common.log");
+            log.Update();
+            Assert.Equal(new FileInfo(Path.Combine(DataFolder, "ncsa_common.log")).Length, log.Size);
+            Assert.Empty(log.Issues);
+
+            InputFile evtx = FileInput("Microsoft Windows Events", "missing.evtx");
+            evtx.Update();
+            Assert.Equal(0, evtx.Size);
+        }
+    }
+}
