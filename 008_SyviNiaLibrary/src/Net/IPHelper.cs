@@ -21,6 +21,14 @@ namespace SyviNia.Library
 		/// </summary>
 		public static readonly IPEndPoint BlankEndPoint = new IPEndPoint(Blank, 0);
 
+		/// <summary>
+		/// A new 0.0.0.0:0 endpoint, for members that must not share one instance.
+		/// </summary>
+		public static IPEndPoint CreateBlankEndPoint()
+		{
+			return new IPEndPoint(Blank, 0);
+		}
+
 		internal static string IPFormatNotRecognised
 		{
 			get { return Resources.Strings.Localizer["IPHelper.IPFormatNotRecognised"]; }
