@@ -30,13 +30,15 @@ namespace SyviNia.Loader {
 			}
 
 			foreach(FormatInfo format in vendorFormats) {
-				Format f = format.Create();
-				f.ConnectionString = uri;
-				if(useSshStream) {
-					f.SftpOption = ((InputOnlineContainer)input.parent).GetSFTPOptions();
-				}
-
 				try {
+					// A format whose types this platform lacks (Windows event logs) cannot be
+					// created; it is passed over like one that does not detect.
+					Format f = format.Create();
+					f.ConnectionString = uri;
+					if(useSshStream) {
+						f.SftpOption = ((InputOnlineContainer)input.parent).GetSFTPOptions();
+					}
+
 					if(f.Detect()) {
 						return (FormatInfo)format;
 					}

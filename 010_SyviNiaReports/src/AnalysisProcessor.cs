@@ -86,7 +86,7 @@ namespace SyviNia.Reports {
       base.Run(schedule);
       // Combines the parameter filter, execution filter and root filter with AND, and the result
       // is applied to the reader.
-      string filter = (FunctionParser.AddFiltersStrings(FunctionParser.AddFiltersStrings(paramFilter, executionFilter, JoinOperator.AND), Template.Root.GetFilterExpression(), JoinOperator.AND));
+      string filter = (FunctionParser.AddFiltersStrings(FunctionParser.AddFiltersStrings(paramFilter, executionFilter, JoinOperator.And), Template.Root.GetFilterExpression(), JoinOperator.And));
       // All child result sets share this one fixed key, because each child yields a single table.
       FieldValues key = new FieldValues(new FieldValues("special_case"));
       this.queryEngine = new QueryEngine(Template.Schema);

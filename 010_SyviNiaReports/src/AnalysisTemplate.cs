@@ -223,7 +223,7 @@ namespace SyviNia.Reports
 					// "All" columns reference no named field, so they are not parsed.
 					if (!column.IsAll)
 					{
-						UsefulStringCollection members = Common.FunctionParser.GetFieldNames( Common.FunctionParser.Parse( column.Expression ) );
+						string[] members = Common.FunctionParser.GetFieldNames( Common.FunctionParser.Parse( column.Expression ) );
 
 						foreach (string member in members)
 						{
@@ -242,7 +242,7 @@ namespace SyviNia.Reports
 				// expression.
 				if (filter != null && filter.Trim() != "")
 				{
-					UsefulStringCollection members = Common.FunctionParser.GetFieldNames( Common.FunctionParser.Parse( filter ) );
+					string[] members = Common.FunctionParser.GetFieldNames( Common.FunctionParser.Parse( filter ) );
 
 					foreach (string member in members)
 					{

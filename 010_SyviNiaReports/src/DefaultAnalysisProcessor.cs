@@ -2,7 +2,7 @@ using SyviNia.Common;
 using SyviNia.Common.Queries;
 using SyviNia.Database;
 using SyviNia.Library;
-using SyviNia.Reports.Resources.Strings;
+using SyviNia.Reports.Resources;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -33,7 +33,7 @@ namespace SyviNia.Reports
         public override void Run(TemplateSchedule schedule)
         {
             base.Run(schedule);
-            string expression = FunctionParser.AddFiltersStrings(paramFilter, executionFilter);
+            string expression = FunctionParser.AddFiltersStrings(paramFilter, executionFilter, JoinOperator.And);
 
             AnalysisTemplate template = GlobalObject.CloneAndAddFilter(Template, expression);
             passCount = CountPasses(template.Root);
@@ -95,11 +95,11 @@ namespace SyviNia.Reports
                     string childFilterExpression = childNode.GetFilterExpression();
                     // Ancestor filters are combined with the child's own filter so the query sees
                     // the same scope as the template path.
-                    queryDef.Filter = FunctionParser.AddFiltersStrings(GetImplicitFilters(childNode), childFilterExpression);
+                    queryDef.Filter = FunctionParser.AddFiltersStrings(GetImplicitFilters(childNode), childFilterExpression, JoinOperator.And);
                     queryEngine.Queries.Add(queryDef);
                 }
 
-                reader = new MultiStorageMultiTableReader(inputStorages, Template.Schema, FunctionParser.AddFiltersStrings(GetImplicitFilters(parentNode), parentNode.GetFilterExpression()));
+                reader = new MultiStorageMultiTableReader(inputStorages, Template.Schema, FunctionParser.AddFiltersStrings(GetImplicitFilters(parentNode), parentNode.GetFilterExpression(), JoinOperator.And));
                 // recordCount is taken from the first top-level reader only. It is then added to
                 // basePosition for every query pass.
                 if (recordCount == 0)
@@ -163,7 +163,7 @@ namespace SyviNia.Reports
                             string superQueryFilter;
                             QueryDefinition superQuery = ConstructSuperQuery(childNode, parentAN, specialResultKey, queryEngine, analysis, out superQueryFilter, out superKeyIndexes);
                             if (superQuery != null)
-                                superQuery.Filter = FunctionParser.AddFiltersStrings(superQuery.Filter, superQueryFilter);
+                                superQuery.Filter = FunctionParser.AddFiltersStrings(superQuery.Filter, superQueryFilter, JoinOperator.And);
                             // havingList, orderList and superKeyList get one entry per child, even
                             // when no query was built. Their indexes must stay in step with the
                             // table index used in the parallel step.
@@ -172,7 +172,7 @@ namespace SyviNia.Reports
                             superKeyList.Add(superKeyIndexes);
                         }
                         string mainFilter = parentNode.GetFilterExpression();
-                        mainFilter = FunctionParser.AddFiltersStrings(GetImplicitFilters(parentNode), mainFilter);
+                        mainFilter = FunctionParser.AddFiltersStrings(GetImplicitFilters(parentNode), mainFilter, JoinOperator.And);
 
                         // Returning here also skips the recursion below, so none of this node's
                         // descendants are processed when no child produced a query.
@@ -203,7 +203,7 @@ namespace SyviNia.Reports
                             // child is still registered, with an empty result hash.
                             if (superKeyList[index].Length > 0)
                             {
-                                var dict = resultQDT.DivideByKey(superKeyList[index]);
+                                var dict = QuerySupport.DivideByKey(resultQDT, superKeyList[index]);
                                 foreach (object parentKeyObj in dict.Keys)
                                 {
                                     FieldValues parentKey;
@@ -215,9 +215,9 @@ namespace SyviNia.Reports
                                     // ApplyHaving also takes the order, so ordering is applied
                                     // separately only when there is no Having.
                                     if (havingList[index] != null)
-                                        qdt = qdt.ApplyHaving(havingList[index], orderList[index]);
+                                        qdt = QuerySupport.ApplyHaving(qdt, havingList[index], orderList[index]);
                                     else if (orderList[index] != null)
-                                        qdt = qdt.Order(orderList[index]);
+                                        qdt = QuerySupport.Order(qdt, orderList[index]);
                                     // Groups that Having filtered down to no rows are not stored,
                                     // so drill-down never shows an empty branch.
                                     if (qdt.Rows.Count > 0)
@@ -253,12 +253,12 @@ namespace SyviNia.Reports
                             QueryDefinition superQuery = ConstructHyperQuery(childNode, queryEngine, analysis, out superQueryFilter, out hyperPath);
                             hyperPaths.Add(hyperPath);
                             if (superQuery != null)
-                                superQuery.Filter = FunctionParser.AddFiltersStrings(superQuery.Filter, superQueryFilter);
+                                superQuery.Filter = FunctionParser.AddFiltersStrings(superQuery.Filter, superQueryFilter, JoinOperator.And);
                             havingList.Add(childNode.QueryDef.Having);
                             orderList.Add(childNode.QueryDef.Order);
                         }
                         string mainFilter = parentNode.GetFilterExpression();
-                        mainFilter = FunctionParser.AddFiltersStrings(GetImplicitFilters(parentNode), mainFilter);
+                        mainFilter = FunctionParser.AddFiltersStrings(GetImplicitFilters(parentNode), mainFilter, JoinOperator.And);
 
                         // As in branch A, an empty engine ends this subtree without recursing into
                         // the children.
@@ -288,7 +288,7 @@ namespace SyviNia.Reports
                             HyperqueryPath hyperPath = hyperPaths[index];
                             // Build superkeys out of all keys
                             int[] superKeyIndexes = Enumerable.Range(0, hyperPath.Sum(hpn => hpn.KeyHyperIndexes.Length)).ToArray();
-                            var dict = resultQDT.DivideByKey(superKeyIndexes);
+                            var dict = QuerySupport.DivideByKey(resultQDT, superKeyIndexes);
                             foreach (object parentKeyObj in dict.Keys)
                             {
                                 FieldValues parentKey = (FieldValues)parentKeyObj;
@@ -310,9 +310,9 @@ namespace SyviNia.Reports
                                 }
                                 QueryDataTable qdt = dict[parentKeyObj];
                                 if (havingList[index] != null)
-                                    qdt = qdt.ApplyHaving(havingList[index], orderList[index]);
+                                    qdt = QuerySupport.ApplyHaving(qdt, havingList[index], orderList[index]);
                                 else if (orderList[index] != null)
-                                    qdt = qdt.Order(orderList[index]);
+                                    qdt = QuerySupport.Order(qdt, orderList[index]);
                                 var parentResultKeyValuesNN = parentResultKeys.ToArray();
                                 FieldValues resultKey = new FieldValues(parentResultKeyValuesNN);
                                 AnalysisNode resultNode = new AnalysisNode(new AnalysisNodeElement(qdt));
@@ -375,7 +375,7 @@ namespace SyviNia.Reports
 
                     queryEngine = new QueryEngine(queryDef.Schema);
                     string filter = templateATN.GetFilterExpression();
-                    queryDef.Filter = FunctionParser.AddFiltersStrings(GetImplicitFilters(templateATN), filter);
+                    queryDef.Filter = FunctionParser.AddFiltersStrings(GetImplicitFilters(templateATN), filter, JoinOperator.And);
                     queryEngine.Queries.Add(queryDef);
                     reader = new MultiStorageMultiTableReader(inputStorages, queryDef.Schema, queryDef.Filter);
                     if (dateRangeCalc != null)
@@ -431,7 +431,7 @@ namespace SyviNia.Reports
                             queryEngine.Close();
                             reader.Close();
                             // DivideByKey
-                            var dict = tables[0].DivideByKey(superKeyIndexes);
+                            var dict = QuerySupport.DivideByKey(tables[0], superKeyIndexes);
                             foreach (object parentKeyObj in dict.Keys)
                             {
                                 FieldValues parentKey;
@@ -441,7 +441,7 @@ namespace SyviNia.Reports
                                     parentKey = new FieldValues(parentKeyObj);
                                 QueryDataTable qdt = dict[parentKeyObj];
                                 if (having != null)
-                                    qdt = qdt.ApplyHaving(having, order);
+                                    qdt = QuerySupport.ApplyHaving(qdt, having, order);
                                 AnalysisNode resultNode = new AnalysisNode(new AnalysisNodeElement(qdt));
                                 // Under a top-level parent the result key is just this level's
                                 // key, because the parent key is the special key.
@@ -482,7 +482,7 @@ namespace SyviNia.Reports
                                 queryEngine.Close();
                                 reader.Close();
                                 // DivideByKey
-                                var dict = tables[0].DivideByKey(superKeyIndexes);
+                                var dict = QuerySupport.DivideByKey(tables[0], superKeyIndexes);
                                 foreach (object parentKeyObj in dict.Keys)
                                 {
                                     FieldValues parentKey;
@@ -492,7 +492,7 @@ namespace SyviNia.Reports
                                         parentKey = new FieldValues(parentKeyObj);
                                     QueryDataTable qdt = dict[parentKeyObj];
                                     if (having != null)
-                                        qdt = qdt.ApplyHaving(having, order);
+                                        qdt = QuerySupport.ApplyHaving(qdt, having, order);
                                     AnalysisNode resultNode = new AnalysisNode(new AnalysisNodeElement(qdt));
                                     // The child key is the parent's key with this level's key
                                     // appended, so keys grow by one component per level.
@@ -521,7 +521,7 @@ namespace SyviNia.Reports
             AnalysisTemplateTreeNode currentNode = (AnalysisTemplateTreeNode)templateNode.Parent;
             while (currentNode != null)
             {
-                filter = FunctionParser.AddFiltersStrings(currentNode.GetFilterExpression(), filter);
+                filter = FunctionParser.AddFiltersStrings(currentNode.GetFilterExpression(), filter, JoinOperator.And);
                 currentNode = (AnalysisTemplateTreeNode)currentNode.Parent;
             }
             return filter;
@@ -534,7 +534,7 @@ namespace SyviNia.Reports
             if (engine.Queries.Count > 0)
                 throw new InvalidOperationException("ConstructQueries invoked on existing engine");
             QueryDefinition queryDef = templateNode.QueryDef;
-            string templateNodeFilter = FunctionParser.AddFiltersStrings(templateNode.GetFilterExpression(), GetImplicitFilters(templateNode));
+            string templateNodeFilter = FunctionParser.AddFiltersStrings(templateNode.GetFilterExpression(), GetImplicitFilters(templateNode), JoinOperator.And);
             string filter = "";
             string filterExpression;
             string[] parentKeyDisplayNames = parentAN.Element.DataTable.Definition.GetKeyDisplayNames();
@@ -554,9 +554,9 @@ namespace SyviNia.Reports
                 DictionaryEntry entry = (DictionaryEntry)iter.Current;
                 AnalysisNode grandparentEl = (AnalysisNode)entry.Value;
                 Types keyTypes = GetKeyTypes(grandparentEl.Element.DataTable);
-                filter = FunctionParser.AddFiltersStrings(parentTemplateNode.GetFilterExpression((FieldValues)((object[])parentANKeys.Values)[i - 1], keyTypes), filter);
+                filter = FunctionParser.AddFiltersStrings(parentTemplateNode.GetFilterExpression((FieldValues)((object[])parentANKeys.Values)[i - 1], keyTypes), filter, JoinOperator.And);
             }
-            filterExpression = FunctionParser.AddFiltersStrings(templateNodeFilter, filter);
+            filterExpression = FunctionParser.AddFiltersStrings(templateNodeFilter, filter, JoinOperator.And);
 
             // This adds one cloned query per parent row, with ResultKeyComponent set to that row's
             // key so results can be matched back to it.
@@ -592,7 +592,7 @@ namespace SyviNia.Reports
         private QueryDefinition ConstructSuperQuery(AnalysisTemplateTreeNode templateNode, AnalysisNode parentAN, FieldValues parentANKeys, QueryEngine engine, Analysis analysis, out string filter, out int[] superKeyIndexes)
         {
             QueryDefinition queryDef = templateNode.QueryDef;
-            string templateNodeFilter = FunctionParser.AddFiltersStrings(templateNode.GetFilterExpression(), GetImplicitFilters(templateNode));
+            string templateNodeFilter = FunctionParser.AddFiltersStrings(templateNode.GetFilterExpression(), GetImplicitFilters(templateNode), JoinOperator.And);
             string upperFilter = "";
             string filterExpression;
             string[] keyNames = parentAN.Element.DataTable.Definition.GetKeyExpressions();
@@ -612,9 +612,9 @@ namespace SyviNia.Reports
                 DictionaryEntry entry = (DictionaryEntry)iter.Current;
                 AnalysisNode grandparentEl = (AnalysisNode)entry.Value;
                 Types keyTypes = GetKeyTypes(grandparentEl.Element.DataTable);
-                upperFilter = FunctionParser.AddFiltersStrings(parentAncestorTemplateNode.GetFilterExpression((FieldValues)((object[])parentANKeys.Values)[i - 1], keyTypes), upperFilter);
+                upperFilter = FunctionParser.AddFiltersStrings(parentAncestorTemplateNode.GetFilterExpression((FieldValues)((object[])parentANKeys.Values)[i - 1], keyTypes), upperFilter, JoinOperator.And);
             }
-            filterExpression = FunctionParser.AddFiltersStrings(templateNodeFilter, upperFilter);
+            filterExpression = FunctionParser.AddFiltersStrings(templateNodeFilter, upperFilter, JoinOperator.And);
 
             // Values are collected per key column, one entry per parent row. Duplicates are kept.
             foreach (DataRow parentRow in parentAN.Element.DataTable.Rows)
@@ -673,7 +673,7 @@ namespace SyviNia.Reports
             engine.Queries.Add(qd);
 
             // Returned separately from the query's own key filter. The caller combines the two.
-            filter = FunctionParser.AddFiltersStrings(templateNodeFilter, upperFilter);
+            filter = FunctionParser.AddFiltersStrings(templateNodeFilter, upperFilter, JoinOperator.And);
             return qd;
         }
 
@@ -703,7 +703,7 @@ namespace SyviNia.Reports
         {
             hyperPath = new HyperqueryPath();
             QueryDefinition queryDef = templateNode.QueryDef;
-            string templateNodeFilter = FunctionParser.AddFiltersStrings(templateNode.GetFilterExpression(), GetImplicitFilters(templateNode));
+            string templateNodeFilter = FunctionParser.AddFiltersStrings(templateNode.GetFilterExpression(), GetImplicitFilters(templateNode), JoinOperator.And);
             string upperFilter = "";
 
             // Get key expressions, display names for all ancestors
@@ -778,10 +778,10 @@ namespace SyviNia.Reports
                     // this ancestor.
                     if (filterElmts.Length > 0)
                         filterElmts.Length -= 4;
-                    upperFilter = FunctionParser.AddFiltersStrings(filterElmts.ToString(), upperFilter);
+                    upperFilter = FunctionParser.AddFiltersStrings(filterElmts.ToString(), upperFilter, JoinOperator.And);
                 }
             }
-            string filterExpression = FunctionParser.AddFiltersStrings(templateNodeFilter, upperFilter);
+            string filterExpression = FunctionParser.AddFiltersStrings(templateNodeFilter, upperFilter, JoinOperator.And);
             QueryDefinition qd = (QueryDefinition)queryDef.Clone();
             qd.Having = null; // otherwise discriminator will be the query basis
             int iter = 0;
@@ -821,7 +821,7 @@ namespace SyviNia.Reports
         public override string GetAction()
         {
             // Shown one-based, so the first node reads as 1 of nodeCount.
-            return Localizer.GetFormat("DefaultAnalysisProcessor.NodeXofY", nodePosition + 1, nodeCount);
+            return Strings.Localizer.GetFormat("DefaultAnalysisProcessor.NodeXofY", nodePosition + 1, nodeCount);
         }
     }
 }

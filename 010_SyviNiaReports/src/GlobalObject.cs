@@ -4,7 +4,6 @@ using System.Collections.Specialized;
 using System.Reflection;
 using SyviNia.Common;
 using SyviNia.Common.Queries;
-using SyviNia.Common.Charts;
 using SyviNia.Charts;
 using SyviNia.Loader.Formats.Schemas;
 using SyviNia.Library;
@@ -225,7 +224,7 @@ namespace SyviNia.Reports
 					// first.
 					isKeyColumn = orderColumn.Grouped;
 					QueryOrderDirection orderDirection =
-						isKeyColumn ? QueryOrderDirection.ASCENDING : QueryOrderDirection.DESCENDING;
+						isKeyColumn ? QueryOrderDirection.Ascending : QueryOrderDirection.Descending;
 					queryDef.Order = new QueryOrder(level.OrderColumn, orderDirection );
 				}
 				newNode = new AnalysisTemplateTreeNode( parentNode, level.Display, queryDef, level.HitFilter );
@@ -656,25 +655,25 @@ namespace SyviNia.Reports
 			string result = "";
 			switch( aggregateType )
 			{
-				case Aggregate.AVG:
+				case Aggregate.Avg:
 					result = "Avg";
 					break;
-				case Aggregate.COUNT:
+				case Aggregate.Count:
 					result = "Count";
 					break;
-				case Aggregate.COUNT_DISTINCT:
+				case Aggregate.CountDistinct:
 					result = "CountDist";
 					break;
-				case Aggregate.MAX:
+				case Aggregate.Max:
 					result = "Max";
 					break;
-				case Aggregate.MIN:
+				case Aggregate.Min:
 					result = "Min";
 					break;
-				case Aggregate.NONE:
+				case Aggregate.None:
 					result = "KEY";
 					break;
-				case Aggregate.SUM:
+				case Aggregate.Sum:
 					result = "Sum";
 					break;
 				// An aggregate not listed here yields an empty string.
@@ -889,10 +888,10 @@ namespace SyviNia.Reports
 			// Only aggregates whose partial results combine into a correct total are allowed:
 			// counts and sums add, and min and max take the extreme. An average or a distinct
 			// count cannot be rebuilt from per-table values, so they are rejected.
-			if( aggregate == SyviNia.Common.Queries.Aggregate.COUNT ||
-				aggregate == SyviNia.Common.Queries.Aggregate.SUM ||
-				aggregate == SyviNia.Common.Queries.Aggregate.MIN ||
-				aggregate == SyviNia.Common.Queries.Aggregate.MAX )
+			if( aggregate == SyviNia.Common.Queries.Aggregate.Count ||
+				aggregate == SyviNia.Common.Queries.Aggregate.Sum ||
+				aggregate == SyviNia.Common.Queries.Aggregate.Min ||
+				aggregate == SyviNia.Common.Queries.Aggregate.Max )
 			{
 				this.aggregate = aggregate;
 			}

@@ -78,10 +78,11 @@ namespace SyviNia.Reports
 				// check for output QueryDataRow with key, create one if it doesn't exist
 				QueryDataRow drOut = QueryDataRow.Find(resultNode.Element.DataTable, keyValues);
 				bool newOutputRow = false;
+				DataRow newRow = null;
 				
 				if(drOut==null)
 				{
-					drOut = QueryDataRow.Create(resultNode.Element.DataTable.NewRow());
+					drOut = QueryDataRow.Create(newRow = resultNode.Element.DataTable.NewRow());
 					newOutputRow = true;
 					for(int iKeyField=0; iKeyField<keyFieldCount; iKeyField++)
 						drOut[iKeyField] = keyValues[iKeyField];
@@ -115,16 +116,14 @@ namespace SyviNia.Reports
 							{
 								// Integer Add and Count are unchecked, so large totals wrap around
 								// instead of throwing.
-								case Aggregate.Add:
+								case Aggregate.Sum:
 									value = baseValue + (int)drIn[col];
 									break;
 								case Aggregate.Min:
-									// Aggregate.Min calls Math.Max and Aggregate.Max calls
-									// Math.Min. Any change here alters existing report results.
-									value = Math.Max((int)drIn[col], baseValue);
+									value = Math.Min((int)drIn[col], baseValue);
 									break;
 								case Aggregate.Max:
-									value = Math.Min((int)drIn[col], baseValue);
+									value = Math.Max((int)drIn[col], baseValue);
 									break;
 								case Aggregate.Count:
 									value = baseValue + (int)drIn[col];
@@ -149,14 +148,14 @@ namespace SyviNia.Reports
 							value =	(long)drOut[iKField];
 							switch(aggregate)
 							{
-								case Aggregate.Add:
+								case Aggregate.Sum:
 									value += (long)drIn[col];
 									break;
 								case Aggregate.Min:
-									value = Math.Max((long)drIn[col], value);
+									value = Math.Min((long)drIn[col], value);
 									break;
 								case Aggregate.Max:
-									value = Math.Min((long)drIn[col], value);
+									value = Math.Max((long)drIn[col], value);
 									break;
 								case Aggregate.Count:
 									value += (long)drIn[col];
@@ -180,7 +179,7 @@ namespace SyviNia.Reports
 							value 		= 	(TimeSpan)drOut[iKField];
 							switch(aggregate)
 							{
-								case Aggregate.Add:
+								case Aggregate.Sum:
 									value 	+= 	(TimeSpan)drIn[col];
 									break;
 								case Aggregate.Count:
@@ -196,7 +195,7 @@ namespace SyviNia.Reports
 				// if this was a new output row, add it to the datatable
 				if(newOutputRow)
 				{
-					resultNode.Element.DataTable.Rows.Add(new object[]{drOut});
+					resultNode.Element.DataTable.Rows.Add(newRow);
 				}
 			}
 		}

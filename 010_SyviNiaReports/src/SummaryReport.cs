@@ -340,7 +340,7 @@ namespace SyviNia.Reports
 		public static SummaryReportMergedNode MergeForSRN(MergeInputs mergeInputs, SummaryReportTemplateTreeNode sourceSRTN)
 		{
 			SummaryReportMergedNode  srn;
-			SummaryReportNodeType	nodeType		= sourceSRTN.IsLeaf() ? SummaryReportNodeType.Detail : SummaryReportNodeType.DrillDown;
+			SummaryReportNodeType	nodeType		= sourceSRTN.IsLeaf() ? SummaryReportNodeType.Detail : SummaryReportNodeType.Drilldown;
 
 			// Main summary merge objects
 			MergedDataTable			mdt				 = new MergedDataTable();

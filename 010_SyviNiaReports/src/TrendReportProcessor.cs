@@ -83,7 +83,7 @@ namespace SyviNia.Reports
 						// The parameter expression is added last, so it is always the final
 						// column. The split below relies on this.
 						q.Columns.Add(new Column(trs.ParameterisedSettings.Expression,
-							"ParameterisedValue", Aggregate.GroupBy));
+							"ParameterisedValue", Aggregate.None));
 					}
 
 					queryEngine.Queries.Add(q);
@@ -247,7 +247,7 @@ namespace SyviNia.Reports
 					// Remove having from q (first, to save our backup)
 					q.Having = null;
 					q.Columns.Add(new Column(parameterised.Expression,
-						"ParameterisedValue", Aggregate.GroupBy));
+						"ParameterisedValue", Aggregate.None));
 				}
 				queryEngine.Queries.Add(q);
 			}

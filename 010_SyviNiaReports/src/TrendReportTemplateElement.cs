@@ -408,7 +408,7 @@ namespace SyviNia.Reports
 			}
 
 			// add all of the other fields that are summable or a timespan
-			MemberList members = Member.GetMembers(this.schema);
+			Member[] members = Member.GetMembers(this.schema);
 			foreach (Member m in members)
 			{
 				if (!m.IsHidden)

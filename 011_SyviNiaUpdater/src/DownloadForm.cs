@@ -4,6 +4,7 @@ namespace SyviNia.Updater
     using System.ComponentModel;
     using System.Drawing;
     using System.Net;
+    using System.Threading;
     using System.Windows.Forms;
     using SyviNia.Library;
     using SyviNia.Updater.UpdaterWebService;
@@ -57,7 +58,12 @@ namespace SyviNia.Updater
             client = WebAccess.GetClient();
             client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(client_DownloadProgressChanged);
             client.DownloadFileCompleted += new AsyncCompletedEventHandler(client_DownloadFileCompleted);
+            // the events then come on pool threads and are passed on to this window: under Mono the WinForms context
+            // would post them to the first thread of the process that used it, which may not be this window's
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
             client.DownloadFileAsync(new Uri(file.URL), outputFile);
+            SynchronizationContext.SetSynchronizationContext(context);
         }
 
         private void client_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
@@ -72,7 +78,6 @@ namespace SyviNia.Updater
 
         private void client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            // the events come on the thread of the caller's synchronization context, which may not be this window's
             if (InvokeRequired)
             {
                 BeginInvoke(new AsyncCompletedEventHandler(client_DownloadFileCompleted), sender, e);

@@ -7,7 +7,7 @@ using System.Web.UI.WebControls;
 using SyviNia.Common;
 using SyviNia.Controls;
 using SyviNia.Vantage.WebModule.Code;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 
 namespace SyviNia.Vantage.WebModule
 {
@@ -109,9 +109,9 @@ namespace SyviNia.Vantage.WebModule
             if ((LoginInfo)Session["Login"] != null)
             {
                 NavLink(VantageWeb.Localize("Tabs.Home"), "/Welcome.aspx", "home");
-                NavLink(VantageWeb.Localize("Tabs.Reports"), "/Reports/", "charts", "Report.View");
-                NavLink(VantageWeb.Localize("Tabs.DynamicReports"), "/DynamicReports/", "pie_chart", "Dynamic Report.View");
-                NavLink(VantageWeb.Localize("Tabs.Analysis"), "/Analysis/", "eye_open", "Analysis.View");
+                NavLink(VantageWeb.Localize("Tabs.Reports"), "/Reports/", "charts", "Report");
+                NavLink(VantageWeb.Localize("Tabs.DynamicReports"), "/DynamicReports/", "pie_chart", "Dynamic Report");
+                NavLink(VantageWeb.Localize("Tabs.Analysis"), "/Analysis/", "eye_open", "Analysis");
                 NavLink(VantageWeb.Localize("Tabs.Options"), "/Options/", "cogwheel", "Options");
             }
         }

@@ -6,7 +6,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using SyviNia.Common;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Library;
 using SyviNia.Vantage.WebModule.Code;
 

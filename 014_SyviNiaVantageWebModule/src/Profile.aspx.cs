@@ -3,7 +3,7 @@ using System.Web.UI.WebControls;
 
 using System.Text;
 using SyviNia.Common;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Vantage.WebModule.Code;
 
 namespace SyviNia.Vantage.WebModule

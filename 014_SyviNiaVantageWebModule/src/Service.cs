@@ -7,10 +7,9 @@ using System.Web.Services;
 using System.Xml.Serialization;
 
 using SyviNia.Common;
-using SyviNia.Common.Configuration;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Library;
-using SyviNia.Library.Sizing;
+using static SyviNia.Library.Sizing;
 using SyviNia.Reports;
 
 using SyviNia.Vantage.WebModule.Code;

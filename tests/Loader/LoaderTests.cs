@@ -139,6 +139,22 @@ namespace SyviNia.Tests.Loader
         }
 
         [Fact]
+        public void FortinetKeyValueLineIsParsed()
+        {
+            List<BaseSchema> records = DetectAndLoad(FileInput("Fortinet", "fortinet_traffic.log"), typeof(FortinetSyslogFormat));
+
+            FortinetTrafficSchema traffic = Assert.IsType<FortinetTrafficSchema>(Assert.Single(records));
+            Assert.Equal(new DateTime(2024, 3, 5, 10, 15, 1), traffic.DateTime);
+            Assert.Equal(new IPEndPoint(IPAddress.Parse("192.168.1.20"), 51000), traffic.SourceIPPort);
+            Assert.Equal(new IPEndPoint(IPAddress.Parse("93.184.216.34"), 443), traffic.DestinationIPPort);
+            Assert.Equal("alice", traffic.User);
+            Assert.Equal("HTTPS", traffic.Service);
+            Assert.Equal("accept", traffic.Action);
+            Assert.Equal(1200, traffic.BytesSent);
+            Assert.Equal(5400, traffic.BytesReceived);
+        }
+
+        [Fact]
         public void ZipEntriesBecomeInputsThatLoad()
         {
             InputContainer folder = new InputContainer();

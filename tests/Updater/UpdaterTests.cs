@@ -117,11 +117,7 @@ namespace SyviNia.Tests.Updater
             clicker.Start();
 
             Assert.True(updater.CheckForNew(true), updater.LastError);
-            // Mono's WinForms context posts to the thread that first used it, another test's: the download's events go to the thread pool here.
-            SynchronizationContext testContext = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
             bool installed = updater.ShowUpdate();
-            SynchronizationContext.SetSynchronizationContext(testContext);
             clicker.Stop();
 
             Assert.Null(unexpected);

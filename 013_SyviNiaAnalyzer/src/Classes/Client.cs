@@ -10,7 +10,7 @@ using System.Security.Cryptography.X509Certificates;
 using SyviNia.Library;
 using SyviNia.Common;
 using System.Timers;
-using SyviNia.Library.WebAccess;
+using static SyviNia.Library.WebAccess;
 using SyviNia.Updater;
 using SyviNia.Analyzer.VantageWebModule;
 

@@ -5,7 +5,7 @@ using System.Diagnostics;
 
 using ICSharpCode.SharpZipLib.Zip;
 using SyviNia.Common;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Library;
 using SyviNia.Reports;
 using SyviNia.Analyzer.VantageWebModule;

@@ -2,7 +2,7 @@ using System;
 using SyviNia.Analyzer.VantageWebModule;
 using SyviNia.Library;
 using System.Security.Cryptography.X509Certificates;
-using SyviNia.Library.Sizing;
+using static SyviNia.Library.Sizing;
 using System.Security.Authentication;
 using System.Net.Security;
 

@@ -1,6 +1,6 @@
 using System;
 using SyviNia.Analyzer.VantageWebModule;
-using SyviNia.Library.Sizing;
+using static SyviNia.Library.Sizing;
 using System.Diagnostics;
 using System.Threading;
 

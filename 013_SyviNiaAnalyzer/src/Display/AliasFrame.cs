@@ -7,7 +7,7 @@ using SyviNia.Common;
 using SyviNia.Common.Display;
 using SyviNia.Controls;
 using SyviNia.Library;
-using SyviNia.Library.EyeCandy;
+using static SyviNia.Library.EyeCandy;
 using System.Drawing;
 
 namespace SyviNia.Analyzer.Display

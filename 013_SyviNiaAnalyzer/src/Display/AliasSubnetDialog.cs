@@ -8,7 +8,6 @@ using System.Net;
 using System.Net.Sockets;
 
 using SyviNia.Library;
-using SyviNia.Library.Display;
 using SyviNia.Controls;
 using SyviNia.Common.Display;
 

@@ -9,7 +9,6 @@ using System.ComponentModel.Design;
 using SyviNia.Common;
 using SyviNia.Controls;
 using SyviNia.Library;
-using SyviNia.Library.Utils;
 
 namespace SyviNia.Analyzer.Display {
   public delegate void ButtonViewNeedDataEventHandler(object sender, ButtonViewNeedDataEventArgs e);

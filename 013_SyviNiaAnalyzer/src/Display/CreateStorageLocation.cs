@@ -6,8 +6,6 @@ using SyviNia.Common;
 using SyviNia.Common.Display;
 using SyviNia.Controls;
 using SyviNia.Library;
-using SyviNia.Library.Common;
-using SyviNia.Library.Exceptions;
 
 
 namespace SyviNia.Analyzer.Display

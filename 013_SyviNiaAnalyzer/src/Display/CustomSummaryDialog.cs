@@ -8,10 +8,6 @@ using SyviNia.Common.Display;
 using SyviNia.Common.Queries;
 using SyviNia.Controls;
 using SyviNia.Library;
-using SyviNia.Library.Components;
-using SyviNia.Library.Windows;
-using SyviNia.Library.Common;
-using SyviNia.Library.Exceptions;
 
 
 namespace SyviNia.Analyzer.Display

@@ -8,13 +8,12 @@ using System.Windows.Forms;
 
 using SyviNia.Analyzer.Properties;
 using SyviNia.Common;
-using SyviNia.Common.Db;
 using SyviNia.Common.Display;
 using SyviNia.Common.Queries;
 using SyviNia.Controls;
 using SyviNia.Database;
 using SyviNia.Library;
-using SyviNia.Library.EyeCandy;
+using static SyviNia.Library.EyeCandy;
 using SyviNia.Loader;
 using SyviNia.Reports;
 using SyviNia.Updater;

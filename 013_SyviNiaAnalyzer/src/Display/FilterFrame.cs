@@ -7,7 +7,7 @@ namespace SyviNia.Analyzer.Display
 	using SyviNia.Common;
 	using SyviNia.Controls;
 	using SyviNia.Library;
-	using SyviNia.Library.EyeCandy;
+	using static SyviNia.Library.EyeCandy;
 	using SyviNia.Common.Display;
 
 	/// <summary>

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using SyviNia.Analyzer.Resources;
 using SyviNia.Common;
-using SyviNia.Common.Devices;
 using SyviNia.Common.Display;
 using SyviNia.Common.Queries;
 using SyviNia.Library;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using SyviNia.Library;
 using SyviNia.Controls;
 using SyviNia.Common;
-using SyviNia.Common.Collections;
 using SyviNia.Common.Display;
 using SyviNia.Common.Ldap;
 using SyviNia.Common.Ldap.Display;

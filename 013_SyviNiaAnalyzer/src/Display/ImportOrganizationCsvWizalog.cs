@@ -1,6 +1,6 @@
 using System;
 using SyviNia.Analyzer.Classes.Tasks;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 
 namespace SyviNia.Analyzer.Display
 {

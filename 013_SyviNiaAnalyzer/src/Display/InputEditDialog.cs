@@ -7,15 +7,10 @@ using System.ComponentModel;
 
 using SyviNia.Common.Display;
 using SyviNia.Loader.Inputs;
-using SyviNia.Loader.Xml;
 using SyviNia.Library;
-using SyviNia.Library.DB;
-using SyviNia.Analyzer.Runtime;
 using SyviNia.Common;
-using SyviNia.Loader.Resources.Strings;
-using SyviNia.Common.Network;
+using static SyviNia.Loader.Resources.Strings;
 using SyviNia.Loader.Display;
-using SyviNia.Common.Data;
 namespace SyviNia.Analyzer.Display
 {
     /// <summary>

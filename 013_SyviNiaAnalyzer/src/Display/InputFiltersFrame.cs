@@ -5,7 +5,6 @@ using System.Data.OleDb;
 using System.Drawing;
 using System.Windows.Forms;
 using SyviNia.Loader.Inputs;
-using SyviNia.Loader.Outputs;
 using SyviNia.Controls;
 
 namespace SyviNia.Analyzer.Display

@@ -13,10 +13,8 @@ using SyviNia.Common.Display;
 using SyviNia.Controls;
 using SyviNia.Database;
 using SyviNia.Library;
-using SyviNia.Library.Database;
 using SyviNia.Loader;
 using SyviNia.Loader.Inputs;
-using SyviNia.Loader.PacketLogic;
 
 namespace SyviNia.Analyzer.Display
 {

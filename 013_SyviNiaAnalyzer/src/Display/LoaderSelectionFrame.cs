@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using SyviNia.Common.Display;
 using SyviNia.Loader;
-using SyviNia.Types;
 
 namespace SyviNia.Analyzer.Display {
 	/// <summary>

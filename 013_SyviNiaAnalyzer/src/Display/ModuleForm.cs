@@ -5,8 +5,6 @@ using SyviNia.Common;
 using SyviNia.Common.Display;
 using SyviNia.Loader;
 using SyviNia.Library;
-using SyviNia.Types;
-using SyviNia.Update;
 
 namespace SyviNia.Analyzer.Display {
 	/// <summary>

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using SyviNia.Analyzer.Classes.Tasks;
 using SyviNia.Common;
 using SyviNia.Common.Display;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 
 namespace SyviNia.Analyzer.Display
 {

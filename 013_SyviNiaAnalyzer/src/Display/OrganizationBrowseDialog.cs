@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using SyviNia.Analyzer.Classes.Modules;
 using SyviNia.Common;
 using SyviNia.Common.Display;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Controls;
 
 namespace SyviNia.Analyzer.Display

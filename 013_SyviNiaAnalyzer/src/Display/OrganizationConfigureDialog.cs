@@ -1,8 +1,8 @@
 using SyviNia.Common;
 using SyviNia.Common.Display;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Controls;
-using SyviNia.Controls.TreeView;
+using static SyviNia.Controls.TreeView;
 using SyviNia.Library;
 using System;
 using System.Collections.Generic;

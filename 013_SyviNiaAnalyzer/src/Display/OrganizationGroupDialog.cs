@@ -3,7 +3,7 @@
 using System;
 using System.Collections.Generic;
 
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Controls;
 
 using System.ComponentModel;

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 
 using SyviNia.Common.Display;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 
 namespace SyviNia.Analyzer.Display
 {

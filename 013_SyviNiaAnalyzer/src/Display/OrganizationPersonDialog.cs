@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using SyviNia.Common.Display;
 using System.Drawing;
 using SyviNia.Analyzer.Properties;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 
 namespace SyviNia.Analyzer.Display
 {

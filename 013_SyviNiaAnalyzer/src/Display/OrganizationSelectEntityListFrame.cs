@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using SyviNia.Common;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Common.Display;
 using SyviNia.Library;
 using SyviNia.Controls;

@@ -10,8 +10,7 @@ using SyviNia.Common.Display;
 using SyviNia.Common.Queries;
 using SyviNia.Controls;
 using SyviNia.Database;
-using SyviNia.Library.EyeCandy;
-using SyviNia.Library.Humanization;
+using static SyviNia.Library.EyeCandy;
 using SyviNia.Loader;
 
 namespace SyviNia.Analyzer.Display

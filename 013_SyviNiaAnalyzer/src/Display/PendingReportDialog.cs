@@ -9,12 +9,10 @@ using System.Windows.Forms;
 
 using SyviNia.Common;
 using SyviNia.Common.Display;
-using SyviNia.Common.Schema;
 using SyviNia.Controls;
 using SyviNia.Library;
 using SyviNia.Analyzer.Classes;
 using SyviNia.Analyzer.Classes.Tasks;
-using SyviNia.Analyzer.Forms;
 
 #endregion --- Using Directives ---
 

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using SyviNia.Common;
 using SyviNia.Common.Queries;
 using SyviNia.Controls;
-using SyviNia.Analyzer.Resources.Strings;
+using static SyviNia.Analyzer.Resources.Strings;
 
 namespace SyviNia.Analyzer.Display
 {

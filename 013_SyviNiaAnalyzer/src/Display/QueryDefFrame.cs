@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Text;
 using System.Windows.Forms;
 using SyviNia.Analyzer.Properties;
-using Analyzer;
 using SyviNia.Common;
 using SyviNia.Common.Display;
 using SyviNia.Common.Queries;

@@ -3,20 +3,9 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using SyviNia.Common.Database;
 using SyviNia.Common.Display;
-using SyviNia.Common.Drawing;
 using SyviNia.Common;
-using SyviNia.Analyzer.Task.Scheduling ;
-using SyviNia.Analyzer.Loader;
-using SyviNia.Analyzer.Library;
 using SyviNia.Analyzer.Resources;
-using SyviNia.Analyzer.Reports;
-using SyviNia.Analyzer.Controls;
-using SyviNia.Analyzer.Filters;
-using GridColumn = SyviNia.Analyzer.Controls.GridColumn;
-using GridColumnCollection = SyviNia.Analyzer.Controls.GridColumnCollection;
-using Grids=SyviNia.Analyzer.Controls;
 
 namespace SyviNia.Analyzer.Display
 {

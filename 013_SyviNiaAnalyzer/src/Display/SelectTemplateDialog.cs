@@ -3,12 +3,8 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms;
 using SyviNia.Common.Display;
-using SyviNia.Common.Remote.XmlSerializer;
-using SyviNia.Common.Remote.XmlSerializer.Serialization;
 using SyviNia.Analyzer;
-using SyviNia.Analyzer.Task;
 using SyviNia.Common;
-using XmlElementAttribute = SyviNia.Common.Remote.XmlSerializer.XmlElementAttribute;
 
 namespace SyviNia.Analyzer.Display
 {

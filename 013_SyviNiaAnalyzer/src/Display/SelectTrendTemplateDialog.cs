@@ -2,17 +2,9 @@ using System;
 using System.Drawing.Design;
 using System.Windows.Forms;
 using SyviNia.Common.Display;
-using SyviNia.Common.Remote.XmlSerializer;
-using SyviNia.Common.Remote.XmlSerializer.Serialization;
 using SyviNia.Analyzer;
-using SyviNia.Analyzer.Task;
 using SyviNia.Common;
 using SyviNia.Controls;
-using ComparisonReport = SyviNia.Analyzer.Reports.ComparisonReport;
-using AnalysisReport = SyviNia.Analyzer.Reports.AnalysisReport;
-using TrendReport = SyviNia.Analyzer.Reports.TrendReport;
-using XmlElementAttribute = SyviNia.Common.Remote.XmlSerializer.XmlElementAttribute;
-using SyviNia.Analyzer.Loader;
 using SyviNia.Analyzer.Resources;
 
 namespace SyviNia.Analyzer.Display

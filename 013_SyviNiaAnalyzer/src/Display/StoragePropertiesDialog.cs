@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows.Forms;
 using SyviNia.Library;
 using SyviNia.Database;
-using SyviNia.Common.Drawing;
 using SyviNia.Controls;
 using SyviNia.Analyzer.Classes.Tasks;
 using SyviNia.Analyzer.Display;

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using SyviNia.Common.Display;
-using SyviNia.Analyzer.Classes.Configuration;
 using SyviNia.Analyzer.Classes.Tasks;
 
 namespace SyviNia.Analyzer.Display

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using SyviNia.Library;
-using SyviNia.Library.EyeCandy;
+using static SyviNia.Library.EyeCandy;
 
 namespace SyviNia.Analyzer.Display
 {

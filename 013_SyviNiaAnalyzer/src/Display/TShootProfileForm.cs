@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 using SyviNia.Common.Display;
 using SyviNia.Controls;
-using SyviNia.Library.EyeCandy;
+using static SyviNia.Library.EyeCandy;
 
 namespace SyviNia.Analyzer.Display {
 

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using SyviNia.Common.Display;
-using SyviNia.Common.Runtime;
 using System.Security.Cryptography.X509Certificates;
 using SyviNia.Library;
 using SyviNia.Controls;

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using SyviNia.Common.Display;
-using SyviNia.Common.Runtime;
 using SyviNia.Controls;
 
 namespace SyviNia.Analyzer.Display

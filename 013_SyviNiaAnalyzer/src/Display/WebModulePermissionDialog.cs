@@ -1,12 +1,8 @@
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using SyviNia.Common.Language;
-using SyviNia.Common.Settings;
 using SyviNia.Common.Display;
 using SyviNia.Library;
-using SyviNia.Library.Organization;
-using SyviNia.Library.Organization.ADTree;
 using SyviNia.Controls;
 
 namespace SyviNia.Analyzer.Display

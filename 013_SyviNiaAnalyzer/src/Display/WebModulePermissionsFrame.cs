@@ -5,7 +5,7 @@ using SyviNia.Analyzer.Classes.Modules;
 using SyviNia.Analyzer.Classes.Tasks;
 using SyviNia.Common;
 using SyviNia.Common.Display;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Controls;
 using SyviNia.Library;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using SyviNia.Common.Display;
-using SyviNia.Analyzer.Database;
 using SyviNia.Analyzer.Classes.Tasks;
 
 namespace SyviNia.Analyzer.Display {

@@ -5,25 +5,10 @@ using System.Windows.Forms;
 using SyviNia.Common;
 using SyviNia.Common.Display;
 using SyviNia.Analyzer.Classes.Tasks;
-using SyviNia.Library.Events;
 using SyviNia.Reports;
 using SyviNia.Analyzer.Classes;
 using SyviNia.Database;
-using SyviNia.Database.Synchronization;
-using SyviNia.ServerUpdates;
-using SyviNia.Common.Organization;
-using SyviNia.Mechanisms.Clients.Email;
-using SyviNia.Common.Messaging.Messages;
-using SyviNia.Common.TaskSchedulerSyviNiaLayer;
-using SyviNia.Mechanisms.Clients.Web;
-using SyviNia.Common.WebModuleProxyLibrary;
-using SyviNia.Common.WebModuleClient;
-using SyviNia.Common.Display.Dialogs;
-using SyviNia.Database.Query;
-using SyviNia.Common.DataAccess.Sql;
-using SyviNia.Common.DataAccess;
-using SyviNia.Common.Messaging;
-using SyviNia.Common.WebModuleClient.Local;
+using static SyviNia.Common.Organization;
 
 namespace SyviNia.Analyzer.Display
 {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using SyviNia.Common;
 using SyviNia.Common.Display;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Loader;
 using SyviNia.Analyzer.Classes.Tasks;
 

@@ -9,7 +9,7 @@ using System.Management;
 
 using SyviNia.Common.Display;
 using SyviNia.Controls;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Analyzer.Classes.Tasks;
 
 namespace SyviNia.Analyzer.Display

@@ -4,10 +4,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using SyviNia.Common;
 using SyviNia.Common.Display;
-using SyviNia.Common.Interface;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Controls;
-using SyviNia.Library.EyeCandy;
+using static SyviNia.Library.EyeCandy;
 
 namespace SyviNia.Analyzer.Display
 {

@@ -5,7 +5,6 @@ using System.Drawing;
 using SyviNia.Controls;
 using SyviNia.Common;
 using SyviNia.Common.Display;
-using SyviNia.Common.Interface;
 using SyviNia.Library;
 using System.Security.Cryptography.X509Certificates;
 

@@ -17,6 +17,7 @@ namespace SyviNia.Vantage.WebModule.Analysis
     using SyviNia.Reports;
     using SyviNia.Vantage.WebModule.Code;
     using SyviNia.Vantage.WebModule.Controls;
+    using TreeNode = System.Web.UI.WebControls.TreeNode;
 
     /// <summary>
     /// Provides examination of a drillable analysis.

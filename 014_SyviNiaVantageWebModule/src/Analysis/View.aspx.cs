@@ -21,6 +21,7 @@ using SyviNia.Reports;
 using SyviNia.Vantage.WebModule;
 using SyviNia.Vantage.WebModule.Code;
 using SyviNia.Vantage.WebModule.Controls;
+using TreeNode = System.Web.UI.WebControls.TreeNode;
 
 namespace SyviNia.Vantage.WebModule.Analysis
 {

@@ -4,8 +4,6 @@
   using System.Data;
   using SyviNia.Common;
   using SyviNia.Library;
-  using SyviNia.Commercial;
-  using SyviNia.Common.Exceptions;
   using System.Xml.Serialization;
   using System.Data.Common;
   using SyviNia.Database;
@@ -13,6 +11,8 @@
 
 namespace SyviNia.Vantage.WebModule.Code
 {
+	using Analysis = SyviNia.Reports.Analysis;
+
 	public class AnalysisCollator : IReportCollator
 	{
 		public AnalysisCollator(WebReport[] entries, StoredAnalysisReport[] reports)

@@ -2,7 +2,7 @@ using System;
 using System.Web;
 using System.Security.Cryptography.X509Certificates;
 using System.Globalization;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using System.Net;
 using System.IO;
 using SyviNia.Library;
@@ -87,7 +87,7 @@ namespace SyviNia.Vantage.WebModule.Code
                     case AuthenticationMechanism.BuiltIn:
                         // The built-in admin account from settings is checked first and needs no
                         // organization entry.
-                        if (username == VantageWeb.Settings.Properties["AdminUser"] &&
+                        if (username == (string)VantageWeb.Settings.Properties["AdminUser"] &&
                             VantageWeb.Passwords.Validate(username, password, VantageWeb.Settings.Properties["AdminPass"]))
                         {
                             admin = true;
@@ -125,14 +125,14 @@ namespace SyviNia.Vantage.WebModule.Code
                             VantageWeb.Log(LogLevel.Debug, "Client certificate is present");
                             // An empty IpkiExtension setting means the name comes from a plain
                             // certificate field (IpkiField) instead of an extension.
-                            if (VantageWeb.Settings.Properties["IpkiExtension"] != "")
+                            if ((string)VantageWeb.Settings.Properties["IpkiExtension"] != "")
                             {
                                 VantageWeb.Log(LogLevel.Debug, "Reading username from extension '{0}'",
                                                VantageWeb.Settings.Properties["IpkiExtension"]);
                                 X509Certificate2 cert = new X509Certificate2(request.ClientCertificate.Certificate);
                                 X509Extension extension =
                                     cert.Extensions[VantageWeb.Settings.Properties["IpkiExtension"]];
-                                if (VantageWeb.Settings.Properties["IpkiExtensionField"] != "")
+                                if ((string)VantageWeb.Settings.Properties["IpkiExtensionField"] != "")
                                 {
                                     VantageWeb.Log(LogLevel.Debug, "Reading username from extension field '{0}'",
                                                    VantageWeb.Settings.Properties["IpkiExtensionField"]);
@@ -194,7 +194,7 @@ namespace SyviNia.Vantage.WebModule.Code
                     case AuthenticationMechanism.Ticket:
                         // Built-in admin credentials bypass the ticket service, so an admin can
                         // still sign in when it is unreachable.
-                        if (username != null && username == VantageWeb.Settings.Properties["AdminUser"] &&
+                        if (username != null && username == (string)VantageWeb.Settings.Properties["AdminUser"] &&
                             VantageWeb.Passwords.Validate(username, password, VantageWeb.Settings.Properties["AdminPass"]))
                         {
                             admin = true;

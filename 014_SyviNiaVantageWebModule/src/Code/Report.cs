@@ -4,7 +4,7 @@ using System.Linq;
 using System.Web;
 using SyviNia.Library; 
 using SyviNia.Common;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Common.Queries;
 using SyviNia.Reports;
 using SyviNia.Database;
@@ -461,12 +461,6 @@ namespace SyviNia.Vantage.WebModule.Code
 			
 			writer.WriteEndElement();
 		}
-	}
-	
-	public enum ReportType
-	{
-		Analysis,
-		Trend
 	}
 	
 	/// <summary>

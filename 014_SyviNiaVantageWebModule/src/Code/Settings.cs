@@ -1,10 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using SyviNia.Common;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Library;
-using SyviNia.Library.Sizing;
-using SyviNia.Library.WebAccess;
+using static SyviNia.Library.Sizing;
+using static SyviNia.Library.WebAccess;
 using System;
 using System.Xml;
 

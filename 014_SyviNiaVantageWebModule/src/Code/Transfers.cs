@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;
-using SyviNia.Commercial;
 using System.Net;
 using System.Threading;
 using System.IO;

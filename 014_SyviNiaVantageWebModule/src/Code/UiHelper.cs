@@ -1,7 +1,9 @@
 using System.Web.UI.WebControls;
-using SyviNia.Common.Organization;
+using SyviNia.Common;
+using static SyviNia.Common.Organization;
 using SyviNia.Library;
 using System.Collections.Generic;
+using TreeNode = System.Web.UI.WebControls.TreeNode;
 
 namespace SyviNia.Vantage.WebModule.Code
 {

@@ -12,12 +12,10 @@ using SyviNia.Charts;
 using SyviNia.Common;
 using SyviNia.Common.Queries;
 using SyviNia.Library;
-using SyviNia.Library.Sizing;
+using static SyviNia.Library.Sizing;
 using SyviNia.Loader;
 using SyviNia.Reports;
 using SyviNia.Vantage.WebModule.Controls;
-using SyviNia.Loader.Transfers;
-using SyviNia.Vantage.WebModule.Code.Tasks;
 using System.Diagnostics;
 
 namespace SyviNia.Vantage.WebModule.Code
@@ -838,7 +836,7 @@ namespace SyviNia.Vantage.WebModule.Code
             return true;
         }
 
-        public static bool EnsureAll(Page page, string permissionName, bool requireRegistration)
+        public static bool EnsureAll(Page page, string permissionName, bool requireRegistration = false)
         {
             if (requireRegistration == true && EnsureRegistration(page) == false)
                 return false;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Xml;
 using SyviNia.Library;
 using SyviNia.Common;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using System.IO;
 
 namespace SyviNia.Vantage.WebModule.Code

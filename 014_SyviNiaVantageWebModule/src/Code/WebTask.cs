@@ -1,5 +1,5 @@
 using System;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 
 namespace SyviNia.Vantage.WebModule.Code
 {

@@ -8,7 +8,7 @@ using System.Web.UI;
 using System.Web.Services;
 using System.Xml.Serialization;
 using SyviNia.Common;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Library;
 using SyviNia.Vantage.WebModule.Code;
 
@@ -325,7 +325,7 @@ function " + PartID("showfunc") + @"() {
 		private bool autoPostback = true;
 		
 		[Bindable(true), Category("Behavior"), DefaultValue(false), Localizable(true)]
-			[Description("Control will automatically cause a postback on change.")]
+			[System.ComponentModel.Description("Control will automatically cause a postback on change.")]
 		public bool AutoPostback 
 		{
 			get {

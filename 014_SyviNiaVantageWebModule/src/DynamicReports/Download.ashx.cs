@@ -5,7 +5,6 @@ using System.Web.Services;
 using SyviNia.Common;
 using SyviNia.Library;
 using SyviNia.Vantage.WebModule.Code;
-using SyviNia.Vantage.WebModule.WebAdministrator.Charts;
 
 namespace SyviNia.Vantage.WebModule.DynamicReports
 {

@@ -1,11 +1,6 @@
 using System;
 using System.Security.Principal;
 using System.Text;
-using SyviNia.Common.Database;
-using SyviNia.Common.Ontology;
-using SyviNia.Common.QueryLanguage;
-using SyviNia.Common.Security;
-using SyviNia.Common.Structure;
 using SyviNia.Vantage.WebModule.Code;
 using SyviNia.Vantage.WebModule.Controls;
 

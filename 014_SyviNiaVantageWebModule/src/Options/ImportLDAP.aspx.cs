@@ -3,7 +3,7 @@ using System.Data.SqlClient;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Vantage.WebModule.Code;
 
 namespace SyviNia.Vantage.WebModule.Options

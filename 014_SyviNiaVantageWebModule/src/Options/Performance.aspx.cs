@@ -1,5 +1,4 @@
 using System;
-using SyviNia.Common.Database;
 using SyviNia.Library;
 using SyviNia.Vantage.WebModule.Code;
 using SyviNia.Vantage.WebModule.Controls;

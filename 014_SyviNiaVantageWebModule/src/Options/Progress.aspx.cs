@@ -1,5 +1,4 @@
 using System;
-using SyviNia.Common.Invocation;
 using SyviNia.Library;
 using SyviNia.Vantage.WebModule.Code;
 

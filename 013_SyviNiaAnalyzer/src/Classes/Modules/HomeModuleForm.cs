@@ -11,12 +11,9 @@ using System.Globalization;
 
 using SyviNia.Common;
 using SyviNia.Library;
-using SyviNia.Library.System;
 using SyviNia.Loader;
 
 using SyviNia.Analyzer.Display;
-using SyviNia.Analyzer.Classes.Functionality;
-using SyviNia.Analyzer.Classes.ThreadedFunctionality;
 
 namespace SyviNia.Analyzer.Classes.Modules
 {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using SyviNia.Analyzer.Display;
 using SyviNia.Common;
 using SyviNia.Controls;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Library;
 using System.IO;
 using SyviNia.Analyzer.Classes.Tasks;

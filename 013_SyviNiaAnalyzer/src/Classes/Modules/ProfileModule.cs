@@ -9,9 +9,8 @@ using SyviNia.Analyzer.Display;
 using SyviNia.Common;
 using SyviNia.Controls;
 using SyviNia.Library;
-using SyviNia.Library.EyeCandy;
+using static SyviNia.Library.EyeCandy;
 using SyviNia.Loader;
-using Analyzer = SyviNia.Analyzer.Classes.Analyzer;
 
 namespace SyviNia.Analyzer.Classes.Modules
 {

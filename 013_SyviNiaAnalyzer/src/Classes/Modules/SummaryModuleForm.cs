@@ -20,7 +20,7 @@ using SyviNia.Controls;
 using SyviNia.Database;
 using SyviNia.Library;
 using SyviNia.Library.Documents;
-using SyviNia.Library.EyeCandy;
+using static SyviNia.Library.EyeCandy;
 using SyviNia.Reports;
 
 namespace SyviNia.Analyzer.Classes.Modules

@@ -1,4 +1,4 @@
-using SyviNia.Analyzer.Resources.Strings;
+using static SyviNia.Analyzer.Resources.Strings;
 using SyviNia.Common;
 using SyviNia.Common.Queries;
 

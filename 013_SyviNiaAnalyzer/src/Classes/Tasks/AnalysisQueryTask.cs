@@ -1,6 +1,6 @@
 using System;
 using System.Diagnostics;
-using SyviNia.Analyzer.Resources.Strings;
+using static SyviNia.Analyzer.Resources.Strings;
 using SyviNia.Common;
 using SyviNia.Common.Queries;
 using SyviNia.Database;

@@ -5,10 +5,7 @@ using SyviNia.Common;
 using SyviNia.Library;
 using SyviNia.Loader;
 using SyviNia.Loader.Inputs;
-using SyviNia.Loader.Filters;
 using SyviNia.Database;
-using SyviNia.Analyzer.Classes.Events;
-using SyviNia.Analyzer.Compatibility;
 
 
 namespace SyviNia.Analyzer.Classes.Tasks

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using SyviNia.Common.Ldap;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Library;
 
 namespace SyviNia.Analyzer.Classes.Tasks

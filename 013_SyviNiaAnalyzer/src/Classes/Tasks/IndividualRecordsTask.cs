@@ -7,7 +7,7 @@ using SyviNia.Database;
 using SyviNia.Library;
 
 using Type = System.Type;
-using SyviNia.Analyzer.Resources.Strings;
+using static SyviNia.Analyzer.Resources.Strings;
 
 namespace SyviNia.Analyzer.Classes.Tasks
 {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Xml.Serialization;
 
-using SyviNia.Analyzer.Configuration;
 using SyviNia.Analyzer.Resources;
 using SyviNia.Common;
 using SyviNia.Common.Queries;

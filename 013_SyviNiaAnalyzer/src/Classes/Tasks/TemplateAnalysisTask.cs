@@ -1,5 +1,5 @@
 using System;
-using SyviNia.Analyzer.Resources.Strings;
+using static SyviNia.Analyzer.Resources.Strings;
 using SyviNia.Common;
 using SyviNia.Common.Queries;
 using SyviNia.Reports;

@@ -4,8 +4,6 @@ using SyviNia.Library;
 using SyviNia.Loader;
 using SyviNia.Loader.Inputs;
 using SyviNia.Database;
-using SyviNia.Analyzer.Classes.Events;
-using SyviNia.Analyzer.Compatibility;
 
 
 namespace SyviNia.Analyzer.Classes.Tasks

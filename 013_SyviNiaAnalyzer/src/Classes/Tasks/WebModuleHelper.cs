@@ -1,7 +1,6 @@
 using System;
 using SyviNia.Common;
 using SyviNia.Library;
-using SyviNia.Library.Indexing;
 using SyviNia.Reports;
 using System.Text;
 

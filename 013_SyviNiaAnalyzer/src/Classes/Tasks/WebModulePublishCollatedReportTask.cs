@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.CodeDom.Compiler;
 using SyviNia.Controls;
 using SyviNia.Common;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Reports;
 using SyviNia.Library;
 using SyviNia.Analyzer.VantageWebModule;

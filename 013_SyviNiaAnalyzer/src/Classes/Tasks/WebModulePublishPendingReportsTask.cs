@@ -1,5 +1,5 @@
 using SyviNia.Analyzer.VantageWebModule;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 
 namespace SyviNia.Analyzer.Classes.Tasks
 {

@@ -7,7 +7,7 @@ using System.Xml;
 using System.Data;
 
 using SyviNia.Common;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Common.Queries;
 using SyviNia.Database;
 using SyviNia.Library;

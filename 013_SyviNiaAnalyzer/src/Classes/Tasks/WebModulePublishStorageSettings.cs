@@ -2,7 +2,7 @@
 using System;
 using System.Xml;
 using SyviNia.Common;
-using SyviNia.Common.Organization;
+using static SyviNia.Common.Organization;
 using SyviNia.Library;
 #endregion
 

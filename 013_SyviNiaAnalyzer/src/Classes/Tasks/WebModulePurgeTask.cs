@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.IO;
-using SyviNia.Analyzer.Database;
 using SyviNia.Common;
 using SyviNia.Database;
 using SyviNia.Loader;
