@@ -260,6 +260,17 @@ namespace SyviNia.Common
 		}
 
 		/// <summary>
+		/// The registration server's address. The badge's own address is never called: the setting
+		/// SYVINIA_REGISTRATION_URL (environment) or SyviNia.RegistrationUrl (appSettings) gives the
+		/// server, on this machine unless set otherwise.
+		/// </summary>
+		private static Uri RegistrationUri(BadgeInfo badge)
+		{
+			string url = Environment.GetEnvironmentVariable("SYVINIA_REGISTRATION_URL") ?? System.Configuration.ConfigurationManager.AppSettings["SyviNia.RegistrationUrl"];
+			return new Uri(url ?? "http://127.0.0.1:8733" + new Uri(badge.Properties.GetString("Registration.Url")).AbsolutePath);
+		}
+
+		/// <summary>
 		/// This method should be used if there's an unlock code in the RegistrationInfo
 		/// that you want to submit.
 		/// </summary>
@@ -270,7 +281,7 @@ namespace SyviNia.Common
 		/// </exception>
 		public static void RequestUnlock(BadgeInfo badge, RegistrationInfo info)
 		{
-			WebRequest web = PrepareRequest(BuildSubmitUrl(new Uri(badge.Properties.GetString("Registration.Url")), info, badge.Properties.GetInt32("ProductID"), badge.Version.ToString()));
+			WebRequest web = PrepareRequest(BuildSubmitUrl(RegistrationUri(badge), info, badge.Properties.GetInt32("ProductID"), badge.Version.ToString()));
 			try
 			{
 				WebResponse response = web.GetResponse();
@@ -317,7 +328,7 @@ namespace SyviNia.Common
 		/// </exception>
 		public static void VerifyUnlock(BadgeInfo badge, RegistrationInfo info)
 		{
-			WebRequest web = PrepareRequest(BuildUnlockUrl(new Uri(badge.Properties.GetString("Registration.Url")), info, badge.Properties.GetInt32("ProductID"), badge.Version.ToString()));
+			WebRequest web = PrepareRequest(BuildUnlockUrl(RegistrationUri(badge), info, badge.Properties.GetInt32("ProductID"), badge.Version.ToString()));
 			try
 			{
 				WebResponse response = web.GetResponse();
@@ -377,7 +388,7 @@ namespace SyviNia.Common
 		/// </exception>
 		public static void NotifyTrialRevert(BadgeInfo badge, RegistrationInfo info)
 		{
-			WebRequest web = PrepareRequest(BuildRevertUrl(new Uri(badge.Properties.GetString("Registration.Url")), info,	badge.Properties.GetInt32("ProductID"), badge.Version.ToString()));
+			WebRequest web = PrepareRequest(BuildRevertUrl(RegistrationUri(badge), info,	badge.Properties.GetInt32("ProductID"), badge.Version.ToString()));
 			NameValueCollection values = ParseResponse(GetResponseString(web.GetResponse()));
 			if(int.Parse(values["Status"]) != RegistrationResult.Success)
 				throw new RegistrationException(values["Details"], int.Parse(values["Status"]));

@@ -114,7 +114,7 @@ namespace SyviNia.Reports {
       int i = 0;
       Analysis returnValue = null;
       while ((returnValue == null) && (i<List.Count)) {
-        if (this[i].TemplateID == argTempalte.ID) {
+        if (this[i].TemplateID.Matches(argTempalte.ID)) {
           returnValue = this[i];
         }
         i++;

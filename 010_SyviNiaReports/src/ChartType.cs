@@ -7,6 +7,10 @@ namespace SyviNia.Reports
 		/// </summary>
 		Bar,
 		Pie,
-		HorizontalBar
+		HorizontalBar,
+		Auto,
+		Line,
+		Vertical = Bar,
+		Horizontal = HorizontalBar
 	}
 }

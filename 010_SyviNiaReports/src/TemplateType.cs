@@ -14,6 +14,11 @@ namespace SyviNia.Reports
 		Analysis,
 		Comparison,
 		Summary,
-		Trend
+		Trend,
+		Unknown,
+		Static,
+		AnalysisReport = Analysis,
+		ComparisonReport = Comparison,
+		TrendReport = Trend
 	}
 }

@@ -10,13 +10,14 @@ namespace SyviNia.Reports
 	public enum TrendTimeUnit : int
 	{
 		/// <summary>
-		/// The values run from coarsest to finest, 0 to 4, and the type is serializable. Reordering
+		/// The values run from coarsest to finest, 0 to 4 (Week, added later, is 5), and the type is serializable. Reordering
 		/// would change stored data.
 		/// </summary>
 		Year,
 		Month,
 		Day,
 		Hour,
-		Minute
+		Minute,
+		Week
 	}
 }

@@ -16,6 +16,7 @@ namespace SyviNia.Reports
 		/// </summary>
 		None,
 		Average,
-		Linear
+		Linear,
+		LinearBestFit = Linear
 	}
 }

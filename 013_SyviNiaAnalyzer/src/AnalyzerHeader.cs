@@ -114,7 +114,7 @@ namespace SyviNia.Analyzer
 						int width = element.MeasureWidth(g);
 						Rectangle rectangle = new Rectangle(x, origin.Y, width, height);
 						element.Paint(g, rectangle,
-							i == downElement ? ElementState.Depressed :
+							i == downElement ? ElementState.Down :
 							i == hoverElement ? ElementState.Hover :
 							ElementState.Normal);
 						if (orientation == AnalyzerElementOrientation.Bottom)

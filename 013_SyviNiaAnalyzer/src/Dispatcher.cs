@@ -4,6 +4,11 @@ using System.Collections.Generic;
 namespace SyviNia.Analyzer
 {
     /// <summary>
+    /// A listener of a dispatched event: the sender and the data given to Dispatch.
+    /// </summary>
+    public delegate void DispatcherDelegate(object sender, object data);
+
+    /// <summary>
     /// Maps each event name to its callbacks. Dispatch calls them synchronously, in the order they
     /// were registered.
     /// </summary>

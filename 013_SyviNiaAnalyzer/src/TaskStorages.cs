@@ -7,6 +7,7 @@ using System.Xml;
 using System.Diagnostics;
 using SyviNia.Database;
 using SyviNia.Library;
+using Task = SyviNia.Analyzer.Classes.Tasks.Task;
 
 namespace SyviNia.Analyzer
 {

@@ -154,7 +154,7 @@ namespace SyviNia.Vantage.WebModule
             {
                 if (VantageWeb.Registration.IsSubscriptionExpired)
                 {
-                    return String.Format(VantageWeb.Localize("Registration.SubscriptionExpired"), VantageWeb.Registration.Expiry);
+                    return String.Format(VantageWeb.Localize("Registration.SubscriptionExpired"), VantageWeb.Registration.Restricted);
                 }
                 else
                 {
@@ -162,11 +162,11 @@ namespace SyviNia.Vantage.WebModule
                     {
                         // Counted from today's date at midnight, so an expiry ten days out reads
                         // 10 however late it is today, and the notice appears only within 40 days.
-                        double Days = (VantageWeb.Registration.Expiry - DateTime.Now.Date).TotalDays;
+                        double Days = (VantageWeb.Registration.Restricted - DateTime.Now.Date).TotalDays;
 
                         if (Days <= 40)
                         {
-                            return String.Format("Subscription expires in {0:n0} days ({1:yyyy-MM-dd})", Days, VantageWeb.Registration.Expiry);
+                            return String.Format("Subscription expires in {0:n0} days ({1:yyyy-MM-dd})", Days, VantageWeb.Registration.Restricted);
                         }
                         else
                         {
@@ -201,7 +201,7 @@ namespace SyviNia.Vantage.WebModule
             // If no permission requested or given permission
             if (permissionName == null ||
                 Login.IsAdmin ||
-                VantageWeb.Permissions[VantageWeb.Organization, Login.User, permissionName] == PermissionMode.Instance)
+                VantageWeb.Permissions[VantageWeb.Organization, Login.User, permissionName] == PermissionMode.Allow)
             {
                 String BoldText = String.Format("<span class=\"glyphicons {0} glyphiconsnavbar\" aria-hidden=\"true\"></span> ", imagePath);
 

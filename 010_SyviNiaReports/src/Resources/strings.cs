@@ -133,6 +133,15 @@ namespace SyviNia.Reports.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Week.
+        /// </summary>
+        internal static string TrendReportTemplate_TimeUnit_Week {
+            get {
+                return ResourceManager.GetString("TrendReportTemplate.TimeUnit.Week", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Year.
         /// </summary>
         internal static string TrendReportTemplate_TimeUnit_Year {

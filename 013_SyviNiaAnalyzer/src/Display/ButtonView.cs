@@ -9,6 +9,7 @@ using System.ComponentModel.Design;
 using SyviNia.Common;
 using SyviNia.Controls;
 using SyviNia.Library;
+using View = SyviNia.Controls.View;
 
 namespace SyviNia.Analyzer.Display {
   public delegate void ButtonViewNeedDataEventHandler(object sender, ButtonViewNeedDataEventArgs e);

@@ -6,8 +6,6 @@ namespace SyviNia.Analyzer.Display
 	using System.Windows.Forms;
 
 	using SyviNia.Common;
-	using SyviNia.Common.Components;
-	using SyviNia.Common.Classes.Library;
 	using SyviNia.Common.Display;
 	using SyviNia.Library;
 	using SyviNia.Controls;

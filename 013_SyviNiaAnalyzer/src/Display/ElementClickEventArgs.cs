@@ -31,3 +31,21 @@ namespace SyviNia.Analyzer.Display
 		}
 	}
 }
+
+namespace SyviNia.Analyzer.Display
+{
+	/// <summary>
+	/// Handles a click on an element of the header bar.
+	/// </summary>
+	public delegate void ElementClickEventHandler(object sender, ElementClickEventArgs e);
+
+	/// <summary>
+	/// How a header element is drawn: at rest, under the mouse, or pressed.
+	/// </summary>
+	public enum ElementState
+	{
+		Normal,
+		Hover,
+		Down
+	}
+}

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 using static SyviNia.Common.Organization;
 using SyviNia.Controls;
+using Group = SyviNia.Common.Organization.Group;
 
 using System.ComponentModel;
 using System.Drawing;

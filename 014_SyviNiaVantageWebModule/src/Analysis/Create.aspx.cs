@@ -88,7 +88,7 @@ namespace SyviNia.Vantage.WebModule.Analysis
 
             Type type = XmlSupport.GetType(schemaBox.SelectedItem.Value);
 
-            CreateAnalysisTask task = new CreateAnalysisTask(login, type, startCalendar.SelectedDate, endCalendar.SelectedDate);
+            CreateAnalysisTask task = new CreateAnalysisTask(login, type, startCalendar.SelectedDate, endCalendar.SelectedDate, "");
             VantageWeb.TaskManager.QueueAndMonitor(Response, Session, task);
         }
     }

@@ -24,7 +24,7 @@ namespace SyviNia.Vantage.WebModule.Code
                 bool remove = false;
                 foreach (AnalysisPathFragment fragment in path.Fragments)
                 {
-                    remove |= fragment.Values != null && fragment.Values.Values.Length != 0 && fragment.Values.Values[0].Values.Length == 1 && fragment.ContainsKey(s.Expression);
+                    remove |= fragment.Values != null && fragment.Values.Values.Length != 0 && ((FieldValues)fragment.Values.Values[0]).Values.Length == 1 && fragment.ContainsKey(s.Expression);
                 }
                 if (remove)
                 {

@@ -262,7 +262,7 @@ namespace SyviNia.Vantage.WebModule.Code
 				target.Elements.Add(target, elements = new TrendReportElements());
 				for(int i = 0; i < template.Elements.Count; i++)
 				{
-					elements.Add(new TrendReportElement(null));
+					elements.Add(new TrendReportElement((QueryDataTable)null));
 				}
 			}
 

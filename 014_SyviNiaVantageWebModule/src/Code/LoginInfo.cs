@@ -88,7 +88,7 @@ namespace SyviNia.Vantage.WebModule.Code
                         // The built-in admin account from settings is checked first and needs no
                         // organization entry.
                         if (username == (string)VantageWeb.Settings.Properties["AdminUser"] &&
-                            VantageWeb.Passwords.Validate(username, password, VantageWeb.Settings.Properties["AdminPass"]))
+                            VantageWeb.Passwords.Validate(username, password, (string)VantageWeb.Settings.Properties["AdminPass"]))
                         {
                             admin = true;
                             alternateUsername = "Built-In Administrator";
@@ -131,7 +131,7 @@ namespace SyviNia.Vantage.WebModule.Code
                                                VantageWeb.Settings.Properties["IpkiExtension"]);
                                 X509Certificate2 cert = new X509Certificate2(request.ClientCertificate.Certificate);
                                 X509Extension extension =
-                                    cert.Extensions[VantageWeb.Settings.Properties["IpkiExtension"]];
+                                    cert.Extensions[(string)VantageWeb.Settings.Properties["IpkiExtension"]];
                                 if ((string)VantageWeb.Settings.Properties["IpkiExtensionField"] != "")
                                 {
                                     VantageWeb.Log(LogLevel.Debug, "Reading username from extension field '{0}'",
@@ -164,7 +164,7 @@ namespace SyviNia.Vantage.WebModule.Code
                             {
                                 VantageWeb.Log(LogLevel.Debug, "Reading username from certificate field '{0}'",
                                                VantageWeb.Settings.Properties["IpkiField"]);
-                                username = request.ClientCertificate[VantageWeb.Settings.Properties["IpkiField"]];
+                                username = request.ClientCertificate[(string)VantageWeb.Settings.Properties["IpkiField"]];
                             }
                             VantageWeb.Log(LogLevel.Debug, "Username extracted from certificate is {0}", username);
                             // Unlike the initial lookup, a certificate name that resolves to a
@@ -195,7 +195,7 @@ namespace SyviNia.Vantage.WebModule.Code
                         // Built-in admin credentials bypass the ticket service, so an admin can
                         // still sign in when it is unreachable.
                         if (username != null && username == (string)VantageWeb.Settings.Properties["AdminUser"] &&
-                            VantageWeb.Passwords.Validate(username, password, VantageWeb.Settings.Properties["AdminPass"]))
+                            VantageWeb.Passwords.Validate(username, password, (string)VantageWeb.Settings.Properties["AdminPass"]))
                         {
                             admin = true;
                             alternateUsername = "Built-In Administrator";

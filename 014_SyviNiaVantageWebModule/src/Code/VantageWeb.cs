@@ -747,7 +747,7 @@ namespace SyviNia.Vantage.WebModule.Code
                     }
                     else if ((member != null && (member.Type == typeof(float) || member.Type == typeof(double))))
                         e.Text = Convert.ToDouble(e.Value).ToString("n");
-                    else if (column.Aggregate == Aggregate.Count || column.Aggregate == Aggregate.DistinctCount || column.Aggregate == Aggregate.Sum)
+                    else if (column.Aggregate == Aggregate.Count || column.Aggregate == Aggregate.CountDistinct || column.Aggregate == Aggregate.Sum)
                         e.Text = Convert.ToInt64(e.Value).ToString("n0");
                     else if (member != null && member.Type.IsArray && e.Value is string[])
                         e.Text = new FieldValues((object[])(string[])e.Value).ToString();

@@ -143,7 +143,7 @@ namespace SyviNia.Vantage.WebModule.Code
 				}
 				task.Close();
 				// A task that was aborted but returned normally counts as Aborted, not Successful.
-				task.Result = task.Aborted ? WebTaskResult.Aborted : WebTaskResult.Successful;
+				task.Result = task.Aborted ? WebTaskResult.Interrupted : WebTaskResult.Success;
 				task.State = WebTaskState.Stopped;
 			}
 			catch (Exception ex)

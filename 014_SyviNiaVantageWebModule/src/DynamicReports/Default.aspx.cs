@@ -498,11 +498,11 @@ namespace SyviNia.Vantage.WebModule.DynamicReports
 				WebViewDataAdapter.Options options = WebViewDataAdapter.Options.None;
 				if (view is AnalysisReportView)
 				{
-					options |= WebViewDataAdapter.Options.AnalysisView;
+					options |= WebViewDataAdapter.Options.RankColumn;
 
 					if (!VantageWeb.HasPermission(login, "Identify Users"))
 					{
-						options |= WebViewDataAdapter.Options.Anonymise;
+						options |= WebViewDataAdapter.Options.ScrambleUser;
 					}
 				}
 

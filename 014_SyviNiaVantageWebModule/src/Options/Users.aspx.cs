@@ -77,18 +77,18 @@ namespace SyviNia.Vantage.WebModule.Options
         }
 
         /// <summary>
-        /// Maps a mode to a fixed slot in a three-element radio array: Explicit 0, Inherit 1, None
+        /// Maps a mode to a fixed slot in a three-element radio array: Allow 0, Inherit 1, Deny
         /// 2. Any other mode gives -1.
         /// </summary>
         private int RadioModeMapIndex(PermissionMode mode)
         {
             switch (mode)
             {
-                case PermissionMode.Explicit:
+                case PermissionMode.Allow:
                     return 0;
                 case PermissionMode.Inherit:
                     return 1;
-                case PermissionMode.None:
+                case PermissionMode.Deny:
                     return 2;
             }
             return -1;

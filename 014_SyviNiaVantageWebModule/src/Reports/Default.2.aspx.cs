@@ -956,7 +956,7 @@ namespace SyviNia.Vantage.WebModule.Reports {
 										temp = ( (TrendReportView)view ).ReportElement.Table.Definition;
 									}
 
-									Adapter = new WebViewDataAdapter( dataView, webTable, ( ( view is AnalysisReportView ? WebViewDataAdapter.Options.FurtherAnalysis : 0 ) | ( view is AnalysisReportView && !VantageWeb.HasPermission( login, "Identify Users" ) ? WebViewDataAdapter.Options.IdentifyUsers : 0 ) ), temp );
+									Adapter = new WebViewDataAdapter( dataView, webTable, ( ( view is AnalysisReportView ? WebViewDataAdapter.Options.RankColumn : 0 ) | ( view is AnalysisReportView && !VantageWeb.HasPermission( login, "Identify Users" ) ? WebViewDataAdapter.Options.ScrambleUser : 0 ) ), temp );
 
 									Adapter.WebView.AllowFurtherAnalysis = false;
 

@@ -71,7 +71,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 		{
 			// Only tasks that finished successfully update the module; failed or cancelled ones
 			// leave the view as it is.
-			if (e.Task.Result == TaskResult.Finished)
+			if (e.Task.Result == TaskResult.Success)
 			{
 				if (e.Task is ResolveIPsTask)
 					TaskCompleted((ResolveIPsTask)e.Task);

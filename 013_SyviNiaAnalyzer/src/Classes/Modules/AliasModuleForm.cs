@@ -4,9 +4,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 	using System.Drawing;
 	using System.Windows.Forms;
 	using SyviNia.Common;
-	using SyviNia.Analyzer.Classes.Actions;
 	using SyviNia.Analyzer.Classes.Tasks;
-	using SyviNia.Analyzer.Library.Tasks;
 	using SyviNia.Analyzer.Display;
 	using SyviNia.Controls;
 	using SyviNia.Library;

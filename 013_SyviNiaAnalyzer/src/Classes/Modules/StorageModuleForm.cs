@@ -23,18 +23,13 @@ namespace SyviNia.Analyzer.Classes.Modules
 	using SyviNia.Analyzer.Classes;
 	using SyviNia.Analyzer.Classes.Tasks;
 	using SyviNia.Analyzer.Display;
-	using SyviNia.Analyzer.Modules.Dialogs;
-	using SyviNia.Analyzer.Wizards;
 	using SyviNia.Charts;
 	using SyviNia.Common;
-	using SyviNia.Common.Logic;
 	using SyviNia.Common.Display;
-	using SyviNia.Common.Reporting;
 	using SyviNia.Controls;
 	using SyviNia.Database;
 	using SyviNia.Library;
 	using SyviNia.Loader;
-	using SyviNia.Loader.Logic;
 	using SyviNia.Reports;
 
 	public class StorageModuleForm : ModuleForm

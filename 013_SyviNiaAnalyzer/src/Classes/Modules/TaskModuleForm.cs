@@ -21,6 +21,7 @@ using SyviNia.Analyzer.Properties;
 using SyviNia.Controls;
 
 using SyviNia.Library;
+using Task = SyviNia.Analyzer.Classes.Tasks.Task;
 using System.ComponentModel;
 using System.IO;
 

@@ -8,11 +8,9 @@ namespace SyviNia.Analyzer.Classes.Tasks {
 	using SyviNia.Charts;
 
 	using SyviNia.Common;
-	using SyviNia.Common.Filters;
 	using SyviNia.Common.Queries;
 	using SyviNia.Library;
 	using SyviNia.Library.Documents;
-	using SyviNia.Library.CustomData;
 	using SyviNia.Reports;
 	using SyviNia.Analyzer.Resources;
 

@@ -7,8 +7,6 @@ namespace SyviNia.Analyzer.Classes.Tasks {
 	using System.Data;
 
 	using SyviNia.Common;
-	using SyviNia.Common.Schemas;
-	using SyviNia.Common.Filters;
 	using SyviNia.Common.Queries;
 	using SyviNia.Controls;
 	using SyviNia.Database;

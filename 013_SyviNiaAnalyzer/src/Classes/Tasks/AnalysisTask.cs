@@ -8,5 +8,13 @@ namespace SyviNia.Analyzer.Classes.Tasks
 	/// </summary>
 	public abstract class AnalysisTask : Task
 	{
+		/// <summary>
+		/// Analysis tasks are run once from the summary module and are never kept in a job, so they
+		/// are not copied.
+		/// </summary>
+		public override void Assign(Task source)
+		{
+			throw new System.NotSupportedException();
+		}
 	}
 }

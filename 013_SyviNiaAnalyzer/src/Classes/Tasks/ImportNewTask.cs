@@ -187,7 +187,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 		}
 		#endregion
 
-		public override void Assign(SyviNia.Common.Task source)
+		public override void Assign(Task source)
 		{
 			base.Assign(source);
 			ImportNewTask task = (ImportNewTask)source;

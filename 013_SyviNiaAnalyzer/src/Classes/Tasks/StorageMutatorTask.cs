@@ -44,6 +44,12 @@ namespace SyviNia.Analyzer.Classes.Tasks
 			}
 		}
 
+		public override void Assign(Task source)
+		{
+			this.storages = ((StorageMutatorTask)source).storages;
+			this.filter = ((StorageMutatorTask)source).filter;
+		}
+
 		public override void Open()
 		{
 		}

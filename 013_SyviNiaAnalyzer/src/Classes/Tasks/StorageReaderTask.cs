@@ -38,7 +38,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 
 		#endregion Progress		
 
-		public override void Assign(SyviNia.Common.Task source)
+		public override void Assign(Task source)
 		{
 		}
 

@@ -101,7 +101,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 					// A failure inside Process is kept; otherwise a Stop request during the run
 					// gives Cancelled.
 					if (result != TaskResult.Failed)
-						result = State == TaskState.Stopping ? TaskResult.Cancelled : TaskResult.Succeeded;
+						result = State == TaskState.Stopping ? TaskResult.Interrupted : TaskResult.Success;
 				}
 				catch (Exception e)
 				{

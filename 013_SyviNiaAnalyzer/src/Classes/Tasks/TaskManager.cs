@@ -145,7 +145,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                     // runs.
                     if (x >= tasks.Count)
                         continue;
-                    if (tasks[x].State == TaskState.Complete)
+                    if (tasks[x].State == TaskState.Stopped)
                     {
                         Task task = tasks[x];
                         try
@@ -197,7 +197,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                 // Runs on the calling thread and blocks it; the task never enters the list.
                 task.Execute();
                 PostExecute(task);
-                return task.Result == TaskResult.Completed;
+                return task.Result == TaskResult.Success;
             }
             else
             {
@@ -297,7 +297,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                     TaskFinish(this, new TaskEventArgs(task));
                     // Commit runs only when a TaskFinish handler is attached and the task
                     // completed.
-                    if (task.Result == TaskResult.Completed)
+                    if (task.Result == TaskResult.Success)
                         Analyzer.Commit();
                 }
             }

@@ -8,7 +8,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 {
 	public static class WebModuleHelper
 	{
-		public static VantageWebModule.Access ToWebModuleAccess(Organization.Access access)
+		public static VantageWebModule.Access ToWebModuleAccess(this Organization.Access access)
 		{
 			VantageWebModule.Access a = new SyviNia.Analyzer.VantageWebModule.Access();
 			a.Everybody = access.Everybody;

@@ -2,8 +2,11 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.IO;
+using System.Xml;
+using System.Collections.Generic;
 using SyviNia.Common;
 using SyviNia.Database;
+using SyviNia.Library;
 using SyviNia.Loader;
 
 namespace SyviNia.Analyzer.Classes.Tasks {
@@ -30,7 +33,7 @@ namespace SyviNia.Analyzer.Classes.Tasks {
 	/// purges nothing.
 	/// </summary>
 	public class WebModulePurgeSettings {
-		public int[] Servers;
+		public string[] Servers;
 		public WebModulePurgeMode Mode;
 		public DateTime AbsoluteLimit;
 		public int RelativeLimit;
@@ -40,7 +43,7 @@ namespace SyviNia.Analyzer.Classes.Tasks {
 		public bool PurgeStorages;
 
 		public WebModulePurgeSettings() {
-			Servers = new int[0];
+			Servers = new string[0];
 			Mode = WebModulePurgeMode.All;
 			AbsoluteLimit = DateTime.Now;
 			RelativeLimit = 1;
@@ -59,115 +62,140 @@ namespace SyviNia.Analyzer.Classes.Tasks {
 		}
 	}
 
-	public class WebModulePurgeTask : Task {
+	/// <summary>
+	/// Purges analyses, reports and storages older than the chosen limit from each selected web
+	/// module through its service's Purge methods.
+	/// </summary>
+	public class WebModulePurgeTask : Task, ISyviNiaXml {
 		WebModulePurgeSettings settings;
+		private WebModuleClient[] clients;
+		private string currentAction = "Preparing";
 
-		/// <summary>
-		/// The description is built once here; later changes to settings.Servers do not update it.
-		/// </summary>
-		public WebModulePurgeTask(WebModulePurgeSettings settings) {
-			this.settings = settings;
-			this.Description = settings.Description;
+		public WebModulePurgeTask() : this(new WebModulePurgeSettings()) {
 		}
 
-		public override void Run() {
-			AnalyzerDatabase database = null;
+		public WebModulePurgeTask(WebModulePurgeSettings settings) {
+			this.settings = settings;
+		}
 
-			// If the database cannot be opened, the failure is logged and no module is touched.
-			try {
-				database = AnalyzerDatabase.Current;
+		public WebModulePurgeTask(XmlReader reader) : this() {
+			Read(reader);
+		}
+
+		public WebModulePurgeSettings Settings {
+			get { return settings; }
+		}
+
+		public override string Name {
+			get { return "Purge Web Module"; }
+		}
+
+		public override string ImageName {
+			get { return "ModuleWebModule"; }
+		}
+
+		public override string CurrentAction {
+			get { return currentAction; }
+		}
+
+		public override bool IsConfigured {
+			get { return settings.Servers.Length > 0; }
+		}
+
+		public override bool IsOneShot {
+			get { return true; }
+		}
+
+		public override string Description(string caption) {
+			return settings.Description;
+		}
+
+		public override void Assign(Task source) {
+			WebModulePurgeSettings other = ((WebModulePurgeTask)source).settings;
+			settings = new WebModulePurgeSettings();
+			settings.Servers = (string[])other.Servers.Clone();
+			settings.Mode = other.Mode;
+			settings.AbsoluteLimit = other.AbsoluteLimit;
+			settings.RelativeLimit = other.RelativeLimit;
+			settings.RelativeUnit = other.RelativeUnit;
+			settings.PurgeAnalyses = other.PurgeAnalyses;
+			settings.PurgeReports = other.PurgeReports;
+			settings.PurgeStorages = other.PurgeStorages;
+		}
+
+		/// <summary>
+		/// Modules that cannot be found or reached are logged as warnings and skipped; the task
+		/// fails only when none connect.
+		/// </summary>
+		public override void Open() {
+			currentAction = "Preparing";
+
+			List<WebModuleClient> clients = new List<WebModuleClient>();
+			foreach (string server in settings.Servers) {
+				WebModuleClient client = Analyzer.WebModuleServers.Find(server);
+				if (client == null) {
+					Synopsis.Add(string.Format("Web Module '{0}' was not in the list of available Web Modules. Unable to purge.", server), SynopsisMessageType.Warning);
+					continue;
+				}
+
+				try {
+					if (!client.Connected)
+						client.Connect();
+					if (!client.Connected)
+						throw new WebModuleClientException("Unable to connect");
+					clients.Add(client);
+				}
+				catch (Exception e) {
+					System.Diagnostics.Trace.WriteLine(string.Format("Unable to log in to Web Module '{0}': {1}", server, e.ToString()));
+					Synopsis.Add(string.Format("Unable to log in to Web Module '{0}': {1}. Unable to purge.", server, e.Message), SynopsisMessageType.Warning);
+				}
 			}
-			catch (Exception e) {
-				Log.WriteFailure(e, "Connection to database failed.");
-				return;
-			}
 
-			Where where = new Where();
-			where.In("ID", settings.Servers);
+			this.clients = clients.ToArray();
 
-			// Each module is purged on its own. The condition is rebuilt per module so terms from
-			// the previous module never carry over.
-			foreach (AnalyzerWebModuleInfo info in database.FetchMultiple<AnalyzerWebModuleInfo>(where)) {
-				where = new Where();
+			if (this.clients.Length == 0)
+				throw new InvalidOperationException("Unable to connect to any Web Modules to purge.");
+		}
+
+		public override void Process() {
+			DateTime limit = PurgeLimit();
+
+			// Each module is purged on its own; the web module removes every item dated before
+			// the limit.
+			foreach (WebModuleClient client in clients) {
+				currentAction = string.Format("Purging web module '{0}'", client.Server);
 
 				if (settings.PurgeAnalyses) {
-					where.Clear();
-					where.Equal("WebModuleID", info.ID);
-					AddDate(where);
-					database.Provider.Delete("Analysis", where);
+					client.Service.PurgeAnalyses(limit);
 				}
 
 				if (settings.PurgeReports) {
-					where.Clear();
-					where.Equal("WebModuleID", info.ID);
-					AddDate(where);
-					database.Provider.Delete("Report", where);
+					client.Service.PurgeReports(limit);
 				}
 
 				if (settings.PurgeStorages) {
-					where.Clear();
-					where.Equal("WebModuleID", info.ID);
-					where.And();
-					where.Custom("TaskId IN (SELECT TaskId FROM Analysis WHERE WebModuleId == ?)", info.ID);
-					AddDate(where);
-					// File paths are read before the rows are deleted, because the rows are the
-					// only record of where the files are.
-					DataTable table = database.Provider.Fetch("Storage", new DatabaseColumnNames("FilePath"), where);
-					where.Clear();
-
-					foreach (DataRow row in table.Rows) {
-						string path = (string)row["FilePath"];
-
-						try {
-							File.Delete(path);
-						}
-						catch (Exception e) {
-							database.LogDatabaseMessage("WebModulePurge", "Purge of web module storages failed.", string.Format("Error deleting file: {0}\n\n", path) + e.ToString(), true);
-							continue;
-						}
-					}
-
-					where.Equal("WebModuleID", info.ID);
-					AddDate(where);
-					database.Provider.Delete(AnalyzerDatabase.StorageTable, where);
+					client.Service.PurgeStorages(limit);
 				}
 
-				// Log and status rows are removed only when all three data types are being purged.
-				if (settings.PurgeAnalyses && settings.PurgeReports && settings.PurgeStorages) {
-					where.Clear();
-					where.Equal("WebModuleID", info.ID);
-					AddDate(where);
-					database.Provider.Delete(AnalyzerDatabase.WebLogsTable, where);
-					// Both deletes use the same condition: this module plus the optional date
-					// term.
-					database.Provider.Delete(AnalyzerDatabase.WebStatusTable, where);
-				}
-
-				database.LogDatabaseMessage("WebModulePurge", string.Format("Web module \"{0}\" purged succesfully.", info.Name), null, false);
+				Synopsis.Add(string.Format("Web module \"{0}\" purged succesfully.", client.Server), SynopsisMessageType.Information);
 			}
+		}
 
-			database.Dispose();
+		public override void Close() {
+			clients = null;
 		}
 
 		/// <summary>
-		/// Appends the date term for the current mode, joined with And when the condition already
-		/// has terms. Example: Week with limit 2, run at 10:00 on the 15th, gives 10:00 on the 1st.
+		/// Gives the date before which items are purged for the current mode; All purges
+		/// everything. Example: Week with limit 2, run at 10:00 on the 15th, gives 10:00 on the 1st.
 		/// </summary>
-		private void AddDate(Where where) {
-			string field;
-			object value;
-
+		private DateTime PurgeLimit() {
 			switch (settings.Mode) {
 				case WebModulePurgeMode.All:
-					field = null;
-					value = null;
-					break;
+					return DateTime.MaxValue;
 				case WebModulePurgeMode.ByAgeAbsolute:
-					field = "DateTime";
-					value = settings.AbsoluteLimit;
-					break;
+					return settings.AbsoluteLimit;
 				case WebModulePurgeMode.ByAgeRelative: {
-					field = "DateTime";
 					DateTime time = DateTime.Now;
 
 					switch (settings.RelativeUnit) {
@@ -189,21 +217,49 @@ namespace SyviNia.Analyzer.Classes.Tasks {
 							break;
 					}
 
-					value = time;
-					break;
+					return time;
 				}
-				// An unknown mode leaves the condition unchanged.
+				// An unknown mode purges nothing.
 				default:
-					return;
+					return DateTime.MinValue;
+			}
+		}
+
+		public void Read(XmlReader reader) {
+			settings = new WebModulePurgeSettings();
+			if (reader.IsEmptyElement) {
+				reader.ReadStartElement("WebModulePurgeTask");
+				return;
 			}
 
-			if (field != null) {
-				if (where.Count > 0) {
-					where.And();
+			reader.ReadStartElement("WebModulePurgeTask");
+			while (reader.NodeType != XmlNodeType.EndElement) {
+				switch (reader.Name) {
+					case "Servers": settings.Servers = reader.ReadStringArray("Servers"); break;
+					case "Mode": settings.Mode = (WebModulePurgeMode)Enum.Parse(typeof(WebModulePurgeMode), reader.ReadElementString("Mode")); break;
+					case "AbsoluteLimit": settings.AbsoluteLimit = XmlConvert.ToDateTime(reader.ReadElementString("AbsoluteLimit"), XmlDateTimeSerializationMode.RoundtripKind); break;
+					case "RelativeLimit": settings.RelativeLimit = XmlConvert.ToInt32(reader.ReadElementString("RelativeLimit")); break;
+					case "RelativeUnit": settings.RelativeUnit = (WebModulePurgeRelativeUnit)Enum.Parse(typeof(WebModulePurgeRelativeUnit), reader.ReadElementString("RelativeUnit")); break;
+					case "PurgeAnalyses": settings.PurgeAnalyses = XmlConvert.ToBoolean(reader.ReadElementString("PurgeAnalyses")); break;
+					case "PurgeReports": settings.PurgeReports = XmlConvert.ToBoolean(reader.ReadElementString("PurgeReports")); break;
+					case "PurgeStorages": settings.PurgeStorages = XmlConvert.ToBoolean(reader.ReadElementString("PurgeStorages")); break;
+					default: reader.Skip(); break;
 				}
-
-				where.Greater(field, value);
 			}
+			reader.ReadEndElement();
+		}
+
+		public void Write(XmlWriter writer) {
+			writer.WriteStartElement("WebModulePurgeTask");
+			writer.WriteStringArray("Servers", settings.Servers);
+			writer.WriteElementString("Mode", settings.Mode.ToString());
+			writer.WriteElementString("AbsoluteLimit", XmlConvert.ToString(settings.AbsoluteLimit, XmlDateTimeSerializationMode.RoundtripKind));
+			writer.WriteElementString("RelativeLimit", XmlConvert.ToString(settings.RelativeLimit));
+			writer.WriteElementString("RelativeUnit", settings.RelativeUnit.ToString());
+			writer.WriteElementString("PurgeAnalyses", XmlConvert.ToString(settings.PurgeAnalyses));
+			writer.WriteElementString("PurgeReports", XmlConvert.ToString(settings.PurgeReports));
+			writer.WriteElementString("PurgeStorages", XmlConvert.ToString(settings.PurgeStorages));
+			writer.WriteEndElement();
 		}
 	}
 }
