@@ -688,6 +688,11 @@ namespace SyviNia.Common
             return (int)(value - System.DateTime.MinValue).TotalDays;
         }
 
+        public static int TotalWeeks(DateTime value)
+        {
+            return FilterUtils.TotalDays(value) / 7;
+        }
+
         public static int TotalHours(DateTime value)
         {
             return (int)(value - System.DateTime.MinValue).TotalHours;

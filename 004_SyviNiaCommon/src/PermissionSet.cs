@@ -70,6 +70,32 @@ namespace SyviNia.Common
 			return result;
 		}
 
+		/// <summary>
+		/// The mode that applies to the person: the person's own permissions, else those of the
+		/// person's group and then each parent group up to the root; the first that allows or
+		/// denies decides.
+		/// </summary>
+		public PermissionMode this[Organization organization, Organization.Person person, string permission]
+		{
+			get
+			{
+				if (person == null)
+					return PermissionMode.Inherit;
+				Permissions own;
+				PermissionMode mode = permissions.TryGetValue(person.Qualified, out own) ? own.Effective(permission) : PermissionMode.Inherit;
+				Organization.Group group = organization.ByGroupPath("/");
+				if (group != null && person.GroupPath != null)
+					group = group.ByPath(person.GroupPath);
+				for (; mode == PermissionMode.Inherit && group != null; group = group.Parent)
+				{
+					Permissions groupPermissions;
+					if (permissions.TryGetValue(group.Qualified, out groupPermissions))
+						mode = groupPermissions.Effective(permission);
+				}
+				return mode;
+			}
+		}
+
 		public Permissions ByEntity(Organization.Entity entity)
 		{
 			return ByQualified(entity.Qualified);

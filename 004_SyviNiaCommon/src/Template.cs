@@ -13,7 +13,7 @@ namespace SyviNia.Common
 	[Serializable]
 	public class TemplateID : ISyviNiaXml, ICloneable
 	{
-		private Guid family;
+		private string family;
 		private string displayName = "";
 		private string description = "";
 		private DateTime lastModified;
@@ -23,7 +23,7 @@ namespace SyviNia.Common
 		/// </summary>
 		public TemplateID(string displayName)
 		{
-			family = Guid.NewGuid();
+			family = Guid.NewGuid().ToString();
 			this.displayName = displayName ?? "";
 			lastModified = DateTime.Now;
 		}
@@ -33,11 +33,15 @@ namespace SyviNia.Common
 			Read(reader);
 		}
 
-		public Guid Family
+		public string Family
 		{
 			get
 			{
 				return family;
+			}
+			set
+			{
+				family = value;
 			}
 		}
 
@@ -100,7 +104,7 @@ namespace SyviNia.Common
 
 		public override int GetHashCode()
 		{
-			return family.GetHashCode() ^ lastModified.GetHashCode();
+			return (family ?? "").GetHashCode() ^ lastModified.GetHashCode();
 		}
 
 		public object Clone()
@@ -124,7 +128,7 @@ namespace SyviNia.Common
 			if (reader.Name != "templateID")
 				return;
 
-			family = Guid.Empty;
+			family = "";
 			displayName = "";
 			description = "";
 			while (reader.MoveToNextAttribute())
@@ -132,7 +136,7 @@ namespace SyviNia.Common
 				switch (reader.Name)
 				{
 					case "family":
-						family = new Guid(reader.Value);
+						family = reader.Value;
 						break;
 					case "name":
 						displayName = reader.Value;
@@ -160,7 +164,7 @@ namespace SyviNia.Common
 		public void Write(XmlWriter writer)
 		{
 			writer.WriteStartElement("templateID");
-			writer.WriteAttributeString("family", family.ToString());
+			writer.WriteAttributeString("family", family);
 			writer.WriteAttributeString("name", displayName);
 			writer.WriteAttributeString("description", description);
 			writer.WriteAttributeString("modified", lastModified.Ticks.ToString());

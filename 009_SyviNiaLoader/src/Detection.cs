@@ -30,15 +30,13 @@ namespace SyviNia.Loader {
 			}
 
 			foreach(FormatInfo format in vendorFormats) {
-				try {
-					// A format whose types this platform lacks (Windows event logs) cannot be
-					// created; it is passed over like one that does not detect.
-					Format f = format.Create();
-					f.ConnectionString = uri;
-					if(useSshStream) {
-						f.SftpOption = ((InputOnlineContainer)input.parent).GetSFTPOptions();
-					}
+				Format f = format.Create();
+				f.ConnectionString = uri;
+				if(useSshStream) {
+					f.SftpOption = ((InputOnlineContainer)input.parent).GetSFTPOptions();
+				}
 
+				try {
 					if(f.Detect()) {
 						return (FormatInfo)format;
 					}

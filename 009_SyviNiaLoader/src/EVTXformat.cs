@@ -17,9 +17,11 @@ namespace SyviNia.Loader
     {
         /// <summary>
         /// Holds the record last returned by ReadEvent; it is null once the log is exhausted.
+        /// The reader (an EventLogReader) and the record (an EventRecord) are held as IDisposable
+        /// so that the format loads where the event log reader types are missing (not Windows).
         /// </summary>
-        private EventLogReader _reader;
-        private EventRecord _hit;
+        private IDisposable _reader;
+        private IDisposable _hit;
         private long _bytesUsed;
         private long _position;
         protected string OriginalLogLine;
@@ -47,7 +49,7 @@ namespace SyviNia.Loader
             {
                 if (_reader != null)
                 {
-                    _hit = _reader.ReadEvent();
+                    _hit = ((EventLogReader)_reader).ReadEvent();
                     // Position counts ReadEvent calls, so the final call that returns null also
                     // advances it.
                     _position++;
@@ -56,7 +58,7 @@ namespace SyviNia.Loader
                     {
                         // RecordId is nullable; reading .Value on a record without one throws,
                         // which the general catch below turns into an Issue and a false return.
-                        OriginalLogLine = "Log line at record: " + _hit.RecordId.Value;
+                        OriginalLogLine = "Log line at record: " + ((EventRecord)_hit).RecordId.Value;
                     }
 
 
@@ -209,12 +211,31 @@ namespace SyviNia.Loader
             ThreadTrace.Write("EVTXFormat.OPEN(): Starting session for " + NewPath);
             try
             {
+                return OpenReader();
+            }
+            catch (Exception e)
+            {
+                ThreadTrace.Write("EVTXFormat.OPEN(): E: opening Log Reader error: " + e.ToString());
+                return Issues.AddFatal("Error opening reader to log. : " + e.Message);
+            }
+        }
+
+        /// <summary>
+        /// Opens the reader on NewPath. Kept apart from Open so that where the event log reader
+        /// types are missing (not Windows) only this call fails, and Open records that as the
+        /// format's issue.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private bool OpenReader()
+        {
+            try
+            {
                 _reader = new EventLogReader(new EventLogQuery(NewPath, PathType.FilePath, "*"));
                 // Resumes at a saved Position; the offset is a record count from the start of the
                 // log.
                 if (Position > 0)
                 {
-                    _reader.Seek(SeekOrigin.Begin, Position);
+                    ((EventLogReader)_reader).Seek(SeekOrigin.Begin, Position);
                 }
          
             }
@@ -228,11 +249,6 @@ namespace SyviNia.Loader
             {
                 ThreadTrace.Write("EVTXFormat.OPEN(): EL: " + e.ToString());
                 return Issues.AddFatal(e.Message);
-            }
-            catch (Exception e)
-            {
-                ThreadTrace.Write("EVTXFormat.OPEN(): E: opening Log Reader error: " + e.ToString());
-                return Issues.AddFatal("Error opening reader to log. : " + e.Message);
             }
             
             return true;
@@ -255,7 +271,7 @@ namespace SyviNia.Loader
                 }
                 if (_reader != null)
                 {
-                    _reader.CancelReading();
+                    CancelReading();
                     _reader.Dispose();
                 }
                 _hit = null;
@@ -291,6 +307,15 @@ namespace SyviNia.Loader
         }
 
         /// <summary>
+        /// Cancels a read still pending on the reader; kept apart from Close like OpenReader.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void CancelReading()
+        {
+            ((EventLogReader)_reader).CancelReading();
+        }
+
+        /// <summary>
         /// Parse the current hit.
         /// </summary>
         /// <returns>True on success.</returns>
@@ -313,9 +338,9 @@ namespace SyviNia.Loader
         /// <summary>
         /// Abstract Parse method child classes will implement.
         /// </summary>
-        /// <param name="line"></param>
+        /// <param name="line">The EventRecord to parse.</param>
         /// <returns></returns>
-        protected abstract bool Parse(EventRecord line);
+        protected abstract bool Parse(object line);
 
         #endregion
     }

@@ -181,6 +181,25 @@ namespace SyviNia.Loader
 			ThreadTrace.Write("WindowsEventFormat2.OPEN(): Starting session for " + this.Log);
 			try
 			{
+				return this.OpenSession();
+			}
+			catch (Exception e)
+			{
+				ThreadTrace.Write("WindowsEventFormat2.OPEN(): Session creation failed with exception : " + e.ToString());
+				return this.Issues.AddFatal("Session creation failed. Please check your format properties settings. : " + e.Message);
+			}
+		}
+
+		/// <summary>
+		/// Opens the session and the reader. Kept apart from Open so that where the event log
+		/// reader types are missing (not Windows) only this call fails, and Open records that as
+		/// the format's issue.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private bool OpenSession()
+		{
+			try
+			{
 				if (this.IsLocalPC())
 				{
 					this.Session = new EventLogSession(this.Server, null, null, null, SessionAuthentication.Default);
@@ -232,17 +251,18 @@ namespace SyviNia.Loader
 				ThreadTrace.Write("WindowsEventFormat2.OPEN(): Session creation issue with log; exception : " + EvEx.ToString());
 				return this.Issues.AddFatal("Session creation failed due to problem accessing the event log : " + EvEx.Message);
 			}
-			catch (Exception e)
-			{
-				ThreadTrace.Write("WindowsEventFormat2.OPEN(): Session creation failed with exception : " + e.ToString());
-				return this.Issues.AddFatal("Session creation failed. Please check your format properties settings. : " + e.Message);
-			}
 
 
 			return true;
 		}
-		private EventLogSession Session;
-		private EventLogReader reader;
+		// The session, reader and record are held as IDisposable so that the format loads where
+		// the event log reader types are missing (not Windows); only the members using them need
+		// those types.
+		private IDisposable session;
+		private IDisposable eventReader;
+		private IDisposable eventHit;
+		private EventLogSession Session { get { return (EventLogSession)this.session; } set { this.session = value; } }
+		private EventLogReader reader { get { return (EventLogReader)this.eventReader; } set { this.eventReader = value; } }
 
 		public override void Close()
 		{
@@ -250,24 +270,12 @@ namespace SyviNia.Loader
 
 			try
 			{
-				if(this.hit != null) {
-					this.hit.Dispose();
-				}
-				if (this.reader != null)
+				// A session is made before the reader and the reader before any record, so
+				// without one there is nothing that needs the event log reader types.
+				if (this.session != null)
 				{
-					// Reading is cancelled before the reader is disposed so a ReadEvent still
-					// waiting on its timeout is released.
-					this.reader.CancelReading();
-					this.reader.Dispose();
+					this.CloseSession();
 				}
-				if (this.Session != null)
-				{
-					this.Session.CancelCurrentOperations();
-					this.Session.Dispose();
-				}
-				this.hit = null;
-				this.reader = null;
-				this.Session = null;
 				this.current = null;
 				ThreadTrace.Write("WindowsEventFormat2.Close: Closed " + this.Log);
 
@@ -277,13 +285,39 @@ namespace SyviNia.Loader
 				ThreadTrace.Write("WindowsEventFormat2.Close: Error while closing " + this.Log + ": " + e.ToString());
 				base.Issues.AddFatal(e.Message);
 				this.current = null;
-				this.hit = null;
-				this.reader = null;
-				this.Session = null;
+				this.eventHit = null;
+				this.eventReader = null;
+				this.session = null;
 			}
 
 		}
-		private EventRecord hit;
+
+		/// <summary>
+		/// Disposes the record, the reader and the session; kept apart from Close like OpenSession.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void CloseSession()
+		{
+			if(this.hit != null) {
+				this.hit.Dispose();
+			}
+			if (this.reader != null)
+			{
+				// Reading is cancelled before the reader is disposed so a ReadEvent still
+				// waiting on its timeout is released.
+				this.reader.CancelReading();
+				this.reader.Dispose();
+			}
+			if (this.Session != null)
+			{
+				this.Session.CancelCurrentOperations();
+				this.Session.Dispose();
+			}
+			this.hit = null;
+			this.reader = null;
+			this.Session = null;
+		}
+		private EventRecord hit { get { return (EventRecord)this.eventHit; } set { this.eventHit = value; } }
         private string OriginalLogLine;
 
         public override bool FoundHit()

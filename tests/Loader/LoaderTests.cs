@@ -204,5 +204,28 @@ namespace SyviNia.Tests.Loader
             evtx.Update();
             Assert.Equal(0, evtx.Size);
         }
+
+        [Fact]
+        public void EventLogsThatCannotBeReadHereEndInTheirOwnIssues()
+        {
+            // The event log reader types are missing here (not Windows): each input and format
+            // still loads, and opening it ends in its own fatal issue instead of an exception.
+            InputFile evtx = FileInput("Microsoft Windows Events", "system.evtx");
+            Format format = Detection.Detect(evtx).Create();
+            format.ConnectionString = evtx.GetConnectionString();
+            Assert.False(format.Open());
+            format.Close();
+            Assert.StartsWith("Error opening reader to log.", Assert.Single(format.Issues).Message);
+
+            WindowsEventFormat2 session = new WindowsEventFormat2();
+            Assert.False(session.Open());
+            session.Close();
+            Assert.StartsWith("Session creation failed.", Assert.Single(session.Issues).Message);
+
+            InputEventPCContainer computer = new InputEventPCContainer();
+            computer.InputName = "127.0.0.1";
+            computer.AddInputs();
+            Assert.StartsWith("Error while updating inputs:", Assert.Single(computer.Issues).Message);
+        }
     }
 }

@@ -52,14 +52,23 @@ namespace SyviNia.Common.Queries
 		}
 		#endregion
 
+		/// <summary>
+		/// The row whose leading key columns equal the values, or null.
+		/// </summary>
 		public static QueryDataRow Find(System.Data.DataTable table, object[] values)
 		{
-			throw new Sys.NotImplementedException();
+			foreach (DataRow row in table.Rows)
+			{
+				int i = 0;
+				while (i < values.Length && object.Equals(row[i], values[i])) i++;
+				if (i == values.Length) return Create(row);
+			}
+			return null;
 		}
 
 		public static QueryDataRow Find(QueryDataTable table, object[] values)
 		{
-			throw new Sys.NotImplementedException();
+			return Find((System.Data.DataTable)table, values);
 		}
 
 		/// <summary>

@@ -41,13 +41,13 @@ namespace SyviNia.Library
 		}
 
 		/// <summary>
-		/// Number of ancestors: 0 for the root.
+		/// Level of this node: 1 for the root.
 		/// </summary>
 		public int Depth
 		{
 			get
 			{
-				int depth = 0;
+				int depth = 1;
 				for (TreeNode node = parent; node != null; node = node.parent)
 					depth++;
 				return depth;

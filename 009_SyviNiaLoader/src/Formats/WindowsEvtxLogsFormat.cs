@@ -42,10 +42,11 @@ namespace SyviNia.Loader.Formats
         /// <summary>
         /// Parses the specified hit.
         /// </summary>
-        /// <param name="hit">The hit.</param>
+        /// <param name="line">The hit, an EventRecord.</param>
         /// <returns></returns>
-        protected override bool Parse(EventRecord hit)
+        protected override bool Parse(object line)
         {
+            EventRecord hit = (EventRecord)line;
             // Any failure while reading the record is reported by position instead of stopping the
             // import.
             try

@@ -117,10 +117,8 @@ namespace SyviNia.Loader.Inputs
                     InputEventSessionLog inputEvent;
                     // An empty filter list means every log in the session is included.
                     bool filterOn = eventLogFilterList.Count > 0;
-                    // Null username and password make the session use the current user's
-                    // credentials. Domain is passed as given.
-                    EventLogSession session = new EventLogSession(InputName, Domain, username, password, SessionAuthentication.Default);
-                    foreach (string eventLogName in session.GetLogNames())
+                    IDisposable session;
+                    foreach (string eventLogName in GetLogNames(out session))
                     {
                         ThreadTrace.Write("InputEventPCContainer.AddInputs: session code. Updating input for event log '{1}' in '{0}'", GetDisplayPath(), eventLogName);
                         try
@@ -176,6 +174,21 @@ namespace SyviNia.Loader.Inputs
             ThreadTrace.Write("InputEventPCContainer.AddInputs: Finished updating '{0}'", GetDisplayPath());
         }
 
+
+        /// <summary>
+        /// Opens the session on this PC and lists its logs. Kept apart from AddInputs so that where
+        /// the event log reader types are missing (not Windows) only this call fails, and AddInputs
+        /// records that as this input's issue.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private IEnumerable<string> GetLogNames(out IDisposable session)
+        {
+            // Null username and password make the session use the current user's
+            // credentials. Domain is passed as given.
+            EventLogSession logSession = new EventLogSession(InputName, Domain, username, password, SessionAuthentication.Default);
+            session = logSession;
+            return logSession.GetLogNames();
+        }
 
         public override bool CheckPath()
         {

@@ -9,6 +9,7 @@ using static SyviNia.Common.Organization;
 using SyviNia.Library;
 using SyviNia.Reports;
 using SyviNia.Analyzer.VantageWebModule;
+using Access = SyviNia.Common.Organization.Access;
 using SyviNia.Analyzer.Classes.Tasks;
 using SyviNia.Analyzer.Display;
 

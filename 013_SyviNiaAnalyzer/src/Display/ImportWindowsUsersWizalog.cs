@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using SyviNia.Common;
+using SyviNia.Analyzer.Accounts;
 using SyviNia.Common.Display;
 
 using SyviNia.Controls;

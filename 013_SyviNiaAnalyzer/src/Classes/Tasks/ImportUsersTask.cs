@@ -9,6 +9,7 @@ using System.Xml;
 using SyviNia.Analyzer;
 using SyviNia.Analyzer.Resources;
 using SyviNia.Common;
+using SyviNia.Analyzer.Accounts;
 using SyviNia.Library;
 
 namespace SyviNia.Analyzer.Classes.Tasks

@@ -8,6 +8,7 @@ using static SyviNia.Common.Organization;
 using SyviNia.Reports;
 using SyviNia.Library;
 using SyviNia.Analyzer.VantageWebModule;
+using Access = SyviNia.Common.Organization.Access;
 
 namespace SyviNia.Analyzer.Classes.Tasks
 {

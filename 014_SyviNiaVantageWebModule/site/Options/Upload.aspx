@@ -1,0 +1,8 @@
+<%@ Page Language="C#" MasterPageFile="~/Navigation.master" Title="Upload" AutoEventWireup="true" Inherits="SyviNia.Vantage.WebModule.Options.Upload" %>
+<%@ Register TagPrefix="vw" Namespace="SyviNia.Vantage.WebModule.Controls" Assembly="SyviNia.Vantage.WebModule" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+<uc:OptionsList ID="OptionsList" runat="server" /><br />
+<uc:UploadConfig ID="UploadConfig" runat="server" /><br />
+<asp:Button ID="saveButton" runat="server" Text="Save" OnClick="saveButton_Click" /><br />
+<vw:StatusLabel ID="statusLabel" runat="server" /><br />
+</asp:Content>
