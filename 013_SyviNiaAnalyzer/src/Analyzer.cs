@@ -22,6 +22,8 @@ using SyviNia.Database;
 using SyviNia.Library;
 using SyviNia.Library.Documents;
 using SyviNia.Loader;
+using SyviNia.Loader.Inputs;
+using SyviNia.Loader.Formats.Schemas;
 using SyviNia.Reports;
 
 namespace SyviNia.Analyzer
@@ -272,8 +274,12 @@ namespace SyviNia.Analyzer
 
 			LoadSettings();
 
-			foreach (Type schema in Info.GetSchemas())
-				BaseSchemas.Add(schema);
+			// The reduced-set schemas: those marked as base schemas in the loader.
+			foreach (Type schema in typeof(Info).Assembly.GetTypes())
+			{
+				if (Attribute.IsDefined(schema, typeof(BaseSchemaAttribute), false))
+					BaseSchemas.Add(schema);
+			}
 
 			FilterUtils.DomainFile = CDN;
 			FilterUtils.JunkFile = Junk;
@@ -815,7 +821,7 @@ namespace SyviNia.Analyzer
 				}
 				else if (member != null && (member.Type == typeof(float) || member.Type == typeof(double)))
 					e.Text = Convert.ToDouble(e.Value).ToString("n");
-				else if (column.Aggregate == Aggregate.Count || column.Aggregate == Aggregate.DistinctCount || column.Aggregate == Aggregate.Sum)
+				else if (column.Aggregate == Aggregate.Count || column.Aggregate == Aggregate.CountDistinct || column.Aggregate == Aggregate.Sum)
 					e.Text = Convert.ToInt64(e.Value).ToString("n0");
 				else if (member != null && member.Type.IsArray && e.Value is string[])
 					e.Text = new FieldValues((object[])(string[])e.Value).ToString();
@@ -1152,6 +1158,14 @@ namespace SyviNia.Analyzer
 		public bool Contains(string name)
 		{
 			return names.Contains(name);
+		}
+
+		/// <summary>
+		/// The image at an index of the list, or null.
+		/// </summary>
+		public Image GetImage(int index)
+		{
+			return index < 0 || index >= ImageList.Images.Count ? null : ImageList.Images[index];
 		}
 
 		/// <summary>

@@ -59,8 +59,8 @@ namespace SyviNia.Analyzer.Accounts
 			if (users != null)
 				return;
 
-			Dictionary<string, User> users = new Dictionary<string, User>(StringComparer.OrdinalIgnoreCase);
-			Dictionary<string, Group> groups = new Dictionary<string, Group>(StringComparer.OrdinalIgnoreCase);
+			Dictionary<string, User> foundUsers = new Dictionary<string, User>(StringComparer.OrdinalIgnoreCase);
+			Dictionary<string, Group> foundGroups = new Dictionary<string, Group>(StringComparer.OrdinalIgnoreCase);
 
 			using (DirectoryEntry root = domain == "" ? new DirectoryEntry() : new DirectoryEntry("LDAP://" + domain))
 			using (DirectorySearcher searcher = new DirectorySearcher(root, "(|(&(objectCategory=person)(objectClass=user))(objectClass=group))",
@@ -79,19 +79,19 @@ namespace SyviNia.Analyzer.Accounts
 							List<string> members = new List<string>();
 							foreach (object member in result.Properties["member"])
 								members.Add(member.ToString());
-							groups[dn] = new Group(Value(result, "cn") ?? dn, dn, members);
+							foundGroups[dn] = new Group(Value(result, "cn") ?? dn, dn, members);
 						}
 						else
 						{
-							users[dn] = new User(Value(result, "displayName") ?? Value(result, "cn") ?? dn,
+							foundUsers[dn] = new User(Value(result, "displayName") ?? Value(result, "cn") ?? dn,
 								Value(result, "sAMAccountName"), Value(result, "mail"), dn);
 						}
 					}
 				}
 			}
 
-			this.users = users;
-			this.groups = groups;
+			users = foundUsers;
+			groups = foundGroups;
 		}
 
 		private static string Value(SearchResult result, string property)

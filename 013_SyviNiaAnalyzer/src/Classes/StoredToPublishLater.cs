@@ -229,7 +229,7 @@ namespace SyviNia.Analyzer.Classes
 
       foreach (Person person in people)
       {
-        if (webModule.Permissions[Analyzer.Organization, person, "Web Module"] == PermissionMode.Yes)
+        if (webModule.Permissions[Analyzer.Organization, person, "Web Module"] == PermissionMode.Allow)
         {
           string emailAddress = person.Email;
           if (emailAddress != "")

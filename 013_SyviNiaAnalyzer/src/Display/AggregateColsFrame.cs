@@ -7,6 +7,7 @@ using SyviNia.Common;
 using SyviNia.Reports;
 using SyviNia.Common.Display;
 using SyviNia.Controls;
+using View = SyviNia.Controls.View;
 using SyviNia.Common.Queries;
 
 namespace SyviNia.Analyzer.Display

@@ -507,7 +507,7 @@ namespace SyviNia.Analyzer.Display
             bool hasKey = false;
             foreach (Column column in columnsArray)
             {
-                if (column.Aggregate == Aggregate.Key)
+                if (column.Aggregate == Aggregate.None)
                 {
                     hasKey = true;
                     break;
@@ -524,7 +524,7 @@ namespace SyviNia.Analyzer.Display
             bool hasAggregate = false;
             foreach (Column column in columnsArray)
             {
-                if (column.Aggregate != Aggregate.Key)
+                if (column.Aggregate != Aggregate.None)
                 {
                     hasAggregate = true;
                     break;
@@ -616,7 +616,7 @@ namespace SyviNia.Analyzer.Display
             {
                 // Store old reference to column
                 SyviNia.Common.Queries.Column oldColumn = this.columns[this.columnsView.SelectedIndex];
-                if (oldColumn.Aggregate == Aggregate.Key)
+                if (oldColumn.Aggregate == Aggregate.None)
                 {
                     QueryKeyDialog dialog = new QueryKeyDialog();
                     dialog.Schema = this.schema;

@@ -195,7 +195,7 @@ namespace SyviNia.Analyzer.Display
 			// 
 			// Edit
 			// 
-			this.Edit.Image = (System.Drawing.Image)(Resources.Edit);
+			this.Edit.Image = (System.Drawing.Image)(Properties.Resources.Edit);
 			this.Edit.ImageTransparentColor = System.Drawing.Color.Magenta;
 			this.Edit.Name = "Edit";
 			this.Edit.Size = new System.Drawing.Size(45, 22);

@@ -176,7 +176,7 @@ namespace SyviNia.Analyzer.Display
 				textExpression.Text.Trim() == "")
 			{
 				e.Valid = false;
-				e.Message = Analyzer.Resources.Strings.Localizer["CustomSummaryDialog.RequireNameAndExpression"];
+				e.Message = SyviNia.Analyzer.Resources.Strings.Localizer["CustomSummaryDialog.RequireNameAndExpression"];
 				return;
 			}
 
@@ -190,12 +190,12 @@ namespace SyviNia.Analyzer.Display
 			catch (ParseException ex)
 			{
 				e.Valid = false;
-				e.Message = Analyzer.Resources.Strings.Localizer.GetFormat("CustomSummaryDialog.InvalidExpression", ex.Message);
+				e.Message = SyviNia.Analyzer.Resources.Strings.Localizer.GetFormat("CustomSummaryDialog.InvalidExpression", ex.Message);
 			}
 			catch (SemanticException ex)
 			{
 				e.Valid = false;
-				e.Message = Analyzer.Resources.Strings.Localizer.GetFormat("CustomSummaryDialog.InvalidExpression", ex.Message);
+				e.Message = SyviNia.Analyzer.Resources.Strings.Localizer.GetFormat("CustomSummaryDialog.InvalidExpression", ex.Message);
 			}
 		}
 

@@ -454,13 +454,13 @@ namespace SyviNia.Analyzer.Display
 			// constructor sets Filter before calling it.
 			editFilter						= filter.Clone() as FilterDefinition;
 			
-			criteriaRadio.Checked			= (editFilter.Mode == FilterMode.Graphical);
-			expressionRadio.Checked			= (editFilter.Mode == FilterMode.Manual);
+			criteriaRadio.Checked			= (editFilter.Mode == FilterMode.Criteria);
+			expressionRadio.Checked			= (editFilter.Mode == FilterMode.Expression);
 			// A filter saved in manual mode counts as already hand-edited, so the Refresh below
 			// keeps its expression instead of regenerating it from the criteria.
-			changedManual					= (editFilter.Mode == FilterMode.Manual);
+			changedManual					= (editFilter.Mode == FilterMode.Expression);
 
-			expressionBox.Expression		= (editFilter.Mode == FilterMode.Manual) ?
+			expressionBox.Expression		= (editFilter.Mode == FilterMode.Expression) ?
 				editFilter.CustomFilter : "";
 
 			UpdateMode();
@@ -477,7 +477,7 @@ namespace SyviNia.Analyzer.Display
 		{
 			// Mode and CustomFilter are taken from the radio state at commit time. Graphical mode
 			// clears CustomFilter to null even if text was typed in the box.
-			editFilter.Mode					= IsManual() ? FilterMode.Manual : FilterMode.Graphical;
+			editFilter.Mode					= IsManual() ? FilterMode.Expression : FilterMode.Criteria;
 			editFilter.CustomFilter			= IsManual() ? expressionBox.Expression : null;
 			
 			// Copies into the caller's instance rather than replacing it, so references held

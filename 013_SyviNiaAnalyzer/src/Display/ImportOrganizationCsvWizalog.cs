@@ -180,7 +180,7 @@ namespace SyviNia.Analyzer.Display
 			this.organizationMergeFrame.Location = new System.Drawing.Point(16, 16);
 			this.organizationMergeFrame.Name = "organizationMergeFrame";
 			this.organizationMergeFrame.Size = new System.Drawing.Size(347, 220);
-			this.organizationMergeFrame.Source = SyviNia.Common.Organization.Origin.File;
+			this.organizationMergeFrame.Source = SyviNia.Common.Organization.Origin.CSV;
 			this.organizationMergeFrame.TabIndex = 0;
 			// 
 			// openCsvDialog

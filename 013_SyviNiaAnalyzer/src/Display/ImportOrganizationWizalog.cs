@@ -66,7 +66,7 @@ namespace SyviNia.Analyzer.Display
 			if(Common.Icons.Toolbar != null)
 				groupingView.Images = Common.Icons.Toolbar.ImageList;	
 			// Marks merged people as coming from the directory, matching the designer value.
-			mergeFrame.Source = SyviNia.Common.Organization.Origin.LDAP;
+			mergeFrame.Source = SyviNia.Common.Organization.Origin.Directory;
 			this.settings = settings;
 		}
 
@@ -1107,7 +1107,7 @@ namespace SyviNia.Analyzer.Display
 			this.mergeFrame.Location = new System.Drawing.Point(16, 12);
 			this.mergeFrame.Name = "mergeFrame";
 			this.mergeFrame.Size = new System.Drawing.Size(347, 274);
-			this.mergeFrame.Source = SyviNia.Common.Organization.Origin.LDAP;
+			this.mergeFrame.Source = SyviNia.Common.Organization.Origin.Directory;
 			this.mergeFrame.TabIndex = 0;
 			// 
 			// ImportOrganizationWizalog

@@ -11,6 +11,7 @@ using SyviNia.Common.Display;
 
 using SyviNia.Controls;
 using SyviNia.Library;
+using Group = SyviNia.Analyzer.Accounts.Group;
 
 namespace SyviNia.Analyzer.Display
 {
@@ -753,12 +754,12 @@ namespace SyviNia.Analyzer.Display
 			// "Selected" with nothing ticked is an error, since an empty list would otherwise read
 			// as "all".
 			if (page == groupsPage && selectedGroups.Checked && this.Groups.Length == 0)
-				return WizalogPageStatus.Error;
+				return WizalogPageStatus.Invalid;
 			
 			if (page == usersPage && selectedUsers.Checked && this.Users.Length == 0)
-				return WizalogPageStatus.Error;
+				return WizalogPageStatus.Invalid;
 			
-			return WizalogPageStatus.Ok;
+			return WizalogPageStatus.Valid;
 		}
 
 		bool MatchGroup(ArrayList groups, string user)

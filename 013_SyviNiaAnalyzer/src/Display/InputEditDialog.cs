@@ -144,7 +144,7 @@ namespace SyviNia.Analyzer.Display
             this.inputForm.Editing = this.editable;
             this.inputForm.Prompt = this.prompt;
 
-            Localizer.Localize(this.inputForm);
+            SyviNia.Loader.Resources.Strings.Localizer.Localize(this.inputForm);
             this.inputForm.AutoScaleMode = AutoScaleMode.Inherit;
             this.inputForm.Parent = this.inputFormPanel;
             this.inputForm.AutoSizeMode = AutoSizeMode.GrowAndShrink;
@@ -230,7 +230,7 @@ namespace SyviNia.Analyzer.Display
                 // When nothing has been imported, the format string leaves out {0}. The imported
                 // size is then computed but never shown.
                 string imported = input.TotalBytesUsed == 0 ? "{1} total\n{2:n0} records" : "{0} imported\n{1} total\n{2:n0} records imported";
-                this.inputDetailsLabel.Text = string.Format(imported, input.SizeType == InputSizeType.Commas ? input.TotalBytesUsed.ToString("n0") : Metrics.ToSize(input.TotalBytesUsed), input.SizeType == InputSizeType.Commas ? input.Size.ToString("n0") : Metrics.ToSize(input.Size), input.TotalHits);
+                this.inputDetailsLabel.Text = string.Format(imported, input.SizeType == InputSizeType.Records ? input.TotalBytesUsed.ToString("n0") : Metrics.ToSize(input.TotalBytesUsed), input.SizeType == InputSizeType.Records ? input.Size.ToString("n0") : Metrics.ToSize(input.Size), input.TotalHits);
                 this.inputIcon.Image = Icons.Toolbar.GetImage(InputTreeBuilder.ImageNameByInput(input));
             }
             switch (mode)

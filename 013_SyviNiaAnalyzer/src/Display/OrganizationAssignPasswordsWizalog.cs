@@ -165,7 +165,7 @@ namespace SyviNia.Analyzer.Display
 				case TaskResult.Success:
 					MessageBox.Show("Passwords were distributed", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					return;
-				case TaskResult.Fail:
+				case TaskResult.Failed:
 					MessageBox.Show("Failed to distribute passwords: " + ((organizationPasswordDistributionTask.Error != null) ? organizationPasswordDistributionTask.Error.Message : "Unspecified error"), "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					return;
 				}

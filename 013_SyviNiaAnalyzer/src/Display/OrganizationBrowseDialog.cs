@@ -8,6 +8,7 @@ using SyviNia.Common;
 using SyviNia.Common.Display;
 using static SyviNia.Common.Organization;
 using SyviNia.Controls;
+using Group = SyviNia.Common.Organization.Group;
 
 namespace SyviNia.Analyzer.Display
 {
@@ -65,7 +66,7 @@ namespace SyviNia.Analyzer.Display
 			// in that mode.
 			OrganizationTreeMode mode = ( ( this.flags & OrganizationBrowseFlags.UsersOnly ) != 0 ? OrganizationTreeMode.Hierarchy : ( this.treeByGroupingItem.Checked ? OrganizationTreeMode.Grouping : OrganizationTreeMode.Hierarchy ) );
             // The adapter fills the tree as it is constructed; the instance is not kept.
-            new OrganizationTreeAdapter( this.entityTree, Analyzer.Organization, mode );
+            new OrganizationTreeAdapter( this.entityTree, Analyzer.Organization, mode, "" );
 			this.suppressChange = false;
 		}
 

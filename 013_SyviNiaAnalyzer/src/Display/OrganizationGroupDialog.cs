@@ -61,7 +61,7 @@ namespace SyviNia.Analyzer.Display
 
       switch (group.Source)
       {
-        case Origin.Excel:
+        case Origin.CSV:
           // The label text holds a {0} placeholder that is replaced in place, so a second Restore
           // on the same dialog would find no placeholder left to fill.
           directoryWarningLabel.Text = string.Format(directoryWarningLabel.Text, "CSV file");
@@ -75,7 +75,7 @@ namespace SyviNia.Analyzer.Display
 
       // Any origin other than Manual shows the warning, including origins with no case above,
       // which keep the raw {0} text.
-      directoryWarningPanel.Visible = group.Source != Origin.Manual;
+      directoryWarningPanel.Visible = group.Source != Origin.Custom;
 
       Refresh();
 
@@ -234,13 +234,13 @@ namespace SyviNia.Analyzer.Display
             e.Item.Image = SyviNia.Common.Icons.Toolbar["ManagerGlyph"];
             // For a person, an Auto icon marks a manager assigned by import and takes precedence
             // over the origin overlay.
-            if (managers[e.Index].Icon == GroupManagers.IconType.Auto)
+            if (managers[e.Index].Icon == GroupManagers.IconType.AUTO)
                 e.Item.OverlayImage = SyviNia.Common.Icons.Toolbar["OverlayAutoManager"];
             else
             {
             switch (manager.Source)
             {
-              case Origin.Excel:
+              case Origin.CSV:
                   e.Item.OverlayImage = SyviNia.Common.Icons.Toolbar["OverlayExcel"];
                 break;
               case Origin.Directory:

@@ -232,7 +232,7 @@ namespace SyviNia.Analyzer.Display
 		private void UpdateLabels()
 		{
 			// Every origin other than Csv is worded as "directory".
-			string type = source == Origin.Csv ? "CSV" : "directory";
+			string type = source == Origin.CSV ? "CSV" : "directory";
 			this.mergePurgeUsersRadio.Text = String.Format("Remove users that are no longer in the {0}", type);
 			this.mergeRetainUsersRadio.Text = String.Format("Keep users that are no longer in the {0}", type);
 			this.mergeUpdateDetailsRadio.Text = String.Format("Update user details from the {0}", type);

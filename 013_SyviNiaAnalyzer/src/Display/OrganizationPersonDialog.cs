@@ -184,17 +184,17 @@ namespace SyviNia.Analyzer.Display
 			
 			switch (person.Source)
 			{
-				case Origin.CommaSeparatedValues:
+				case Origin.CSV:
 					// The label text holds a {0} placeholder, so it can only be formatted once per
 					// dialog.
 					directoryWarningLabel.Text = String.Format(directoryWarningLabel.Text, "CSV file");
 					break;
-				case Origin.ActiveDirectory:
+				case Origin.Directory:
 					directoryWarningLabel.Text = String.Format(directoryWarningLabel.Text, "directory");
 					break;
 			}
 			
-			directoryWarningPanel.Visible = person.Source != Origin.None;
+			directoryWarningPanel.Visible = person.Source != Origin.Custom;
 		}
 
 		/// <summary>
@@ -324,7 +324,7 @@ namespace SyviNia.Analyzer.Display
 				// the hierarchy steps above.
 				if (person.HasSubordinates())
 				{
-					group.Managers.Add(new GroupManagers(person.Qualified, GroupManagers.IconType.Supervisor));
+					group.Managers.Add(new GroupManagers(person.Qualified, GroupManagers.IconType.MANAGER));
 				}
 				else
 				{
@@ -607,7 +607,7 @@ namespace SyviNia.Analyzer.Display
 			// 
 			// entityIcon
 			// 
-			this.entityIcon.Image = Resources.UserGlyph24;
+			this.entityIcon.Image = Properties.Resources.UserGlyph24;
 			this.entityIcon.Location = new Point(8, 10);
 			this.entityIcon.Name = "entityIcon";
 			this.entityIcon.Size = new Size(24, 24);
@@ -792,7 +792,7 @@ namespace SyviNia.Analyzer.Display
 			// 
 			// pictureBox1
 			// 
-			this.pictureBox1.Image = Resources.Warning;
+			this.pictureBox1.Image = Properties.Resources.Warning;
 			this.pictureBox1.Location = new Point(0, 0);
 			this.pictureBox1.Name = "pictureBox1";
 			this.pictureBox1.Size = new Size(16, 16);

@@ -303,7 +303,7 @@ namespace SyviNia.Analyzer.Display
             get
             {
                 // allow the item to be null to make designer usable
-                return aggregateCombo.SelectedItem != null ? (Aggregate)aggregateCombo.SelectedItem : Aggregate.Null;
+                return aggregateCombo.SelectedItem != null ? (Aggregate)aggregateCombo.SelectedItem : Aggregate.None;
             }
         }
 
@@ -461,7 +461,7 @@ namespace SyviNia.Analyzer.Display
             // The current selection is read before Items.Clear, which resets it, so it can be
             // reselected in the new list.
             Aggregate aggregate = aggregateCombo.SelectedItem == null ? 
-                Aggregate.Null : (Aggregate)aggregateCombo.SelectedItem;
+                Aggregate.None : (Aggregate)aggregateCombo.SelectedItem;
             
             aggregateCombo.Items.Clear();
 
@@ -490,7 +490,7 @@ namespace SyviNia.Analyzer.Display
             int index = aggregateCombo.Items.IndexOf( aggregate );
             // If the previous aggregate is not offered, such as CountDistinct once session
             // counting is on, the first item (Count) is selected instead.
-            if ( aggregate != Aggregate.Null && index > -1 ) {
+            if ( aggregate != Aggregate.None && index > -1 ) {
                 aggregateCombo.SelectedIndex = index;
             }
             // or select the first item

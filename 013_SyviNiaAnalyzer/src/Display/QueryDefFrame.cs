@@ -231,7 +231,7 @@ public class QueryDefFrame : Frame
         //
         // Add
         //
-        Add.Image = Resources.New;
+        Add.Image = Properties.Resources.New;
         Add.ImageTransparentColor = Color.Magenta;
         Add.Name = "Add";
         Add.Size = new Size(46, 22);
@@ -240,7 +240,7 @@ public class QueryDefFrame : Frame
         //
         // Edit
         //
-        Edit.Image = Resources.Edit;
+        Edit.Image = Properties.Resources.Edit;
         Edit.ImageTransparentColor = Color.Magenta;
         Edit.Name = "Edit";
         Edit.Size = new Size(45, 22);
@@ -249,7 +249,7 @@ public class QueryDefFrame : Frame
         //
         // Delete
         //
-        Delete.Image = Resources.Delete;
+        Delete.Image = Properties.Resources.Delete;
         Delete.ImageTransparentColor = Color.Magenta;
         Delete.Name = "Delete";
         Delete.Size = new Size(58, 22);

@@ -170,9 +170,9 @@ namespace SyviNia.Analyzer.Display
 			// The first page blocks Next until at least one storage is selected.
 			if ((page == wizalogPage1) && storageFrame.SelectedLocations.Length == 0)
 			{
-				return WizalogPageStatus.NextDisabled;
+				return WizalogPageStatus.Invalid;
 			}
-			return WizalogPageStatus.Enabled;
+			return WizalogPageStatus.Valid;
 		}
 
 		#region Controls

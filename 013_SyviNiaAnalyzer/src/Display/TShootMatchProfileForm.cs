@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using SyviNia.Common;
 using SyviNia.Common.Display;
 using SyviNia.Controls;
+using View = SyviNia.Controls.View;
 using SyviNia.Library;
 using static SyviNia.Library.EyeCandy;
 using SyviNia.Reports;
@@ -254,7 +255,7 @@ namespace SyviNia.Analyzer.Display
 			{
 			// The task fills MatchList through this form; anything other than Yes is reported as
 			// no matches.
-			if (SynchronousTaskDialog.Execute(Resources.TroubleshootProfiles32, new ProfileMatcherTask(this, searchTextToolStripTextBox.Text)) == TaskResult.Yes)
+			if (SynchronousTaskDialog.Execute(Properties.Resources.TroubleshootProfiles32, new ProfileMatcherTask(this, searchTextToolStripTextBox.Text)) == TaskResult.Success)
 			{
 				if (MatchList == null)
 	                matchList = new List<MatchProfile>();

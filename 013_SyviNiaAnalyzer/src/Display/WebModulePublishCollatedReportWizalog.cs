@@ -257,12 +257,12 @@ namespace SyviNia.Analyzer.Display
 			{
 				if (selectWebModuleFrame.SelectedWebModules.Length == 0)
 				{
-					return WizalogPageStatus.Error;
+					return WizalogPageStatus.Invalid;
 				}
 
 				if (titleBox.Text == "")
 				{
-					return WizalogPageStatus.Error;
+					return WizalogPageStatus.Invalid;
 				}
 			}
 
@@ -272,7 +272,7 @@ namespace SyviNia.Analyzer.Display
 
 				if (!ReportCollationTreeBuilder.Info (collationTree.CheckedNode, out tag, out template))
 				{
-					return WizalogPageStatus.Error;
+					return WizalogPageStatus.Invalid;
 				}
 			}
 
@@ -280,7 +280,7 @@ namespace SyviNia.Analyzer.Display
 			{
 				if (absoluteRadio.Checked && rangeAbsoluteEnd.Value < rangeAbsoluteStart.Value)
 				{
-					return WizalogPageStatus.Error;
+					return WizalogPageStatus.Invalid;
 				}
 			}
 

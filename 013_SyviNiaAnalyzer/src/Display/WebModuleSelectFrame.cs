@@ -24,8 +24,8 @@ namespace SyviNia.Analyzer.Display
 			if(Icons.Toolbar != null)
 			{
 				this.webModulesView.Images = Icons.Toolbar.ImageList;
-				this.webModulesView.Count = WebModuleServers.Clients.Count;
-				this.selected = new BitArray(WebModuleServers.Clients.Count, false);
+				this.webModulesView.Count = Analyzer.WebModuleServers.Clients.Count;
+				this.selected = new BitArray(Analyzer.WebModuleServers.Clients.Count, false);
 			}
 
 			this.MultiSelect = true;
@@ -62,7 +62,7 @@ namespace SyviNia.Analyzer.Display
 				{
 					if(this.selected[i])
 					{
-						servers.Add(WebModuleServers.Clients[i].Server);
+						servers.Add(Analyzer.WebModuleServers.Clients[i].Server);
 					}
 				}
 
@@ -77,7 +77,7 @@ namespace SyviNia.Analyzer.Display
 				{
 					foreach(string server in value)
 					{
-						int index = WebModuleServers.IndexOf(server);
+						int index = Analyzer.WebModuleServers.IndexOf(server);
 
 						// Names not found or beyond the bit count are ignored.
 						if(index >= 0 && index < this.selected.Count)
@@ -98,7 +98,7 @@ namespace SyviNia.Analyzer.Display
 
 		private void webModulesView_NeedData(object sender, ViewNeedDataEventArgs e)
 		{
-			e.Item[0] = WebModuleServers.Clients[e.Index].Server;
+			e.Item[0] = Analyzer.WebModuleServers.Clients[e.Index].Server;
 			e.Item.Image = Icons.Toolbar["WebModule"];
 		}
 

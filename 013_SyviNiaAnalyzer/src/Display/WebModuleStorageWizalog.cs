@@ -210,19 +210,19 @@ namespace SyviNia.Analyzer.Display
 			if (page == storagePage)
 			{
 				if (selectStorageFrame.SelectedLocations.Length == 0)
-					return WizalogPageStatus.Failure;
+					return WizalogPageStatus.Invalid;
 			}
 			else if (page == publishPage)
 			{
 				if (selectWebModuleFrame.SelectedWebModules.Length == 0)
-					return WizalogPageStatus.Failure;
+					return WizalogPageStatus.Invalid;
 			}
             else if (page == filtersPage)
             {
                 ValidateEventArgs eve = new ValidateEventArgs();
                 filtersFrame.OnValidate(eve);
                 if (!eve.Valid)
-                    return WizalogPageStatus.Failure;
+                    return WizalogPageStatus.Invalid;
             }
             else if (page == splitPermitPage)
             {
@@ -230,19 +230,19 @@ namespace SyviNia.Analyzer.Display
                 {
                     if (!newPublishSpecificsFrame.IsCustomExpressionValid())
                     {
-                        return WizalogPageStatus.Failure;
+                        return WizalogPageStatus.Invalid;
                     }
                 }
                 if (newPublishSpecificsFrame.WhatsTheSelectedMode() == PublishMode.PerGroup)
                 {
                     if (newPublishSpecificsFrame.WhatLevel() == -1)
                     {
-                        return WizalogPageStatus.Failure;
+                        return WizalogPageStatus.Invalid;
                     }
                 }
 
             }
-			return WizalogPageStatus.Success;
+			return WizalogPageStatus.Valid;
 		}
 		
 		private void pageManager_DisplayPageChanging(object sender, WizalogPageManagerDisplayPageChangingEventArgs e)

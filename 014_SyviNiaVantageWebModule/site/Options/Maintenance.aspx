@@ -9,7 +9,7 @@
 <asp:Label ID="maintenanceDataLocationLabel" runat="server" Text="" /><br />
 <img id="Img1" runat="server" src="~/Images/Blank.png" alt="" /><br />
 <asp:Label ID="Label2" runat="server" Text="" /><br />
-<vw:TogglePanel ID="TogglePanel1" runat="server" ToggleText="res:Maintenance.Data.Purge">
+<vw:TogglePanel ID="TogglePanel1" runat="server" ToggleText="res:Maintenance.Data.Purge" ToggleImage="~/Images/treePlus.gif">
   <asp:Label ID="Label3" runat="server" Text="" />
   <asp:CheckBox ID="purgeAnalysesBox" runat="server" Text="Purge analyses" /><br />
   <asp:CheckBox ID="purgeReportsBox" runat="server" Text="Purge reports" /><br />
@@ -17,7 +17,7 @@
   <asp:Label ID="Label4" runat="server" Text="" />
   <asp:Button ID="purgeButton" runat="server" Text="res:Maintenance.Data.Purge.Button" OnClick="purgeButton_Click" /><br />
 </vw:TogglePanel><br />
-<vw:TogglePanel ID="TogglePanel2" runat="server" ToggleText="res:Maintenance.Data.Erase">
+<vw:TogglePanel ID="TogglePanel2" runat="server" ToggleText="res:Maintenance.Data.Erase" ToggleImage="~/Images/treePlus.gif">
   <asp:Label ID="Label5" runat="server" Text="" />
   <asp:CheckBox ID="eraseAnalysesBox" runat="server" Text="Erase analyses" /><br />
   <asp:CheckBox ID="eraseReportsBox" runat="server" Text="Erase reports" /><br />
@@ -28,7 +28,7 @@
   <img id="Img3" runat="server" src="~/Images/Blank.png" alt="" />
   <asp:Label ID="Label7" runat="server" Text="" />
 </vw:TogglePanel><br />
-<vw:TogglePanel ID="TogglePanel3" runat="server" ToggleText="res:Maintenance.Server">
+<vw:TogglePanel ID="TogglePanel3" runat="server" ToggleText="res:Maintenance.Server" ToggleImage="~/Images/treePlus.gif">
 </vw:TogglePanel><br />
 <a id="A2" runat="server" href="Maintenance.aspx?resetinitwizard=1"><img id="Img4" runat="server" src="~/Images/Blank.png" alt="" />
   <asp:Label ID="Label10" runat="server" Text="res:Maintenance.Server.ResetInitial" /></a><br />

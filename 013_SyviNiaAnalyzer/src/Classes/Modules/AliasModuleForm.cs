@@ -1282,7 +1282,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 			TShootAliasForm dlg = new TShootAliasForm();
 			ProblemAliasTask task = new ProblemAliasTask(dlg);
 
-			if (SynchronousTaskDialog.Execute(Properties.Resources.TroubleshootAliases32, task) == TaskResult.Commit)
+			if (SynchronousTaskDialog.Execute(Properties.Resources.TroubleshootAliases32, task) == TaskResult.Success)
 			{
 				dlg.Execute();
 
@@ -1303,7 +1303,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 			TShootAliasForm dlg = new TShootAliasForm();
 			ProblemSelectedAliasTask task = new ProblemSelectedAliasTask(dlg, Analyzer.Aliases[aliasView.SelectedIndex]);
 
-			if (SynchronousTaskDialog.Execute(Properties.Resources.TroubleshootAliases32, task) == TaskResult.Commit)
+			if (SynchronousTaskDialog.Execute(Properties.Resources.TroubleshootAliases32, task) == TaskResult.Success)
 			{
 				dlg.Execute();
 

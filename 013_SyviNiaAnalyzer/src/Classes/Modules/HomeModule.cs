@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.Xml;
 using SyviNia.Analyzer.Display;
 using SyviNia.Common;
+using SyviNia.Library;
 
 namespace SyviNia.Analyzer.Classes.Modules
 {
@@ -114,6 +115,66 @@ namespace SyviNia.Analyzer.Classes.Modules
 				homeForm.NewsStatus = "";
 				homeForm.DisplayNews();
 			}));
+		}
+	}
+}
+
+namespace SyviNia.Analyzer.Classes.Modules
+{
+	/// <summary>
+	/// One item of the news feed on the home page: title and date, the text, and its links.
+	/// </summary>
+	public class NewsArticleControl : UserControl
+	{
+		private HtmlRenderControl htmlControl;
+		private string title;
+		private string body;
+		private DateTime date;
+		private List<NewsArticleLink> links = new List<NewsArticleLink>();
+
+		public NewsArticleControl()
+		{
+			this.DoubleBuffered = true;
+			this.Dock = DockStyle.Top;
+			this.Height = 96;
+			this.Controls.Add(htmlControl = new HtmlRenderControl());
+			htmlControl.Dock = DockStyle.Fill;
+		}
+
+		public string Title
+		{
+			get { return title; }
+			set { title = value; UpdateHtml(); }
+		}
+
+		public string Body
+		{
+			get { return body; }
+			set { body = value; UpdateHtml(); }
+		}
+
+		public DateTime Date
+		{
+			get { return date; }
+			set { date = value; UpdateHtml(); }
+		}
+
+		public List<NewsArticleLink> Links
+		{
+			get { return links; }
+			set { links = value ?? new List<NewsArticleLink>(); UpdateHtml(); }
+		}
+
+		private void UpdateHtml()
+		{
+			System.Text.StringBuilder html = new System.Text.StringBuilder();
+			html.Append("<b>" + System.Web.HttpUtility.HtmlEncode(title ?? "") + "</b>");
+			if (date != DateTime.MinValue)
+				html.Append(" <i>" + date.ToShortDateString() + "</i>");
+			html.Append("<br>" + (body ?? ""));
+			foreach (NewsArticleLink link in links)
+				html.Append(link.htmlfriendlyLink());
+			htmlControl.Html = html.ToString();
 		}
 	}
 }

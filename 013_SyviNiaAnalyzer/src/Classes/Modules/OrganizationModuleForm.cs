@@ -960,7 +960,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 						Group managerGroupTarget = Analyzer.Organization.Groups.ByPath(person.GroupPath);
 						if (managerGroupTarget != null && managerGroupTarget.ContainsManager(person.Qualified) == false)
 						{
-							managerGroupTarget.Managers.Add(new GroupManagers(person.Qualified, GroupManagers.IconType.Exclusive));
+							managerGroupTarget.Managers.Add(new GroupManagers(person.Qualified, GroupManagers.IconType.MANAGER));
 						}
 					}
 				}

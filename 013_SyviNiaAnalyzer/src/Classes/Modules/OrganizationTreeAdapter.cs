@@ -215,10 +215,10 @@ namespace SyviNia.Analyzer.Classes.Modules
 
                     switch (person.Source)
                     {
-                        case Organization.Origin.Excel:
+                        case Organization.Origin.CSV:
                             chld.Overlay = Icons.Toolbar["OverlayExcel"];
                             break;
-                        case Organization.Origin.ActiveDirectory:
+                        case Organization.Origin.Directory:
                             chld.Overlay = Icons.Toolbar["OverlayDirectory"];
                             break;
                     }
@@ -229,10 +229,10 @@ namespace SyviNia.Analyzer.Classes.Modules
 
                     switch (person.Source)
                     {
-                        case Organization.Origin.Excel:
+                        case Organization.Origin.CSV:
                             chld.Overlay = Icons.Toolbar["OverlayExcel"];
                             break;
-                        case Organization.Origin.ActiveDirectory:
+                        case Organization.Origin.Directory:
                             chld.Overlay = Icons.Toolbar["OverlayDirectory"];
                             break;
                     }

@@ -265,7 +265,7 @@ namespace SyviNia.Analyzer.Classes.Modules
                                 Analyzer.Profiles.Add(p);
                             else
                             {
-                                int i = Analyzer.Profiles.IndexOf(p.Name);
+                                int i = Analyzer.Profiles.IndexOf(Analyzer.Profiles.Find(p.Name));
                                 if (i > -1)
                                     Analyzer.Profiles[i].Merge(p);
                             }
@@ -751,14 +751,14 @@ namespace SyviNia.Analyzer.Classes.Modules
 
         private void includesView_NeedData(object sender, ViewNeedDataEventArgs e)
         {
-            ((View) sender).Stripe(e, Colors.Stripe);
+            ((SyviNia.Controls.View) sender).Stripe(e, Colors.Stripe);
             if (selected != null && selected.Includes.Valid(e.Index))
                 e.Item[0] = selected.Includes[e.Index];
         }
 
         private void excludesView_NeedData(object sender, ViewNeedDataEventArgs e)
         {
-            ((View) sender).Stripe(e, Colors.Stripe);
+            ((SyviNia.Controls.View) sender).Stripe(e, Colors.Stripe);
             if (selected != null && selected.Excludes.Valid(e.Index))
                 e.Item[0] = selected.Excludes[e.Index];
         }

@@ -1089,8 +1089,8 @@ namespace SyviNia.Analyzer.Classes.Modules
 			ProblemProfileTask task = new ProblemProfileTask(form);
 			// The troubleshooting form is filled by the task dialog; its changes are applied and
 			// committed only when the dialog returns Ok.
-			var result = SynchronousTaskDialog.Execute(Resources.TroubleshootProfiles32, task);
-			if (result == TaskResult.Ok)
+			var result = SynchronousTaskDialog.Execute(Properties.Resources.TroubleshootProfiles32, task);
+			if (result == TaskResult.Success)
 			{
 				form.Execute();
 				Analyzer.CommitProfiles();

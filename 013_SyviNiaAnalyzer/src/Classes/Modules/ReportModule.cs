@@ -57,7 +57,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 
 			showUnusableTemplates = Analyzer.Options.GetBoolean("ShowUnusableTemplates");
 
-			Analyzer.TaskManager.TaskFinish += new TaskEventHandler(TaskManager_TaskFinish);
+			Analyzer.TaskManager.TaskFinish += new SyviNia.Analyzer.Classes.Tasks.TaskEventHandler(TaskManager_TaskFinish);
 		}
 
 		public override void Enter(Control host)
@@ -1127,7 +1127,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 
 		public bool SchemaUsed(Type schema)
 		{
-			Tables tables;
+			Table[] tables;
 			foreach (Storage storage in Analyzer.Storages)
 			{
 				tables = storage.GetTables(schema);

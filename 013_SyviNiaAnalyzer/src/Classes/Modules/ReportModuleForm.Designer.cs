@@ -3077,7 +3077,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 
             if (current_template.Template == null)
             {
-                wmpr_options.Storages = new SyviNia.Analyzer.Classes.TaskStorages(Analyzer.Storages);
+                wmpr_options.Storages = new SyviNia.Analyzer.TaskStorages(Analyzer.Storages);
             }
             else
             {

@@ -157,7 +157,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 
         public override Image GetLargeImage()
         {
-            return Resources.ModuleStorages48;
+            return global::SyviNia.Analyzer.Properties.Resources.ModuleStorages48;
         }
 
         public override ModuleForm GetModuleForm()
@@ -530,7 +530,7 @@ namespace SyviNia.Analyzer.Classes.Modules
             if( storageForm.storageView.SelectedIndex > -1 )
             {
                 Storage storage = Analyzer.Storages[storageForm.storageView.SelectedIndex];
-                SynchronousTaskDialog.Execute( Resources.StorageRepair32, new StorageRepairTask(storage) );
+                SynchronousTaskDialog.Execute( global::SyviNia.Analyzer.Properties.Resources.StorageRepair32, new StorageRepairTask(storage) );
                 // Passing nulls re-runs selection handling so the damaged panel and inputs reflect
                 // the repair.
                 NavigatorViewSelectionChanged(null, null);

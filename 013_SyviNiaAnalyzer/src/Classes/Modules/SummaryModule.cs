@@ -49,7 +49,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 
 		public override Image GetLargeImage()
 		{
-			return Resources.ModuleSummaries48;
+			return Properties.Resources.ModuleSummaries48;
 		}
 
 		public override ModuleForm GetModuleForm()

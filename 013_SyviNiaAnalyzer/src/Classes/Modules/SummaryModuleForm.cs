@@ -1479,7 +1479,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 					Type valueType = view[i][valuesColumn].GetType();
 					string valueName = view[i][0].ToString();
 					if (keyIndexes != null && keyIndexes.Length > 0) {
-						valueName = module.GetPathName(view, i);
+						valueName = module.GetPathName(view, new int[] { i });
 					}
                     // Only numeric and bool values are plotted by value and added to the running
                     // sum. TimeSpan plots as total seconds and is left out of the sum. Any other

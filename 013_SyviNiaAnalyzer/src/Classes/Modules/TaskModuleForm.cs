@@ -2345,7 +2345,7 @@ public class TaskModuleForm : ModuleForm
 		{
 			// The result name picks the localized string, for example "SynopsisDialog.Success",
 			// and the duration is passed in.
-			string text = Strings.Localizer.GetFormat ("SynopsisDialog." + synopsis.Result.ToString(), synopsis.Duration);
+			string text = new Localizer("SyviNia.Common.Resources.strings", typeof(Icons).Assembly).GetFormat ("SynopsisDialog." + synopsis.Result.ToString(), synopsis.Duration);
 
 			// DateTime.MinValue marks a synopsis with no recorded date.
 			if (synopsis.Date != DateTime.MinValue)

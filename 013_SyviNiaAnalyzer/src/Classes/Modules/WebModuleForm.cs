@@ -474,7 +474,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 			// Assumes a client is selected; this handler is also reached from the sync icon and
 			// the sync label, which only show for a listed client.
 			SynchroniseWebModuleTask task = new SynchroniseWebModuleTask(new string[] {client.Server});
-			if (SynchronousTaskDialog.Execute(Resources.Sync32, task) == TaskResult.Success)
+			if (SynchronousTaskDialog.Execute(Properties.Resources.Sync32, task) == TaskResult.Success)
 			{
 				MessageBox.Show("Synchronization completed", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				RefreshView();
@@ -641,7 +641,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 				this.CheckPermissionsModified();
 
 				RetrieveOrganizationWebModuleTask task = new RetrieveOrganizationWebModuleTask(client.Server);
-				if (SynchronousTaskDialog.Execute(Resources.DirectoryDown32, task) == TaskResult.Success)
+				if (SynchronousTaskDialog.Execute(Properties.Resources.DirectoryDown32, task) == TaskResult.Success)
 				{
 					MessageBox.Show("Retrieval completed", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
 					// Commits only when retrieval completes, so a cancelled or failed retrieval

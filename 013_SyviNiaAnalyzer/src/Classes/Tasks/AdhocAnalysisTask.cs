@@ -1,4 +1,4 @@
-using static SyviNia.Analyzer.Resources.Strings;
+using SyviNia.Analyzer.Resources;
 using SyviNia.Common;
 using SyviNia.Common.Queries;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Diagnostics;
-using static SyviNia.Analyzer.Resources.Strings;
+using SyviNia.Analyzer.Resources;
 using SyviNia.Common;
 using SyviNia.Common.Queries;
 using SyviNia.Database;

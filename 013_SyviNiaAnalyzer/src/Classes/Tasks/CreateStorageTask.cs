@@ -198,7 +198,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 			else
 			{
 				// storage already existed
-				Synopsis.Add(string.Format("Storage '{0}' already exists, appending new inputs", storage.DisplayName), SynopsisMessageType.Note);
+				Synopsis.Add(string.Format("Storage '{0}' already exists, appending new inputs", storage.DisplayName), SynopsisMessageType.Information);
 
 				// An existing storage is either emptied, or kept and has its stored inputs merged
 				// with this task's inputs.

@@ -19,7 +19,7 @@ namespace SyviNia.Analyzer.Classes.Tasks {
     }
 
     public override string Name {
-      get { return string.Format("Emailing Trace Log to '{0}'", global::SyviNia.Analyzer.AppStrings.GetString("Links.Email.Support")); }
+      get { return string.Format("Emailing Trace Log to '{0}'", global::SyviNia.Analyzer.Analyzer.AppStrings.GetString("Links.Email.Support")); }
     }
 
     public override void Assign(Task source) {
@@ -73,10 +73,10 @@ namespace SyviNia.Analyzer.Classes.Tasks {
 
       // A failed send is reported in the synopsis and sets an error result, but the zip is still
       // removed below.
-      if (!Email.Send(global::SyviNia.Analyzer.AppStrings.GetString("Links.Email.Support"), "Trace Log Information", "", new string[] { path })) {
+      if (!Email.Send(global::SyviNia.Analyzer.Analyzer.AppStrings.GetString("Links.Email.Support"), "Trace Log Information", "", new string[] { path })) {
         Synopsis.Add("Failed to send email. Please check your email options.", SynopsisMessageType.Error);
         currentAction = "Failed to send email.";
-        result = TaskResult.Error;
+        result = TaskResult.Failed;
       }
 
       // Failing to delete the zip is only a warning, so the task still finishes rather than being

@@ -146,7 +146,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 				results = adapter.Search(
 					baseQuery,
 					objectQuery ?? DefaultQuery,
-					recurse ? DirectorySearchScope.WholeSubtree : DirectorySearchScope.OneLevel);
+					recurse ? DirectorySearchScope.Tree : DirectorySearchScope.One);
 				if (results.Length == 0)
 					Synopsis.Add("No entries were returned from the LDAP query", SynopsisMessageType.Warning);
 

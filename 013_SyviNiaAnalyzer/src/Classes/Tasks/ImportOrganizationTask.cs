@@ -106,7 +106,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 
                 try
                 {
-                    entries = adapter.Search(Settings.Directory.RootDN, Settings.Query, DirectorySearchScope.Subtree);
+                    entries = adapter.Search(Settings.Directory.RootDN, Settings.Query, DirectorySearchScope.Tree);
 
                     domain = adapter.DomainGathering(Settings.Directory.RootDN);
                 }
@@ -117,7 +117,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                 }
 
                 Organization organization = new Organization();
-                organization.Source = Organization.Origin.LDAP;
+                organization.Source = Organization.Origin.Directory;
                 currentAction = "Importing users from directory";
                 position = 0;
                 size = entries.Length;
@@ -137,7 +137,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                     Trace.WriteLine("Importing " + i + " of " + entries.Length + ": " + entry.DistinguishedName);
 
                     Organization.Person newUser = new Organization.Person();
-                    newUser.Source = Organization.Origin.LDAP;
+                    newUser.Source = Organization.Origin.Directory;
                     newUser.Name = entry.Properties.AsString(Settings.NameAttribute) ?? "";
                     newUser.Email = entry.Properties.AsString(Settings.EmailAttribute) ?? "";
                     newUser.DistinguishedName = entry.DistinguishedName;
@@ -313,7 +313,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                             if (!group.ContainsManager(user.Qualified))
                             {
                                 // Only add managers for groups with subordinates
-                                group.Managers.Add(new Organization.GroupManagers(user.Qualified, Organization.GroupManagers.IconType.User));
+                                group.Managers.Add(new Organization.GroupManagers(user.Qualified, Organization.GroupManagers.IconType.AUTO));
                             }
                         }
                     }

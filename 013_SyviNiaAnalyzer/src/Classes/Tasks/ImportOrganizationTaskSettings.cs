@@ -143,7 +143,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 
             directory = new DirectoryConnectInfo();
 
-            directory.SourceType = DirectorySourceType.ActiveDirectory;
+            directory.SourceType = DirectorySourceType.Ldap;
             directory.Source = "";
             directory.Username = "";
             directory.Password = "";
@@ -204,7 +204,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
         private void Clear()
         {
             directory = new DirectoryConnectInfo();
-            directory.SourceType = DirectorySourceType.ActiveDirectory;
+            directory.SourceType = DirectorySourceType.Ldap;
             UseDefaultAD = true;
             query = "";
             nameAttribute = "";

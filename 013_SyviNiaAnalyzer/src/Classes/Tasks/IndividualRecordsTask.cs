@@ -7,7 +7,7 @@ using SyviNia.Database;
 using SyviNia.Library;
 
 using Type = System.Type;
-using static SyviNia.Analyzer.Resources.Strings;
+using SyviNia.Analyzer.Resources;
 
 namespace SyviNia.Analyzer.Classes.Tasks
 {

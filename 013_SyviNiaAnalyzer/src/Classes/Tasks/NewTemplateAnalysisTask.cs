@@ -3,7 +3,7 @@ using System.Collections;
 using SyviNia.Reports;
 using SyviNia.Common;
 using SyviNia.Library;
-using static SyviNia.Analyzer.Resources.Strings;
+using SyviNia.Analyzer.Resources;
 using SyviNia.Common.Queries;
 
 namespace SyviNia.Analyzer.Classes.Tasks

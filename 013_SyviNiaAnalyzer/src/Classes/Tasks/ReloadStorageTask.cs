@@ -43,7 +43,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 			{
 				this.Synopsis.Add("Unable to open/find storage at " + this.storage);
 				ThreadTrace.Write("Unable to open/find storage at " + this.storage );
-				result = TaskResult.Failure;
+				result = TaskResult.Failed;
 				return;
 			}
 			InputCollection inputs = (InputCollection)storage.GetMetaData("inputs");

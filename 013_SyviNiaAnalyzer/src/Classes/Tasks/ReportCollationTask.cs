@@ -154,7 +154,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
             rangeMode = CollationRangeMode.Absolute;
             absoluteStart = DateTime.Now;
             absoluteEnd = DateTime.Now;
-            relativeUnit = TimeUnit.Days;
+            relativeUnit = TimeUnit.Day;
             relativeCount = 1;
             relativeIncludeCurrent = false;
             reportSettings = new ReportGenerationSettings();

@@ -213,16 +213,16 @@ namespace SyviNia.Analyzer.Classes.Tasks
 
 				switch(cmp.Op)
 				{
-					case SyviNia.Common.Queries.ValueOp.GT:
+					case SyviNia.Common.Queries.ValueOp.Greater:
 						description += " with greater than " + cmp.ValueAsString;
 						break;
-					case SyviNia.Common.Queries.ValueOp.GTE:
+					case SyviNia.Common.Queries.ValueOp.GreaterEqual:
 						description += " with greater than or equal to " + cmp.ValueAsString;
 						break;
-					case SyviNia.Common.Queries.ValueOp.LT:
+					case SyviNia.Common.Queries.ValueOp.Less:
 						description += " with less than " + cmp.ValueAsString;
 						break;
-					case SyviNia.Common.Queries.ValueOp.LTE:
+					case SyviNia.Common.Queries.ValueOp.LessEqual:
 						description += " with less than or equal to " + cmp.ValueAsString;
 						break;
 					// Any other operator gives " by" with no value.

@@ -846,7 +846,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 			this.resolverTask = new ResolverTask(this.addresses, this.alias);
 			this.resolverTask.Execute();
 
-			this.Synopsis.Add(SyviNia.Analyzer.Resources.Strings.Localizer.GetFormat("ResolveAddressBatchTask.NumResolved", this.resolverTask.NumResolved), SynopsisMessageType.Message);
+			this.Synopsis.Add(SyviNia.Resources.Strings.Localizer.GetFormat("ResolveAddressBatchTask.NumResolved", this.resolverTask.NumResolved), SynopsisMessageType.Information);
 			SyviNia.Analyzer.Analyzer.Dispatcher.Dispatch("AliasesChanged", this);
 		}
 
@@ -887,7 +887,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 			{
 				// Each query groups rows by the expression value, giving one row per distinct
 				// address.
-				this.engine.Queries.Add(new QueryDefinition(task.Reader.CommonAncestor, new Column[] { new Column(expression, Aggregate.NONE), new Column(Column.All, Aggregate.COUNT) }));
+				this.engine.Queries.Add(new QueryDefinition(task.Reader.CommonAncestor, new Column[] { new Column(expression, Aggregate.None), new Column(Column.All, Aggregate.Count) }));
 			}
 			this.engine.Execute(task.Reader);
 

@@ -1,5 +1,5 @@
 using System;
-using static SyviNia.Analyzer.Resources.Strings;
+using SyviNia.Analyzer.Resources;
 using SyviNia.Common;
 using SyviNia.Common.Queries;
 using SyviNia.Reports;

@@ -139,7 +139,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                     // Only people with Modify permission on the web module are emailed; anyone
                     // else is skipped without a message.
                     PermissionMode pm = webModule.Permissions[Analyzer.Organization, person, "Web Module"];
-                    if (pm == PermissionMode.Modify)
+                    if (pm == PermissionMode.Allow)
                     {
                        
                         string email = person.Email;

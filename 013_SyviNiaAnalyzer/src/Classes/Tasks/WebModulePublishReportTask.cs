@@ -595,7 +595,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 					{
 						this.Synopsis.Add (
 							"No storage will be published for the following users or groups as they could not be located in the organization;"+Environment.NewLine+Environment.NewLine+badUserList.ToString(),
-							SynopsisMessageType.Info
+							SynopsisMessageType.Information
 							);
 					}
 				}
@@ -784,7 +784,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 				foreach (Person person in people)
 				{
 					// Check report is viewable to this person
-					if (webModule.Permissions[Analyzer.Organization, person, "Web Module"] == PermissionMode.View)
+					if (webModule.Permissions[Analyzer.Organization, person, "Web Module"] == PermissionMode.Allow)
 					{
 						string email = person.Email;
 
@@ -900,7 +900,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 						}
 						else
 						{
-							this.Synopsis.Add ("The report was not published as it contained no data", SynopsisMessageType.Info);
+							this.Synopsis.Add ("The report was not published as it contained no data", SynopsisMessageType.Information);
 						}
 
 						break;
@@ -1067,14 +1067,14 @@ namespace SyviNia.Analyzer.Classes.Tasks
 								{
 									this.Synopsis.Add (
 										"No report will be published for the following users or groups as they could not be located in the organization;"+Environment.NewLine+Environment.NewLine+badUserList.ToString(),
-										SynopsisMessageType.Info
+										SynopsisMessageType.Information
 										);
 								}
 							}
 						}
 						else
 						{
-							this.Synopsis.Add ("The report was not published as it contained no data", SynopsisMessageType.Info);
+							this.Synopsis.Add ("The report was not published as it contained no data", SynopsisMessageType.Information);
 						}
 
 						break;
@@ -1298,7 +1298,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 							{
 								this.Synopsis.Add (
 									"No report will be published for the following users or groups as they could not be located in the organization;"+Environment.NewLine+Environment.NewLine+badUserList.ToString(),
-									SynopsisMessageType.Info
+									SynopsisMessageType.Information
 									);
 							}
 						}

@@ -1,0 +1,56 @@
+using System.Collections;
+using SyviNia.Common;
+
+namespace SyviNia.Analyzer.Classes.Modules
+{
+	/// <summary>
+	/// The number a copy of a template takes in its name ("Name (2)") and the position after the
+	/// last template of that name.
+	/// </summary>
+	public struct UniqueNumberAndInsertIndex
+	{
+		public int uniqueNumber;
+		public int insertIndex;
+	}
+
+	public static class TemplateUtils
+	{
+		/// <summary>
+		/// uniqueNumber is 1 while no template has the name; otherwise the lowest number from 2
+		/// that no "Name (n)" uses. insertIndex follows the last template named so.
+		/// </summary>
+		public static UniqueNumberAndInsertIndex GetUniqueNumberAndInsertIndex(Templates templates, Template template)
+		{
+			UniqueNumberAndInsertIndex result = new UniqueNumberAndInsertIndex();
+			result.uniqueNumber = 1;
+			result.insertIndex = templates.Count;
+
+			string name = template.ID.DisplayName;
+			IList list = templates;
+			bool taken = false;
+			for (int i = 0; i < list.Count; i++)
+			{
+				string other = ((Template)list[i]).ID.DisplayName;
+				if (other == name || other.StartsWith(name + " (", System.StringComparison.Ordinal))
+				{
+					taken |= other == name;
+					result.insertIndex = i + 1;
+				}
+			}
+			if (!taken)
+				return result;
+
+			int number = 2;
+			for (bool used = true; used; )
+			{
+				used = false;
+				for (int i = 0; i < list.Count && !used; i++)
+					used = ((Template)list[i]).ID.DisplayName == name + " (" + number + ")";
+				if (used)
+					number++;
+			}
+			result.uniqueNumber = number;
+			return result;
+		}
+	}
+}
