@@ -303,9 +303,52 @@ namespace SyviNia.Common
 			return -1;
 		}
 
+		/// <summary>
+		/// The index of the template of this family, or -1.
+		/// </summary>
+		public int IndexOf(TemplateID id)
+		{
+			for (int i = 0; i < InnerList.Count; i++)
+			{
+				Template item = (Template)InnerList[i];
+				if (item.ID != null && item.ID.MatchesFamily(id))
+					return i;
+			}
+			return -1;
+		}
+
+		/// <summary>
+		/// The index of the template of this display name, or -1.
+		/// </summary>
+		public int IndexOf(string displayName)
+		{
+			for (int i = 0; i < InnerList.Count; i++)
+			{
+				Template item = (Template)InnerList[i];
+				if (item.ID != null && item.ID.DisplayName == displayName)
+					return i;
+			}
+			return -1;
+		}
+
 		public bool Contains(Template template)
 		{
 			return IndexOf(template) != -1;
+		}
+
+		/// <summary>
+		/// Removes the template of the same family, if there is one.
+		/// </summary>
+		public void Remove(Template template)
+		{
+			int index = IndexOf(template);
+			if (index != -1)
+				List.RemoveAt(index);
+		}
+
+		public void Insert(int index, Template template)
+		{
+			List.Insert(index, template);
 		}
 
 		public void Replace(int index, Template template)

@@ -166,6 +166,14 @@ namespace SyviNia.Reports
 		#endregion
 
 		/// <summary>
+		/// True for the template's top node, the one without a parent.
+		/// </summary>
+		public bool IsRoot()
+		{
+			return Parent == null;
+		}
+
+		/// <summary>
 		/// Gets an expression which will filter the query results down to those applicable to this portion of the report
 		/// </summary>
 		public string GetFilterExpression(FieldValues keyValues, Types keyTypes)

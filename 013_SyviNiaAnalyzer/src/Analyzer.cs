@@ -698,17 +698,37 @@ namespace SyviNia.Analyzer
 		}
 
 		/// <summary>
-		/// The schemas of the tables held by the given storages, each once.
+		/// The schemas of the tables held by the storages at the given locations, each once.
 		/// </summary>
 		public static Type[] SchemasByStorages(string[] locations)
 		{
-			List<Type> schemas = new List<Type>();
+			List<Storage> storages = new List<Storage>();
 			foreach (string location in locations)
 			{
 				Storage storage = Storages[location];
+				if (storage != null)
+					storages.Add(storage);
+			}
+			return SchemasByStorages(storages.ToArray());
+		}
+
+		public static Type[] SchemasByStorages(Storage[] storages)
+		{
+			return SchemasByStorages(storages, false);
+		}
+
+		/// <summary>
+		/// The schemas of the tables held by the given storages, each once; the storages' own
+		/// system tables only when includeSystem is set.
+		/// </summary>
+		public static Type[] SchemasByStorages(Storage[] storages, bool includeSystem)
+		{
+			List<Type> schemas = new List<Type>();
+			foreach (Storage storage in storages)
+			{
 				if (storage == null)
 					continue;
-				foreach (Table table in storage.GetTables())
+				foreach (Table table in storage.GetTables(includeSystem))
 				{
 					Type schema = table.OriginType;
 					if (schema != null && !schemas.Contains(schema))

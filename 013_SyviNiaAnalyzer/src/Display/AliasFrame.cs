@@ -326,9 +326,9 @@ namespace SyviNia.Analyzer.Display
 				if(f.Execute(this.FindForm()))
 				{
 					if(this.alias is StringAlias)
-						((StringAlias)this.alias).Entries.Add((StringAliasEntry)entry);
+						((StringAliasEntries)((StringAlias)this.alias).Entries).Add((StringAliasEntry)entry);
 					else if(this.alias is SubnetAlias)
-						((SubnetAlias)this.alias).Entries.Add((SubnetAliasEntry)entry);
+						((SubnetAliasEntries)((SubnetAlias)this.alias).Entries).Add((SubnetAliasEntry)entry);
 
 					// Bumping the count by one matches the single entry just appended.
 					aliasValues.Count++;

@@ -165,7 +165,7 @@ namespace SyviNia.Analyzer.Display
 			// everything else.
 			int filter = 50;
 
-			QueryMember member =
+			Member member =
 				((SyviNia.Common.Queries.SummaryInfo)summaryCombo.SelectedItem).Member;
 
 			if (member != null && member.ImageName == "Site")

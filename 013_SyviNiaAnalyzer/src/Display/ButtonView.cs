@@ -154,7 +154,7 @@ namespace SyviNia.Analyzer.Display {
             ButtonViewItem item = GetButtonViewItem(ri);
 
             if (!string.IsNullOrEmpty(item.DetailsImageToolTip)) {
-              HitTestInfo hitTestInfo = HitTest(e.X, e.Y);
+              ViewHitTestInfo hitTestInfo = HitTest(e.X, e.Y);
               // The hot zone is the last 26 pixels of the column, measured from x=0, so it lines
               // up with the detail icon only in the first column.
               int left = Columns[ci].Width - 26;
@@ -209,7 +209,7 @@ namespace SyviNia.Analyzer.Display {
         int ri = RowByY(e.Y);
 
         if (Columns.Valid(ci) && Valid(ri) && !string.IsNullOrEmpty(GetButtonViewItem(ri).DetailsImageToolTip)) {
-          HitTestInfo hitTestInfo = HitTest(e.X, e.Y);
+          ViewHitTestInfo hitTestInfo = HitTest(e.X, e.Y);
           int left = Columns[ci].Width - 26;
           int right = Columns[ci].Width;
 

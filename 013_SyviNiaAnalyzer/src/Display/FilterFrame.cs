@@ -708,7 +708,7 @@ namespace SyviNia.Analyzer.Display
 			{
 				// Date-based filter kinds are offered only when some allowed member is a DateTime.
 				// Before a schema is set, the menus keep their designer state.
-				Queries.Summaries members	= Queries.Summaries.Get(schema, allowedMembers, true, true);
+				SyviNia.Common.Queries.Summaries members	= SyviNia.Common.Queries.Summaries.Get(schema, allowedMembers, true, true);
 				bool containsDates			= false;
 
 				// Take a look if there are any dates

@@ -835,7 +835,7 @@ internal class ColumnElements
             summaryName = summaryName.Substring(0, pos);
 
 
-        Alias[] aliases = Aliases.FindForSummary(frame.Schema, summaryName, query.fieldExpression);
+        Alias[] aliases = Analyzer.Aliases.FindForSummary(frame.Schema, summaryName, query.fieldExpression);
         foreach (Alias al in aliases)
             aliasCombo.Items.Add(al.Name);
 

@@ -771,7 +771,7 @@ namespace SyviNia.Analyzer.Display
             // The footers show the report count and the combined size. HTML sizes include their
             // companion folders.
             generatedReportsView.Columns[0].Footer = localizer.GetFormat("ReportCount", generatedReportsView.Count);
-            generatedReportsView.Columns[1].Footer = SyviNia.Library.Metrics.ToSize(size);
+            generatedReportsView.Columns[1].Footer = SyviNia.Analyzer.Metrics.ToSize(size);
         }
         #endregion
 

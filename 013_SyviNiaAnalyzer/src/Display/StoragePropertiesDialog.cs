@@ -710,7 +710,7 @@ namespace SyviNia.Analyzer.Display
 		{
 			TableProperties props = this.tables[e.Index];
 			e.Item[0] = props.Schema;
-			e.Item[1] = SyviNia.Library.Metrics.ToSize(props.Size);
+			e.Item[1] = SyviNia.Analyzer.Metrics.ToSize(props.Size);
 			e.Item[2] = props.Records.ToString("n0");
 			e.Item[3] = props.Partitions.ToString("n0");
 			e.Item.Image = Analyzer.SummaryIcons[SyviNia.Loader.Info.GetSchemaImage(props.SchemaType)];

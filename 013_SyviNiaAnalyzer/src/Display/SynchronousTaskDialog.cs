@@ -26,7 +26,7 @@ namespace SyviNia.Analyzer.Display
             this.task = task;
 
             // Finish events arrive for every task, so the handler compares with its own task.
-            SyviNia.Analyzer.TaskManager.TaskFinish += new TaskEventHandler(TaskManager_TaskFinish);
+            SyviNia.Analyzer.Analyzer.TaskManager.TaskFinish += new TaskEventHandler(TaskManager_TaskFinish);
         }
 
         private void TaskManager_TaskFinish(object sender, TaskEventArgs e)
@@ -85,7 +85,7 @@ namespace SyviNia.Analyzer.Display
 
             // The task starts only once the dialog is shown, and progress is drawn at once so the
             // first timer tick is not awaited.
-            SyviNia.Analyzer.TaskManager.Run(task);
+            SyviNia.Analyzer.Analyzer.TaskManager.Run(task);
 
             UpdateProgress();
             updateTimer.Enabled = true;

@@ -321,7 +321,7 @@ namespace SyviNia.Analyzer.Display {
 		/// The having clause can use aggregate columns only.
 		/// </summary>
 		internal void UpdateHavingColumns() {
-			havingFrame.SetAvailableColumns(aggrColumns);
+			havingFrame.SetAvailableColumns(aggrColumns, summaries.Members);
 		}
 
 		/// <summary>

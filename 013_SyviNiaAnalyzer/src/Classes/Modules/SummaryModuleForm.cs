@@ -1759,7 +1759,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 								// with the drill path's expression, so drilled results stay inside
 								// the parent's filter.
 								AnalysisQueryTask task = new AnalysisQueryTask(path.Name, new TaskStorages(storages), root.Schema, definitions, summaries, root.DefaultAggregates, SyviNia.Common.FunctionParser.AddFiltersStrings(selectedItems.Filter, path.GetExpression(), JoinOperator.And), module.ActivePath, newlySelectedTableInTableForm.Name, path, targetTable);
-								drillsInProgress.Add(task.TargetPath, task);
+								drillsInProgress.Add(task.TargetPaths[0], task);
 								Analyzer.TaskManager.Run(task);
 							}
 						}

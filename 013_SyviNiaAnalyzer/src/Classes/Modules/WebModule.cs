@@ -11,6 +11,16 @@ namespace SyviNia.Analyzer.Classes.Modules
 	/// </summary>
 	public class WebModule : Module
 	{
+		/// <summary>
+		/// The permissions a web module checks for each user or group, in the order they are shown.
+		/// </summary>
+		public static readonly string[] PermissionsList = new string[] {
+			"Web Module", "Identify Users",
+			"Report", "Report.Delete", "Report.Export", "Report.Permissions Column",
+			"Dynamic Report", "Dynamic Report.Export",
+			"Analysis", "Analysis.Further Analysis",
+			"Organization Filter" };
+
 		private WebModuleForm webForm;
 
 		public WebModule()

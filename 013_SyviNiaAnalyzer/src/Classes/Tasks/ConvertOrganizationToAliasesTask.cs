@@ -44,7 +44,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 
             // The default Usernames alias is created only when none exists, so bindings a user has
             // edited on an existing one are kept.
-            if (aliases.IndexOf("Usernames") == -1)
+            if (aliases.Find("Usernames") == null)
             {
                 StringAlias usernameAlias = new StringAlias("Usernames", null, "The name of the person using a network resource.");
                 usernameAlias.Bindings.Add(new AliasBinding("Client IP"));
@@ -110,7 +110,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                 aliases.Add(usernameAlias);
             }
 
-            if (aliases.IndexOf("Subnets") == -1)
+            if (aliases.Find("Subnets") == null)
             {
                 // Unmatched addresses fall into "External". The three private IPv4 ranges are
                 // preset as "Internal".

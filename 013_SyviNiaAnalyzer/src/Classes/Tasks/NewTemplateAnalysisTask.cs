@@ -78,7 +78,8 @@ namespace SyviNia.Analyzer.Classes.Tasks
 			AnalysisTemplate template = schedule.Template;
 		  
 			// The members are validated against the opened storages before any walking starts.
-			MemberValidator.Validate(storages.OpenAll(), template.Schema, template.GetUsedMembers());
+			string missing;
+			MemberValidator.Validate(storages.OpenAll(), template.Schema, template.GetUsedMembers(), out missing);
 			template.Root.GetFilterExpression();
 
 			#region Round Walk

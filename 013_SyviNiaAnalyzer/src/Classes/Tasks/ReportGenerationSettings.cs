@@ -17,6 +17,7 @@ using System.Management;
 using System.Text;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Net.Mail;
+using SyviNia.Analyzer.Classes.Documents;
 
 namespace SyviNia.Analyzer.Classes.Tasks {
 	/// <summary>

@@ -846,7 +846,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 			this.resolverTask = new ResolverTask(this.addresses, this.alias);
 			this.resolverTask.Execute();
 
-			this.Synopsis.Add(SyviNia.Resources.Strings.Localizer.GetFormat("ResolveAddressBatchTask.NumResolved", this.resolverTask.NumResolved), SynopsisMessageType.Information);
+			this.Synopsis.Add(SyviNia.Analyzer.Resources.Strings.Localizer.GetFormat("ResolveAddressBatchTask.NumResolved", this.resolverTask.NumResolved), SynopsisMessageType.Information);
 			SyviNia.Analyzer.Analyzer.Dispatcher.Dispatch("AliasesChanged", this);
 		}
 

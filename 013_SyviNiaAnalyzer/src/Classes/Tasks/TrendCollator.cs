@@ -86,7 +86,7 @@ namespace SyviNia.Analyzer.Classes.Tasks {
       if (tElements == null) {
         target.Elements.Add(target, tElements = new TrendReportElements());
         for (int i = 0; i < template.Elements.Count; i++) {
-          tElements.Add(new TrendReportElement(null));
+          tElements.Add(new TrendReportElement((SyviNia.Common.Queries.QueryDataTable)null));
         }
       }
 

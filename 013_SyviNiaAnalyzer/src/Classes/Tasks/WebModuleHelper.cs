@@ -116,7 +116,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 			if (userInfo.Expressions.Length == 0)
 				throw new InvalidOperationException("Empty Expression");
 
-			FunctionExpression expr = FunctionParser.Parse(userInfo.Expressions[0]);
+			object expr = FunctionParser.Parse(userInfo.Expressions[0]);
 			// If the first expression evaluates to an IP address, subnet aliases are used in place
 			// of username aliases.
 			bool isSubnet = FunctionParser.Verify(expr, schema) == typeof(System.Net.IPAddress);

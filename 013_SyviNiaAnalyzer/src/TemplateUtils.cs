@@ -1,7 +1,7 @@
 using System.Collections;
 using SyviNia.Common;
 
-namespace SyviNia.Analyzer.Classes.Modules
+namespace SyviNia.Analyzer
 {
 	/// <summary>
 	/// The number a copy of a template takes in its name ("Name (2)") and the position after the
@@ -15,6 +15,20 @@ namespace SyviNia.Analyzer.Classes.Modules
 
 	public static class TemplateUtils
 	{
+		/// <summary>
+		/// Adds a template to a set, numbering its name ("Name (2)") when the name is taken and
+		/// giving it a family of its own when one of its family is already there.
+		/// </summary>
+		public static void AddAsUnique(Template template, Templates templates)
+		{
+			UniqueNumberAndInsertIndex number = GetUniqueNumberAndInsertIndex(templates, template);
+			if (number.uniqueNumber > 1)
+				template.ID.DisplayName = template.ID.DisplayName + " (" + number.uniqueNumber + ")";
+			if (templates.IndexOf(template) != -1)
+				template.ID.Family = System.Guid.NewGuid().ToString();
+			templates.Add(template);
+		}
+
 		/// <summary>
 		/// uniqueNumber is 1 while no template has the name; otherwise the lowest number from 2
 		/// that no "Name (n)" uses. insertIndex follows the last template named so.

@@ -1,0 +1,183 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Web;
+using System.Xml;
+using SyviNia.Common;
+using SyviNia.Library;
+using Xunit;
+
+namespace SyviNia.Tests.Web
+{
+	/// <summary>
+	/// The web module served as README starts it (014's run-site: fastcgi-mono-server4 behind
+	/// nginx on 127.0.0.1), on a fresh data folder whose settings name the built-in admin
+	/// "admin" / "secret". Stopped again when the tests are done.
+	/// </summary>
+	public class SiteFixture : IDisposable
+	{
+		public readonly string BaseUrl;
+		private readonly string runDir = Path.Combine(Path.GetTempPath(), "vantage-web-" + Guid.NewGuid().ToString("N"));
+		private readonly string script;
+		private readonly int port = 18000 + (Process.GetCurrentProcess().Id % 500) * 2;
+
+		public SiteFixture()
+		{
+			string dir = Path.GetDirectoryName(new Uri(typeof(SiteFixture).Assembly.CodeBase).LocalPath);
+			while (!Directory.Exists(Path.Combine(dir, "014_SyviNiaVantageWebModule")))
+				dir = Path.GetDirectoryName(dir);
+			script = Path.Combine(dir, "014_SyviNiaVantageWebModule", "run-site");
+
+			string data = Path.Combine(runDir, "data");
+			Directory.CreateDirectory(data);
+			PropertyBag properties = new PropertyBag();
+			properties["Configured"] = true;
+			properties["AuthMode"] = "BuiltIn";
+			properties["AdminUser"] = "admin";
+			properties["AdminPass"] = new PasswordHandler(5506461676715658833L).Store("admin", "secret");
+			using (XmlWriter writer = XmlWriter.Create(Path.Combine(data, "Vantage Web Module.Settings")))
+			{
+				writer.WriteStartElement("Settings");
+				properties.Write(writer);
+				writer.WriteEndElement();
+			}
+
+			Run("start");
+			BaseUrl = "http://127.0.0.1:" + port;
+		}
+
+		private void Run(string action)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("/bin/bash", "\"" + script + "\" " + action);
+			info.UseShellExecute = false;
+			info.EnvironmentVariables["RUN_DIR"] = runDir;
+			info.EnvironmentVariables["WEB_PORT"] = port.ToString();
+			info.EnvironmentVariables["FCGI_PORT"] = (port + 1).ToString();
+			using (Process process = Process.Start(info))
+			{
+				if (!process.WaitForExit(90000))
+					process.Kill();
+			}
+		}
+
+		public void Dispose()
+		{
+			Run("stop");
+			try { Directory.Delete(runDir, true); } catch (IOException) { }
+		}
+	}
+
+	public class SiteTests : IClassFixture<SiteFixture>
+	{
+		private const string Ns = "http://www.syvinia.com/wsdl/vantagewebmodule";
+		private readonly SiteFixture site;
+		private readonly CookieContainer cookies = new CookieContainer();
+
+		public SiteTests(SiteFixture site)
+		{
+			this.site = site;
+		}
+
+		private string Send(string path, string method, string contentType, string body, string soapAction, out string finalUrl)
+		{
+			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(site.BaseUrl + path);
+			request.Method = method;
+			request.Timeout = 120000;
+			request.CookieContainer = cookies;
+			if (soapAction != null)
+				request.Headers["SOAPAction"] = "\"" + Ns + "/" + soapAction + "\"";
+			if (body != null)
+			{
+				request.ContentType = contentType;
+				byte[] bytes = Encoding.UTF8.GetBytes(body);
+				using (Stream stream = request.GetRequestStream())
+					stream.Write(bytes, 0, bytes.Length);
+			}
+			HttpWebResponse response;
+			try { response = (HttpWebResponse)request.GetResponse(); }
+			catch (WebException e) when (e.Response != null) { response = (HttpWebResponse)e.Response; }
+			using (response)
+			using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+			{
+				finalUrl = response.ResponseUri.ToString();
+				return reader.ReadToEnd();
+			}
+		}
+
+		/// <summary>
+		/// Posts the log-in form of Default.aspx (with its hidden state fields); returns the page
+		/// reached.
+		/// </summary>
+		private string LogIn(string password, out string finalUrl)
+		{
+			string page = Send("/Default.aspx", "GET", null, null, null, out finalUrl);
+			StringBuilder form = new StringBuilder();
+			foreach (Match m in Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
+				form.Append(m.Groups[1].Value).Append('=').Append(HttpUtility.UrlEncode(HttpUtility.HtmlDecode(m.Groups[2].Value))).Append('&');
+			form.Append("usernameBox=admin&passwordBox=").Append(HttpUtility.UrlEncode(password)).Append("&loginButton=Log+in");
+			return Send("/Default.aspx", "POST", "application/x-www-form-urlencoded", form.ToString(), null, out finalUrl);
+		}
+
+		private XmlDocument Soap(string action, string parameters)
+		{
+			string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><"
+				+ action + " xmlns=\"" + Ns + "\">" + parameters + "</" + action + "></soap:Body></soap:Envelope>";
+			string url;
+			XmlDocument document = new XmlDocument();
+			document.LoadXml(Send("/Service.asmx", "POST", "text/xml; charset=utf-8", envelope, action, out url));
+			return document;
+		}
+
+		private static string Value(XmlDocument document, string localName)
+		{
+			XmlNodeList nodes = document.GetElementsByTagName(localName, Ns);
+			if (nodes.Count == 0)
+				nodes = document.GetElementsByTagName(localName);
+			return nodes.Count > 0 ? nodes[0].InnerText : null;
+		}
+
+		[Fact]
+		public void LogInPage_AdminGetsWelcome_WrongPasswordRefused()
+		{
+			string url;
+			string refused = LogIn("wrong", out url);
+			Assert.Contains("The specified credentials were not accepted.", refused);
+			Assert.EndsWith("/Default.aspx", url);
+
+			string welcome = LogIn("secret", out url);
+			Assert.EndsWith("/Welcome.aspx", url);
+			Assert.Contains("Built-In Administrator", welcome);
+		}
+
+		[Fact]
+		public void Service_VersionAndLogin()
+		{
+			Assert.Equal("6", Value(Soap("ModuleServiceVersion", ""), "ModuleServiceVersionResult"));
+
+			XmlDocument refused = Soap("Login", "<username>admin</username><password>wrong</password><computer>test</computer>");
+			Assert.Equal("false", Value(refused, "LoginResult"));
+			Assert.Equal("The specified credentials were not accepted.", Value(refused, "error"));
+
+			Assert.Equal("true", Value(Soap("Login", "<username>admin</username><password>secret</password><computer>test</computer>"), "LoginResult"));
+			Assert.Equal("true", Value(Soap("Heartbeat", ""), "HeartbeatResult"));
+		}
+
+		/// <summary>
+		/// A fresh data folder holds no registration, so the evaluation counts as over: transfers
+		/// and new reports are refused with a SOAP fault, and no report is stored.
+		/// </summary>
+		[Fact]
+		public void Service_TransferAndCreateReport_RefusedWhileUnlicensed()
+		{
+			Assert.Equal("true", Value(Soap("Login", "<username>admin</username><password>secret</password><computer>test</computer>"), "LoginResult"));
+
+			Assert.Contains("Web Module has expired", Value(Soap("TransferOpen", "<direction>Upload</direction>"), "faultstring"));
+			Assert.Contains("Web Module has expired", Value(Soap("CreateReport",
+				"<title>t</title><type>Analysis</type><attribution></attribution><uploadGuid>"
+				+ Guid.NewGuid() + "</uploadGuid>"), "faultstring"));
+		}
+	}
+}
