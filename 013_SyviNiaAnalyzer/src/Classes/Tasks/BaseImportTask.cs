@@ -476,21 +476,21 @@ namespace SyviNia.Analyzer.Classes.Tasks
 						format.Issues.Clear();
 						format.Size = input.Size;
 
-						// IF this is a windows format, we have some workarounds :)
-						if (format is WindowsEventFormat || format is WindowsEventFormat2)
-						{
-							if (format is WindowsEventFormat2)
-							{
-								((WindowsEventFormat2)format).AssignData((InputEventSessionLog)input);
-							}
-							else if (format is WindowsEventFormat)
-							{
-								((InputEventLog)input).SetAdditionalFormatValues(format);
-							}
-						}
-
 						try
 						{
+							// IF this is a windows format, we have some workarounds :)
+							if (format is WindowsEventFormat || format is WindowsEventFormat2)
+							{
+								if (format is WindowsEventFormat2)
+								{
+									((WindowsEventFormat2)format).AssignData((InputEventSessionLog)input);
+								}
+								else if (format is WindowsEventFormat)
+								{
+									((InputEventLog)input).SetAdditionalFormatValues(format);
+								}
+							}
+
 							// The format must open, the saved position must be below the format
 							// size, and the input must be under the upper issue limit. With
 							// Position 500 and Size 500 the ratio is 1.0, so a fully read input is
