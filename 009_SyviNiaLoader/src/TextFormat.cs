@@ -55,8 +55,8 @@ namespace SyviNia.Loader
         /// <summary>
         /// For non-Unicode encodings, Stream.Position is ahead by the characters still buffered, so
         /// the reader's private charPos/charLen fields are read to get the true offset. E.g. stream
-        /// at 4096, charLen 4096, charPos 100 gives 100. The cast and field names depend on the
-        /// StreamReader implementation.
+        /// at 4096, charLen 4096, charPos 100 gives 100. The field names depend on the StreamReader
+        /// implementation ("charPos" or "_charPos").
         /// </summary>
         public override long Position
         {
@@ -69,8 +69,9 @@ namespace SyviNia.Loader
                 else
                 {
                     Type t = this.Reader.GetType();
-                    int pos = (int)t.InvokeMember("charPos", BindingFlags.DeclaredOnly | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetField, null, this.Reader, null);
-                    int len = (int)t.InvokeMember("charLen", BindingFlags.DeclaredOnly | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetField, null, this.Reader, null);
+                    string prefix = t.GetField("charPos", BindingFlags.NonPublic | BindingFlags.Instance) != null ? "" : "_";
+                    int pos = (int)t.InvokeMember(prefix + "charPos", BindingFlags.DeclaredOnly | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetField, null, this.Reader, null);
+                    int len = (int)t.InvokeMember(prefix + "charLen", BindingFlags.DeclaredOnly | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetField, null, this.Reader, null);
                     return Stream.Position - len + pos;
                 }
             }

@@ -85,7 +85,7 @@ namespace SyviNia.Analyzer
 		public static bool Tasking;
 
 		/// <summary>
-		/// Scheduled jobs are registered with a password logon when set.
+		/// Scheduled jobs are registered with a password logon when set (Windows 10 and later).
 		/// </summary>
 		public static bool Win10TaskIssues;
 
@@ -223,8 +223,8 @@ namespace SyviNia.Analyzer
 					taskKey = new Guid(args[i + 1]);
 			}
 
-			Initialize();
-
+			// The pipe of the single-instance check is named after the product and the badge's version.
+			Badge = new AnalyzerBadge();
 			interprocess = new Interprocess();
 			if (!interprocess.Server)
 			{
@@ -238,6 +238,7 @@ namespace SyviNia.Analyzer
 
 			try
 			{
+				Initialize();
 				if (taskKey != Guid.Empty)
 					return RunTask(taskKey) ? 0 : 1;
 
@@ -260,7 +261,8 @@ namespace SyviNia.Analyzer
 		/// </summary>
 		public static void Initialize()
 		{
-			Badge = new AnalyzerBadge();
+			if (Badge == null)
+				Badge = new AnalyzerBadge();
 			RegistrationInfo = new RegistrationInfo(Badge, true);
 
 			System.Reflection.Assembly assembly = typeof(Analyzer).Assembly;
@@ -274,7 +276,10 @@ namespace SyviNia.Analyzer
 
 			LoadSettings();
 
+			Win10TaskIssues = Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major >= 10;
+
 			// The reduced-set schemas: those marked as base schemas in the loader.
+			BaseSchemas.Clear();
 			foreach (Type schema in typeof(Info).Assembly.GetTypes())
 			{
 				if (Attribute.IsDefined(schema, typeof(BaseSchemaAttribute), false))
@@ -373,6 +378,9 @@ namespace SyviNia.Analyzer
 
 			if (firstRun)
 			{
+				// What Read would set for a file without colour and extensions.
+				settings.color = Color.Transparent;
+				settings.Extensions = new List<Extension>();
 				settings.options.SetBoolean("FirstRun", true);
 				settings.options.SetString("LDAPType", LdapClientType.Novell.ToString());
 			}
@@ -538,16 +546,6 @@ namespace SyviNia.Analyzer
 		}
 
 		/// <summary>
-		/// Re-reads Settings.xml after another program part rewrote it (settings migration).
-		/// </summary>
-		public static void PropagateReloadedOptions()
-		{
-			LoadSettings();
-			foreach (Module module in Modules)
-				module.Refresh();
-		}
-
-		/// <summary>
 		/// Writes every settings file of the user into one zip file.
 		/// </summary>
 		public static void ExportSettingsZip(string fileName)
@@ -635,6 +633,11 @@ namespace SyviNia.Analyzer
 			updater.SerialNumber = RegistrationInfo.Serial;
 			updater.PrimaryAssemblyPath = Application.ExecutablePath;
 			updater.BuildNumber = Badge.Version.ToString();
+			updater.Folders = new string[] { Path.GetDirectoryName(Application.ExecutablePath) };
+			updater.FileMasks = new string[] { "*.dll", "*.exe" };
+			updater.SiteCleanBasePath = PathAppData;
+			updater.SiteCleanDefaultPath = Path.GetDirectoryName(Application.ExecutablePath);
+			updater.CloseApplication += delegate { Application.Exit(); };
 			return updater;
 		}
 
@@ -664,13 +667,15 @@ namespace SyviNia.Analyzer
 		{
 			try
 			{
-				string root = Path.GetPathRoot(Path.GetFullPath(path));
+				// The drive (mount point) holding the path is the longest one its full path starts with.
+				string full = Path.GetFullPath(path);
+				DriveInfo best = null;
 				foreach (DriveInfo drive in DriveInfo.GetDrives())
 				{
-					if (drive.IsReady && path.StartsWith(drive.Name, StringComparison.OrdinalIgnoreCase) && drive.Name.Length >= root.Length)
-						root = drive.Name;
+					if (drive.IsReady && full.StartsWith(drive.Name, StringComparison.OrdinalIgnoreCase) && (best == null || drive.Name.Length > best.Name.Length))
+						best = drive;
 				}
-				return new DriveInfo(root).AvailableFreeSpace >= MinHDSpace;
+				return best == null || best.AvailableFreeSpace >= MinHDSpace;
 			}
 			catch (Exception e)
 			{

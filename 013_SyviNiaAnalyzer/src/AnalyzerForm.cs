@@ -66,6 +66,11 @@ namespace SyviNia.Analyzer
 				item.Click += new EventHandler(ModuleMenuItem_Click);
 				modulesMenu.DropDownItems.Add(item);
 			}
+			// The top row of the header: tools and help menus, about, and feedback by mail.
+			header.TopElements.Add(new AnalyzerHeaderButton(localizer["FeedbackButton"], "Feedback", Properties.Resources.Mail));
+			header.TopElements.Add(new AnalyzerHeaderButton(localizer["InfoButton"], "Info", Properties.Resources.Information));
+			header.TopElements.Add(new AnalyzerHeaderButton(localizer["HelpButton"], "Help", Properties.Resources.HelpBook));
+			header.TopElements.Add(new AnalyzerHeaderButton(localizer["ToolsButton"], "Tools", Properties.Resources.Wizard));
 			header.ElementClick += new ElementClickEventHandler(Header_ElementClick);
 
 			statusLabel.Text = localizer["Ready"];
@@ -247,8 +252,32 @@ namespace SyviNia.Analyzer
 		private void Header_ElementClick(object sender, ElementClickEventArgs e)
 		{
 			AnalyzerHeaderButton button = e.Element as AnalyzerHeaderButton;
-			if (button != null && button.Tag is Module)
+			if (button == null)
+				return;
+			if (button.Tag is Module)
 				ActiveModule = (Module)button.Tag;
+			else if ((string)button.Tag == "Tools")
+				header.ShowDropdownMenu(button, DropdownOf(toolsMenu));
+			else if ((string)button.Tag == "Help")
+				header.ShowDropdownMenu(button, DropdownOf(helpMenu));
+			else if ((string)button.Tag == "Info")
+				AboutMenu_Click(sender, EventArgs.Empty);
+			else if ((string)button.Tag == "Feedback")
+				Analyzer.EmailSupport(Analyzer.AppStrings["FullName"] + " Feedback");
+		}
+
+		/// <summary>
+		/// A drop-down holding the entries of a menu of the menu bar.
+		/// </summary>
+		private static ContextMenuStrip DropdownOf(ToolStripMenuItem menu)
+		{
+			ContextMenuStrip dropdown = new ContextMenuStrip();
+			foreach (ToolStripItem item in menu.DropDownItems)
+			{
+				ToolStripMenuItem source = (ToolStripMenuItem)item;
+				dropdown.Items.Add(new ToolStripMenuItem(source.Text, source.Image, delegate(object s, EventArgs a) { source.PerformClick(); }));
+			}
+			return dropdown;
 		}
 
 		private void ModuleMenuItem_Click(object sender, EventArgs e)
@@ -283,7 +312,7 @@ namespace SyviNia.Analyzer
 		{
 			try
 			{
-				Analyzer.CreateUpdater(this).CheckForNew(false);
+				Analyzer.CreateUpdater(this).Execute();
 			}
 			catch (Exception ex)
 			{

@@ -8,8 +8,7 @@ namespace SyviNia.Analyzer
 		Pending,
 		Running,
 		Stopping,
-		Stopped,
-		Complete
+		Stopped
 	}
 
 	/// <summary>How a report is split when it is published to the web module.</summary>

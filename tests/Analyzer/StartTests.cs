@@ -11,6 +11,7 @@ namespace SyviNia.Tests.Analyzer
 	/// Starts the program as Main does (settings, collections, modules, main window), without a
 	/// message loop, and enters each module through the main window.
 	/// </summary>
+	[Collection("Analyzer")]
 	public class StartTests
 	{
 		[Fact]

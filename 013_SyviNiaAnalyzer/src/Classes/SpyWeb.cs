@@ -497,13 +497,17 @@ namespace SyviNia.Analyzer.Classes
             {
                 try
                 {
-                    var sec = new System.IO.Pipes.PipeSecurity();
-                    var sid = new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null);
-                    sec.AddAccessRule(new System.IO.Pipes.PipeAccessRule(sid, System.IO.Pipes.PipeAccessRights.FullControl, System.Security.AccessControl.AccessControlType.Allow));
+                    // Pipe access rules exist on Windows only; elsewhere the pipe is a socket file of the user.
+                    var sec = Environment.OSVersion.Platform == PlatformID.Win32NT ? new System.IO.Pipes.PipeSecurity() : null;
+                    if (sec != null)
+                        sec.AddAccessRule(new System.IO.Pipes.PipeAccessRule(new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null), System.IO.Pipes.PipeAccessRights.FullControl, System.Security.AccessControl.AccessControlType.Allow));
 
                     while (!stopped)
                     {
-                        currentListenPipe = new System.IO.Pipes.NamedPipeServerStream(PipeName, System.IO.Pipes.PipeDirection.InOut, 8, System.IO.Pipes.PipeTransmissionMode.Message, System.IO.Pipes.PipeOptions.None, 1, 1, sec);
+                        // Messages are single lines, so byte mode carries them on every platform.
+                        currentListenPipe = sec != null
+                            ? new System.IO.Pipes.NamedPipeServerStream(PipeName, System.IO.Pipes.PipeDirection.InOut, 8, System.IO.Pipes.PipeTransmissionMode.Byte, System.IO.Pipes.PipeOptions.None, 1, 1, sec)
+                            : new System.IO.Pipes.NamedPipeServerStream(PipeName, System.IO.Pipes.PipeDirection.InOut, 8, System.IO.Pipes.PipeTransmissionMode.Byte, System.IO.Pipes.PipeOptions.None, 1, 1);
                         await currentListenPipe.WaitForConnectionAsync(cancelTokenSource.Token);
                         var handlerPipe = currentListenPipe;
                         currentListenPipe = null;
@@ -589,7 +593,8 @@ namespace SyviNia.Analyzer.Classes
 
         private static string GetIPCName()
         {
-            return string.Format("IPC/PIPE/{0}/{1}.{2}", Analyzer.AppStrings["FullName"], Analyzer.Badge.Version.Major, Analyzer.Badge.Version.Minor);
+            // A pipe name must also be a valid file name outside Windows, so it holds no slashes.
+            return string.Format("IPC.PIPE.{0}.{1}.{2}", Analyzer.AppStrings["FullName"], Analyzer.Badge.Version.Major, Analyzer.Badge.Version.Minor);
         }
 
         public void Send(IpcMessage message)

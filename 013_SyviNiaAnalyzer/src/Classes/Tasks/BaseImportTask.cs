@@ -368,8 +368,8 @@ namespace SyviNia.Analyzer.Classes.Tasks
 			PropertyBag properties = new PropertyBag();
 			properties.SetString("Input", input.GetConnectionString());
 
-			int issueUpperLimit = Analyzer.Options.GetInt32("IssuesUpperLimit");
-			int issueLimit = Analyzer.Options.GetInt32("IssuesLimit");
+			int issueUpperLimit = Analyzer.Options.GetInt32("IssuesUpperLimit", 1000);
+			int issueLimit = Analyzer.Options.GetInt32("IssuesLimit", 100);
 			bool issuesIgnore = Analyzer.Options.GetBoolean("IssuesIgnore");
 
 			bool bResume = true;
@@ -1477,6 +1477,9 @@ namespace SyviNia.Analyzer.Classes.Tasks
 			InputUpdate(inputs);
 
             storage.SetMetaData("inputs", inputs);
+			// Process opens the storage again when it is not in the open list, so the updated
+			// inputs are written for it to find.
+			storage.CommitMeta();
 
 			// The tree is rebuilt after the refreshed input collection is saved back to the
 			// storage metadata.

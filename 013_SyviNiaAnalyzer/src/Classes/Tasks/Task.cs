@@ -10,7 +10,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 		private Task	 parent;
 
 		protected Exception error;
-		protected TaskState state;
+		protected TaskState state = TaskState.Stopped;
 		protected TaskResult result;
 
 		public abstract string Name { get; }

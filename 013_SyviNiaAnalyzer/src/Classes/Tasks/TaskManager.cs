@@ -53,6 +53,9 @@ namespace SyviNia.Analyzer.Classes.Tasks
         /// <param name="task">Task to be executed.</param>
         private bool PreExecute(Task task)
         {
+            // A task that never ran has no synopsis yet; a rejected one reports into this one.
+            if (task.Synopsis == null)
+                task.Synopsis = new Synopsis(task.Name);
             try
             {
                 task.Validate();

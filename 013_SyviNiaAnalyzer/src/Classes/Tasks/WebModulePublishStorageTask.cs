@@ -126,9 +126,10 @@ namespace SyviNia.Analyzer.Classes.Tasks
 						currentAction = string.Format("Uploading storage {0} to {1}", storage.DisplayName, webModule.Server);
 						if (webModule.EnsureConnection())
 						{
-							webModule.Service.CreateStorage(name, schemas, min, max, settings.Access.ToWebModuleAccess(),
+							Guid id = webModule.Service.CreateStorage(name, schemas, min, max, settings.Access.ToWebModuleAccess(),
 								settings.Publish.Attributed, WebModuleHelper.Upload(webModule, zipFile));
 							Synopsis.Add(string.Format("Storage '{0}' published to {1}.", name, webModule.Server), SynopsisMessageType.Information);
+							Notify(webModule, name, string.Format("{0} - {1}", min, max), webModule.GetStorageUrl(id));
 						}
 						else
 						{
@@ -146,6 +147,37 @@ namespace SyviNia.Analyzer.Classes.Tasks
 		public override void Close()
 		{
 			webModules = null;
+		}
+
+		/// <summary>
+		/// E-mails everyone the storage is visible to (and who may use the web module), with the
+		/// %name%, %range%, %storageurl%, %attributed% and %analysisurl% fields of the settings'
+		/// subject and body filled in.
+		/// </summary>
+		private void Notify(WebModuleClient webModule, string name, string range, string storageUrl)
+		{
+			if (!settings.Notify)
+				return;
+
+			Organization.Entity attributedTo = Analyzer.Organization.ByQualified(settings.Publish.Attributed);
+			string attributed = attributedTo != null ? attributedTo.DisplayPath : "Everybody";
+			foreach (Organization.Person person in Analyzer.Organization.ByAccess(settings.Publish.Attributed, settings.Access))
+			{
+				if (person.Email == null || person.Email == "" ||
+					webModule.Permissions[Analyzer.Organization, person, "Web Module"] != PermissionMode.Allow)
+					continue;
+
+				string subject = Fill(settings.NotifySubject, name, range, storageUrl, attributed, webModule);
+				string body = Fill(settings.NotifyBody, name, range, storageUrl, attributed, webModule);
+				if (!Email.Send(person.Email, subject, body))
+					Synopsis.Add(string.Format("Unable to send notification message to {0}", person.Email), SynopsisMessageType.Error);
+			}
+		}
+
+		private static string Fill(string text, string name, string range, string storageUrl, string attributed, WebModuleClient webModule)
+		{
+			return (text ?? "").Replace("%name%", name).Replace("%range%", range).Replace("%storageurl%", storageUrl)
+				.Replace("%attributed%", attributed).Replace("%analysisurl%", webModule.GetAnalysisCreateUrl());
 		}
 
 		/// <summary>

@@ -1,0 +1,116 @@
+using System;
+using System.IO;
+using System.Linq;
+using SyviNia.Analyzer.Classes.Tasks;
+using SyviNia.Common;
+using Xunit;
+using AnalyzerApp = SyviNia.Analyzer.Analyzer;
+using FilterTests = SyviNia.Tests.Filter.FilterTests;
+
+namespace SyviNia.Tests.Analyzer
+{
+	/// <summary>
+	/// Alias, organization and settings jobs, run through the Analyzer's tasks as its modules start them.
+	/// </summary>
+	public class AliasJobTests
+	{
+		internal static string Start()
+		{
+			string root = Path.Combine(Path.GetTempPath(), "an-jobs-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "config"));
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
+			AnalyzerApp.Aliases = new Aliases();
+			AnalyzerApp.Organization = new Organization();
+			AnalyzerApp.Initialize();
+			return root;
+		}
+
+		[Fact]
+		public void CsvImportFillsAnAliasThatResolvesInAFilter()
+		{
+			string root = Start();
+			try
+			{
+				AnalyzerApp.Aliases.Add(new StringAlias("Departments"));
+				string csv = Path.Combine(root, "departments.csv");
+				File.WriteAllLines(csv, new[] { "Staff,alice,bob", "\"Web, public\",www.example.com," });
+
+				ImportAliasFromCsvTask task = new ImportAliasFromCsvTask();
+				task.Settings.Alias = "Departments";
+				task.Settings.CsvFile = csv;
+				Assert.True(AnalyzerApp.TaskManager.RunUnthreaded(task));
+
+				FilterUtils.Resolver = new AliasResolver(AnalyzerApp.Aliases);
+				Type filter = FilterCompiler.Compile("Alias(\"Departments\", [User]) = \"Staff\"", typeof(FilterTests.Record));
+				Assert.Equal(true, ((Function)Activator.CreateInstance(filter)).Execute(new FilterTests.Record(), null));
+				Assert.Equal("Web, public", FilterUtils.Alias("Departments", "www.example.com"));
+
+				// A file with no rows is refused with the module's message, and the alias is kept.
+				File.WriteAllText(csv, "");
+				task = new ImportAliasFromCsvTask();
+				task.Settings.Alias = "Departments";
+				task.Settings.CsvFile = csv;
+				task.Settings.Overwrite = false;
+				AnalyzerApp.TaskManager.RunUnthreaded(task);
+				Assert.Contains(task.Synopsis.Entries.Cast<SynopsisEntry>(), m => m.Text.Contains("departments.csv") && m.Text.Contains("not valid"));
+				Assert.Equal("Staff", FilterUtils.Alias("Departments", "bob"));
+			}
+			finally
+			{
+				FilterUtils.Resolver = null;
+				AnalyzerApp.TaskManager.Close();
+			}
+		}
+
+		[Fact]
+		public void OrganizationCsvImportBecomesGroupAliases()
+		{
+			Start();
+			try
+			{
+				ImportOrganizationCSVTask task = new ImportOrganizationCSVTask();
+				task.Settings.Filename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Common", "Data", "organization.csv");
+				Assert.True(AnalyzerApp.TaskManager.RunUnthreaded(task));
+
+				Assert.Equal(3, AnalyzerApp.Organization.Users.Count);
+				AliasResolver resolver = new AliasResolver(AnalyzerApp.Aliases);
+				Assert.Equal("Bob Jones", resolver.Resolve("Usernames", "bjones"));
+				Assert.Equal("North", resolver.Resolve("Department", "bjones"));
+				Assert.Equal("Support", resolver.Resolve("Division", "cwhite"));
+			}
+			finally
+			{
+				AnalyzerApp.TaskManager.Close();
+			}
+		}
+
+		[Fact]
+		public void SettingsZipRoundTripsTheAliases()
+		{
+			string root = Start();
+			try
+			{
+				StringAlias alias = new StringAlias("Teams");
+				alias.Entries.Add("Blue");
+				alias[0].Values.Add("alice");
+				AnalyzerApp.Aliases.Add(alias);
+				string zip = Path.Combine(root, "settings.zip");
+				AnalyzerApp.ExportSettingsZip(zip);
+
+				AnalyzerApp.Aliases.Clear();
+				AnalyzerApp.CommitAliases();
+				Assert.True(AnalyzerApp.ImportSettingsZip(zip));
+				Assert.Equal("Blue", new AliasResolver(AnalyzerApp.Aliases).Resolve("Teams", "alice"));
+
+				// A zip without settings files is refused.
+				string empty = Path.Combine(root, "empty.zip");
+				new ICSharpCode.SharpZipLib.Zip.FastZip().CreateZip(empty, Path.Combine(root, "data"), false, @"\.none$");
+				Assert.False(AnalyzerApp.ImportSettingsZip(empty));
+			}
+			finally
+			{
+				AnalyzerApp.TaskManager.Close();
+			}
+		}
+	}
+}

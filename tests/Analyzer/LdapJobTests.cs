@@ -1,0 +1,162 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using SyviNia.Analyzer.Classes.Tasks;
+using SyviNia.Common;
+using Xunit;
+using AnalyzerApp = SyviNia.Analyzer.Analyzer;
+
+namespace SyviNia.Tests.Analyzer
+{
+	/// <summary>
+	/// LDAP imports against Debian's OpenLDAP server (packages slapd, ldap-utils), started here on a
+	/// free port of 127.0.0.1 with a temporary configuration and database, and stopped afterwards.
+	/// </summary>
+	public class LdapJobTests
+	{
+		private const string Seed = @"dn: dc=example,dc=loc
+objectClass: dcObject
+objectClass: organization
+o: Example
+dc: example
+
+dn: ou=Sales,dc=example,dc=loc
+objectClass: organizationalUnit
+ou: Sales
+
+dn: cn=Alice Smith,ou=Sales,dc=example,dc=loc
+objectClass: inetOrgPerson
+cn: Alice Smith
+sn: Smith
+uid: asmith
+mail: alice@example.loc
+
+dn: cn=Bob Jones,ou=Sales,dc=example,dc=loc
+objectClass: inetOrgPerson
+cn: Bob Jones
+sn: Jones
+uid: bjones
+";
+
+		private static int FreePort()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
+		private static void Run(string file, string arguments)
+		{
+			using (Process process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false }))
+			{
+				Assert.True(process.WaitForExit(20000), file + " timed out");
+				Assert.True(process.ExitCode == 0, file + " failed");
+			}
+		}
+
+		/// <summary>Starts slapd seeded with two people; fails (no skip) when slapd is not installed.</summary>
+		private static Process StartSlapd(string folder, int port)
+		{
+			Assert.True(File.Exists("/usr/sbin/slapd"), "slapd is not installed (apt-get install slapd ldap-utils)");
+			Directory.CreateDirectory(Path.Combine(folder, "db"));
+			string conf = Path.Combine(folder, "slapd.conf");
+			File.WriteAllText(conf, string.Join("\n",
+				"include /etc/ldap/schema/core.schema",
+				"include /etc/ldap/schema/cosine.schema",
+				"include /etc/ldap/schema/inetorgperson.schema",
+				"modulepath /usr/lib/ldap",
+				"moduleload back_mdb",
+				"pidfile " + Path.Combine(folder, "slapd.pid"),
+				"database mdb",
+				"suffix \"dc=example,dc=loc\"",
+				"rootdn \"cn=admin,dc=example,dc=loc\"",
+				"rootpw secret",
+				"directory " + Path.Combine(folder, "db"), ""));
+			File.WriteAllText(Path.Combine(folder, "seed.ldif"), Seed);
+			Run("/usr/sbin/slapadd", "-f " + conf + " -l " + Path.Combine(folder, "seed.ldif"));
+
+			Process slapd = Process.Start(new ProcessStartInfo("/usr/bin/timeout",
+				"60 /usr/sbin/slapd -d 0 -f " + conf + " -h ldap://127.0.0.1:" + port + "/") { UseShellExecute = false });
+			for (DateTime end = DateTime.Now.AddSeconds(15); ; System.Threading.Thread.Sleep(200))
+			{
+				try
+				{
+					using (new TcpClient("127.0.0.1", port))
+						return slapd;
+				}
+				catch (SocketException)
+				{
+					if (DateTime.Now > end || slapd.HasExited)
+					{
+						Stop(slapd);
+						throw new TimeoutException("slapd did not start");
+					}
+				}
+			}
+		}
+
+		private static void Stop(Process slapd)
+		{
+			if (!slapd.HasExited)
+				slapd.Kill();
+			slapd.WaitForExit(10000);
+			slapd.Dispose();
+		}
+
+		private static ImportLdapTask Import(int port)
+		{
+			ImportLdapTask task = new ImportLdapTask();
+			task.AliasName = "Staff";
+			task.ObjectQuery = "(objectClass=inetOrgPerson)";
+			task.ItemAttributes = new[] { "uid" };
+			task.Directory.Source = "127.0.0.1";
+			task.Directory.SourcePort = port;
+			task.Directory.Username = "cn=admin,dc=example,dc=loc";
+			task.Directory.Password = "secret";
+			task.Directory.RootDN = "dc=example,dc=loc";
+			return task;
+		}
+
+		[Fact]
+		public void LdapImportFillsAnAliasFromSlapd()
+		{
+			string root = AliasJobTests.Start();
+			int port = FreePort();
+			Process slapd = StartSlapd(Path.Combine(root, "ldap"), port);
+			try
+			{
+				ImportLdapTask task = Import(port);
+				Assert.True(AnalyzerApp.TaskManager.RunUnthreaded(task), string.Join("\n", task.Synopsis.Entries.Cast<SynopsisEntry>().Select(m => m.Text)));
+
+				AliasResolver resolver = new AliasResolver(AnalyzerApp.Aliases);
+				Assert.Equal("Alice Smith", resolver.Resolve("Staff", "asmith"));
+				Assert.Equal("Alice Smith", resolver.Resolve("Staff", "alice@example.loc"));
+				Assert.Equal("Bob Jones", resolver.Resolve("Staff", "bjones"));
+			}
+			finally
+			{
+				Stop(slapd);
+				AnalyzerApp.TaskManager.Close();
+			}
+
+			// With the server gone the import fails and says why.
+			AnalyzerApp.TaskManager = new TaskManager();
+			try
+			{
+				ImportLdapTask task = Import(port);
+				Assert.False(AnalyzerApp.TaskManager.RunUnthreaded(task));
+				Assert.Equal(TaskResult.Failed, task.Result);
+				Assert.NotEmpty(task.Synopsis.Entries);
+			}
+			finally
+			{
+				AnalyzerApp.TaskManager.Close();
+			}
+		}
+	}
+}

@@ -1,0 +1,198 @@
+using System;
+using System.IO;
+using System.Linq;
+using SyviNia.Analyzer.Classes.Modules;
+using SyviNia.Analyzer.Classes.Tasks;
+using SyviNia.Analyzer;
+using SyviNia.Analyzer.Display;
+using SyviNia.Common;
+using SyviNia.Common.Display;
+using SyviNia.Common.Queries;
+using SyviNia.Database;
+using SyviNia.Loader.Formats.Schemas;
+using SyviNia.Loader.Inputs;
+using Xunit;
+
+namespace SyviNia.Tests.Analyzer
+{
+	/// <summary>
+	/// Storage jobs through the Analyzer's own tasks, run by its TaskManager as the modules do:
+	/// create a storage, import a folder of logs, analyse it, purge by date.
+	/// </summary>
+	public class StorageJobTests
+	{
+		/// <summary>
+		/// A storage made from a folder of logs, as the input wizard sets it up (folder, mask "*",
+		/// vendor group, format left to detection): the sample squid log (2 records on 5 March 2024)
+		/// and one squid line of 4 March 2024.
+		/// </summary>
+		private static Storage CreateFromFolder(out CreateStorageTask task)
+		{
+			string root = TestStorage.StartAnalyzer();
+			string logs = Path.Combine(root, "logs");
+			Directory.CreateDirectory(logs);
+			File.Copy(Path.Combine(TestStorage.DataFolder, "squid_access.log"), Path.Combine(logs, "access.log"));
+			File.WriteAllText(Path.Combine(logs, "access.log.1"),
+				"1709547301.000     50 192.168.1.20 TCP_MISS/200 900 GET http://www.example.com/old.html bob DIRECT/93.184.216.34 text/html\n");
+
+			InputContainer folder = new InputContainer();
+			folder.Path = logs;
+			folder.Mask = "*";
+			folder.Group = "Squid Proxy";
+			task = new CreateStorageTask();
+			task.StorageName = Path.Combine(root, "Proxy");
+			task.Inputs = new InputCollection { folder };
+			TestStorage.Run(task);
+			Assert.True(task.Result == TaskResult.Success, TestStorage.Describe(task));
+			return Storage.Open(task.Storage);
+		}
+
+		[Fact]
+		public void CreatedStorageHoldsEveryRecordOfTheFolder()
+		{
+			CreateStorageTask task;
+			Storage storage = CreateFromFolder(out task);
+			Table table = Assert.Single(storage.GetTables(typeof(BaseSchema)));
+			Assert.Equal(3, table.Records);
+		}
+	
+
+		/// <summary>
+		/// The storage module's path: New makes and opens the storage, Add stores the wizard's
+		/// inputs and tables, Import runs ImportNewTask; a second import reads only what is new.
+		/// </summary>
+		[Fact]
+		public void ImportNewReadsTheFolderThenOnlyNewLines()
+		{
+			string root = TestStorage.StartAnalyzer();
+			string logs = Path.Combine(root, "logs");
+			Directory.CreateDirectory(logs);
+			File.Copy(Path.Combine(TestStorage.DataFolder, "squid_access.log"), Path.Combine(logs, "access.log"));
+
+			Storage storage = Storage.Create(Path.Combine(root, "Proxy"));
+			SyviNia.Analyzer.Analyzer.Storages.Add(storage);
+			InputContainer folder = new InputContainer();
+			folder.Path = logs;
+			folder.Mask = "*";
+			folder.Group = "Squid Proxy";
+			storage.SetMetaData("inputs", new InputCollection { folder });
+			foreach (Type schemaType in SyviNia.Loader.Info.GetSchemas("Squid Proxy"))
+				storage.CreateTable(schemaType).Partition = new string[] { "[DateTime.Date]" };
+
+			ImportNewTask import = new ImportNewTask(storage.Location);
+			TestStorage.Run(import);
+			Assert.True(import.Result == TaskResult.Success, TestStorage.Describe(import));
+			Assert.Equal(2, storage.GetTables(typeof(BaseSchema)).Sum(t => t.Records));
+
+			File.AppendAllText(Path.Combine(logs, "access.log"),
+				"1709633703.000     20 192.168.1.22 TCP_MISS/200 700 GET http://www.example.com/new.html carol DIRECT/93.184.216.34 text/html\n");
+			import = new ImportNewTask(storage.Location);
+			TestStorage.Run(import);
+			Assert.True(import.Result == TaskResult.Success, TestStorage.Describe(import));
+			Assert.Equal(3, storage.GetTables(typeof(BaseSchema)).Sum(t => t.Records));
+		}
+
+		private class NameDialog : CreateStorageLocation
+		{
+			public string Refusal(string name)
+			{
+				StorageName = name;
+				ValidateEventArgs e = new ValidateEventArgs();
+				OnValidate(e);
+				return e.Valid ? null : e.Message.Trim();
+			}
+		}
+
+		private class ManualFilterDialog : FilterManualDialog
+		{
+			public string Refusal(string expression)
+			{
+				Criterion = new ManualCriterion { Expression = expression };
+				ValidateEventArgs e = new ValidateEventArgs();
+				OnValidate(e);
+				return e.Valid ? null : e.Message.Trim();
+			}
+		}
+
+		/// <summary>
+		/// What the program refuses, with its own message: a create-storage job with no name, the
+		/// storage dialog with an empty name, and a typed filter with a syntax error.
+		/// </summary>
+		[Fact]
+		public void RefusalsGiveTheProgramsMessages()
+		{
+			TestStorage.StartAnalyzer();
+			CreateStorageTask blank = new CreateStorageTask();
+			blank.Inputs = new InputCollection { new InputContainer() };
+			TestStorage.Run(blank);
+			Assert.Equal(TaskResult.Failed, blank.Result);
+			Assert.Contains("No storage specified", blank.Synopsis.Entries.Cast<SynopsisEntry>().Select(e => e.Text).Single());
+
+			using (NameDialog dialog = new NameDialog())
+				Assert.Equal("Storage location name is required.", dialog.Refusal(" "));
+
+			using (ManualFilterDialog dialog = new ManualFilterDialog())
+			{
+				dialog.Schema = typeof(SquidNativeFormatSchema);
+				Assert.Null(dialog.Refusal("[User] = \"bob\""));
+				Assert.Equal("The filter could not be parsed. Please check its syntax.", dialog.Refusal("[User] = = \"bob"));
+			}
+		}
+
+		[Fact]
+		public void AdhocAnalysisGivesTheTopRows()
+		{
+			CreateStorageTask create;
+			Storage storage = CreateFromFolder(out create);
+			Type schema = Assert.Single(storage.GetTables(typeof(BaseSchema))).OriginType;
+			Summaries summaries = Summaries.Get(schema, FieldDef.ToStrings(storage.GetTable(schema).Fields));
+
+			TaskStorages storages = new TaskStorages();
+			storages.Add(storage.Location);
+			AdhocAnalysisTask task = new AdhocAnalysisTask("Proxy", storages, schema, "",
+				summaries.CreateQueries(0), SummaryInfo.Filter(summaries.Keys, 0), summaries.Keys, summaries.Aggregates, false);
+			TestStorage.Run(task);
+			Assert.True(task.Result == TaskResult.Success, TestStorage.Describe(task));
+
+			// The summary view of sites, most hits first: the two GETs to www.example.com, then the CONNECT.
+			QueryDataTable sites = task.Tables[0].Single(t => t.Columns[0].ColumnName == "Site Name");
+			System.Data.DataView view = sites.CreateView();
+			view.Sort = "Hits DESC";
+			Assert.Equal(2, view.Count);
+			Assert.Equal(new object[] { "www.example.com", 2L, 3921L }, new[] { view[0][0].ToString(), view[0]["Hits"], view[0]["Size"] });
+			Assert.Equal("www.blocked.example", view[1][0].ToString());
+
+			// Drill down into www.example.com as the summary module does: its records only, by user.
+			SyviNia.Analyzer.Analyzer.CreateModules();
+			SummaryModule module = SyviNia.Analyzer.Analyzer.summaryModule;
+			AnalysisRoot root = module.Add(task);
+			AnalysisPath path = module.BuildPath(root.RootPath, "Site Name", view, new[] { 0 });
+			SummaryInfo[] next = SummaryInfo.Filter(module.Exclude(root.DefaultSummaries, path), path.Level);
+			AnalysisQueryTask drill = new AnalysisQueryTask(path.Name, storages, schema, Summaries.CreateQueries(schema, next, root.DefaultAggregates, path.Level),
+				next, root.DefaultAggregates, FunctionParser.AddFiltersStrings(task.Filter, path.GetExpression(), JoinOperator.And), root.RootPath, "Site Name", path, null);
+			TestStorage.Run(drill);
+			Assert.True(drill.Result == TaskResult.Success, TestStorage.Describe(drill));
+			QueryDataTable users = drill.Tables[0].Single(t => t.Columns[0].ColumnName == "User");
+			Assert.Equal(new object[] { "bob", 2L }, new[] { users.Rows.Cast<System.Data.DataRow>().Single()[0].ToString(), users.Rows[0]["Hits"] });
+		}
+
+		[Fact]
+		public void PurgeBeforeADateRemovesOnlyThatDaysRecords()
+		{
+			CreateStorageTask create;
+			Storage storage = CreateFromFolder(out create);
+
+			StoragePurgeTaskSettings settings = new StoragePurgeTaskSettings();
+			settings.Storages = new string[] { storage.Location };
+			settings.Mode = StoragePurgeMode.Before;
+			settings.End = new DateTime(2024, 3, 4);
+			StoragePurgeTask task = new StoragePurgeTask(settings);
+			TestStorage.Run(task);
+			Assert.True(task.Result == TaskResult.Success, TestStorage.Describe(task));
+
+			Storage purged = Storage.Open(storage.Location);
+			Table table = Assert.Single(purged.GetTables(typeof(BaseSchema)));
+			Assert.Equal(2, table.Records);
+		}
+	}
+}

@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Web.Services.Protocols;
+using SyviNia.Analyzer.Classes;
+using SyviNia.Tests.Web;
+using Xunit;
+
+namespace SyviNia.Tests.Analyzer
+{
+	/// <summary>
+	/// The Analyzer's web module client, as the Web Module module's connect dialog uses it, against
+	/// the site run-site starts on 127.0.0.1 (admin / secret, no licence installed).
+	/// </summary>
+	public class WebModuleTests : IClassFixture<SiteFixture>, IDisposable
+	{
+		private readonly string root = Path.Combine(Path.GetTempPath(), "an-web-" + Guid.NewGuid().ToString("N"));
+		private readonly SiteFixture site;
+
+		public WebModuleTests(SiteFixture site)
+		{
+			this.site = site;
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "config"));
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
+			SyviNia.Analyzer.Analyzer.Initialize();
+			SyviNia.Analyzer.Analyzer.Options.SetBoolean("CheckUpdatesOnStart", false);
+		}
+
+		public void Dispose()
+		{
+			SyviNia.Analyzer.Analyzer.TaskManager.Close();
+			try { Directory.Delete(root, true); } catch (IOException) { }
+		}
+
+		[Fact]
+		public void ConnectsAsAdmin_PublishingRefusedWhileUnlicensed()
+		{
+			WebModuleClient client = new WebModuleClient(new Uri(site.BaseUrl).Authority, false, "", "admin", "secret", false);
+			client.Connect();
+			try
+			{
+				Assert.True(client.Connected);
+				Assert.Equal("Built-In Administrator", client.LoginName);
+				Assert.NotEqual("Not available", client.Build);
+
+				SoapException refused = Assert.Throws<SoapException>(() => client.Service.CreateReport("t", SyviNia.Analyzer.VantageWebModule.ReportType.Analysis,
+					new SyviNia.Analyzer.VantageWebModule.Access { Everybody = true }, "", Guid.NewGuid()));
+				Assert.Contains("Web Module has expired", refused.Message);
+			}
+			finally
+			{
+				client.Disconnect();
+			}
+		}
+
+		[Fact]
+		public void WrongPasswordIsRefused()
+		{
+			WebModuleClient client = new WebModuleClient(new Uri(site.BaseUrl).Authority, false, "", "admin", "wrong", false);
+			Exception refused = Assert.ThrowsAny<Exception>(() => client.Connect());
+			Assert.Contains("The specified credentials were not accepted.", refused.Message);
+			Assert.False(client.Connected);
+		}
+	}
+}
