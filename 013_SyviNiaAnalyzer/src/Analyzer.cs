@@ -108,17 +108,17 @@ namespace SyviNia.Analyzer
 
 		public static AnalysisTemplates AnalysisTemplates
 		{
-			get { return Templates.analysisTemplates; }
+			get { return GlobalObject.AnalysisTemplates; }
 		}
 
 		public static ComparisonReportTemplates ComparisonReportTemplates
 		{
-			get { return Templates.comparisonReportTemplates; }
+			get { return GlobalObject.ComparisonReportTemplates; }
 		}
 
 		public static TrendReportTemplates TrendReportTemplates
 		{
-			get { return Templates.trendReportTemplates; }
+			get { return GlobalObject.TrendReportTemplates; }
 		}
 
 		/// <summary>
@@ -126,7 +126,7 @@ namespace SyviNia.Analyzer
 		/// </summary>
 		public static string CDN
 		{
-			get { return Path.Combine(PathAppData, "Domains.xml"); }
+			get { return Path.Combine(PathAppData, "cdn.xml"); }
 		}
 
 		/// <summary>
@@ -134,7 +134,7 @@ namespace SyviNia.Analyzer
 		/// </summary>
 		public static string Junk
 		{
-			get { return Path.Combine(PathAppData, "Junk.xml"); }
+			get { return Path.Combine(PathAppData, "junk.xml"); }
 		}
 
 		public static long MemUsage
@@ -293,6 +293,10 @@ namespace SyviNia.Analyzer
 			Profiles = ReadOrCreate(SettingsFile("Profiles.xml"), Profiles);
 			Organization = ReadOrCreate(SettingsFile("Organization.xml"), Organization);
 			Templates = ReadOrCreate(SettingsFile("Templates.xml"), Templates);
+			// Reports and dialogs find templates in GlobalObject: the saved ones are the set used.
+			GlobalObject.AnalysisTemplates = Templates.analysisTemplates;
+			GlobalObject.ComparisonReportTemplates = Templates.comparisonReportTemplates;
+			GlobalObject.TrendReportTemplates = Templates.trendReportTemplates;
 			Tasks = ReadOrCreate(SettingsFile("Tasks.xml"), Tasks);
 			Collation = ReadOrCreate(SettingsFile("Collation.xml"), Collation);
 			WebModuleServers = ReadOrCreate(SettingsFile("WebModules.xml"), WebModuleServers);
@@ -516,6 +520,9 @@ namespace SyviNia.Analyzer
 
 		public static void CommitReports()
 		{
+			Templates.analysisTemplates = GlobalObject.AnalysisTemplates;
+			Templates.comparisonReportTemplates = GlobalObject.ComparisonReportTemplates;
+			Templates.trendReportTemplates = GlobalObject.TrendReportTemplates;
 			Write("Templates.xml", Templates);
 			Write("Collation.xml", Collation);
 		}

@@ -19,7 +19,7 @@ namespace SyviNia.Analyzer
         {
             version = typeof(AnalyzerBadge).Assembly.GetName().Version;
             if (version.Major == 0)
-                version = new Version(3, 0);
+                version = new Version(3, 0, 0, 0);
 
             permits = new PermitList();
             permits.Grant("WebModule");

@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using SyviNia.Analyzer.Classes.Tasks;
 using SyviNia.Common;
+using SyviNia.Common.Ldap;
 using Xunit;
 using AnalyzerApp = SyviNia.Analyzer.Analyzer;
 
@@ -33,12 +34,15 @@ cn: Alice Smith
 sn: Smith
 uid: asmith
 mail: alice@example.loc
+departmentNumber: Sales
 
 dn: cn=Bob Jones,ou=Sales,dc=example,dc=loc
 objectClass: inetOrgPerson
 cn: Bob Jones
 sn: Jones
 uid: bjones
+departmentNumber: Sales
+manager: cn=Alice Smith,ou=Sales,dc=example,dc=loc
 ";
 
 		private static int FreePort()
@@ -102,10 +106,20 @@ uid: bjones
 
 		private static void Stop(Process slapd)
 		{
+			// SIGTERM reaches "timeout", which passes it on to slapd (a kill would orphan slapd).
 			if (!slapd.HasExited)
-				slapd.Kill();
+				Process.Start("/bin/kill", slapd.Id.ToString()).WaitForExit(5000);
 			slapd.WaitForExit(10000);
 			slapd.Dispose();
+		}
+
+		private static void Connect(DirectoryConnectInfo directory, int port)
+		{
+			directory.Source = "127.0.0.1";
+			directory.SourcePort = port;
+			directory.Username = "cn=admin,dc=example,dc=loc";
+			directory.Password = "secret";
+			directory.RootDN = "dc=example,dc=loc";
 		}
 
 		private static ImportLdapTask Import(int port)
@@ -114,11 +128,7 @@ uid: bjones
 			task.AliasName = "Staff";
 			task.ObjectQuery = "(objectClass=inetOrgPerson)";
 			task.ItemAttributes = new[] { "uid" };
-			task.Directory.Source = "127.0.0.1";
-			task.Directory.SourcePort = port;
-			task.Directory.Username = "cn=admin,dc=example,dc=loc";
-			task.Directory.Password = "secret";
-			task.Directory.RootDN = "dc=example,dc=loc";
+			Connect(task.Directory, port);
 			return task;
 		}
 
@@ -137,6 +147,21 @@ uid: bjones
 				Assert.Equal("Alice Smith", resolver.Resolve("Staff", "asmith"));
 				Assert.Equal("Alice Smith", resolver.Resolve("Staff", "alice@example.loc"));
 				Assert.Equal("Bob Jones", resolver.Resolve("Staff", "bjones"));
+
+				// The organization import reads people, logins, managers and groups.
+				ImportOrganizationTask organization = new ImportOrganizationTask();
+				organization.Settings = ImportOrganizationTaskSettings.DefaultSettings();
+				Connect(organization.Settings.Directory, port);
+				organization.Settings.Query = "(objectClass=inetOrgPerson)";
+				organization.Settings.UseDefaultAD = false;
+				organization.Settings.LoginAttribute = "uid";
+				organization.Settings.Grouping = new[] { new ImportOrganizationTaskSettings.GroupingLevel("Department", 0, "departmentNumber", false) };
+				Assert.True(AnalyzerApp.TaskManager.RunUnthreaded(organization), string.Join("\n", organization.Synopsis.Entries.Cast<SynopsisEntry>().Select(m => m.Text)));
+
+				Organization.Person bob = AnalyzerApp.Organization.Users.Find(p => p.Name == "Bob Jones");
+				Assert.Equal("bjones", bob.Login);
+				Assert.Equal("cn=Alice Smith,ou=Sales,dc=example,dc=loc", bob.Manager);
+				Assert.Equal("Sales", new AliasResolver(AnalyzerApp.Aliases).Resolve("Department", "bjones"));
 			}
 			finally
 			{
@@ -151,7 +176,7 @@ uid: bjones
 				ImportLdapTask task = Import(port);
 				Assert.False(AnalyzerApp.TaskManager.RunUnthreaded(task));
 				Assert.Equal(TaskResult.Failed, task.Result);
-				Assert.NotEmpty(task.Synopsis.Entries);
+				Assert.Contains(task.Synopsis.Entries.Cast<SynopsisEntry>(), m => m.Text.Contains("Connect Error"));
 			}
 			finally
 			{

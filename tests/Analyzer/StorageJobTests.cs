@@ -47,6 +47,7 @@ namespace SyviNia.Tests.Analyzer
 			return Storage.Open(task.Storage);
 		}
 
+		/// <summary>A create-storage job (open after create off) imports every record of the folder.</summary>
 		[Fact]
 		public void CreatedStorageHoldsEveryRecordOfTheFolder()
 		{
@@ -55,7 +56,6 @@ namespace SyviNia.Tests.Analyzer
 			Table table = Assert.Single(storage.GetTables(typeof(BaseSchema)));
 			Assert.Equal(3, table.Records);
 		}
-	
 
 		/// <summary>
 		/// The storage module's path: New makes and opens the storage, Add stores the wizard's

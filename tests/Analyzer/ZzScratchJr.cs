@@ -1,5 +1,8 @@
 using System;
+using System.IO;
+using SyviNia.Analyzer;
 using SyviNia.Analyzer.Classes.Tasks;
+using SyviNia.Reports;
 using Xunit;
 using AnalyzerApp = SyviNia.Analyzer.Analyzer;
 
@@ -8,16 +11,24 @@ namespace SyviNia.Tests.Analyzer
 	public class ZzScratchJr
 	{
 		[Fact]
-		public void Sched()
+		public void Prepare()
 		{
-			TestStorage.StartAnalyzer();
+			string root = TestStorage.StartAnalyzer();
 			string msg = "";
-			try { using (var ts = new Microsoft.Win32.TaskScheduler.TaskService()) { msg += "ctor ok; "; msg += (ts.GetTask("x") == null) + "; "; } }
-			catch (Exception e) { msg += "ctor: " + e.GetType() + " " + e.Message + "\n"; }
 			AnalyzerApp.Tasks.Add(new Job("a")); AnalyzerApp.Tasks.Add(new Job("b"));
-			try { AnalyzerApp.Tasks.Sort(); msg += "sort ok"; }
+			try { AnalyzerApp.Tasks.Sort(); msg += "sort ok\n"; }
 			catch (Exception e) { msg += "sort: " + e.GetType() + " " + e.Message + "\n"; }
-			Assert.True(false, msg);
+			AnalysisTemplate template = ReportTaskTests.UsersTemplate();
+			string location = Path.Combine(AnalyzerApp.Paths["Storages"], "Nightly");
+			Job job = new Job("Nightly");
+			job.GenerateKey();
+			job.Actions.Add(TestStorage.SquidImport("Nightly"));
+			job.Actions.Add(new AnalysisReportTask(ReportTaskTests.WizardSettings(location, ReportFormat.CSV), template.ID));
+			AnalyzerApp.Tasks.Add(job);
+			AnalyzerApp.Commit();
+			AnalyzerApp.CommitTasks();
+			File.WriteAllText("/tmp/jr-root.txt", root + "\n" + job.Key);
+			Assert.True(false, msg + root + " " + job.Key);
 		}
 	}
 }

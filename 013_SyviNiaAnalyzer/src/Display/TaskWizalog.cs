@@ -360,6 +360,8 @@ namespace SyviNia.Analyzer.Display
             // The account is always the current Windows identity, and the user enters only the
             // password.
             usernameBox.Text = WindowsIdentity.GetCurrent().Name;
+			try
+			{
 			using (TaskService taskService = new TaskService())
 			{
 				labelNoEdit.Visible = false;
@@ -406,6 +408,14 @@ namespace SyviNia.Analyzer.Display
 						previousTrigger = null;
 					}
 				}
+			}
+			}
+			catch (TypeInitializationException ex)
+			{
+				// No Task Scheduler on this system: the job can be kept and run, but not scheduled.
+				Trace.WriteLine("TASKWizalog: " + ex.ToString());
+				labelNoEdit.Visible = false;
+				enableScheduleCheck.Checked = enableScheduleCheck.Enabled = false;
 			}
 
             // The authentication page is reachable only while scheduling is enabled.
@@ -613,6 +623,12 @@ namespace SyviNia.Analyzer.Display
                         }
                     }
                 }
+            }
+            catch (TypeInitializationException ex)
+            {
+                // The scheduler cannot be reached: the job is still saved, and the user is told.
+                Trace.WriteLine("TASKWizalog: " + ex.ToString());
+                MessageBox.Show(this, localizer.GetFormat("SchedulerUnavailable", (ex.InnerException ?? ex).Message), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             catch (Exception ex)
             {

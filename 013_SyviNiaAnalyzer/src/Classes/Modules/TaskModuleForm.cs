@@ -2417,10 +2417,11 @@ public class TaskModuleForm : ModuleForm
                 CreateNoWindow  = true,
                 WindowStyle     = System.Diagnostics.ProcessWindowStyle.Hidden
             };
-            var scheduler = System.Diagnostics.Process.Start(startInfo);
-
+            System.Diagnostics.Process scheduler = null;
             try
             {
+                // Starting schtasks.exe fails where there is no Windows Task Scheduler.
+                scheduler = System.Diagnostics.Process.Start(startInfo);
                 using (var output = scheduler.StandardOutput)
                 {
                     // The first line of the CSV output is the header. The second line's second
@@ -2445,9 +2446,12 @@ public class TaskModuleForm : ModuleForm
                 System.Diagnostics.Trace.WriteLine("Tasks: Needdata next run information error:" + ex.ToString());
             }
 
+			if (scheduler != null)
+			{
 			scheduler.Close();
 		    scheduler.Dispose();
             scheduler = null;
+			}
 		}
 
         e.Item.MoreDetails = module.Localizer.GetFormat("NextRun", nextRun);
@@ -2738,6 +2742,8 @@ public class TaskModuleForm : ModuleForm
 	{
 		if (MessageBox.Show ("Are you sure you want to delete this task?", "Delete Task", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 		{
+			try
+			{
 			using (Microsoft.Win32.TaskScheduler.TaskService tasks = new Microsoft.Win32.TaskScheduler.TaskService())
 			{
 				// The scheduler task name is "{app name} [{job key}]". It is removed before the
@@ -2747,6 +2753,12 @@ public class TaskModuleForm : ModuleForm
 				{
 					tasks.RootFolder.DeleteTask(taskReference, true);
 				}
+			}
+			}
+			catch (TypeInitializationException ex)
+			{
+				// No Task Scheduler on this system, so no schedule to remove.
+				System.Diagnostics.Trace.WriteLine("Tasks: " + ex.ToString());
 			}
 
 			// Task now points to whatever job took over the removed index, so the cache entry
@@ -2768,6 +2780,8 @@ public class TaskModuleForm : ModuleForm
                             MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 		{
 			// Handle deletion of all tasks.
+			try
+			{
 			using (Microsoft.Win32.TaskScheduler.TaskService tasks = new Microsoft.Win32.TaskScheduler.TaskService())
 			{
 				foreach (Job task in Analyzer.Tasks)
@@ -2778,6 +2792,12 @@ public class TaskModuleForm : ModuleForm
 						tasks.RootFolder.DeleteTask(taskReference, true);
 					}
 				}
+			}
+			}
+			catch (TypeInitializationException ex)
+			{
+				// No Task Scheduler on this system, so no schedules to remove.
+				System.Diagnostics.Trace.WriteLine("Tasks: " + ex.ToString());
 			}
 
 			module.Tasks.Clear();

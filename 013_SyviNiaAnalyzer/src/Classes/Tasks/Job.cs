@@ -500,14 +500,23 @@ namespace SyviNia.Analyzer.Classes.Tasks
             /// </summary>
             public int Compare(object x, object y)
             {
+                Microsoft.Win32.TaskScheduler.Task j1 = null;
+                Microsoft.Win32.TaskScheduler.Task j2 = null;
+                try
+                {
                 Microsoft.Win32.TaskScheduler.TaskService ts =
                     new Microsoft.Win32.TaskScheduler.TaskService();
-                Microsoft.Win32.TaskScheduler.Task j1 =
+                j1 =
                     ts.GetTask(String.Format("{0} [{1}]", Analyzer.AppStrings.GetString("Name"),
                         ((Job)x).Key));
-                Microsoft.Win32.TaskScheduler.Task j2 =
+                j2 =
                     ts.GetTask(String.Format("{0} [{1}]", Analyzer.AppStrings.GetString("Name"),
                         ((Job)y).Key));
+                }
+                catch (TypeInitializationException)
+                {
+                    // No Task Scheduler on this system: every job counts as unscheduled.
+                }
 
                 DateTime x1 = DateTime.MinValue;
                 DateTime x2 = DateTime.MinValue;
