@@ -275,6 +275,11 @@ namespace SyviNia.Analyzer
 			Directory.CreateDirectory(PathLocalData);
 
 			LoadSettings();
+			// With the trace log option on, everything traced is also written to Trace.log, which
+			// the Options dialog can e-mail.
+			if (Options.GetBoolean("TraceLog", false))
+				Trace.Listeners.Add(new TextWriterTraceListener(new FileStream(Path.Combine(PathLocalData, "Trace.log"), FileMode.Append, FileAccess.Write, FileShare.ReadWrite)) { TraceOutputOptions = TraceOptions.DateTime });
+			Trace.AutoFlush = true;
 
 			Win10TaskIssues = Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major >= 10;
 
@@ -389,6 +394,7 @@ namespace SyviNia.Analyzer
 				settings.options.SetString("LDAPType", LdapClientType.Novell.ToString());
 			}
 			Settings = settings;
+			Email.Options = settings.options;
 			if (firstRun)
 				CommitSettings();
 		}

@@ -85,7 +85,8 @@ namespace SyviNia.Analyzer
 		Adhoc,
 		Template,
 		Manual,
-		Datastore
+		// The analysis wizard names a storage analysis Manual, the summary module Datastore.
+		Datastore = Manual
 	}
 
 	public enum FieldSelectionView

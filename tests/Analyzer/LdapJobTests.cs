@@ -181,6 +181,7 @@ manager: cn=Alice Smith,ou=Sales,dc=example,dc=loc
 			finally
 			{
 				AnalyzerApp.TaskManager.Close();
+				Directory.Delete(Path.Combine(root, "ldap"), true);
 			}
 		}
 	}

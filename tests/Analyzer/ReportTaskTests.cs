@@ -95,5 +95,20 @@ namespace SyviNia.Tests.Analyzer
 			string pdf = PdfText(Directory.GetFiles(AnalyzerApp.Paths["Reports"], "*.pdf").Single());
 			Assert.True(new[] { "bob", "2.95 KB", "1.46 KB", "Total", "4.42 KB", "Chart of User by Bytes" }.All(pdf.Contains), pdf);
 		}
+
+		[Fact]
+		public void ReportWithoutStorageIsRefusedWithItsMessage()
+		{
+			TestStorage.StartAnalyzer();
+			ReportGenerationSettings settings = WizardSettings("", ReportFormat.CSV);
+			settings.Storages.Clear();
+			AnalysisReportTask task = new AnalysisReportTask(settings, UsersTemplate().ID);
+
+			AnalyzerApp.TaskManager.Run(task);
+
+			Assert.Equal(TaskResult.Failed, task.Result);
+			Assert.Contains("No storage specified", TestStorage.Describe(task));
+			Assert.Empty(Directory.GetFiles(AnalyzerApp.Paths["Reports"]));
+		}
 	}
 }

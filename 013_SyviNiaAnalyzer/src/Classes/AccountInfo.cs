@@ -62,6 +62,9 @@ namespace SyviNia.Analyzer.Accounts
 			Dictionary<string, User> foundUsers = new Dictionary<string, User>(StringComparer.OrdinalIgnoreCase);
 			Dictionary<string, Group> foundGroups = new Dictionary<string, Group>(StringComparer.OrdinalIgnoreCase);
 
+			// Failures come out as COMException, as the Windows directory interfaces raise them.
+			try
+			{
 			using (DirectoryEntry root = domain == "" ? new DirectoryEntry() : new DirectoryEntry("LDAP://" + domain))
 			using (DirectorySearcher searcher = new DirectorySearcher(root, "(|(&(objectCategory=person)(objectClass=user))(objectClass=group))",
 				new string[] { "objectClass", "distinguishedName", "cn", "displayName", "sAMAccountName", "mail", "member" }))
@@ -88,6 +91,12 @@ namespace SyviNia.Analyzer.Accounts
 						}
 					}
 				}
+			}
+
+			}
+			catch (Exception e) when (!(e is System.Runtime.InteropServices.COMException))
+			{
+				throw new System.Runtime.InteropServices.COMException(e.Message, e);
 			}
 
 			users = foundUsers;

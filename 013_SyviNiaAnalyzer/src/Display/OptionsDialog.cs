@@ -33,6 +33,8 @@ namespace SyviNia.Analyzer.Display
 		private CheckBox checkSmtpLogin;
 		private TextBox smtpUsernameBox;
 		private TextBox smtpPasswordBox;
+		private CheckBox EnableTraceLogCheckBox;
+		private Button EmailTraceLog;
 
 		public OptionsDialog()
 		{
@@ -61,6 +63,7 @@ namespace SyviNia.Analyzer.Display
 			checkShowSummaryPreview.Checked = options.GetBoolean("ShowSummaryPreview", false);
 			ignoreCheckBox.Checked = options.GetBoolean("IssuesIgnore", false);
 			maxIssuesBox.Value = Math.Max(maxIssuesBox.Minimum, Math.Min(maxIssuesBox.Maximum, options.GetInt32("IssuesLimit", 100)));
+			EnableTraceLogCheckBox.Checked = options.GetBoolean("TraceLog", false);
 
 			smtpServerBox.Text = options.GetString("SmtpServer", "");
 			smtpPortBox.Value = Math.Max(smtpPortBox.Minimum, Math.Min(smtpPortBox.Maximum, options.GetInt32("SmtpServerPort", 25)));
@@ -84,6 +87,7 @@ namespace SyviNia.Analyzer.Display
 			options.SetBoolean("ShowSummaryPreview", checkShowSummaryPreview.Checked);
 			options.SetBoolean("IssuesIgnore", ignoreCheckBox.Checked);
 			options.SetInt32("IssuesLimit", (int)maxIssuesBox.Value);
+			options.SetBoolean("TraceLog", EnableTraceLogCheckBox.Checked);
 
 			options.SetString("SmtpServer", smtpServerBox.Text.Trim());
 			options.SetInt32("SmtpServerPort", (int)smtpPortBox.Value);
@@ -106,6 +110,19 @@ namespace SyviNia.Analyzer.Display
 
 			Analyzer.CommitSettings();
 			base.Commit();
+		}
+
+		/// <summary>
+		/// Sends Trace.log to support through the SMTP server set on the e-mail tab.
+		/// </summary>
+		private void EmailTraceLog_Click(object sender, EventArgs e)
+		{
+			if (!System.IO.File.Exists(System.IO.Path.Combine(Analyzer.PathLocalData, "Trace.log")))
+			{
+				MessageBox.Show(this, Analyzer.GetLocalizer("OptionsDialog")["EmailTraceLogExists"], Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+				return;
+			}
+			Analyzer.TaskManager.Run(new SyviNia.Analyzer.Classes.Tasks.EmailTraceLogTask());
 		}
 
 		private void UpdateLoginState(object sender, EventArgs e)
@@ -173,6 +190,14 @@ namespace SyviNia.Analyzer.Display
 
 			this.checkUpdatesOnStart = Check(this.generalTab, "checkUpdatesOnStart", "Check for updates on start", 8);
 			this.checkAnalysisOnImport = Check(this.generalTab, "checkAnalysisOnImport", "Analyse after import", 32);
+			this.EnableTraceLogCheckBox = Check(this.generalTab, "EnableTraceLogCheckBox", "Write a trace log", 56);
+			this.EmailTraceLog = new Button();
+			this.EmailTraceLog.Name = "EmailTraceLog";
+			this.EmailTraceLog.Text = "E-mail trace log";
+			this.EmailTraceLog.AutoSize = true;
+			this.EmailTraceLog.Location = new Point(8, 80);
+			this.EmailTraceLog.Click += new EventHandler(this.EmailTraceLog_Click);
+			this.generalTab.Controls.Add(this.EmailTraceLog);
 
 			this.checkAdvancedSummaries = Check(this.summariesTab, "checkAdvancedSummaries", "Include advanced summaries", 8);
 			this.checkHideSingleValueSummaries = Check(this.summariesTab, "checkHideSingleValueSummaries", "Hide summaries with a single value", 32);

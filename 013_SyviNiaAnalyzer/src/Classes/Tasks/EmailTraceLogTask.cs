@@ -48,7 +48,7 @@ namespace SyviNia.Analyzer.Classes.Tasks {
           try {
             ZipEntry entry = new ZipEntry(Path.GetFileName(source));
             os.PutNextEntry(entry);
-            using (Stream s = File.OpenRead(source)) {
+            using (Stream s = new FileStream(source, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)) {
               StreamPipe.Pipe(s, os);
             }
           }
