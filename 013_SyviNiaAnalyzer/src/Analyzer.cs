@@ -428,7 +428,7 @@ namespace SyviNia.Analyzer
 		/// </summary>
 		public static bool RunTask(Guid key)
 		{
-			Tasking = true;
+			Tasking = ReportGenerationSettings.Tasking = true;
 			Job job = Tasks[key];
 			if (job == null)
 			{

@@ -1665,7 +1665,8 @@ namespace SyviNia.Analyzer.Classes.Modules
 		/// </summary>
 		private void tableView_NeedData(object sender, ViewNeedDataEventArgs e) {
 			tableView.Stripe(e, Colors.Stripe);
-			if (module.ActiveTable == null) {
+			// A paint can arrive while a new selection has reset the module (no view yet).
+			if (module.ActiveTable == null && ActiveView != null) {
 				string name = ((string)ActiveView[e.Index][0]);
 				AnalysisTable table = module.ActiveLevel.Tables[name];
 				e.Item.ColumnLinks[0] = (table != null && (table.View.Count > 1 || (table.View.Table is SyviNia.Common.Queries.QueryDataTable && ((SyviNia.Common.Queries.QueryDataTable)table.View.Table).Definition.IsUnkeyed)));
