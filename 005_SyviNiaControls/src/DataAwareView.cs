@@ -28,7 +28,8 @@ namespace SyviNia.Controls
 			set
 			{
 				// Columns and sort state are reset first, so setting null leaves an empty,
-				// unsorted view.
+				// unsorted view. The rows go first: clearing the columns can repaint at once.
+				Count			= 0;
 				Columns.Clear();
 				SortColumn		= -1;
 				dataSource		= value;

@@ -88,18 +88,19 @@ manager: cn=Alice Smith,ou=Sales,dc=example,dc=loc
 				"60 /usr/sbin/slapd -d 0 -f " + conf + " -h ldap://127.0.0.1:" + port + "/") { UseShellExecute = false });
 			for (DateTime end = DateTime.Now.AddSeconds(15); ; System.Threading.Thread.Sleep(200))
 			{
-				try
+				// Ready once the administrator can bind (a listening port alone is not enough).
+				using (Process probe = Process.Start(new ProcessStartInfo("/usr/bin/ldapwhoami",
+					"-x -H ldap://127.0.0.1:" + port + "/ -D cn=admin,dc=example,dc=loc -w secret") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true }))
 				{
-					using (new TcpClient("127.0.0.1", port))
+					probe.StandardOutput.ReadToEnd();
+					probe.StandardError.ReadToEnd();
+					if (probe.WaitForExit(5000) && probe.ExitCode == 0)
 						return slapd;
 				}
-				catch (SocketException)
+				if (DateTime.Now > end || slapd.HasExited)
 				{
-					if (DateTime.Now > end || slapd.HasExited)
-					{
-						Stop(slapd);
-						throw new TimeoutException("slapd did not start");
-					}
+					Stop(slapd);
+					throw new TimeoutException("slapd did not start");
 				}
 			}
 		}

@@ -12,7 +12,9 @@ namespace SyviNia.Common.Ldap {
 		private LdapConnection ldap;
 		private string rootDistinguishedName;
 		private DirectoryEntity rootEntity;
-		private readonly LdapSearchConstraints cons = new LdapSearchConstraints(Int32.MaxValue, 0, 
+		// No client time limit: 0 says so. (A limit, however large, makes Mono's Novell library report
+		// a successful bind as not bound now and then.)
+		private readonly LdapSearchConstraints cons = new LdapSearchConstraints(0, 0, 
 																				0, Int32.MaxValue, true, 1000,
 																				null, Int32.MaxValue);
 
