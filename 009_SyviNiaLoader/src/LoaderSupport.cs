@@ -941,7 +941,11 @@ namespace SyviNia.Loader
 					string[] user = uri.UserInfo.Split(new char[] { ':' }, 2);
 					request.Credentials = new NetworkCredential(Uri.UnescapeDataString(user[0]), user.Length > 1 ? Uri.UnescapeDataString(user[1]) : "");
 				}
-				return request.GetResponse().GetResponseStream();
+				MemoryStream ms = new MemoryStream();
+				using (WebResponse response = request.GetResponse())
+					response.GetResponseStream().CopyTo(ms);
+				ms.Position = 0;
+				return ms;
 			}
 			if (connectionString.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || connectionString.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
 			{

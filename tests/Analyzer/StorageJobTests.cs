@@ -9,8 +9,10 @@ using SyviNia.Common;
 using SyviNia.Common.Display;
 using SyviNia.Common.Queries;
 using SyviNia.Database;
+using SyviNia.Library.Documents;
 using SyviNia.Loader.Formats.Schemas;
 using SyviNia.Loader.Inputs;
+using SyviNia.Reports;
 using Xunit;
 
 namespace SyviNia.Tests.Analyzer
@@ -174,6 +176,47 @@ namespace SyviNia.Tests.Analyzer
 			Assert.True(drill.Result == TaskResult.Success, TestStorage.Describe(drill));
 			QueryDataTable users = drill.Tables[0].Single(t => t.Columns[0].ColumnName == "User");
 			Assert.Equal(new object[] { "bob", 2L }, new[] { users.Rows.Cast<System.Data.DataRow>().Single()[0].ToString(), users.Rows[0]["Hits"] });
+		}
+
+		/// <summary>
+		/// The summary module's export of an ad hoc analysis (root selected, so every view) to CSV
+		/// and loose HTML: both hold the top sites.
+		/// </summary>
+		[Fact]
+		public void ExportOfAnAnalysisWritesCsvAndHtml()
+		{
+			CreateStorageTask create;
+			Storage storage = CreateFromFolder(out create);
+			Type schema = Assert.Single(storage.GetTables(typeof(BaseSchema))).OriginType;
+			Summaries summaries = Summaries.Get(schema, FieldDef.ToStrings(storage.GetTable(schema).Fields));
+			TaskStorages storages = new TaskStorages();
+			storages.Add(storage.Location);
+			AdhocAnalysisTask task = new AdhocAnalysisTask("Proxy", storages, schema, "",
+				summaries.CreateQueries(0), SummaryInfo.Filter(summaries.Keys, 0), summaries.Keys, summaries.Aggregates, false);
+			TestStorage.Run(task);
+			Assert.True(task.Result == TaskResult.Success, TestStorage.Describe(task));
+
+			// The finished analysis lands in the summary module's tree, its root selected; then what
+			// Export() does once the export dialog closes with CSV and loose HTML ticked.
+			SyviNia.Analyzer.Analyzer.CreateModules();
+			SummaryModule module = SyviNia.Analyzer.Analyzer.summaryModule;
+			SummaryModuleForm form = (SummaryModuleForm)module.GetModuleForm();
+			typeof(SummaryModuleForm).GetMethod("TaskManager_TaskFinish", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(form, new object[] { null, new TaskEventArgs(task) });
+			string reports = SyviNia.Analyzer.Analyzer.Paths["Reports"];
+			Document document = ReportGenerationSettings.CreateDocument(reports, "Proxy", ReportFormat.CSV | ReportFormat.LooseHtml, false, DateTime.Now);
+			SyviNia.Analyzer.Analyzer.MakeCoverPage(document, TemplateType.Static, SyviNia.Analyzer.Analyzer.Storages.GetByGuid(module.ActiveLevel.Root.Storages), "Proxy", null, null);
+			form.ExportAll(document);
+			document.Close();
+
+			string[] csv = File.ReadAllLines(Path.Combine(reports, "Proxy.csv"));
+			int header = Array.IndexOf(csv, "#,\"Site Name\",Duration,Hits,Size");
+			Assert.True(header > 0, string.Join("\n", csv));
+			Assert.Equal(new[] { "1,www.example.com,1540000,2,3921", "2,www.blocked.example,120000,1,1500" }, csv.Skip(header + 1).Take(2));
+			Assert.True(File.Exists(Path.Combine(reports, "Proxy.html")));
+			string html = string.Concat(Directory.GetFiles(Path.Combine(reports, "Proxy_files"), "page*.html").Select(File.ReadAllText));
+			Assert.Contains("www.example.com", html);
+			Assert.Contains("www.blocked.example", html);
 		}
 
 		[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Web.Services.Protocols;
 using SyviNia.Analyzer.Classes;
 using SyviNia.Tests.Web;
@@ -49,6 +50,28 @@ namespace SyviNia.Tests.Analyzer
 			finally
 			{
 				client.Disconnect();
+			}
+		}
+
+		[Fact]
+		public void PurgeAndPermissionDownloadRefusedWhileUnlicensed()
+		{
+			WebModuleClient client = SyviNia.Analyzer.Analyzer.WebModuleServers.Add(new Uri(site.BaseUrl).Authority, false, "", "admin", "secret");
+			try
+			{
+				client.Connect();
+				Assert.Contains("Web Module has expired", client.TransferError.Message);
+
+				SyviNia.Analyzer.Classes.Tasks.WebModulePurgeTask task = new SyviNia.Analyzer.Classes.Tasks.WebModulePurgeTask();
+				task.Settings.Servers = new[] { client.Server };
+				task.Settings.PurgeAnalyses = task.Settings.PurgeReports = task.Settings.PurgeStorages = true;
+				Assert.False(SyviNia.Analyzer.Analyzer.TaskManager.RunUnthreaded(task));
+				Assert.Contains(task.Synopsis.Entries.Cast<SyviNia.Common.SynopsisEntry>(), m => m.Text.Contains("Web Module has expired"));
+			}
+			finally
+			{
+				client.Disconnect();
+				SyviNia.Analyzer.Analyzer.WebModuleServers.Clients.Remove(client);
 			}
 		}
 

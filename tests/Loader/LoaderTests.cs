@@ -227,5 +227,55 @@ namespace SyviNia.Tests.Loader
             computer.AddInputs();
             Assert.StartsWith("Error while updating inputs:", Assert.Single(computer.Issues).Message);
         }
+
+        /// <summary>
+        /// An FTP folder on a pyftpdlib server started here on 127.0.0.1 (Debian python3-pyftpdlib):
+        /// its log is listed, measured (an import skips inputs of size 0) and parsed.
+        /// </summary>
+        [Fact]
+        public void FtpFolderIsListedMeasuredAndParsed()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "ftp-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "logs"));
+            File.Copy(Path.Combine(DataFolder, "squid_access.log"), Path.Combine(root, "logs", "squid_access.log"));
+            System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            System.Diagnostics.Process server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("/usr/bin/python3",
+                "-m pyftpdlib -i 127.0.0.1 -p " + port + " -d " + root + " -u user -P pass") { UseShellExecute = false, RedirectStandardError = true });
+            try
+            {
+                for (int i = 0; i < 100 && !server.HasExited; i++)
+                {
+                    try { using (new System.Net.Sockets.TcpClient("127.0.0.1", port)) break; }
+                    catch (System.Net.Sockets.SocketException) { System.Threading.Thread.Sleep(100); }
+                }
+
+                InputOnlineContainer ftp = new InputOnlineContainer();
+                ftp.ConnectionType = "ftp://";
+                ftp.Path = "127.0.0.1/logs";
+                ftp.Port = port;
+                ftp.Username = "user";
+                ftp.Password = "pass";
+                ftp.Group = "Squid Proxy";
+                ftp.Mask = "*";
+                ftp.AddInputs();
+                Assert.Empty(ftp.Issues);
+                Input log = Assert.Single(ftp.Inputs.Cast<Input>());
+                Assert.Equal("ftp://user:pass@127.0.0.1:" + port + "/logs/squid_access.log", log.GetConnectionString());
+
+                log.Update();
+                Assert.Equal(new FileInfo(Path.Combine(DataFolder, "squid_access.log")).Length, log.Size);
+                Assert.Equal(2, DetectAndLoad(log, typeof(SquidNativeLogFormat)).Count);
+            }
+            finally
+            {
+                if (!server.HasExited)
+                    server.Kill();
+                server.WaitForExit(5000);
+                Directory.Delete(root, true);
+            }
+        }
     }
 }
