@@ -21,6 +21,8 @@ namespace SyviNia.Tests.Analyzer
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
 			AnalyzerApp.Aliases = new Aliases();
 			AnalyzerApp.Organization = new Organization();
+			// The program starts once a process; each test starts it again, without the last start's storages.
+			AnalyzerApp.Storages.Clear();
 			AnalyzerApp.Initialize();
 			return root;
 		}

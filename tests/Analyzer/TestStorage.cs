@@ -29,6 +29,8 @@ namespace SyviNia.Tests.Analyzer
 			string root = Path.Combine(Path.GetTempPath(), "an-jobs-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "config"));
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
+			// The program starts once a process; each test starts it again, without the last start's storages.
+			AnalyzerApp.Storages.Clear();
 			AnalyzerApp.Initialize();
 			AnalyzerApp.Paths["Storages"] = Path.Combine(root, "Storages");
 			AnalyzerApp.Paths["Reports"] = Path.Combine(root, "Reports");

@@ -22,6 +22,8 @@ namespace SyviNia.Tests.Analyzer
 			this.site = site;
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "config"));
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
+			// The program starts once a process; each test starts it again, without the last start's storages.
+			SyviNia.Analyzer.Analyzer.Storages.Clear();
 			SyviNia.Analyzer.Analyzer.Initialize();
 			SyviNia.Analyzer.Analyzer.Options.SetBoolean("CheckUpdatesOnStart", false);
 		}
