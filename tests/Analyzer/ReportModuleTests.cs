@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Reflection;
+using System.Threading;
+using SyviNia.Analyzer.Display;
+using SyviNia.Analyzer;
+using View = SyviNia.Controls.View;
+using SyviNia.Common;
+using SyviNia.Library;
+using SyviNia.Reports;
+using Xunit;
+using AnalyzerApp = SyviNia.Analyzer.Analyzer;
+
+namespace SyviNia.Tests.Analyzer
+{
+	[Collection("Analyzer")]
+	public class ReportModuleTests
+	{
+		/// <summary>
+		/// A templates file opened from the report module merges, on the dialog's Merge button, into the
+		/// templates the reports use; a name already there is kept apart.
+		/// </summary>
+		[Fact]
+		public void MergeDialogAddsTheFilesTemplates()
+		{
+			string root = TestStorage.StartAnalyzer();
+			AnalysisTemplate existing = ReportTaskTests.UsersTemplate();
+			TemplateCollection file = new TemplateCollection();
+			AnalysisTemplate added = new AnalysisTemplate("Merged " + Guid.NewGuid().ToString("N"), new Tree(new AnalysisTemplateTreeNode(null, "root", null, null), typeof(AnalysisTemplateTreeNode)), existing.Schema);
+			file.analysisTemplates.Add(added);
+			file.analysisTemplates.Add(existing);
+			string path = Path.Combine(root, "Shared.Templates");
+			XmlSupport.Write(path, file);
+			int before = AnalyzerApp.AnalysisTemplates.Count;
+
+			MergeTemplatesDialog dialog = new MergeTemplatesDialog();
+			dialog.FileNameAndPath = path;
+			Modal.Answer(dialog.Execute, Modal.Click("buttonMerge"));
+
+			Assert.Equal(before + 2, AnalyzerApp.AnalysisTemplates.Count);
+			Assert.Contains(AnalyzerApp.AnalysisTemplates.Cast<Template>(), t => t.DisplayName == added.DisplayName);
+		}
+			/// <summary>
+		/// The report manager of the report module lists the reports folder with its totals; Delete on
+		/// a selected HTML report, confirmed, removes the page and its companion folder.
+		/// </summary>
+		[Fact]
+		public void ReportManagerListsAndDeletesReports()
+		{
+			string root = TestStorage.StartAnalyzer();
+			string reports = AnalyzerApp.Paths["Reports"];
+			File.WriteAllText(Path.Combine(reports, "Users.html"), "<html></html>");
+			Directory.CreateDirectory(Path.Combine(reports, "Users_files"));
+			File.WriteAllText(Path.Combine(reports, "Users_files", "chart.png"), "png");
+			File.WriteAllText(Path.Combine(reports, "Users.csv"), "User,Bytes");
+			AnalyzerApp.CreateModules();
+			AnalyzerForm main = AnalyzerApp.CreateMainForm();
+			try
+			{
+				main.Show();
+				main.ActiveModule = AnalyzerApp.reportModule;
+				ReportManagerFrame manager = (ReportManagerFrame)AnalyzerApp.reportModule.GetModuleForm().Controls.Find("reportManager", true).Single();
+				View list = (View)manager.Controls.Find("generatedReportsView", true).Single();
+				manager.Refresh();
+				Assert.True(WaitFor(() => list.Count == 2), "the manager lists both reports");
+				Assert.Equal("2 reports", list.Columns[0].Footer);
+
+				list.SelectItem(Enumerable.Range(0, 2).Single(i => Row(manager, i) == "Users.html"));
+				List<string> asked = Modal.Answer(() => Click(manager.SpyBar, "Delete"), Modal.Close(DialogResult.Yes));
+
+				Assert.Equal("Confirm: Delete the report 'Users.html'?", Assert.Single(asked));
+				Assert.False(File.Exists(Path.Combine(reports, "Users.html")));
+				Assert.False(Directory.Exists(Path.Combine(reports, "Users_files")));
+				Assert.True(File.Exists(Path.Combine(reports, "Users.csv")));
+				Assert.True(WaitFor(() => list.Count == 1), "the list is read again");
+			}
+			finally
+			{
+				main.Close();
+				main.Dispose();
+			}
+		}
+
+		/// <summary>Generate Report with no storage is refused with the module's message, before any wizard.</summary>
+		[Fact]
+		public void GenerateReportWithoutStoragesIsRefused()
+		{
+			TestStorage.StartAnalyzer();
+			AnalyzerApp.CreateModules();
+			AnalyzerForm main = AnalyzerApp.CreateMainForm();
+			try
+			{
+				List<string> shown = Modal.Answer(() => Handler(AnalyzerApp.reportModule.GetModuleForm(), "generateReportLink_TaskClicked"), Modal.Close(DialogResult.OK));
+				Assert.Equal("Generate report: There are no storages yet. Import logs into a storage first.", Assert.Single(shown));
+			}
+			finally
+			{
+				main.Dispose();
+			}
+		}
+
+		/// <summary>Runs the window's handler of a link or button, as its click does.</summary>
+		private static void Handler(Control form, string name)
+		{
+			form.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+		}
+
+		/// <summary>A mouse click on the bar's item: the bar reports it to its ItemClicked handlers.</summary>
+		private static void Click(ToolStrip bar, string item)
+		{
+			typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar, new object[] { new ToolStripItemClickedEventArgs(bar.Items[item]) });
+		}
+
+		private static string Row(ReportManagerFrame manager, int index)
+		{
+			Array documents = (Array)typeof(ReportManagerFrame).GetField("generatedDocuments", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+			object info = documents.GetValue(index);
+			return (string)info.GetType().GetProperty("Name").GetValue(info);
+		}
+
+		private static bool WaitFor(Func<bool> done)
+		{
+			DateTime limit = DateTime.Now.AddSeconds(20);
+			while (!done() && DateTime.Now < limit)
+			{
+				Application.DoEvents();
+				Thread.Sleep(50);
+			}
+			return done();
+		}
+	}
+}
