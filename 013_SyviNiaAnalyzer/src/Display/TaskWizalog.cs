@@ -362,7 +362,7 @@ namespace SyviNia.Analyzer.Display
             usernameBox.Text = WindowsIdentity.GetCurrent().Name;
 			try
 			{
-			using (TaskService taskService = new TaskService())
+			using (TaskService taskService = Job.OpenScheduler())
 			{
 				labelNoEdit.Visible = false;
 
@@ -410,7 +410,7 @@ namespace SyviNia.Analyzer.Display
 				}
 			}
 			}
-			catch (TypeInitializationException ex)
+			catch (Exception ex) when (ex is TypeInitializationException || ex is NotSupportedException)
 			{
 				// No Task Scheduler on this system: the job can be kept and run, but not scheduled.
 				Trace.WriteLine("TASKWizalog: " + ex.ToString());
@@ -474,7 +474,7 @@ namespace SyviNia.Analyzer.Display
                         string usernameStrip = usernameBox.Text.Substring(0, s1);
                         string username = usernameBox.Text.Substring(s1 + 1);
 
-                        using (TaskService taskService = new TaskService())
+                        using (TaskService taskService = Job.OpenScheduler())
                         {
                             string name = String.Format(
                                 "{0} [{1}]",
@@ -607,7 +607,7 @@ namespace SyviNia.Analyzer.Display
                 else
                 {
                     Trace.WriteLine("TASKWizalog: Task not scheduled so delete task from Windows Task Scheduler (if it exists).");
-                    using (TaskService taskService = new TaskService())
+                    using (TaskService taskService = Job.OpenScheduler())
                     {
                         string name = String.Format(
                             "{0} [{1}]",
@@ -624,7 +624,7 @@ namespace SyviNia.Analyzer.Display
                     }
                 }
             }
-            catch (TypeInitializationException ex)
+            catch (Exception ex) when (ex is TypeInitializationException || ex is NotSupportedException)
             {
                 // The scheduler cannot be reached: the job is still saved, and the user is told.
                 Trace.WriteLine("TASKWizalog: " + ex.ToString());

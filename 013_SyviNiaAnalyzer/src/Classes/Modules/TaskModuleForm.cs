@@ -2744,7 +2744,7 @@ public class TaskModuleForm : ModuleForm
 		{
 			try
 			{
-			using (Microsoft.Win32.TaskScheduler.TaskService tasks = new Microsoft.Win32.TaskScheduler.TaskService())
+			using (Microsoft.Win32.TaskScheduler.TaskService tasks = Job.OpenScheduler())
 			{
 				// The scheduler task name is "{app name} [{job key}]". It is removed before the
 				// job is deleted so the schedule does not outlive the job.
@@ -2755,7 +2755,7 @@ public class TaskModuleForm : ModuleForm
 				}
 			}
 			}
-			catch (TypeInitializationException ex)
+			catch (Exception ex) when (ex is TypeInitializationException || ex is NotSupportedException)
 			{
 				// No Task Scheduler on this system, so no schedule to remove.
 				System.Diagnostics.Trace.WriteLine("Tasks: " + ex.ToString());
@@ -2782,7 +2782,7 @@ public class TaskModuleForm : ModuleForm
 			// Handle deletion of all tasks.
 			try
 			{
-			using (Microsoft.Win32.TaskScheduler.TaskService tasks = new Microsoft.Win32.TaskScheduler.TaskService())
+			using (Microsoft.Win32.TaskScheduler.TaskService tasks = Job.OpenScheduler())
 			{
 				foreach (Job task in Analyzer.Tasks)
 				{
@@ -2794,7 +2794,7 @@ public class TaskModuleForm : ModuleForm
 				}
 			}
 			}
-			catch (TypeInitializationException ex)
+			catch (Exception ex) when (ex is TypeInitializationException || ex is NotSupportedException)
 			{
 				// No Task Scheduler on this system, so no schedules to remove.
 				System.Diagnostics.Trace.WriteLine("Tasks: " + ex.ToString());

@@ -80,6 +80,19 @@ namespace SyviNia.Analyzer.Classes.Tasks
         public TaskCollection Actions { get { return this.actions; } }
         public Guid Key { get { return this.key; } }
         public Guid GenerateKey() { return key = Guid.NewGuid(); }
+
+        /// <summary>
+        /// Opens the task scheduler. Only Windows has one: elsewhere (Mono) the library fails to
+        /// start, and leaves a half-built TaskService whose finalizer ends the process, so it is not
+        /// started there at all.
+        /// </summary>
+        internal static Microsoft.Win32.TaskScheduler.TaskService OpenScheduler()
+        {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                throw new NotSupportedException("Windows only");
+            return new Microsoft.Win32.TaskScheduler.TaskService();
+        }
+
         public string EmailRecipients
         {
             get { return this.emailRecipients; }
@@ -505,7 +518,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                 try
                 {
                 Microsoft.Win32.TaskScheduler.TaskService ts =
-                    new Microsoft.Win32.TaskScheduler.TaskService();
+                    Job.OpenScheduler();
                 j1 =
                     ts.GetTask(String.Format("{0} [{1}]", Analyzer.AppStrings.GetString("Name"),
                         ((Job)x).Key));
@@ -513,7 +526,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                     ts.GetTask(String.Format("{0} [{1}]", Analyzer.AppStrings.GetString("Name"),
                         ((Job)y).Key));
                 }
-                catch (TypeInitializationException)
+                catch (Exception e) when (e is TypeInitializationException || e is NotSupportedException)
                 {
                     // No Task Scheduler on this system: every job counts as unscheduled.
                 }
