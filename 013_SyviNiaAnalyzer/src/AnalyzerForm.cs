@@ -26,6 +26,7 @@ namespace SyviNia.Analyzer
 		private ToolStripMenuItem toolsMenu;
 		private ToolStripMenuItem optionsMenu;
 		private ToolStripMenuItem registrationMenu;
+		private ToolStripMenuItem settingsMenu;
 		private ToolStripMenuItem updatesMenu;
 		private ToolStripMenuItem helpMenu;
 		private ToolStripMenuItem contentsMenu;
@@ -93,6 +94,7 @@ namespace SyviNia.Analyzer
 			this.toolsMenu = new ToolStripMenuItem();
 			this.optionsMenu = new ToolStripMenuItem();
 			this.registrationMenu = new ToolStripMenuItem();
+			this.settingsMenu = new ToolStripMenuItem();
 			this.updatesMenu = new ToolStripMenuItem();
 			this.helpMenu = new ToolStripMenuItem();
 			this.contentsMenu = new ToolStripMenuItem();
@@ -123,10 +125,13 @@ namespace SyviNia.Analyzer
 
 			this.toolsMenu.Name = "toolsMenu";
 			this.toolsMenu.Text = "&Tools";
-			this.toolsMenu.DropDownItems.AddRange(new ToolStripItem[] { optionsMenu, registrationMenu, updatesMenu });
+			this.toolsMenu.DropDownItems.AddRange(new ToolStripItem[] { optionsMenu, settingsMenu, registrationMenu, updatesMenu });
 			this.optionsMenu.Name = "optionsMenu";
 			this.optionsMenu.Text = "&Options";
 			this.optionsMenu.Click += new EventHandler(OptionsMenu_Click);
+			this.settingsMenu.Name = "settingsMenu";
+			this.settingsMenu.Text = "&Import / Export Settings";
+			this.settingsMenu.Click += new EventHandler(SettingsMenu_Click);
 			this.registrationMenu.Name = "registrationMenu";
 			this.registrationMenu.Text = "&Manage Registrations";
 			this.registrationMenu.Click += new EventHandler(RegistrationMenu_Click);
@@ -298,6 +303,14 @@ namespace SyviNia.Analyzer
 			}
 			foreach (Module module in Analyzer.Modules)
 				module.RefreshColors();
+		}
+
+		private void SettingsMenu_Click(object sender, EventArgs e)
+		{
+			using (SettingPorterDialog dialog = new SettingPorterDialog())
+			{
+				dialog.ShowDialog(this);
+			}
 		}
 
 		private void RegistrationMenu_Click(object sender, EventArgs e)
