@@ -139,6 +139,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 					Analyzer.Aliases.Add(alias);
 					Analyzer.CommitAliases();
 					Analyzer.Dispatcher.Dispatch("AliasesChanged", this);
+					Refresh();
 					aliasForm.aliasView.SelectedIndex = Analyzer.Aliases.IndexOf(alias);
 					Refresh();
 				}
@@ -199,7 +200,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 					{
 						XmlTextReader xmlReader = new XmlTextReader(reader);
 						xmlReader.WhitespaceHandling = WhitespaceHandling.Significant;
-						xmlReader.Read();
+						xmlReader.MoveToContent();
 
 						if (xmlReader.Name == "object")
 						{

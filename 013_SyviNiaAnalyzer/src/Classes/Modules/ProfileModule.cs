@@ -149,9 +149,9 @@ namespace SyviNia.Analyzer.Classes.Modules
                         // fetched.
                         xml.XmlResolver = null;
                         xml.WhitespaceHandling = WhitespaceHandling.Significant;
-                        // This moves to the first node. Its name decides which XML layout the file
+                        // This moves to the root element. Its name decides which XML layout the file
                         // is read as.
-                        xml.Read();
+                        xml.MoveToContent();
                         if (xml.Name == "object")
                         {
                             // With no profiles yet there is nothing to merge with, so this counts
@@ -302,6 +302,7 @@ namespace SyviNia.Analyzer.Classes.Modules
                     Analyzer.CommitProfiles();
                     Analyzer.Dispatcher.Dispatch("ProfilesChanged", this);
                     // The view is moved to the new profile's position so it becomes the selection.
+                    Refresh();
                     profileForm.profileView.SelectedIndex = Analyzer.Profiles.IndexOf(profile);
                     Refresh();
                 }

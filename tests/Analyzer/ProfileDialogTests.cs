@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using SyviNia.Analyzer.Classes.Modules;
+using SyviNia.Analyzer.Display;
+using SyviNia.Common;
+using SyviNia.Controls;
+using Xunit;
+using Action = System.Action;
+using AnalyzerApp = SyviNia.Analyzer.Analyzer;
+
+namespace SyviNia.Tests.Analyzer
+{
+	/// <summary>
+	/// Profiles made, edited, saved and opened from the profile module, as a user clicks.
+	/// </summary>
+	[Collection("Analyzer")]
+	public class ProfileDialogTests
+	{
+		private static ProfileModule Start()
+		{
+			AnalyzerApp.Profiles = new ProfileCollection();
+			string root = TestStorage.StartAnalyzer();
+			AnalyzerApp.Paths["Profiles"] = Path.Combine(root, "Profiles");
+			Directory.CreateDirectory(AnalyzerApp.Paths["Profiles"]);
+			// The main window is the owner the module's prompts open over.
+			AnalyzerApp.CreateModules();
+			AnalyzerApp.CreateMainForm().Show();
+			return AnalyzerApp.profileModule;
+		}
+
+		/// <summary>Types the path into the open/save file dialog and presses its Open/Save button.</summary>
+		private static Action<Form> ChooseFile(string path)
+		{
+			return form =>
+			{
+				ComboBox name = AliasDialogTests.AllControls(form).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+				name.Text = path;
+				Button button = AliasDialogTests.AllControls(form).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open");
+				AliasDialogTests.Later(form, f => button.PerformClick());
+			};
+		}
+
+		/// <summary>
+		/// New Profile refuses a profile with no name with the dialog's own message; the named one gets
+		/// an include typed in the keyword prompt, is renamed by Edit Profile, saved, and opened back.
+		/// </summary>
+		[Fact]
+		public void ProfileIsMadeEditedSavedAndOpened()
+		{
+			ProfileModule module = Start();
+			Control moduleForm = module.GetModuleForm();
+			string refusal = null;
+
+			Modal.Answer(() => AliasDialogTests.ClickLink(moduleForm, "NewProfile"),
+				AliasDialogTests.Refused("profileName", "", "News", text => refusal = text));
+			Assert.Contains("must have a name", refusal);
+			Profile profile = AnalyzerApp.Profiles.Find("News");
+			Assert.NotNull(profile);
+
+			Modal.Answer(() => AliasDialogTests.Press(Modal.Find<SpyBar>(moduleForm, "includesSpyBar").Items["NewInclude"]),
+				AliasDialogTests.Type("valueBox", "bbc.co.uk"));
+			Modal.Answer(() => AliasDialogTests.ClickLink(moduleForm, "EditProfile"), AliasDialogTests.Type("profileName", "World news"));
+			Assert.Equal("World news", profile.Name);
+
+			string file = Path.Combine(AnalyzerApp.Paths["Profiles"], "mine.Profiles");
+			Modal.Answer(() => AliasDialogTests.ClickLink(moduleForm, "Save"), ChooseFile(file));
+			Modal.Answer(() => AliasDialogTests.ClickLink(moduleForm, "DeleteProfile"), Modal.Close(DialogResult.Yes));
+			Assert.Empty(AnalyzerApp.Profiles);
+			Modal.Answer(() => AliasDialogTests.ClickLink(moduleForm, "LoadProfiles"), ChooseFile(file));
+
+			Assert.Equal("World news", new FastProfiler(AnalyzerApp.Profiles).Resolve("http://www.bbc.co.uk/news").Name);
+			AnalyzerApp.MainForm.Dispose();
+		}
+	}
+}
