@@ -27,6 +27,26 @@ namespace SyviNia.Tests.Analyzer
 			return root;
 		}
 
+		/// <summary>
+		/// Build Unassigned lists the values of a storage that the alias's entries don't cover: bob is in
+		/// the sample log, and only alice is assigned.
+		/// </summary>
+		[Fact]
+		public void BuildUnassignedListsTheValuesNoEntryCovers()
+		{
+			TestStorage.StartAnalyzer();
+			string storage = TestStorage.CreateImported("Squid");
+			StringAlias staff = new StringAlias("Staff", null, "", new StringAliasEntry[] { new StringAliasEntry("Staff", "alice") });
+			staff.Bindings.Add(new AliasBinding("*", "[User]", "User"));
+			AnalyzerApp.Aliases.Add(staff);
+
+			BuildUnassignedTask task = new BuildUnassignedTask(staff, new[] { storage });
+			Assert.True(AnalyzerApp.TaskManager.RunUnthreaded(task), TestStorage.Describe(task));
+
+			Assert.Contains("bob", task.Unassigned.Cast<string>());
+			Assert.DoesNotContain("alice", task.Unassigned.Cast<string>());
+		}
+
 		[Fact]
 		public void CsvImportFillsAnAliasThatResolvesInAFilter()
 		{
