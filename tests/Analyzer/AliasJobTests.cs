@@ -47,6 +47,24 @@ namespace SyviNia.Tests.Analyzer
 			Assert.DoesNotContain("alice", task.Unassigned.Cast<string>());
 		}
 
+		/// <summary>
+		/// Troubleshoot Aliases finds a value that two groups of one alias both hold, and names both.
+		/// </summary>
+		[Fact]
+		public void TroubleshootFindsAValueInTwoGroups()
+		{
+			Start();
+			AnalyzerApp.Aliases.Add(new StringAlias("Teams", null, "", new StringAliasEntry[] { new StringAliasEntry("Sales", "ann"), new StringAliasEntry("Support", "ann") }));
+			SyviNia.Analyzer.Display.TShootAliasForm form = new SyviNia.Analyzer.Display.TShootAliasForm();
+
+			Assert.True(AnalyzerApp.TaskManager.RunUnthreaded(new ProblemAliasTask(form)));
+
+			SyviNia.Analyzer.Display.ProblemAlias problem = Assert.Single(form.ProblemList);
+			Assert.Equal(SyviNia.Analyzer.AliasProblemType.Exact, problem.ProblemType);
+			Assert.Contains("Sales", problem.Description);
+			Assert.Contains("Support", problem.Description);
+		}
+
 		[Fact]
 		public void CsvImportFillsAnAliasThatResolvesInAFilter()
 		{

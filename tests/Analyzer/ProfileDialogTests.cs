@@ -73,5 +73,24 @@ namespace SyviNia.Tests.Analyzer
 			Assert.Equal("World news", new FastProfiler(AnalyzerApp.Profiles).Resolve("http://www.bbc.co.uk/news").Name);
 			AnalyzerApp.MainForm.Dispose();
 		}
+
+		/// <summary>Troubleshoot Profiles reports an include two profiles share as an exact duplicate.</summary>
+		[Fact]
+		public void TroubleshootFindsAnIncludeTwoProfilesShare()
+		{
+			TestStorage.StartAnalyzer();
+			AnalyzerApp.Profiles = new ProfileCollection();
+			foreach (string name in new[] { "News", "Sport" })
+			{
+				Profile profile = new Profile(name);
+				profile.Includes.Add("bbc.co.uk");
+				AnalyzerApp.Profiles.Add(profile);
+			}
+			TShootProfileForm form = new TShootProfileForm();
+
+			Assert.True(AnalyzerApp.TaskManager.RunUnthreaded(new SyviNia.Analyzer.Classes.Tasks.ProblemProfileTask(form)));
+
+			Assert.Equal("Exact Duplicate -- News and Sport both include 'bbc.co.uk'.", Assert.Single(form.ProblemList).Description);
+		}
 	}
 }
