@@ -63,6 +63,11 @@ namespace SyviNia.Tests.Analyzer
 			Assert.Equal(SyviNia.Analyzer.AliasProblemType.Exact, problem.ProblemType);
 			Assert.Contains("Sales", problem.Description);
 			Assert.Contains("Support", problem.Description);
+
+			// The selected alias alone is checked the same way.
+			form = new SyviNia.Analyzer.Display.TShootAliasForm();
+			Assert.True(AnalyzerApp.TaskManager.RunUnthreaded(new ProblemSelectedAliasTask(form, AnalyzerApp.Aliases["Teams"])));
+			Assert.Equal(SyviNia.Analyzer.AliasProblemType.Exact, Assert.Single(form.ProblemList).ProblemType);
 		}
 
 		[Fact]

@@ -92,5 +92,22 @@ namespace SyviNia.Tests.Analyzer
 
 			Assert.Equal("Exact Duplicate -- News and Sport both include 'bbc.co.uk'.", Assert.Single(form.ProblemList).Description);
 		}
+
+		/// <summary>Match Profile names the profile whose include a searched address matches exactly.</summary>
+		[Fact]
+		public void MatcherNamesTheProfileThatIncludesTheAddress()
+		{
+			TestStorage.StartAnalyzer();
+			AnalyzerApp.Profiles = new ProfileCollection();
+			Profile news = new Profile("News");
+			news.Includes.Add("bbc.co.uk");
+			AnalyzerApp.Profiles.Add(news);
+			AnalyzerApp.Profiles.Add(new Profile("Sport"));
+			TShootMatchProfileForm form = new TShootMatchProfileForm();
+
+			Assert.True(AnalyzerApp.TaskManager.RunUnthreaded(new SyviNia.Analyzer.Classes.Tasks.ProfileMatcherTask(form, "BBC.co.uk")));
+
+			Assert.Equal("Exact match -- News includes bbc.co.uk.", Assert.Single(form.MatchList).Description);
+		}
 	}
 }
