@@ -70,6 +70,32 @@ namespace SyviNia.Tests.Analyzer
 			Assert.Equal(SyviNia.Analyzer.AliasProblemType.Exact, Assert.Single(form.ProblemList).ProblemType);
 		}
 
+		/// <summary>
+		/// The CSV import action's dialog keeps the alias, file and overwrite choice the user makes; the
+		/// action then imports with them. An empty file box is refused with the dialog's message.
+		/// </summary>
+		[Fact]
+		public void CsvImportDialogConfiguresTheAction()
+		{
+			string root = Start();
+			AnalyzerApp.Aliases.Add(new StringAlias("Departments"));
+			string csv = Path.Combine(root, "departments.csv");
+			File.WriteAllLines(csv, new[] { "Staff,alice" });
+			ImportAliasFromCsvTask task = new ImportAliasFromCsvTask();
+			string refusal = null;
+
+			using (SyviNia.Analyzer.Display.ImportAliasesCsvDialog dialog = new SyviNia.Analyzer.Display.ImportAliasesCsvDialog(task.Settings))
+			{
+				Modal.Answer(() => Assert.True(dialog.Execute()), AliasDialogTests.Refused("csvFileBox", "", csv, text => refusal = text));
+			}
+
+			Assert.Contains("You can select a file to import.", refusal);
+			Assert.Equal("Departments", task.Settings.Alias);
+			Assert.Equal(csv, task.Settings.CsvFile);
+			Assert.True(AnalyzerApp.TaskManager.RunUnthreaded(task));
+			Assert.Equal("Staff", new AliasResolver(AnalyzerApp.Aliases).Resolve("Departments", "alice"));
+		}
+
 		[Fact]
 		public void CsvImportFillsAnAliasThatResolvesInAFilter()
 		{
