@@ -504,7 +504,7 @@ namespace SyviNia.Analyzer.Display
 				AllAliases.Find(aliasName.Text) != null)) 
 			{
 				e.Valid = false;
-				e.Message = localizer["RequireUniqueAliasName"];
+				e.Message = localizer.GetFormat("RequireUniqueAliasName", aliasName.Text);
 				return;
 			}
             // This check comes last and has no return, so it only runs once the name is non-empty

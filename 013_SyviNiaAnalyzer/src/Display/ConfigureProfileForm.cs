@@ -184,7 +184,7 @@ namespace SyviNia.Analyzer.Display {
       if ((profile.Name == "" && profiles.Find(profileName.Text) != null) ||
         (profile.Name != "" && profile.Name != profileName.Text && profiles.Find(profileName.Text) != null)) {
         e.Valid = false;
-        e.Message = localizer["RequireUniqueProfileName"];
+        e.Message = localizer.GetFormat("RequireUniqueProfileName", profileName.Text);
         return;
       }
     }
