@@ -86,7 +86,7 @@ namespace SyviNia.Tests.Analyzer
 
 			using (SyviNia.Analyzer.Display.ImportAliasesCsvDialog dialog = new SyviNia.Analyzer.Display.ImportAliasesCsvDialog(task.Settings))
 			{
-				Modal.Answer(() => Assert.True(dialog.Execute()), AliasDialogTests.Refused("csvFileBox", "", csv, text => refusal = text));
+				Modal.Answer(() => Assert.True(dialog.Execute()), Modal.Refused("csvFileBox", "", csv, text => refusal = text));
 			}
 
 			Assert.Contains("You can select a file to import.", refusal);

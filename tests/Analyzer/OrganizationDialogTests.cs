@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using SyviNia.Analyzer;
 using SyviNia.Analyzer.Classes.Modules;
@@ -76,7 +75,7 @@ namespace SyviNia.Tests.Analyzer
 				Assert.True(AnalyzerApp.Organization.ConversionPending);
 
 				Click(form, "convertAliasesLink");
-				Assert.True(WaitFor(() => !AnalyzerApp.Organization.ConversionPending), "the conversion ends");
+				Assert.True(Modal.WaitFor(() => !AnalyzerApp.Organization.ConversionPending), "the conversion ends");
 				AliasResolver resolver = new AliasResolver(AnalyzerApp.Aliases);
 				Assert.Equal("Ann Lee", resolver.Resolve("Usernames", "ann"));
 				Assert.Equal("Sales", resolver.Resolve("Department", "Ann Lee"));
@@ -176,17 +175,6 @@ namespace SyviNia.Tests.Analyzer
 		private static void Click(Control form, string link)
 		{
 			typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field(form, link), new object[] { EventArgs.Empty });
-		}
-
-		private static bool WaitFor(Func<bool> done)
-		{
-			DateTime limit = DateTime.Now.AddSeconds(20);
-			while (!done() && DateTime.Now < limit)
-			{
-				Application.DoEvents();
-				Thread.Sleep(50);
-			}
-			return done();
 		}
 	}
 }

@@ -35,10 +35,10 @@ namespace SyviNia.Tests.Analyzer
 		{
 			return form =>
 			{
-				ComboBox name = AliasDialogTests.AllControls(form).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+				ComboBox name = Modal.Controls(form).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
 				name.Text = path;
-				Button button = AliasDialogTests.AllControls(form).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open");
-				AliasDialogTests.Later(form, f => button.PerformClick());
+				Button button = Modal.Controls(form).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open");
+				Modal.Later(form, f => button.PerformClick());
 			};
 		}
 
@@ -53,22 +53,22 @@ namespace SyviNia.Tests.Analyzer
 			Control moduleForm = module.GetModuleForm();
 			string refusal = null;
 
-			Modal.Answer(() => AliasDialogTests.ClickLink(moduleForm, "NewProfile"),
-				AliasDialogTests.Refused("profileName", "", "News", text => refusal = text));
+			Modal.Answer(() => Modal.ClickLink(moduleForm, "NewProfile"),
+				Modal.Refused("profileName", "", "News", text => refusal = text));
 			Assert.Contains("must have a name", refusal);
 			Profile profile = AnalyzerApp.Profiles.Find("News");
 			Assert.NotNull(profile);
 
-			Modal.Answer(() => AliasDialogTests.Press(Modal.Find<SpyBar>(moduleForm, "includesSpyBar").Items["NewInclude"]),
-				AliasDialogTests.Type("valueBox", "bbc.co.uk"));
-			Modal.Answer(() => AliasDialogTests.ClickLink(moduleForm, "EditProfile"), AliasDialogTests.Type("profileName", "World news"));
+			Modal.Answer(() => Modal.Press(Modal.Find<SpyBar>(moduleForm, "includesSpyBar").Items["NewInclude"]),
+				Modal.Type("valueBox", "bbc.co.uk"));
+			Modal.Answer(() => Modal.ClickLink(moduleForm, "EditProfile"), Modal.Type("profileName", "World news"));
 			Assert.Equal("World news", profile.Name);
 
 			string file = Path.Combine(AnalyzerApp.Paths["Profiles"], "mine.Profiles");
-			Modal.Answer(() => AliasDialogTests.ClickLink(moduleForm, "Save"), ChooseFile(file));
-			Modal.Answer(() => AliasDialogTests.ClickLink(moduleForm, "DeleteProfile"), Modal.Close(DialogResult.Yes));
+			Modal.Answer(() => Modal.ClickLink(moduleForm, "Save"), ChooseFile(file));
+			Modal.Answer(() => Modal.ClickLink(moduleForm, "DeleteProfile"), Modal.Close(DialogResult.Yes));
 			Assert.Empty(AnalyzerApp.Profiles);
-			Modal.Answer(() => AliasDialogTests.ClickLink(moduleForm, "LoadProfiles"), ChooseFile(file));
+			Modal.Answer(() => Modal.ClickLink(moduleForm, "LoadProfiles"), ChooseFile(file));
 
 			Assert.Equal("World news", new FastProfiler(AnalyzerApp.Profiles).Resolve("http://www.bbc.co.uk/news").Name);
 			AnalyzerApp.MainForm.Dispose();

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Reflection;
-using System.Threading;
 using SyviNia.Analyzer.Display;
 using SyviNia.Analyzer;
 using View = SyviNia.Controls.View;
@@ -65,17 +64,17 @@ namespace SyviNia.Tests.Analyzer
 				ReportManagerFrame manager = (ReportManagerFrame)AnalyzerApp.reportModule.GetModuleForm().Controls.Find("reportManager", true).Single();
 				View list = (View)manager.Controls.Find("generatedReportsView", true).Single();
 				manager.Refresh();
-				Assert.True(WaitFor(() => list.Count == 2), "the manager lists both reports");
+				Assert.True(Modal.WaitFor(() => list.Count == 2), "the manager lists both reports");
 				Assert.Equal("2 reports", list.Columns[0].Footer);
 
 				list.SelectItem(Enumerable.Range(0, 2).Single(i => Row(manager, i) == "Users.html"));
-				List<string> asked = Modal.Answer(() => Click(manager.SpyBar, "Delete"), Modal.Close(DialogResult.Yes));
+				List<string> asked = Modal.Answer(() => Modal.Press(manager.SpyBar.Items["Delete"]), Modal.Close(DialogResult.Yes));
 
 				Assert.Equal("Confirm: Delete the report 'Users.html'?", Assert.Single(asked));
 				Assert.False(File.Exists(Path.Combine(reports, "Users.html")));
 				Assert.False(Directory.Exists(Path.Combine(reports, "Users_files")));
 				Assert.True(File.Exists(Path.Combine(reports, "Users.csv")));
-				Assert.True(WaitFor(() => list.Count == 1), "the list is read again");
+				Assert.True(Modal.WaitFor(() => list.Count == 1), "the list is read again");
 			}
 			finally
 			{
@@ -108,28 +107,11 @@ namespace SyviNia.Tests.Analyzer
 			form.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
 		}
 
-		/// <summary>A mouse click on the bar's item: the bar reports it to its ItemClicked handlers.</summary>
-		private static void Click(ToolStrip bar, string item)
-		{
-			typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar, new object[] { new ToolStripItemClickedEventArgs(bar.Items[item]) });
-		}
-
 		private static string Row(ReportManagerFrame manager, int index)
 		{
 			Array documents = (Array)typeof(ReportManagerFrame).GetField("generatedDocuments", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
 			object info = documents.GetValue(index);
 			return (string)info.GetType().GetProperty("Name").GetValue(info);
-		}
-
-		private static bool WaitFor(Func<bool> done)
-		{
-			DateTime limit = DateTime.Now.AddSeconds(20);
-			while (!done() && DateTime.Now < limit)
-			{
-				Application.DoEvents();
-				Thread.Sleep(50);
-			}
-			return done();
 		}
 	}
 }

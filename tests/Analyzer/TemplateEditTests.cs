@@ -47,11 +47,11 @@ namespace SyviNia.Tests.Analyzer
 				Control form = AnalyzerApp.reportModule.GetModuleForm();
 				string name = "Daily " + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-				Modal.Answer(() => AliasDialogTests.ClickLink(form, "NewTemplate"), Type("nameBox", name), Type("nameBox", name), CloseAll);
+				Modal.Answer(() => Modal.ClickLink(form, "NewTemplate"), Type("nameBox", name), Type("nameBox", name), CloseAll);
 				AnalysisTemplate template = AnalyzerApp.AnalysisTemplates.Cast<AnalysisTemplate>().Single(t => t.DisplayName == name);
 				SyviNia.Controls.TreeView nodes = (SyviNia.Controls.TreeView)form.Controls.Find("analysisTemplateView", true).Single();
 				nodes.SelectItem(0);
-				Modal.Answer(() => AliasDialogTests.ClickLink(form, "NewNode"), Type("nameBox", "Users"), Type("nameBox", "Users"), CloseAll);
+				Modal.Answer(() => Modal.ClickLink(form, "NewNode"), Type("nameBox", "Users"), Type("nameBox", "Users"), CloseAll);
 
 				// The node (Users, the simple dialog's first summary) sits under the root, and both are in the templates file.
 				Assert.Equal("Users", Assert.Single(template.Root.Children.Cast<AnalysisTemplateTreeNode>()).Name);
