@@ -141,20 +141,28 @@ namespace SyviNia.Tests.Analyzer
 			}
 		}
 
-		[Fact]
-		public void AdhocAnalysisGivesTheTopRows()
+		/// <summary>The summary module's first analysis of a storage made from the folder: every summary of its schema.</summary>
+		private static AdhocAnalysisTask RunAdhocAnalysis()
 		{
 			CreateStorageTask create;
 			Storage storage = CreateFromFolder(out create);
 			Type schema = Assert.Single(storage.GetTables(typeof(BaseSchema))).OriginType;
 			Summaries summaries = Summaries.Get(schema, FieldDef.ToStrings(storage.GetTable(schema).Fields));
-
 			TaskStorages storages = new TaskStorages();
 			storages.Add(storage.Location);
 			AdhocAnalysisTask task = new AdhocAnalysisTask("Proxy", storages, schema, "",
 				summaries.CreateQueries(0), SummaryInfo.Filter(summaries.Keys, 0), summaries.Keys, summaries.Aggregates, false);
 			TestStorage.Run(task);
 			Assert.True(task.Result == TaskResult.Success, TestStorage.Describe(task));
+			return task;
+		}
+
+		[Fact]
+		public void AdhocAnalysisGivesTheTopRows()
+		{
+			AdhocAnalysisTask task = RunAdhocAnalysis();
+			Type schema = task.Schema;
+			TaskStorages storages = task.Storages;
 
 			// The summary view of sites, most hits first: the two GETs to www.example.com, then the CONNECT.
 			QueryDataTable sites = task.Tables[0].Single(t => t.Columns[0].ColumnName == "Site Name");
@@ -185,16 +193,7 @@ namespace SyviNia.Tests.Analyzer
 		[Fact]
 		public void ExportOfAnAnalysisWritesCsvAndHtml()
 		{
-			CreateStorageTask create;
-			Storage storage = CreateFromFolder(out create);
-			Type schema = Assert.Single(storage.GetTables(typeof(BaseSchema))).OriginType;
-			Summaries summaries = Summaries.Get(schema, FieldDef.ToStrings(storage.GetTable(schema).Fields));
-			TaskStorages storages = new TaskStorages();
-			storages.Add(storage.Location);
-			AdhocAnalysisTask task = new AdhocAnalysisTask("Proxy", storages, schema, "",
-				summaries.CreateQueries(0), SummaryInfo.Filter(summaries.Keys, 0), summaries.Keys, summaries.Aggregates, false);
-			TestStorage.Run(task);
-			Assert.True(task.Result == TaskResult.Success, TestStorage.Describe(task));
+			AdhocAnalysisTask task = RunAdhocAnalysis();
 
 			// The finished analysis lands in the summary module's tree, its root selected; then what
 			// Export() does once the export dialog closes with CSV and loose HTML ticked.
