@@ -224,8 +224,8 @@ namespace SyviNia.Vantage.WebModule.Options
                     pi.Checked = false;
 
                 // Each permission gets exactly one checked radio, the slot matching the entity's
-                // stored mode.
-                items[RadioModeMapIndex(VantageWeb.Permissions[VantageWeb.Organization, (Person)entity, perm])].Checked = true;
+                // stored mode (a person's as resolved through its groups, a group's own).
+                items[RadioModeMapIndex(entity is Person ? VantageWeb.Permissions[VantageWeb.Organization, (Person)entity, perm] : VantageWeb.Permissions.ByEntity(entity).Effective(perm))].Checked = true;
             }
 
             RestoreDynamic(entity);
