@@ -49,6 +49,20 @@ namespace SyviNia.Tests.Web
 			BaseUrl = "http://127.0.0.1:" + port;
 		}
 
+		/// <summary>
+		/// Stops the site as run-site stop does (the application ends) and starts it again.
+		/// </summary>
+		public void Restart()
+		{
+			Run("stop");
+			Run("start");
+		}
+
+		public string DataFile(string name)
+		{
+			return Path.Combine(runDir, "data", name);
+		}
+
 		private void Run(string action)
 		{
 			ProcessStartInfo info = new ProcessStartInfo("/bin/bash", "\"" + script + "\" " + action);
@@ -108,15 +122,23 @@ namespace SyviNia.Tests.Web
 		}
 
 		/// <summary>
+		/// The hidden state fields of a page's form, as the start of the form data to post back.
+		/// </summary>
+		private static StringBuilder HiddenFields(string page)
+		{
+			StringBuilder form = new StringBuilder();
+			foreach (Match m in Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
+				form.Append(m.Groups[1].Value).Append('=').Append(HttpUtility.UrlEncode(HttpUtility.HtmlDecode(m.Groups[2].Value))).Append('&');
+			return form;
+		}
+
+		/// <summary>
 		/// Posts the log-in form of Default.aspx (with its hidden state fields); returns the page
 		/// reached.
 		/// </summary>
 		private string LogIn(string password, out string finalUrl)
 		{
-			string page = Send("/Default.aspx", "GET", null, null, null, out finalUrl);
-			StringBuilder form = new StringBuilder();
-			foreach (Match m in Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
-				form.Append(m.Groups[1].Value).Append('=').Append(HttpUtility.UrlEncode(HttpUtility.HtmlDecode(m.Groups[2].Value))).Append('&');
+			StringBuilder form = HiddenFields(Send("/Default.aspx", "GET", null, null, null, out finalUrl));
 			form.Append("usernameBox=admin&passwordBox=").Append(HttpUtility.UrlEncode(password)).Append("&loginButton=Log+in");
 			return Send("/Default.aspx", "POST", "application/x-www-form-urlencoded", form.ToString(), null, out finalUrl);
 		}
@@ -163,6 +185,27 @@ namespace SyviNia.Tests.Web
 
 			Assert.Equal("true", Value(Soap("Login", "<username>admin</username><password>secret</password><computer>test</computer>"), "LoginResult"));
 			Assert.Equal("true", Value(Soap("Heartbeat", ""), "HeartbeatResult"));
+		}
+
+		/// <summary>
+		/// The Proxy page leaves writing the settings file to the application's end: once run-site
+		/// stop has ended the application, the saved proxy is in the file.
+		/// </summary>
+		[Fact]
+		public void ProxyPage_SavedProxyIsInTheSettingsFileAfterTheApplicationEnds()
+		{
+			string url;
+			LogIn("secret", out url);
+			StringBuilder form = HiddenFields(Send("/Options/Proxy.aspx", "GET", null, null, null, out url));
+			form.Append("ctl00%24ContentPlaceHolder1%24proxy=proxySpecifiedRadio&ctl00%24ContentPlaceHolder1%24proxyHostBox=proxy.test")
+				.Append("&ctl00%24ContentPlaceHolder1%24proxyPortBox=3128&ctl00%24ContentPlaceHolder1%24saveButton=Save");
+			Assert.Contains("Proxy options saved", Send("/Options/Proxy.aspx", "POST", "application/x-www-form-urlencoded", form.ToString(), null, out url));
+
+			site.Restart();
+			XmlDocument settings = new XmlDocument();
+			settings.Load(site.DataFile("Vantage Web Module.Settings"));
+			Assert.Equal("proxy.test", settings.SelectSingleNode("//property[@name='ProxyHost']")?.InnerText);
+			Assert.Equal("3128", settings.SelectSingleNode("//property[@name='ProxyPort']")?.InnerText);
 		}
 
 		/// <summary>
