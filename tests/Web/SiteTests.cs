@@ -30,7 +30,15 @@ namespace SyviNia.Tests.Web
 			while (!Directory.Exists(Path.Combine(dir, "014_SyviNiaVantageWebModule")))
 				dir = Path.GetDirectoryName(dir);
 			script = Path.Combine(dir, "014_SyviNiaVantageWebModule", "run-site");
+			Start();
+			BaseUrl = "http://127.0.0.1:" + port;
+		}
 
+		/// <summary>
+		/// (Re)starts the site on the settings above, written afresh.
+		/// </summary>
+		public void Start()
+		{
 			string data = Path.Combine(runDir, "data");
 			Directory.CreateDirectory(data);
 			PropertyBag properties = new PropertyBag();
@@ -46,7 +54,6 @@ namespace SyviNia.Tests.Web
 			}
 
 			Run("start");
-			BaseUrl = "http://127.0.0.1:" + port;
 		}
 
 		private void Run(string action)
@@ -178,6 +185,29 @@ namespace SyviNia.Tests.Web
 			Assert.Contains("Web Module has expired", Value(Soap("CreateReport",
 				"<title>t</title><type>Analysis</type><attribution></attribution><uploadGuid>"
 				+ Guid.NewGuid() + "</uploadGuid>"), "faultstring"));
+		}
+
+		/// <summary>
+		/// Options > Maintenance > "Reset initial configuration state" clears the configured flag:
+		/// the first-run wizard shows again. The site is then started afresh for the other tests.
+		/// </summary>
+		[Fact]
+		public void Maintenance_ResetLink_ShowsFirstRunWizardAgain()
+		{
+			string url;
+			LogIn("secret", out url);
+			string page = Send("/Options/Maintenance.aspx", "GET", null, null, null, out url);
+			string link = HttpUtility.HtmlDecode(Regex.Match(page, "href=\"([^\"]*resetinitwizard[^\"]*)\"").Groups[1].Value);
+			try
+			{
+				Send(new Uri(new Uri(url), link).PathAndQuery, "GET", null, null, null, out url);
+				Send("/", "GET", null, null, null, out url);
+				Assert.EndsWith("/Options/Initial/", url);
+			}
+			finally
+			{
+				site.Start();
+			}
 		}
 	}
 }

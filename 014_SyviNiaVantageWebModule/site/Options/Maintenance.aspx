@@ -30,7 +30,7 @@
 </vw:TogglePanel><br />
 <vw:TogglePanel ID="TogglePanel3" runat="server" ToggleText="res:Maintenance.Server" ToggleImage="~/Images/treePlus.gif">
 </vw:TogglePanel><br />
-<a id="A2" runat="server" href="Maintenance.aspx?resetinitwizard=1"><img id="Img4" runat="server" src="~/Images/Blank.png" alt="" />
+<a id="A2" runat="server" href="Maintenance.aspx?op=resetinitwizard"><img id="Img4" runat="server" src="~/Images/Blank.png" alt="" />
   <asp:Label ID="Label10" runat="server" Text="res:Maintenance.Server.ResetInitial" /></a><br />
 <a id="A3" runat="server" href="ViewApplog.aspx"><img id="Img5" runat="server" src="~/Images/Blank.png" alt="" />
   <asp:Label ID="Label11" runat="server" Text="res:Maintenance.Server.ViewAppLog" /></a><br />

@@ -30,7 +30,7 @@ namespace SyviNia.Vantage.WebModule.Options
                     // ends the request and anything after it would not run.
                     VantageWeb.IsConfigured = false;
                     VantageWeb.CommitGlobalSettings();
-                    Response.Redirect(VantageWeb.VirtualPath("/Options/Initial"));
+                    Response.Redirect(VantageWeb.VirtualPath("/Options/Initial/"));
                     break;
 
                 case "reloadconfig":
@@ -79,7 +79,7 @@ namespace SyviNia.Vantage.WebModule.Options
 
         protected void GenerateResetLink()
         {
-            Response.Write(VantageWeb.VirtualPath("/Options/Maintenance.aspx?resetinitwizard=1"));
+            Response.Write(VantageWeb.VirtualPath("/Options/Maintenance.aspx?op=resetinitwizard"));
         }
 
         protected DateTime PurgeDate
