@@ -3739,7 +3739,7 @@ namespace SyviNia.Badges {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Theme CSS.
+        ///   Looks up a localized string similar to /* Default theme of the Vantage Web Module, served by Styles/Style.ashx ... */.
         /// </summary>
         internal static string Style {
             get {
