@@ -2,7 +2,7 @@
 <%@ Register TagPrefix="vw" Namespace="SyviNia.Vantage.WebModule.Controls" Assembly="SyviNia.Vantage.WebModule" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <asp:DropDownList ID="templateDropdown" runat="server"></asp:DropDownList><br />
-<asp:Button ID="goFilterButton" runat="server" Text="Go filter" OnClick="goFilterButton_Click" /><br />
+<asp:Button ID="goFilterButton" runat="server" Text="Go" OnClick="goFilterButton_Click" /><br />
 <asp:Panel ID="analysisPanel" runat="server">
   <asp:TreeView ID="analysisTree" runat="server" OnSelectedNodeChanged="analysisTree_SelectedNodeChanged" /><br />
   <asp:Panel ID="aliasButtonPanel" runat="server">

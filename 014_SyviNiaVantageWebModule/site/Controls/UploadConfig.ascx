@@ -11,7 +11,7 @@
 </asp:Panel><br />
 <asp:Panel ID="Panel4" runat="server">
   <asp:Label ID="Label2" runat="server" Text="" />
-  <asp:Label ID="Label3" runat="server" Text="Data port" />
+  <asp:Label ID="Label3" runat="server" Text="res:Options.UploadConfig.DataPort.PortNumber" />
   <asp:TextBox ID="dataPortBox" runat="server" /><br />
 </asp:Panel><br />
 <asp:Panel ID="Panel5" runat="server">

@@ -5,7 +5,7 @@
 <asp:DropDownList ID="templateDropdown" runat="server" AutoPostBack="true" OnSelectedIndexChanged="templateDropdown_SelectedIndexChanged"></asp:DropDownList><br />
 <asp:Label ID="OrgFilterLabel" runat="server" Text="" /><br />
 <vw:OrganisationSelector ID="orgFilter" runat="server" /><br />
-<asp:Button ID="goFilterButton" runat="server" Text="Go filter" OnClick="goFilterButton_Click" /><br />
+<asp:Button ID="goFilterButton" runat="server" Text="res:DynamicReports.Go" OnClick="goFilterButton_Click" /><br />
 <img id="Img1" runat="server" src="~/Images/Blank.png" alt="" /><br />
 <img id="Img2" runat="server" src="~/Images/Blank.png" alt="" /><br />
 <img id="Img3" runat="server" src="~/Images/Blank.png" alt="" /><br />

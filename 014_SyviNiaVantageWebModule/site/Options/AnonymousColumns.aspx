@@ -4,7 +4,7 @@
 <uc:OptionsList ID="OptionsList" runat="server" /><br />
 <asp:Label ID="Label1" runat="server" Text="" /><br />
 <asp:Label ID="Label2" runat="server" Text="" /><br />
-<asp:Label ID="Label3" runat="server" Text="Includes" /><br />
+<asp:Label ID="Label3" runat="server" Text="res:Options.AnonymousColumns.Anonymize" /><br />
 <asp:TextBox ID="includesBox" runat="server" TextMode="MultiLine" Rows="6" Columns="50" /><br />
 <asp:TextBox ID="excludesBox" runat="server" TextMode="MultiLine" Rows="6" Columns="50" /><br />
 <asp:Button ID="saveButton" runat="server" Text="Save" OnClick="saveButton_Click" /><br />

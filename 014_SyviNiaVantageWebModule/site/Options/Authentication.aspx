@@ -3,21 +3,21 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <uc:OptionsList ID="OptionsList" runat="server" /><br />
 <asp:Label ID="Label4" runat="server" Text="" /><br />
-<asp:RadioButton ID="builtinRadio" runat="server" GroupName="auth" Text="Builtin" /><br />
+<asp:RadioButton ID="builtinRadio" runat="server" GroupName="auth" Text="res:Options.Auth.Inbuilt" /><br />
 <asp:Panel ID="Panel1" runat="server">
   <asp:Label ID="Label13" runat="server" Text="" />
   <asp:Label ID="Label14" runat="server" Text="Username" />
   <asp:TextBox ID="usernameBox" runat="server" /><br />
   <asp:Label ID="Label15" runat="server" Text="Password" />
   <asp:TextBox ID="passwordBox" runat="server" TextMode="Password" /><br />
-  <asp:RadioButton ID="integratedRadio" runat="server" GroupName="auth" Text="Integrated" /><br />
+  <asp:RadioButton ID="integratedRadio" runat="server" GroupName="auth" Text="res:Options.Auth.IIS" /><br />
 </asp:Panel><br />
 <asp:Panel ID="Panel2" runat="server">
   <asp:Label ID="Label16" runat="server" Text="" />
   <asp:Label ID="Label17" runat="server" Text="" />
-  <asp:Label ID="Label18" runat="server" Text="Delegate admin" />
+  <asp:Label ID="Label18" runat="server" Text="res:Options.Administrator.DelegateAdmins.Users" />
   <asp:TextBox ID="delegateAdminBox" runat="server" TextMode="MultiLine" Rows="6" Columns="50" /><br />
-  <asp:RadioButton ID="ipkiRadio" runat="server" GroupName="auth" Text="Ipki" /><br />
+  <asp:RadioButton ID="ipkiRadio" runat="server" GroupName="auth" Text="res:Options.Auth.IPKI" /><br />
 </asp:Panel><br />
 <asp:Panel ID="Panel3" runat="server">
   <asp:Label ID="Label19" runat="server" Text="" />

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/Navigation.master" Title="Import ldap" AutoEventWireup="true" Inherits="SyviNia.Vantage.WebModule.Options.ImportLDAP" %>
+<%@ Page Language="C#" MasterPageFile="~/Navigation.master" Title="Import from LDAP" AutoEventWireup="true" Inherits="SyviNia.Vantage.WebModule.Options.ImportLDAP" %>
 <%@ Register TagPrefix="vw" Namespace="SyviNia.Vantage.WebModule.Controls" Assembly="SyviNia.Vantage.WebModule" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <uc:OptionsList ID="OptionsList" runat="server" /><br />
@@ -10,9 +10,9 @@
   <asp:TextBox ID="ldapQueryBox" runat="server" /><br />
   <asp:TextBox ID="userNameAttrBox" runat="server" /><br />
   <asp:TextBox ID="assocAttrBox" runat="server" /><br />
-  <asp:RadioButton ID="groupingAttrNameRadio" runat="server" GroupName="grouping" Text="Grouping attr name" /><br />
+  <asp:RadioButton ID="groupingAttrNameRadio" runat="server" GroupName="grouping" Text="Grouping attribute name" /><br />
   <asp:TextBox ID="groupingAttrNameBox" runat="server" /><br />
-  <asp:RadioButton ID="groupingParentAttrNameRadio" runat="server" GroupName="grouping" Text="Grouping parent attr name" /><br />
+  <asp:RadioButton ID="groupingParentAttrNameRadio" runat="server" GroupName="grouping" Text="Grouping attribute name of the parent" /><br />
   <asp:TextBox ID="groupingParentAttrNameBox" runat="server" /><br />
   <asp:TextBox ID="zeroGroupAttrBox" runat="server" /><br />
   <asp:TextBox ID="managerAttrBox" runat="server" /><br />

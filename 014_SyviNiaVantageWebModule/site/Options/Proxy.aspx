@@ -2,12 +2,12 @@
 <%@ Register TagPrefix="vw" Namespace="SyviNia.Vantage.WebModule.Controls" Assembly="SyviNia.Vantage.WebModule" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <uc:OptionsList ID="OptionsList" runat="server" /><br />
-<asp:RadioButton ID="proxyNoneRadio" runat="server" GroupName="proxy" Text="Proxy none" /><br />
-<asp:RadioButton ID="proxyAuthNoneRadio" runat="server" GroupName="proxyAuth" Text="Proxy auth none" /><br />
-<asp:RadioButton ID="proxyDefaultRadio" runat="server" GroupName="proxy" Text="Proxy default" /><br />
-<asp:RadioButton ID="proxyAuthAutoRadio" runat="server" GroupName="proxyAuth" Text="Proxy auth auto" /><br />
-<asp:RadioButton ID="proxySpecifiedRadio" runat="server" GroupName="proxy" Text="Proxy specified" /><br />
-<asp:RadioButton ID="proxyAuthManualRadio" runat="server" GroupName="proxyAuth" Text="Proxy auth manual" /><br />
+<asp:RadioButton ID="proxyNoneRadio" runat="server" GroupName="proxy" Text="res:Options.Proxy.ProxyNone" /><br />
+<asp:RadioButton ID="proxyAuthNoneRadio" runat="server" GroupName="proxyAuth" Text="res:Options.Proxy.AuthNone" /><br />
+<asp:RadioButton ID="proxyDefaultRadio" runat="server" GroupName="proxy" Text="res:Options.Proxy.ProxyDefault" /><br />
+<asp:RadioButton ID="proxyAuthAutoRadio" runat="server" GroupName="proxyAuth" Text="res:Options.Proxy.AuthAuto" /><br />
+<asp:RadioButton ID="proxySpecifiedRadio" runat="server" GroupName="proxy" Text="res:Options.Proxy.ProxySpecified" /><br />
+<asp:RadioButton ID="proxyAuthManualRadio" runat="server" GroupName="proxyAuth" Text="res:Options.Proxy.AuthManual" /><br />
 <asp:Panel ID="Panel1" runat="server">
   <asp:Label ID="Label1" runat="server" Text="Proxy host" />
   <asp:TextBox ID="proxyHostBox" runat="server" /><br />

@@ -9,7 +9,7 @@
   <asp:Label ID="Label5" runat="server" Text="" />
   <asp:HyperLink ID="clearLink" runat="server" NavigateUrl="#" Text="Clear" /><br />
   <asp:Label ID="Label13" runat="server" Text="" />
-  <asp:HyperLink ID="Hyperlink1" runat="server" NavigateUrl="#" Text="Hyperlink1" /><br />
+  <asp:HyperLink ID="Hyperlink1" runat="server" NavigateUrl="#" Text="res:Options.Log.Options" /><br />
   <asp:Label ID="Label6" runat="server" Text="" />
   <asp:Label ID="Label9" runat="server" Text="" />
 </asp:Panel><br />

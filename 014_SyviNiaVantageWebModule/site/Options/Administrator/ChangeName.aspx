@@ -6,6 +6,6 @@
 <asp:TextBox ID="usernameBox" runat="server" /><br />
 <asp:Label ID="Label2" runat="server" Text="Password" /><br />
 <asp:TextBox ID="passwordBox" runat="server" TextMode="Password" /><br />
-<asp:Button ID="nameChangeButton" runat="server" Text="Name change" OnClick="nameChangeButton_Click" /><br />
+<asp:Button ID="nameChangeButton" runat="server" Text="res:Options.Administrator.ChangeName.Change" OnClick="nameChangeButton_Click" /><br />
 <vw:StatusLabel ID="statusLabel" runat="server" /><br />
 </asp:Content>

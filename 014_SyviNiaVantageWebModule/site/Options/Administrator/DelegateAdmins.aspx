@@ -3,7 +3,7 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <uc:OptionsList ID="OptionsList" runat="server" /><br />
 <asp:Label ID="Label1" runat="server" Text="" /><br />
-<asp:Label ID="Label2" runat="server" Text="Delegate admin" /><br />
+<asp:Label ID="Label2" runat="server" Text="res:Options.Administrator.DelegateAdmins.Users" /><br />
 <asp:TextBox ID="delegateAdminBox" runat="server" TextMode="MultiLine" Rows="6" Columns="50" /><br />
 <asp:Button ID="saveButton" runat="server" Text="Save" OnClick="saveButton_Click" /><br />
 <vw:StatusLabel ID="statusLabel" runat="server" /><br />

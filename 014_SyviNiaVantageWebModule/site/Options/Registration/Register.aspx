@@ -19,7 +19,7 @@
   <asp:Label ID="Label4" runat="server" Text="Email" />
   <asp:TextBox ID="emailBox" runat="server" /><br />
   <asp:Label ID="Label5" runat="server" Text="" />
-  <asp:Label ID="Label28" runat="server" Text="Serial1" />
+  <asp:Label ID="Label28" runat="server" Text="res:Options.Registration.Serial" />
   <asp:TextBox ID="serial1Box" runat="server" /><br />
   <asp:TextBox ID="serial2Box" runat="server" /><br />
   <asp:TextBox ID="serial3Box" runat="server" /><br />
@@ -37,7 +37,7 @@
   <asp:Label ID="serialLabel" runat="server" Text="" />
   <asp:Button ID="editDetailsButton" runat="server" Text="Edit details" OnClick="editDetailsButton_Click" /><br />
   <asp:Label ID="Label25" runat="server" Text="" />
-  <asp:Label ID="Label26" runat="server" Text="Unlock" />
+  <asp:Label ID="Label26" runat="server" Text="res:Options.Registration.UnlockCode" />
   <asp:TextBox ID="unlockBox" runat="server" /><br />
   <asp:Button ID="unlockButton" runat="server" Text="Unlock" OnClick="unlockButton_Click" /><br />
 </asp:Panel><br />

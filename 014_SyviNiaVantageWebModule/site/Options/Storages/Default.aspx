@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/Navigation.master" Title="Options/storages" AutoEventWireup="true" Inherits="SyviNia.Vantage.WebModule.Options.Storages.Default" %>
+<%@ Page Language="C#" MasterPageFile="~/Navigation.master" Title="res:Options.ManageStorages" AutoEventWireup="true" Inherits="SyviNia.Vantage.WebModule.Options.Storages.Default" %>
 <%@ Register TagPrefix="vw" Namespace="SyviNia.Vantage.WebModule.Controls" Assembly="SyviNia.Vantage.WebModule" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <uc:OptionsList ID="OptionsList" runat="server" /><br />
