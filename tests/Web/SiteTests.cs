@@ -35,10 +35,12 @@ namespace SyviNia.Tests.Web
 		}
 
 		/// <summary>
-		/// (Re)starts the site on the settings above, written afresh.
+		/// (Re)starts the site on the settings above, written afresh once the application has ended
+		/// (it writes its own settings as it ends).
 		/// </summary>
 		public void Start()
 		{
+			Run("stop");
 			string data = Path.Combine(runDir, "data");
 			Directory.CreateDirectory(data);
 			PropertyBag properties = new PropertyBag();
