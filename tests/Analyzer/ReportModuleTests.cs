@@ -102,7 +102,7 @@ namespace SyviNia.Tests.Analyzer
 		}
 
 		/// <summary>Runs the window's handler of a link or button, as its click does.</summary>
-		private static void Handler(Control form, string name)
+		internal static void Handler(Control form, string name)
 		{
 			form.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
 		}

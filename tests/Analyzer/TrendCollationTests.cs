@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using SyviNia.Analyzer.Display;
 using SyviNia.Analyzer.Classes.Tasks;
 using SyviNia.Common;
 using SyviNia.Library;
@@ -54,8 +56,9 @@ namespace SyviNia.Tests.Analyzer
 			Assert.Contains("03/05/2024,4.42 KB\nTotal,4.42 KB\n", csv);
 		}
 			/// <summary>
-		/// Two trend reports marked collatable under one tag are collated, over a range holding
-		/// their day, into one report whose totals are the two reports' added.
+		/// Two trend reports made from the report module's Generate Report, with the wizard's collation
+		/// on under one tag, are collated, over a range holding their day, into one report whose
+		/// totals are the two reports' added.
 		/// </summary>
 		[Fact]
 		public void CollationAddsUpTwoTaggedTrendReports()
@@ -63,15 +66,26 @@ namespace SyviNia.Tests.Analyzer
 			TestStorage.StartAnalyzer();
 			string storage = TestStorage.CreateImported("Squid");
 			TrendReportTemplate template = DailyTemplate();
-			for (int i = 0; i < 2; i++)
-			{
-				ReportGenerationSettings settings = ReportTaskTests.WizardSettings(storage, ReportFormat.CSV);
-				settings.MakeCollatable = true;
-				settings.CollationTag = "Weekly";
-				TrendReportTask report = new TrendReportTask(settings, template.ID);
-				TestStorage.Run(report);
-				Assert.True(report.Result == TaskResult.Success, TestStorage.Describe(report));
-			}
+			AnalyzerApp.Settings.ReportSettings = ReportTaskTests.WizardSettings(storage, ReportFormat.CSV);
+			AnalyzerApp.CreateModules();
+			using (AnalyzerApp.CreateMainForm())
+				for (int i = 1; i <= 2; i++)
+				{
+					int before = AnalyzerApp.Collation.Count;
+					// Storages (the settings' one), Next: the template, Next (filters), Next (document), Next: collation.
+					Modal.Answer(() => ReportModuleTests.Handler(AnalyzerApp.reportModule.GetModuleForm(), "generateReportLink_TaskClicked"), wizard =>
+					{
+						Modal.Click("nextButton")(wizard);
+						Modal.Find<SelectTemplateFrame>(wizard, "selectTemplateFrame").SelectedTemplate = template.ID;
+						Modal.Click("nextButton")(wizard);
+						Modal.Click("nextButton")(wizard);
+						Modal.Click("nextButton")(wizard);
+						Modal.Find<CheckBox>(wizard, "collationBox").Checked = true;
+						Modal.Find<ComboBox>(wizard, "collationTagBox").Text = "Weekly";
+						Modal.Click("buttonOk")(wizard);
+					});
+					Assert.True(Modal.WaitFor(() => AnalyzerApp.Collation.Count == before + 1), "report " + i + " is kept for collation");
+				}
 
 			// The collate wizard's choices: the tag's template, an absolute range, a CSV named "Collated".
 			ReportCollationTask task = new ReportCollationTask();

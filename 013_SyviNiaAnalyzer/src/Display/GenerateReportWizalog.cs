@@ -11,8 +11,8 @@ namespace SyviNia.Analyzer.Display
 {
 	/// <summary>
 	/// Wizard that sets up a report run: the storages to report on, the template, a filter, and
-	/// the document (name, formats, where it goes, e-mail). It edits ReportSettings in place when
-	/// it closes with OK; the chosen template is SelectedTemplateID.
+	/// the document (name, formats, where it goes, collation, e-mail). It edits ReportSettings in
+	/// place when it closes with OK; the chosen template is SelectedTemplateID.
 	/// </summary>
 	public class GenerateReportWizalog : Wizalog
 	{
@@ -26,6 +26,7 @@ namespace SyviNia.Analyzer.Display
 		private WizalogPage templatePage;
 		private WizalogPage filtersPage;
 		private WizalogPage documentPage;
+		private WizalogPage collationPage;
 		private WizalogPage emailPage;
 		private SelectStorageFrame selectStorageFrame;
 		private SelectTemplateFrame selectTemplateFrame;
@@ -37,6 +38,8 @@ namespace SyviNia.Analyzer.Display
 		private CheckBox compressCheck;
 		private TextBox publishLocationBox;
 		private CheckBox checkRemember;
+		private CheckBox collationBox;
+		private ComboBox collationTagBox;
 		private CheckBox emailCheckBox;
 		private TextBox emailToBox;
 		private TextBox emailCcBox;
@@ -137,6 +140,18 @@ namespace SyviNia.Analyzer.Display
 			publishLocationBox.Text = reportSettings.PublishLocation;
 			checkRemember.Checked = reportSettings.Remember;
 
+			// The collation page is offered with the permit only, as in the web module's wizard.
+			if (Analyzer.Badge.Permits.Allow("Report.Collation"))
+			{
+				collationBox.Checked = reportSettings.MakeCollatable;
+				collationTagBox.Items.Clear();
+				collationTagBox.Items.AddRange(Analyzer.Collation.GetTags());
+				collationTagBox.Text = reportSettings.CollationTag;
+			}
+			else
+				collationPage.Button.Visible = collationPage.Button.Enabled = false;
+			collationTagBox.Enabled = collationBox.Checked;
+
 			emailCheckBox.Checked = reportSettings.EmailReport;
 			emailToBox.Text = reportSettings.EmailTo;
 			emailCcBox.Text = reportSettings.EmailCc;
@@ -160,6 +175,8 @@ namespace SyviNia.Analyzer.Display
 			reportSettings.CompressReport = compressCheck.Checked;
 			reportSettings.PublishLocation = publishLocationBox.Text;
 			reportSettings.Remember = checkRemember.Checked;
+			reportSettings.MakeCollatable = collationBox.Checked;
+			reportSettings.CollationTag = collationTagBox.Text;
 
 			reportSettings.EmailReport = emailCheckBox.Checked;
 			reportSettings.EmailTo = emailToBox.Text;
@@ -283,6 +300,7 @@ namespace SyviNia.Analyzer.Display
 			this.templatePage = Page("templatePage", "Template", "Select the report template");
 			this.filtersPage = Page("filtersPage", "Filters", "Restrict the data the report covers");
 			this.documentPage = Page("documentPage", "Document", "Name the document and choose its formats");
+			this.collationPage = Page("collationPage", "Collation", "Only reports with the same tag can be collated");
 			this.emailPage = Page("emailPage", "E-mail", "Send the document by e-mail");
 
 			this.selectStorageFrame = new SelectStorageFrame();
@@ -314,6 +332,21 @@ namespace SyviNia.Analyzer.Display
 			this.formatFrame.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Bottom;
 			this.documentPage.Controls.AddRange(new Control[] { this.prefixDateCheck, this.displayReportCheck, this.compressCheck, this.checkRemember, this.formatFrame });
 
+			this.collationBox = Check("collationBox", "Make this report available for collation", 8);
+			this.collationBox.CheckedChanged += delegate { this.collationTagBox.Enabled = this.collationBox.Checked; };
+			Label collationTagLabel = new Label();
+			collationTagLabel.Name = "collationTagLabel";
+			collationTagLabel.Text = "Enter a tag";
+			collationTagLabel.AutoSize = true;
+			collationTagLabel.Location = new Point(8, 37);
+			this.collationTagBox = new ComboBox();
+			this.collationTagBox.Name = "collationTagBox";
+			this.collationTagBox.Sorted = true;
+			this.collationTagBox.Location = new Point(110, 34);
+			this.collationTagBox.Size = new Size(270, 21);
+			this.collationTagBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+			this.collationPage.Controls.AddRange(new Control[] { this.collationBox, collationTagLabel, this.collationTagBox });
+
 			this.emailCheckBox = Check("emailCheckBox", "E-mail the report", 8);
 			this.emailPage.Controls.Add(this.emailCheckBox);
 			this.emailToBox = Box(this.emailPage, "emailToBox", "To", 34);
@@ -328,7 +361,7 @@ namespace SyviNia.Analyzer.Display
 			this.buttonMail.Click += new EventHandler(this.ButtonMail_Click);
 			this.emailPage.Controls.Add(this.buttonMail);
 
-			foreach (WizalogPage page in new WizalogPage[] { this.storagesPage, this.templatePage, this.filtersPage, this.documentPage, this.emailPage })
+			foreach (WizalogPage page in new WizalogPage[] { this.storagesPage, this.templatePage, this.filtersPage, this.documentPage, this.collationPage, this.emailPage })
 			{
 				page.Manager = this.pageManager;
 				this.pageManager.Pages.Add(page);
