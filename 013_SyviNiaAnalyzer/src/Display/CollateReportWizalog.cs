@@ -158,6 +158,9 @@ namespace SyviNia.Analyzer.Display
 			this.collationTree = new RadioTreeView();
 			this.collationTree.Dock = DockStyle.Fill;
 			this.collationTree.Name = "collationTree";
+			// The tree draws its nodes' names in its one column.
+			this.collationTree.Columns.Add(new ViewColumn { FillWidth = true });
+			this.collationTree.ShowHeader = false;
 			this.collationPage.Controls.Add(this.collationTree);
 
 			this.absoluteRadio = new RadioButton();
