@@ -626,9 +626,11 @@ namespace SyviNia.Analyzer.Display
             }
             catch (Exception ex) when (ex is TypeInitializationException || ex is NotSupportedException)
             {
-                // The scheduler cannot be reached: the job is still saved, and the user is told.
+                // The scheduler cannot be reached: once the job's own checks passed, it is still saved,
+                // and the user is told.
                 Trace.WriteLine("TASKWizalog: " + ex.ToString());
-                MessageBox.Show(this, localizer.GetFormat("SchedulerUnavailable", (ex.InnerException ?? ex).Message), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                if (e.Valid)
+                    MessageBox.Show(this, localizer.GetFormat("SchedulerUnavailable", (ex.InnerException ?? ex).Message), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             catch (Exception ex)
             {
