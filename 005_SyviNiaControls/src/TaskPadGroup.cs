@@ -166,10 +166,10 @@ namespace SyviNia.Controls
 		void child_VisibleChanged(object sender, EventArgs e)
 		{
 			Control control = (Control)sender;
-			if (control.Visible && childOrder.ContainsKey(control))
+			if (control.Visible && control.Parent == this && childOrder.ContainsKey(control))
 			{
 				// Showing a child puts it back at its recorded index, keeping the link order
-				// stable.
+				// stable; a child being removed (its parent already gone) is left alone.
 				this.Controls.SetChildIndex(control, childOrder[control]);
 			}
 		}

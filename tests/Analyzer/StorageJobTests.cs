@@ -218,6 +218,34 @@ namespace SyviNia.Tests.Analyzer
 			Assert.Contains("www.blocked.example", html);
 		}
 
+		/// <summary>
+		/// The summary module's Aliases group, its window shown: choosing a string alias bound to the
+		/// User summary shows the users by their alias names, with no error.
+		/// </summary>
+		[Fact]
+		public void ChoosingAnAliasShowsTheAliasNames()
+		{
+			AdhocAnalysisTask task = RunAdhocAnalysis();
+			SyviNia.Analyzer.Analyzer.Aliases = new Aliases();
+			StringAlias staff = new StringAlias("Staff", null, "", new StringAliasEntry[] { new StringAliasEntry("Bob Jones", "bob") });
+			staff.Bindings.Add(new AliasBinding("User"));
+			SyviNia.Analyzer.Analyzer.Aliases.Add(staff);
+			SyviNia.Analyzer.Analyzer.CreateModules();
+			SummaryModule module = SyviNia.Analyzer.Analyzer.summaryModule;
+			SyviNia.Analyzer.Analyzer.CreateMainForm().Show();
+			SyviNia.Analyzer.Analyzer.MainForm.ActiveModule = module;
+			SummaryModuleForm form = (SummaryModuleForm)module.GetModuleForm();
+			typeof(SummaryModuleForm).GetMethod("TaskManager_TaskFinish", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(form, new object[] { null, new TaskEventArgs(task) });
+			SyviNia.Controls.TreeView tree = Modal.Find<SyviNia.Controls.TreeView>(form, "analysisTree");
+			tree.SelectedNode = tree.Nodes[0].FindName("User");
+
+			System.Windows.Forms.RadioButton radio = Modal.Controls(form).OfType<System.Windows.Forms.RadioButton>().Single(r => r.Text == "Staff");
+			Assert.Empty(Modal.Answer(() => radio.PerformClick()));
+			Assert.Contains("Bob Jones", module.ActiveView.Cast<System.Data.DataRowView>().Select(r => r[0]));
+			SyviNia.Analyzer.Analyzer.MainForm.Dispose();
+		}
+
 		[Fact]
 		public void PurgeBeforeADateRemovesOnlyThatDaysRecords()
 		{
