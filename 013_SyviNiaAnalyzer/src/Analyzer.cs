@@ -306,6 +306,9 @@ namespace SyviNia.Analyzer
 			Collation = ReadOrCreate(SettingsFile("Collation.xml"), Collation);
 			WebModuleServers = ReadOrCreate(SettingsFile("WebModules.xml"), WebModuleServers);
 			RolesCollection = ReadOrCreate(SettingsFile("Roles.xml"), RolesCollection);
+			// Fresh settings hold the default role that new entities' permissions follow.
+			if (RolesCollection.ListofRoles.Count == 0)
+				RolesCollection.ListofRoles.Add(DefaultRole());
 			CustomAnalyses = ReadOrCreate(SettingsFile("Analyses.xml"), CustomAnalyses);
 			CustomFieldSelections = ReadOrCreate(SettingsFile("FieldSelections.xml"), CustomFieldSelections);
 			Limits.EnforceOrganizationLimit(Organization);

@@ -57,10 +57,10 @@ namespace SyviNia.Tests.Analyzer
 			return form => Find<Button>(form, buttonName).PerformClick();
 		}
 
-		/// <summary>Clicks the module's task pad link with that ID.</summary>
+		/// <summary>Clicks the module's task pad link with that ID (or name, for a link without one).</summary>
 		internal static void ClickLink(Control moduleForm, string id)
 		{
-			TaskPadLink link = Controls(moduleForm).OfType<TaskPadLink>().First(l => l.ID == id);
+			TaskPadLink link = Controls(moduleForm).OfType<TaskPadLink>().First(l => l.ID == id || l.Name == id);
 			typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(link, new object[] { EventArgs.Empty });
 		}
 

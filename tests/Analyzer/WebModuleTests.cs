@@ -22,8 +22,9 @@ namespace SyviNia.Tests.Analyzer
 			this.site = site;
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "config"));
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
-			// The program starts once a process; each test starts it again, without the last start's storages.
+			// The program starts once a process; each test starts it again, without the last start's storages and roles.
 			SyviNia.Analyzer.Analyzer.Storages.Clear();
+			SyviNia.Analyzer.Analyzer.RolesCollection = new SyviNia.Common.Roles();
 			SyviNia.Analyzer.Analyzer.Initialize();
 			SyviNia.Analyzer.Analyzer.Options.SetBoolean("CheckUpdatesOnStart", false);
 		}
@@ -75,6 +76,21 @@ namespace SyviNia.Tests.Analyzer
 				client.Disconnect();
 				SyviNia.Analyzer.Analyzer.WebModuleServers.Clients.Remove(client);
 			}
+		}
+
+		/// <summary>Manage Roles, from the Web Module module on fresh settings, opens with the default role chosen.</summary>
+		[Fact]
+		public void ManageRolesOpensOnFreshSettings()
+		{
+			SyviNia.Analyzer.Analyzer.CreateModules();
+			SyviNia.Analyzer.AnalyzerForm main = SyviNia.Analyzer.Analyzer.CreateMainForm();
+			main.Show();
+			main.ActiveModule = SyviNia.Analyzer.Analyzer.webModule;
+			string primary = null;
+			Modal.Answer(() => Modal.ClickLink(SyviNia.Analyzer.Analyzer.webModule.GetModuleForm(), "manageRolesLink"),
+				dialog => { primary = Modal.Find<System.Windows.Forms.ComboBox>(dialog, "DefaultComboBox").Text; Modal.Click("buttonOk")(dialog); });
+			main.Dispose();
+			Assert.Equal("Default", primary);
 		}
 
 		[Fact]

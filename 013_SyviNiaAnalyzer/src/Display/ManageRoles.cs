@@ -63,10 +63,9 @@ namespace SyviNia.Analyzer.Display
 		{
 			base.Commit();
 
-            // The working copy itself becomes the live collection, so tempRoles is cleared to stop
-            // this dialog from editing it after saving.
+            // The working copy itself becomes the live collection; it stays the dialog's, as the
+            // closing dialog is still refreshed from it.
             Analyzer.RolesCollection = tempRoles;
-            tempRoles = null;
             Analyzer.CommitRoles();
 		}
 
