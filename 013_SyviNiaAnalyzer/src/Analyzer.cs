@@ -719,7 +719,7 @@ namespace SyviNia.Analyzer
 		}
 
 		/// <summary>
-		/// The schemas of the tables held by the storages at the given locations, each once.
+		/// The schemas of the tables holding records in the storages at the given locations, each once.
 		/// </summary>
 		public static Type[] SchemasByStorages(string[] locations)
 		{
@@ -739,8 +739,8 @@ namespace SyviNia.Analyzer
 		}
 
 		/// <summary>
-		/// The schemas of the tables held by the given storages, each once; the storages' own
-		/// system tables only when includeSystem is set.
+		/// The schemas of the tables holding records in the given storages, each once; the
+		/// storages' own system tables only when includeSystem is set.
 		/// </summary>
 		public static Type[] SchemasByStorages(Storage[] storages, bool includeSystem)
 		{
@@ -752,7 +752,7 @@ namespace SyviNia.Analyzer
 				foreach (Table table in storage.GetTables(includeSystem))
 				{
 					Type schema = table.OriginType;
-					if (schema != null && !schemas.Contains(schema))
+					if (schema != null && table.Records > 0 && !schemas.Contains(schema))
 						schemas.Add(schema);
 				}
 			}
