@@ -73,8 +73,9 @@ namespace SyviNia.Analyzer.Display {
     private void Set(bool state) {
       if (state) {
         button.Image = Icons.Toolbar.GetImage("PadArrowUp");
-        // Panel2's height is saved before collapsing, so expanding can restore what the user had.
-        previousHeight = container.Panel2.Height;
+        // Panel2's height is saved before collapsing, so expanding can restore what the user had;
+        // a panel already no taller than the bar (collapsed on start) keeps the default height.
+        previousHeight = (container.Panel2.Height <= bar.Height) ? defaultHeight : container.Panel2.Height;
         // For panel 2, the distance leaves bar height plus splitter width below it; e.g. height
         // 500, splitter 4, bar 24 gives 472.
         container.SplitterDistance = (panel == 1) ? bar.Height : (container.ClientRectangle.Height - (container.SplitterWidth + bar.Height));
