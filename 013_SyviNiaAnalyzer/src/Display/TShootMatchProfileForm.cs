@@ -466,6 +466,8 @@ namespace SyviNia.Analyzer.Display
             this.searchTextToolStripTextBox.AcceptsReturn = true;
             this.searchTextToolStripTextBox.Name = "searchTextToolStripTextBox";
             this.searchTextToolStripTextBox.Size = new System.Drawing.Size(520, 25);
+            // Mono lays a tool strip text box out at the width of its text: the minimum keeps the empty box visible.
+            this.searchTextToolStripTextBox.TextBox.MinimumSize = new System.Drawing.Size(520, 0);
             this.searchTextToolStripTextBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.searchTextToolStripTextBox_KeyPress);
             this.searchTextToolStripTextBox.KeyUp += new System.Windows.Forms.KeyEventHandler(this.searchTextToolStripTextBox_KeyUp);
             // 
