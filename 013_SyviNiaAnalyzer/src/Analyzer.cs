@@ -306,6 +306,9 @@ namespace SyviNia.Analyzer
 			Collation = ReadOrCreate(SettingsFile("Collation.xml"), Collation);
 			WebModuleServers = ReadOrCreate(SettingsFile("WebModules.xml"), WebModuleServers);
 			RolesCollection = ReadOrCreate(SettingsFile("Roles.xml"), RolesCollection);
+			// Fresh settings hold the default role that new entities' permissions follow.
+			if (RolesCollection.ListofRoles.Count == 0)
+				RolesCollection.ListofRoles.Add(DefaultRole());
 			CustomAnalyses = ReadOrCreate(SettingsFile("Analyses.xml"), CustomAnalyses);
 			CustomFieldSelections = ReadOrCreate(SettingsFile("FieldSelections.xml"), CustomFieldSelections);
 			Limits.EnforceOrganizationLimit(Organization);
@@ -716,7 +719,7 @@ namespace SyviNia.Analyzer
 		}
 
 		/// <summary>
-		/// The schemas of the tables held by the storages at the given locations, each once.
+		/// The schemas of the tables holding records in the storages at the given locations, each once.
 		/// </summary>
 		public static Type[] SchemasByStorages(string[] locations)
 		{
@@ -736,8 +739,8 @@ namespace SyviNia.Analyzer
 		}
 
 		/// <summary>
-		/// The schemas of the tables held by the given storages, each once; the storages' own
-		/// system tables only when includeSystem is set.
+		/// The schemas of the tables holding records in the given storages, each once; the
+		/// storages' own system tables only when includeSystem is set.
 		/// </summary>
 		public static Type[] SchemasByStorages(Storage[] storages, bool includeSystem)
 		{
@@ -749,7 +752,7 @@ namespace SyviNia.Analyzer
 				foreach (Table table in storage.GetTables(includeSystem))
 				{
 					Type schema = table.OriginType;
-					if (schema != null && !schemas.Contains(schema))
+					if (schema != null && table.Records > 0 && !schemas.Contains(schema))
 						schemas.Add(schema);
 				}
 			}
