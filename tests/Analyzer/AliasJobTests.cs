@@ -21,8 +21,10 @@ namespace SyviNia.Tests.Analyzer
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
 			AnalyzerApp.Aliases = new Aliases();
 			AnalyzerApp.Organization = new Organization();
-			// The program starts once a process; each test starts it again, without the last start's storages.
+			// The program starts once a process; each test starts it again, without the last start's storages
+			// and main window (a test that showed one disposed it).
 			AnalyzerApp.Storages.Clear();
+			AnalyzerApp.MainForm = null;
 			AnalyzerApp.Initialize();
 			return root;
 		}

@@ -29,8 +29,10 @@ namespace SyviNia.Tests.Analyzer
 			string root = Path.Combine(Path.GetTempPath(), "an-jobs-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "config"));
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
-			// The program starts once a process; each test starts it again, without the last start's storages.
+			// The program starts once a process; each test starts it again, without the last start's storages
+			// and main window (a test that showed one disposed it).
 			AnalyzerApp.Storages.Clear();
+			AnalyzerApp.MainForm = null;
 			AnalyzerApp.Initialize();
 			AnalyzerApp.Paths["Storages"] = Path.Combine(root, "Storages");
 			AnalyzerApp.Paths["Reports"] = Path.Combine(root, "Reports");
