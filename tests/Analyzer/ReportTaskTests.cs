@@ -96,6 +96,24 @@ namespace SyviNia.Tests.Analyzer
 			Assert.True(new[] { "bob", "2.95 KB", "1.46 KB", "Total", "4.42 KB", "Chart of User by Bytes" }.All(pdf.Contains), pdf);
 		}
 
+		/// <summary>A report's section (and its table of contents entry) carries its node's name.</summary>
+		[Fact]
+		public void ReportSectionIsNamedAfterItsNode()
+		{
+			TestStorage.StartAnalyzer();
+			string storage = TestStorage.CreateImported("Squid");
+			AnalysisTemplate template = UsersTemplate();
+			((AnalysisTemplateTreeNode)template.Root.Children[0]).Name = "Bytes per user";
+
+			AnalysisReportTask task = new AnalysisReportTask(WizardSettings(storage, ReportFormat.PDF), template.ID);
+			TestStorage.Run(task);
+			Assert.True(task.Result == TaskResult.Success, TestStorage.Describe(task));
+
+			string pdf = PdfText(Directory.GetFiles(AnalyzerApp.Paths["Reports"], "*.pdf").Single());
+			Assert.Contains("Bytes per user", pdf);
+			Assert.DoesNotContain("Overview", pdf);
+		}
+
 		[Fact]
 		public void ReportWithoutStorageIsRefusedWithItsMessage()
 		{
