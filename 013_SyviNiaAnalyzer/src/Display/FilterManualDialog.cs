@@ -132,6 +132,7 @@ namespace SyviNia.Analyzer.Display
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.Sizable;
 			this.MinimumSize = new System.Drawing.Size(300, 130);
 			this.Name = "FilterManualDialog";
+			this.Text = "Manual Filter";
 			this.lowerPanel.ResumeLayout(false);
 			this.clientPanel.ResumeLayout(false);
 			this.clientPanel.PerformLayout();

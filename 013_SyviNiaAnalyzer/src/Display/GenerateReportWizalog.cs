@@ -264,6 +264,7 @@ namespace SyviNia.Analyzer.Display
 		private static TextBox Box(Control page, string name, string label, int top)
 		{
 			Label caption = new Label();
+			caption.Name = name + "Label";
 			caption.Text = label;
 			caption.AutoSize = true;
 			caption.Location = new Point(8, top + 3);

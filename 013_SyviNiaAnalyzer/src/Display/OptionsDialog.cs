@@ -144,6 +144,7 @@ namespace SyviNia.Analyzer.Display
 		private static TextBox Box(Control page, string name, string label, int top)
 		{
 			Label caption = new Label();
+			caption.Name = name + "Label";
 			caption.Text = label;
 			caption.AutoSize = true;
 			caption.Location = new Point(8, top + 3);
@@ -159,6 +160,7 @@ namespace SyviNia.Analyzer.Display
 		private static NumericUpDown Number(Control page, string name, string label, int top, int max)
 		{
 			Label caption = new Label();
+			caption.Name = name + "Label";
 			caption.Text = label;
 			caption.AutoSize = true;
 			caption.Location = new Point(8, top + 3);
