@@ -187,12 +187,12 @@ namespace SyviNia.Analyzer.Display
 			// buttonOk
 			// 
 			this.buttonOk.Location = new System.Drawing.Point(168, 6);
-			this.buttonOk.Size = new System.Drawing.Size(75, 21);
+			this.buttonOk.Size = new System.Drawing.Size(75, 22);
 			// 
 			// buttonCancel
 			// 
 			this.buttonCancel.Location = new System.Drawing.Point(248, 6);
-			this.buttonCancel.Size = new System.Drawing.Size(75, 21);
+			this.buttonCancel.Size = new System.Drawing.Size(75, 22);
 			// 
 			// lowerPanel
 			// 
