@@ -520,8 +520,8 @@ namespace SyviNia.Analyzer.Display
 			if (this.Alias == null)
 				return;
 
-			// Only a null name gives the "add" title; an empty name takes the edit format.
-			this.Text = (this.Alias.Name == null) ? localizer["AddAlias"] : localizer.GetFormat("EditAlias", Alias.Name);
+			// A new alias has no name yet (an empty one), so it gets the "add" title.
+			this.Text = string.IsNullOrEmpty(this.Alias.Name) ? localizer["AddAlias"] : localizer.GetFormat("EditAlias", Alias.Name);
 
 			this.aliasName.Text = Alias.Name;
 			this.aliasDescription.Text = Alias.Description;

@@ -191,8 +191,8 @@ namespace SyviNia.Analyzer.Display {
     protected override void Restore() {
       if (Profile == null)
         return;
-      // A null name gets the "add" title; an empty name still formats the "edit" title.
-      Text = Profile.Name == null ? localizer["AddProfile"] : localizer.GetFormat("EditProfile", Profile.Name);
+      // A new profile has no name yet (an empty one), so it gets the "add" title.
+      Text = string.IsNullOrEmpty(Profile.Name) ? localizer["AddProfile"] : localizer.GetFormat("EditProfile", Profile.Name);
       profileName.Text = Profile.Name;
       profileDescription.Text = Profile.Description;
       base.Restore();
