@@ -547,7 +547,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 
             // The error text is HTML-encoded because the control renders its content as HTML; the
             // fixed markup around it stays unencoded.
-            newsArticlesPanel.Controls.Add(new NewsErrorControl("<b>An error occurred while loading the latest news.</b><br><br>Error: " + HttpUtility.HtmlEncode(error)));
+            newsArticlesPanel.Controls.Add(new NewsErrorControl("<b>An error occurred while loading the latest news.</b><br><br>" + HttpUtility.HtmlEncode(error)));
         }
 
         public void ThreadGetNews()
