@@ -251,10 +251,10 @@ namespace SyviNia.Analyzer.Classes.Modules
 					webModuleWarningPanel.Visible = client.TransferError != null;
 					if (webModuleWarningPanel.Visible)
 					{
-						// The expiry notice is chosen by looking for " expired " in the
-						// registration text sent back by the server, so that wording decides which
-						// message is shown.
-						if (registrationLabel.Text.Contains(" expired "))
+						// The expiry notice is shown when the registration text sent back by the
+						// server tells of an expired evaluation or subscription ("Evaluation
+						// expired", "Subscription expired on ...").
+						if (registrationLabel.Text.Contains(" expired"))
 						{
 							webModuleWarningPanel.Text = "<b>Information:</b> Unable to communicate with your Web Module as it has expired. <br><br>Please login to your Web Module and go to Options | Registration to register the Web Module software.";
 						}
