@@ -1218,7 +1218,7 @@ namespace SyviNia.Common.Display
 			this.browseButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.browseButton.Location = new System.Drawing.Point(359, 159);
 			this.browseButton.Name = "browseButton";
-			this.browseButton.Size = new System.Drawing.Size(22, 20);
+			this.browseButton.Size = new System.Drawing.Size(22, 22);
 			this.browseButton.TabIndex = 2;
 			this.browseButton.Text = "...";
 			this.browseButton.Click += new System.EventHandler(this.browseButton_Click);

@@ -102,7 +102,7 @@ namespace SyviNia.Loader.Display
             browseButton.FlatStyle = FlatStyle.System;
             browseButton.Location = new System.Drawing.Point(273, -1);
             browseButton.Name = "browseButton";
-            browseButton.Size = new System.Drawing.Size(22, 20);
+            browseButton.Size = new System.Drawing.Size(22, 22);
             browseButton.TabIndex = 36;
             browseButton.Text = "...";
             browseButton.Click += browseButton_Click;

@@ -109,7 +109,7 @@ namespace SyviNia.Loader.Display
             // 
             this.browseButton.Location = new System.Drawing.Point(212, 12);
             this.browseButton.Name = "browseButton";
-            this.browseButton.Size = new System.Drawing.Size(24, 21);
+            this.browseButton.Size = new System.Drawing.Size(24, 22);
             this.browseButton.TabIndex = 14;
             this.browseButton.Text = "...";
             this.browseButton.UseVisualStyleBackColor = true;

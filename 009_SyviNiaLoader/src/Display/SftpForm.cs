@@ -454,7 +454,7 @@ namespace SyviNia.Loader.Display
 			this.IdFileButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.IdFileButton.Location = new System.Drawing.Point(225, 45);
 			this.IdFileButton.Name = "IdFileButton";
-			this.IdFileButton.Size = new System.Drawing.Size(22, 20);
+			this.IdFileButton.Size = new System.Drawing.Size(22, 22);
 			this.IdFileButton.TabIndex = 10;
 			this.IdFileButton.Text = "...";
 			this.IdFileButton.Click += new System.EventHandler(this.IdFileButton_Click);

@@ -152,7 +152,7 @@ namespace SyviNia.Loader.Display
             this.browseButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.browseButton.Location = new System.Drawing.Point(246, 11);
             this.browseButton.Name = "browseButton";
-            this.browseButton.Size = new System.Drawing.Size(22, 21);
+            this.browseButton.Size = new System.Drawing.Size(22, 22);
             this.browseButton.TabIndex = 37;
             this.browseButton.Text = "...";
             this.browseButton.Click += new System.EventHandler(this.browseButton_Click);

@@ -173,7 +173,7 @@ namespace SyviNia.Analyzer.Display
 			// 
 			this.csvBrowseButton.Location = new System.Drawing.Point(324, 40);
 			this.csvBrowseButton.Name = "csvBrowseButton";
-			this.csvBrowseButton.Size = new System.Drawing.Size(28, 20);
+			this.csvBrowseButton.Size = new System.Drawing.Size(28, 22);
 			this.csvBrowseButton.TabIndex = 4;
 			this.csvBrowseButton.Text = "...";
 			this.csvBrowseButton.UseVisualStyleBackColor = true;

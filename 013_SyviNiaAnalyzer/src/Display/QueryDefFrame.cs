@@ -192,7 +192,7 @@ public class QueryDefFrame : Frame
         customSummaryButton.FlatStyle = FlatStyle.System;
         customSummaryButton.Location = new Point(368, 40);
         customSummaryButton.Name = "customSummaryButton";
-        customSummaryButton.Size = new Size(21, 21);
+        customSummaryButton.Size = new Size(21, 22);
         customSummaryButton.TabIndex = 24;
         customSummaryButton.Text = "...";
         customSummaryButton.Click += new EventHandler(customSummaryButton_Click);

@@ -286,7 +286,7 @@ namespace SyviNia.Analyzer.Display
             this.ExportSelectionButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.ExportSelectionButton.Location = new System.Drawing.Point(360, 38);
             this.ExportSelectionButton.Name = "ExportSelectionButton";
-            this.ExportSelectionButton.Size = new System.Drawing.Size(22, 20);
+            this.ExportSelectionButton.Size = new System.Drawing.Size(22, 22);
             this.ExportSelectionButton.TabIndex = 22;
             this.ExportSelectionButton.Text = "...";
             this.ExportSelectionButton.Click += new System.EventHandler(this.ExportSelectionButton_Click);
@@ -327,7 +327,7 @@ namespace SyviNia.Analyzer.Display
             this.ImportSelectionButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.ImportSelectionButton.Location = new System.Drawing.Point(360, 35);
             this.ImportSelectionButton.Name = "ImportSelectionButton";
-            this.ImportSelectionButton.Size = new System.Drawing.Size(22, 20);
+            this.ImportSelectionButton.Size = new System.Drawing.Size(22, 22);
             this.ImportSelectionButton.TabIndex = 22;
             this.ImportSelectionButton.Text = "...";
             this.ImportSelectionButton.Click += new System.EventHandler(this.ImportSelectionButton_Click);

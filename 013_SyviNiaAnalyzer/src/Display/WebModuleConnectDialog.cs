@@ -451,7 +451,7 @@ namespace SyviNia.Analyzer.Display
             // 
             this.browseCertStoreButton.Location = new System.Drawing.Point(264, 0);
             this.browseCertStoreButton.Name = "browseCertStoreButton";
-            this.browseCertStoreButton.Size = new System.Drawing.Size(64, 21);
+            this.browseCertStoreButton.Size = new System.Drawing.Size(64, 22);
             this.browseCertStoreButton.TabIndex = 6;
             this.browseCertStoreButton.Text = "&Select...";
             this.browseCertStoreButton.UseVisualStyleBackColor = true;

@@ -512,7 +512,7 @@ namespace SyviNia.Analyzer.Display
 			this.entityButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.entityButton.Location = new System.Drawing.Point(290, 0);
 			this.entityButton.Name = "entityButton";
-			this.entityButton.Size = new System.Drawing.Size(29, 21);
+			this.entityButton.Size = new System.Drawing.Size(29, 22);
 			this.entityButton.TabIndex = 34;
 			this.entityButton.Text = "...";
 			this.entityButton.UseVisualStyleBackColor = true;

@@ -36,7 +36,7 @@ namespace SyviNia.Common.Ldap.Display {
 			this.browseButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.browseButton.Location = new System.Drawing.Point(168, 0);
 			this.browseButton.Name = "browseButton";
-			this.browseButton.Size = new System.Drawing.Size(27, 21);
+			this.browseButton.Size = new System.Drawing.Size(27, 22);
 			this.browseButton.TabIndex = 7;
 			this.browseButton.Text = "...";
 			this.browseButton.UseVisualStyleBackColor = true;

@@ -406,7 +406,7 @@ namespace SyviNia.Common.Ldap.Display
             this.SourceBrowseButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.SourceBrowseButton.Location = new System.Drawing.Point(331, 20);
             this.SourceBrowseButton.Name = "SourceBrowseButton";
-            this.SourceBrowseButton.Size = new System.Drawing.Size(27, 21);
+            this.SourceBrowseButton.Size = new System.Drawing.Size(27, 22);
             this.SourceBrowseButton.TabIndex = 6;
             this.SourceBrowseButton.Text = "...";
             this.SourceBrowseButton.UseVisualStyleBackColor = true;
@@ -582,7 +582,7 @@ namespace SyviNia.Common.Ldap.Display
             this.LDAPButton.Enabled = false;
             this.LDAPButton.Location = new System.Drawing.Point(328, 43);
             this.LDAPButton.Name = "LDAPButton";
-            this.LDAPButton.Size = new System.Drawing.Size(27, 21);
+            this.LDAPButton.Size = new System.Drawing.Size(27, 22);
             this.LDAPButton.TabIndex = 8;
             this.LDAPButton.Text = "...";
             this.LDAPButton.UseVisualStyleBackColor = true;

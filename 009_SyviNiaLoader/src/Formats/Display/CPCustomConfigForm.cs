@@ -250,7 +250,7 @@ namespace SyviNia.Loader.Formats.Display
 			this.buttonTryParse.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.buttonTryParse.Location = new System.Drawing.Point(12, 432);
 			this.buttonTryParse.Name = "buttonTryParse";
-			this.buttonTryParse.Size = new System.Drawing.Size(64, 21);
+			this.buttonTryParse.Size = new System.Drawing.Size(64, 22);
 			this.buttonTryParse.TabIndex = 3;
 			this.buttonTryParse.Text = "Test";
 			this.buttonTryParse.Click += new System.EventHandler(this.buttonTryParse_Click);
