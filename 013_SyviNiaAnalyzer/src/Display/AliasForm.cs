@@ -293,6 +293,8 @@ namespace SyviNia.Analyzer.Display
 			this.findText.AcceptsReturn = true;
 			this.findText.Name = "findText";
 			this.findText.Size = new System.Drawing.Size(100, 25);
+			// Mono lays a tool strip text box out at the width of its text: the minimum keeps the empty box visible.
+			this.findText.TextBox.MinimumSize = new System.Drawing.Size(100, 0);
 			this.findText.Leave += new System.EventHandler(this.findText_Leave);
 			this.findText.Enter += new System.EventHandler(this.findText_Enter);
 			this.findText.KeyUp += new System.Windows.Forms.KeyEventHandler(this.findText_KeyUp);

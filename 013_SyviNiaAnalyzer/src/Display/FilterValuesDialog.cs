@@ -519,6 +519,8 @@ namespace SyviNia.Analyzer.Display
 			// 
 			this.searchBox.Name = "searchBox";
 			this.searchBox.Size = new System.Drawing.Size(100, 25);
+			// Mono lays a tool strip text box out at the width of its text: the minimum keeps the empty box visible.
+			this.searchBox.TextBox.MinimumSize = new System.Drawing.Size(100, 0);
 			this.searchBox.TextChanged += new System.EventHandler(this.searchBox_TextChanged);
 			// 
 			// clearSearchButton

@@ -310,6 +310,8 @@ namespace SyviNia.Analyzer.Classes.Modules
 			// 
 			this.findText.Name = "findText";
 			this.findText.Size = new System.Drawing.Size(100, 25);
+			// Mono lays a tool strip text box out at the width of its text: the minimum keeps the empty box visible.
+			this.findText.TextBox.MinimumSize = new System.Drawing.Size(100, 0);
 			this.findText.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.FindText_KeyPress);
 			// 
 			// Find

@@ -1498,6 +1498,8 @@ namespace SyviNia.Analyzer.Classes.Modules
             // 
             this.FindTextToolStripTextBox.Name = "FindTextToolStripTextBox";
             this.FindTextToolStripTextBox.Size = new System.Drawing.Size(100, 25);
+            // Mono lays a tool strip text box out at the width of its text: the minimum keeps the empty box visible.
+            this.FindTextToolStripTextBox.TextBox.MinimumSize = new System.Drawing.Size(100, 0);
             this.FindTextToolStripTextBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.FindTextToolStripTextBox_KeyPress);
             // 
             // FindToolStripButton
@@ -2313,6 +2315,8 @@ namespace SyviNia.Analyzer.Classes.Modules
             // 
             this.findText.Name = "findText";
             this.findText.Size = new System.Drawing.Size(100, 25);
+            // Mono lays a tool strip text box out at the width of its text: the minimum keeps the empty box visible.
+            this.findText.TextBox.MinimumSize = new System.Drawing.Size(100, 0);
             // 
             // Find
             // 
