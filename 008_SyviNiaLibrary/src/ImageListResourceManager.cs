@@ -9,7 +9,8 @@ namespace SyviNia.Library
 	/// <summary>
 	/// Images of one embedded resource set gathered into an ImageList of one size, so controls
 	/// can refer to them by index. An image is added to the list the first time it is asked for;
-	/// a name the set does not hold gives index -1 and a null image.
+	/// a name the set does not hold, or none (a schema without an image), gives index -1 and a null
+	/// image.
 	/// </summary>
 	public class ImageListResourceManager
 	{
@@ -36,6 +37,8 @@ namespace SyviNia.Library
 		{
 			get
 			{
+				if (name == null)
+					return -1;
 				lock (indexes)
 				{
 					int index;

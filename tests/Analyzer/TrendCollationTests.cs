@@ -55,7 +55,8 @@ namespace SyviNia.Tests.Analyzer
 			Assert.Contains("03/05/2024,2\nTotal,2\n", csv);
 			Assert.Contains("03/05/2024,4.42 KB\nTotal,4.42 KB\n", csv);
 		}
-			/// <summary>
+
+		/// <summary>
 		/// Two trend reports made from the report module's Generate Report, with the wizard's collation
 		/// on under one tag, are collated, over a range holding their day, into one report whose
 		/// totals are the two reports' added.
