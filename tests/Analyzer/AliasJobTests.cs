@@ -14,19 +14,12 @@ namespace SyviNia.Tests.Analyzer
 	/// </summary>
 	public class AliasJobTests
 	{
+		/// <summary>Starts the Analyzer as TestStorage does, with no aliases and an empty organization.</summary>
 		internal static string Start()
 		{
-			string root = Path.Combine(Path.GetTempPath(), "an-jobs-" + Guid.NewGuid().ToString("N"));
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "config"));
-			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
 			AnalyzerApp.Aliases = new Aliases();
 			AnalyzerApp.Organization = new Organization();
-			// The program starts once a process; each test starts it again, without the last start's storages
-			// and main window (a test that showed one disposed it).
-			AnalyzerApp.Storages.Clear();
-			AnalyzerApp.MainForm = null;
-			AnalyzerApp.Initialize();
-			return root;
+			return TestStorage.StartAnalyzer();
 		}
 
 		/// <summary>
