@@ -101,6 +101,7 @@ namespace SyviNia.Tests.Analyzer
 			bob.Login = "bjones";
 			bob.DistinguishedName = "bob";
 			AnalyzerApp.Organization.Add(bob);
+			AnalyzerApp.CreateModules();
 			AnalyzerForm main = AnalyzerApp.CreateMainForm();
 			try
 			{
