@@ -807,7 +807,7 @@ namespace SyviNia.Charts
                     }
 
                     // Calculation of bandwidth factors in 1 gap for each band.
-                    hit.rect.Y = (int)((chartZone.Height - (Bands.Count - 1) * gap) * hit.top / totalBandwidth);
+                    hit.rect.Y = Bands[i].rect.Top + (int)((chartZone.Height - (Bands.Count - 1) * gap) * hit.top / totalBandwidth);
                     hit.rect.Height = Math.Max(2, (int)((chartZone.Height - (Bands.Count - 1) * gap) * hit.Bandwidth(logarithmic) / totalBandwidth));
                     // Clipping to chartZone keeps blocks off the axis strip.
                     g.FillRectangle(brush, Rectangle.Intersect(chartZone, hit.rect));
@@ -834,9 +834,9 @@ namespace SyviNia.Charts
             overlaps.Remove(hit);
 
             // Hide collisions
-            for (int i = 0; i < overlaps.Count - 1; i++)
+            for (int i = 0; i < overlaps.Count; i++)
             {
-                band.Hits[i].noCollision = false;
+                overlaps[i].noCollision = false;
             }
 
             // The other risky stuff
@@ -860,7 +860,7 @@ namespace SyviNia.Charts
 
             double occupiedBandSpace = 0;
 
-            for (int i = 0; i < overlaps.Count - 1; i++)
+            for (int i = 0; i < overlaps.Count; i++)
             {
                 occupiedBandSpace = Math.Max(occupiedBandSpace, overlaps[i].Bottom());
             }
