@@ -270,9 +270,11 @@ namespace SyviNia.Charts
       {
         // The image is copied before MakeTransparent so the settings' own image is not changed on
         // every paint.
-        Bitmap b = new Bitmap(Settings.BackgroundImage);
-        b.MakeTransparent(Settings.TransparentColor);
-        g.DrawImage(b, 0, 0, Width, Height);
+        using(Bitmap b = new Bitmap(Settings.BackgroundImage))
+        {
+          b.MakeTransparent(Settings.TransparentColor);
+          g.DrawImage(b, 0, 0, Width, Height);
+        }
       }
 
       // Shadows are drawn first at low opacity so the full pass paints over them.
