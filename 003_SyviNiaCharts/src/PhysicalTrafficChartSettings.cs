@@ -74,6 +74,7 @@ namespace SyviNia.Charts
         {
           case "ShowTextLabels": ShowTextLabels = (bool)se.Value; break;
           case "ShowBackgroundImage": ShowBackgroundImage = (bool)se.Value; break;
+          case "TransparentColor": TransparentColor = (Color)se.Value; break;
           // Setting the file through the property reloads the image from disk, because the image
           // itself is not serialized.
           case "BackgroundImageFile": BackgroundImageFile = (string)se.Value;
@@ -96,6 +97,7 @@ namespace SyviNia.Charts
 
       info.AddValue("ShowTextLabels", ShowTextLabels);
       info.AddValue("ShowBackgroundImage", ShowBackgroundImage);
+      info.AddValue("TransparentColor", TransparentColor);
       info.AddValue("BackgroundImageFile", BackgroundImageFile);
     }
     #endregion
