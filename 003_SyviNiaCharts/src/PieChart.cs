@@ -271,6 +271,7 @@ namespace SyviNia.Charts
         GraphPoint p = newSeries[Series[index].Count];
         Series[index].Add(1.0f, p.ForeColor, p.Text);
       }
+      while(newSeries.Count < Series[index].Count) Series[index].RemoveAt(Series[index].Count - 1);
 
       #region smooth animation
       if(index == SeriesIndex && Animated)
@@ -295,8 +296,7 @@ namespace SyviNia.Charts
           // increment each GraphPoint by its step
           foreach(GraphPoint p in Series[SeriesIndex])
           {
-            // newSeries must have at least as many points as the current series, or ds indexing
-            // fails.
+            // Both series have the same number of points here.
             p.Size += animationSpeed * ds[j];
             j++;
             if(actionOccured) break;
