@@ -670,6 +670,8 @@ namespace SyviNia.Charts
 
 			// We are now painting, points are safe to modify
 			painting = true;
+			try
+			{
 
 			// Grab graphics
 			Graphics g = e.Graphics;
@@ -921,8 +923,12 @@ namespace SyviNia.Charts
 				g.FillRectangle(hotBrush, 0, 0, this.Width, this.Height);
 			}
 			
-			// Finished painting
-			painting = false;
+			}
+			finally
+			{
+				// Finished painting
+				painting = false;
+			}
 		}
 
 		/// <summary>
