@@ -267,24 +267,28 @@ namespace SyviNia.Charts
                             }
                             else
                             {
-                                Color xc = larger ? xmitColor : recvColor;
-                                Color rc = larger ? recvColor : xmitColor;
+                                // The wider stroke goes first, in the transmit colour. Each stroke
+                                // fades from its own end: recv from p2, xmit from p1.
+                                PointF wideFrom = larger ? p2 : p1;
+                                PointF wideTo = larger ? p1 : p2;
+                                float wide = larger ? recv : xmit;
+                                float narrow = larger ? xmit : recv;
 
-                                if (recv > 0)
+                                if (wide > 0)
                                 {
                                     pen = new Pen(
-                                       new LinearGradientBrush(p2, p1, Color.FromArgb(opacity, xc), Color.FromArgb(25, xc)),
-                                       recv
+                                       new LinearGradientBrush(wideFrom, wideTo, Color.FromArgb(opacity, xmitColor), Color.FromArgb(25, xmitColor)),
+                                       wide
                                        );
-                                    g.DrawLine(pen, p2, p1);
+                                    g.DrawLine(pen, wideFrom, wideTo);
                                 }
-                                if (xmit > 0)
+                                if (narrow > 0)
                                 {
                                     pen = new Pen(
-                                       new LinearGradientBrush(p1, p2, Color.FromArgb(opacity, rc), Color.FromArgb(25, rc)),
-                                       xmit
+                                       new LinearGradientBrush(wideTo, wideFrom, Color.FromArgb(opacity, recvColor), Color.FromArgb(25, recvColor)),
+                                       narrow
                                        );
-                                    g.DrawLine(pen, p1, p2);
+                                    g.DrawLine(pen, wideTo, wideFrom);
                                 }
                             }
                         }
@@ -535,8 +539,8 @@ namespace SyviNia.Charts
             // Reset the property value using the GetValue method.
             SerializationInfoEnumerator e = info.GetEnumerator();
 
-            // Only the two central colours are read back here. The remaining fields of this class
-            // keep their defaults after deserialization.
+            // Fields of this class that are missing from the stored data keep their defaults
+            // after deserialization.
             while (e.MoveNext())
             {
                 SerializationEntry entry = e.Current;
@@ -548,6 +552,24 @@ namespace SyviNia.Charts
                     case "CentralTransmitColor":
                         CentralTransmitColor = (Color)entry.Value;
                         break;
+                    case "HighlightColor":
+                        highlightColor = (Color)entry.Value;
+                        break;
+                    case "LowlightColor":
+                        lowlightColor = (Color)entry.Value;
+                        break;
+                    case "HotSpotColor":
+                        hotSpotColor = (Color)entry.Value;
+                        break;
+                    case "ShowHighlight":
+                        showHighlight = (bool)entry.Value;
+                        break;
+                    case "Central":
+                        central = (int)entry.Value;
+                        break;
+                    case "CentralOnly":
+                        centralOnly = (bool)entry.Value;
+                        break;
                 }
             }
         }
@@ -556,12 +578,17 @@ namespace SyviNia.Charts
         // on serialization.
         public new void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            // This hides the base method rather than overriding it. ISerializable is bound to the
-            // base implementation, so the formatter calls the base method and these two values are
-            // not written.
+            // This hides the base method rather than overriding it. The class lists ISerializable
+            // again, so the formatter calls this method, which writes the base values first.
             base.GetObjectData(info, context);
             info.AddValue("CentralTransmitColor", CentralTransmitColor);
             info.AddValue("CentralReceiveColor", CentralReceiveColor);
+            info.AddValue("HighlightColor", highlightColor);
+            info.AddValue("LowlightColor", lowlightColor);
+            info.AddValue("HotSpotColor", hotSpotColor);
+            info.AddValue("ShowHighlight", showHighlight);
+            info.AddValue("Central", central);
+            info.AddValue("CentralOnly", centralOnly);
         }
 
         public object Clone()
