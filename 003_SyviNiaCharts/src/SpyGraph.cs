@@ -379,8 +379,8 @@ namespace SyviNia.Charts
 				// whole delta. Example: with AnimationSpeed 3, there are 34 frames, which adds up
 				// to 102% of the delta. The final copy below removes that error.
 				for (float unit=0.0f;unit<100.0f;unit+=this.AnimationSpeed) {
-					for (int j=0;j<Series[0].Count;j++) {
-						for (i=0;i<Series.Count;i++){
+					for (i=0;i<Series.Count;i++) {
+						for (int j=0;j<Series[i].Count;j++){
 							ArrayList	dX = (ArrayList) deltaX[i];
 							ArrayList	dY = (ArrayList) deltaY[i];
 
@@ -416,6 +416,7 @@ namespace SyviNia.Charts
 			// label, plus 6.
 			int		labelWidth			= 5 + (int) Math.Round(tempGraphics.MeasureString(VerticalAxis.LongestLabel,Font).Width) + (int) Math.Round(tempGraphics.MeasureString(VerticalAxis.LongestLabel,Font).Height) + 6;
 			int		labelHeight		= 5 + (int) Math.Round(tempGraphics.MeasureString(HorizontalAxis.LongestLabel,Font).Height) + 6;
+			tempGraphics.Dispose();
 
 			int		axisBottom		= Height - DockPadding.Bottom - labelHeight;
 			int		axisLeft		= labelWidth;
@@ -454,6 +455,7 @@ namespace SyviNia.Charts
 			SpyGraphRender	render		= new SpyGraphRender(this);
 			render.Paint(bmp);
 			e.Graphics.DrawImage(bmp,DockPadding.Left,DockPadding.Top);
+			bmp.Dispose();
 		}
 		
 		private PointF GraphCoordsToControlCoords(GraphPoint gp, int verticalAxisPadding, int horizontalBottom, float height, float width) {
