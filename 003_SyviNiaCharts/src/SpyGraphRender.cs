@@ -41,6 +41,7 @@ namespace SyviNia.Charts {
             backColor = control.BackColor;
             foreColor = control.ForeColor;
             text = control.Text;
+            showSeriesLabels = control.ShowSeriesLabels;
         }
 
         public GraphSeriesCollection Series {
@@ -263,11 +264,11 @@ namespace SyviNia.Charts {
                             pen.Width = 2;
                             pen.DashStyle = DashStyle.Dash;
                             if (series.Count > 0) {
-                                float average = series.AverageY();
-                                // On a logarithmic axis the average is raised back out of log
-                                // space here, because ScreenPosition is given a linear value.
+                                float average = series.AverageY() - VerticalAxis.Min;
+                                // On a logarithmic axis the average is taken into log space here,
+                                // the same way the points are mapped.
                                 if (VerticalAxis is LogarithmicGraphAxis)
-                                    average = (float)Math.Pow(((LogarithmicGraphAxis)VerticalAxis).LogBase, average);
+                                    average = (float)Math.Log(average, ((LogarithmicGraphAxis)VerticalAxis).LogBase);
                                 // ScreenPosition returns a fraction of the plot height, measured
                                 // upward from the bottom edge.
                                 int goto2 = bottom - (int)Math.Round(VerticalAxis.ScreenPosition(average) * tmpGraphHeight);
@@ -285,13 +286,14 @@ namespace SyviNia.Charts {
 
             // Legend entries are stacked down the right edge, one text line each, starting 2
             // pixels from the top; hidden series are listed too.
-            for (int i = 0; i < Series.Count; i++) {
+            for (int i = 0; ShowSeriesLabels && i < Series.Count; i++) {
                 GraphSeries s = Series[i];
                 brush.Color = s.ForeColor;
                 SizeF size = g.MeasureString(s.Text, Font);
                 RectangleF rect = new RectangleF(screenWidth - size.Width, i * size.Height + 2, size.Width + 1, size.Height);
                 g.DrawString(s.Text, Font, brush, rect);
             }
+            g.Dispose();
         }
 
         /// <summary>
