@@ -116,9 +116,9 @@ namespace SyviNia.Charts {
                         }
 
                         // Update the scaled points
-                        for (int Y = 0; Y < (Series[0] as GraphSeries).Count; Y ++) 
+                        for (int seriesIndex = 0; seriesIndex < this.Series.Count; seriesIndex ++) 
                         {
-                            for (int seriesIndex = 0; seriesIndex < this.Series.Count; seriesIndex ++) 
+                            for (int Y = 0; Y < (Series[seriesIndex] as GraphSeries).Count; Y ++) 
                             {
                                 float increment = ((float)((ArrayList)GSFloats[seriesIndex])[Y] * AnimationSpeed) / 100.0f;
                                 ((Series[seriesIndex] as GraphSeries)[Y]).Location = new PointF(((Series[seriesIndex] as GraphSeries)[Y]).Location.X, ((Series[seriesIndex] as GraphSeries)[Y]).Location.Y + increment);
@@ -212,9 +212,10 @@ namespace SyviNia.Charts {
 			// Joining with a one-second limit gives a running animation time to finish its last
 			// Refresh before the control goes away.
 			if( disposing ) {
-				Series.Clear();
 				if (redrawThread != null)
 					redrawThread.Join(1000);
+				if (redrawThread == null || !redrawThread.IsAlive)
+					Series.Clear();
 				if( components != null )
 					components.Dispose();
 			}
@@ -654,12 +655,13 @@ namespace SyviNia.Charts {
 					    cellBrush.InterpolationColors	= cellBlend;
 
 					    g.FillRectangle(cellBrush, mainrect);
-
-						Pen p = new Pen(new SolidBrush(gridColor), 1.0f);
+					    cellBrush.Dispose();
+					    path.Dispose();
 
 						// Optionally draw the borders of the cells
 						if (ShowGrid)
-						    g.DrawRectangle(p, CellWidth * seriesCount, pointCount * CellHeight, CellWidth, CellHeight);
+						    using (Pen p = new Pen(gridColor, 1.0f))
+						        g.DrawRectangle(p, CellWidth * seriesCount, pointCount * CellHeight, CellWidth, CellHeight);
 
 						pointCount ++;
                     }
@@ -721,6 +723,11 @@ namespace SyviNia.Charts {
 			    g.FillRectangle(b,  0, 0, Width, Height);
 			    g.FillRectangle(b2, 0, 0, Width, Height);
 			}
+
+			b.Dispose();
+			b2.Dispose();
+			globalPath.Dispose();
+			globalPath2.Dispose();
 		}
 	}
 }
