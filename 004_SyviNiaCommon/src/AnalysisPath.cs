@@ -637,8 +637,8 @@ namespace SyviNia.Common
         }
 
         /// <summary>
-        /// Joins the non-empty fragment expressions with "&amp;&amp;". If the last fragment's
-        /// expression is empty, a trailing " &amp;&amp; " is left at the end of the text.
+        /// Joins the non-empty fragment expressions with "&amp;&amp;". Empty expressions are
+        /// skipped and leave no separator behind.
         /// </summary>
         public string GetExpression()
         {
@@ -650,10 +650,10 @@ namespace SyviNia.Common
 
                 if ((expr != null) && (expr != ""))
                 {
-                    expression.Append(expr);
-
-                    if (i < fragments.Count - 1)
+                    if (expression.Length > 0)
                         expression.Append(" && ");
+
+                    expression.Append(expr);
                 }
             }
 
