@@ -297,6 +297,13 @@ namespace SyviNia.Common
                             switch (reader.Name)
                             {
                                 case "summaries":
+                                    if (reader.IsEmptyElement)
+                                    {
+                                        defaultSummaries = new SummaryInfo[0];
+                                        reader.Read();
+                                        this.PopulateSummariesByName();
+                                        break;
+                                    }
                                     reader.ReadStartElement("summaries");
 
                                     ArrayList summaries = new ArrayList();
@@ -312,6 +319,12 @@ namespace SyviNia.Common
                                     break;
 
                                 case "aggregates":
+                                    if (reader.IsEmptyElement)
+                                    {
+                                        defaultAggregates = new AggregateInfo[0];
+                                        reader.Read();
+                                        break;
+                                    }
                                     reader.ReadStartElement("aggregates");
 
                                     ArrayList aggregates = new ArrayList();
@@ -332,6 +345,12 @@ namespace SyviNia.Common
                         break;
 
                     case "storages":
+                        if (reader.IsEmptyElement)
+                        {
+                            storages = new Guid[0];
+                            reader.Read();
+                            break;
+                        }
                         reader.ReadStartElement("storages");
 
                         ArrayList list = new ArrayList();
