@@ -453,7 +453,7 @@ Object c = (Object)((Symbol)mStack.elementAt(CUP_parser_top-2)).value;
 int sn6left = ((Symbol)mStack.elementAt(CUP_parser_top)).left;
 int sn6right = ((Symbol)mStack.elementAt(CUP_parser_top)).right;
 Object sn6 = (Object)((Symbol)mStack.elementAt(CUP_parser_top)).value;
-	RESULT = new FilterNode(c, CupSymbol.In, new CupSubnet((string)sn6));
+	RESULT = new FilterNode(c, CupSymbol.In, new CupSubnetv6((string)sn6));
   return new Symbol(6, ((Symbol)mStack.elementAt(CUP_parser_top-2)).left, ((Symbol)mStack.elementAt(CUP_parser_top)).right, RESULT);
   
         
