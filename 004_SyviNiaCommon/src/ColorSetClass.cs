@@ -340,12 +340,16 @@ namespace SyviNia.Common
 							reader.ReadStartElement("colorEntries");
 							while (reader.NodeType != XmlNodeType.EndElement)
 							{
-								// Only colorEntry elements advance the reader. Any other child
-								// name here loops without end.
+								// Only colorEntry elements are read. Any other child node here
+								// is skipped.
 								if (reader.Name == "colorEntry")
 								{
 									ColorEntry entry = new ColorEntry(reader);
 									this.colorEntries.Add(entry.Name, entry);
+								}
+								else
+								{
+									reader.Skip();
 								}
 							}
 							reader.ReadEndElement();
