@@ -210,6 +210,8 @@ namespace SyviNia.Common
 		{
 			// The double-click handler uses the selected row, which is -1 when nothing is
 			// selected.
+			if (colorView.SelectedIndex < 0)
+				return;
 			colorDialog.Color = GetColor(colorView.SelectedIndex);
 			if (colorDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
