@@ -21,6 +21,7 @@ namespace SyviNia.Common.Display
 		private ViewColumn viewColumn1;
 		private bool inUse = false;
 		List<string> foundComputers;
+		private readonly object foundLock = new object();
 		
 		#region Constructor
 		
@@ -247,7 +248,10 @@ namespace SyviNia.Common.Display
 					// so names differing only in case both appear.
 					if (!foundComputers.Contains(netEnumComputer))
 					{
-						foundComputers.Add(netEnumComputer);
+						lock (foundLock)
+						{
+							foundComputers.Add(netEnumComputer);
+						}
 					}
 				}
 				if (log != "")
@@ -282,7 +286,10 @@ namespace SyviNia.Common.Display
 					string match = System.Net.Dns.GetHostEntry(addr).HostName;
 					if (!foundComputers.Contains(match))
 					{
-						foundComputers.Add(match);
+						lock (foundLock)
+						{
+							foundComputers.Add(match);
+						}
 					}
 				}
 				if (matchNode != null)
@@ -320,7 +327,10 @@ namespace SyviNia.Common.Display
 							{
 								if (!foundComputers.Contains(computerEntry.Name))
 								{
-									foundComputers.Add(computerEntry.Name);
+									lock (foundLock)
+									{
+										foundComputers.Add(computerEntry.Name);
+									}
 								}
 							}
 						}
@@ -342,7 +352,12 @@ namespace SyviNia.Common.Display
 			{
 				// Disable updates while adding computers
 				computerTree.Changing = true;
-				foreach (string foundComputer in foundComputers)
+				List<string> computers;
+				lock (foundLock)
+				{
+					computers = new List<string>(foundComputers);
+				}
+				foreach (string foundComputer in computers)
 				{
 					TreeViewNode newNode = networkNode.Add(foundComputer, images["Computer"]);
 					// Case-insensitive; if several names match the preset SelectedComputer, the
