@@ -69,10 +69,11 @@ namespace SyviNia.Common.Display
 		public void Execute() {
 			Restore();
 
+			dialogResult = MergeDialogResult.Cancel;
 			ShowDialog();
 
-			// Only the three button handlers set this field. Closing any other way leaves its
-			// earlier value, which is Cancel on first use.
+			// Only the three button handlers set this field. Closing any other way leaves it at
+			// Cancel, set before the dialog is shown.
 			if( dialogResult != MergeDialogResult.Cancel ) {
 				// Commit runs before either action, so Merge and Overwrite both see the current
 				// mergeMatchAction.
