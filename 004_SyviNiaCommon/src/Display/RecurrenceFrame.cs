@@ -699,6 +699,8 @@ namespace SyviNia.Common.Display
 				case 3:
 					if (GetSelectedMonths()==0)
 						e.Append ("You must select at least one month");
+					if (radioMonthlyDOW.Checked && (comboMonthDay.SelectedIndex<0 || comboMonthWeek.SelectedIndex<0))
+						e.Append ("You must select a day of the week and a week of the month");
 					break;
 			}
 		}
@@ -739,9 +741,9 @@ namespace SyviNia.Common.Display
 						else
 						{
 							// The weekday is a single bit at the combo index: index 0 gives 1,
-							// index 3 gives 8. The week number is the combo index plus one, so the
-							// fifth entry becomes 5.
-							MonthlyDOWTrigger monthlyDOW=new MonthlyDOWTrigger((DaysOfTheWeek)(short)(1<<comboMonthDay.SelectedIndex), (MonthsOfTheYear)(short)months, (WhichWeek)(short)(comboMonthWeek.SelectedIndex+1));
+							// index 3 gives 8. The week is also a single bit at the combo index, so
+							// the fifth entry becomes 16.
+							MonthlyDOWTrigger monthlyDOW=new MonthlyDOWTrigger((DaysOfTheWeek)(short)(1<<comboMonthDay.SelectedIndex), (MonthsOfTheYear)(short)months, (WhichWeek)(short)(1<<comboMonthWeek.SelectedIndex));
                             monthlyDOW.StartBoundary = start;
 							return monthlyDOW;
 						}
@@ -800,9 +802,11 @@ namespace SyviNia.Common.Display
 							comboMonthDay.SelectedIndex=i;
 
 					int week=(int)((MonthlyDOWTrigger)value).WeeksOfMonth;
-					// Week values are stored as the combo index plus one, so this subtracts one to
-					// undo the mapping in the getter.
-					comboMonthWeek.SelectedIndex=week-1;
+					// Each week is a single bit at its combo index, as in the getter; when more
+					// than one bit is set, the highest one is selected.
+					for (int i=0; i<comboMonthWeek.Items.Count; i++)
+						if ((week & (1<<i)) != 0)
+							comboMonthWeek.SelectedIndex=i;
 					int months=(int)((MonthlyDOWTrigger)value).MonthsOfYear;
 					for (int i=0; i<monthChecks.Length; i++)
 						monthChecks[i].Checked=((months & (1<<i))!=0);
