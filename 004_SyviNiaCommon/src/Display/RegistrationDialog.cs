@@ -1606,6 +1606,20 @@ namespace SyviNia.Common.Display
 		delegate void UpdateDelegate(string message, bool success);
 
 		/// <summary>
+		/// Marshals a result to the form, doing nothing once the window has been closed.
+		/// </summary>
+		private void InvokeIfOpen(UpdateDelegate method, object[] args)
+		{
+			try
+			{
+				Invoke(method, args);
+			}
+			catch (InvalidOperationException) when (IsDisposed || Disposing || !IsHandleCreated)
+			{
+			}
+		}
+
+		/// <summary>
 		/// Thread-pool callback. Every outcome, including unexpected exceptions, is marshalled to
 		/// the form, so the progress page is always replaced by a result page.
 		/// </summary>
@@ -1618,15 +1632,15 @@ namespace SyviNia.Common.Display
 			}
 			catch (RegistrationException e)
 			{
-				Invoke(new UpdateDelegate(FormRequestComplete), new object[] { localizer.GetFormat("RegistrationError", e.Message), false });
+				InvokeIfOpen(new UpdateDelegate(FormRequestComplete), new object[] { localizer.GetFormat("RegistrationError", e.Message), false });
 			}
 			catch (WebException e)
 			{
-				Invoke(new UpdateDelegate(FormRequestComplete), new object[] { localizer.GetFormat("WebError", e.Message), false });
+				InvokeIfOpen(new UpdateDelegate(FormRequestComplete), new object[] { localizer.GetFormat("WebError", e.Message), false });
 			}
 			catch (Exception e)
 			{
-				Invoke(new UpdateDelegate(FormRequestComplete), new object[] { "Error : " + e.Message, false });
+				InvokeIfOpen(new UpdateDelegate(FormRequestComplete), new object[] { "Error : " + e.Message, false });
 			}
 		}
 
@@ -1702,22 +1716,22 @@ namespace SyviNia.Common.Display
 			catch (RegistrationException e)
 			{
                 System.Diagnostics.Trace.WriteLine(string.Format("Registration Verify Error: {0}: {1}", localizer.GetFormat("RegistrationError", e.Message), e.ToString()));
-				Invoke(new UpdateDelegate(FormVerifyComplete), new object[] { localizer.GetFormat("RegistrationError", e.Message), false });
+				InvokeIfOpen(new UpdateDelegate(FormVerifyComplete), new object[] { localizer.GetFormat("RegistrationError", e.Message), false });
 			}
 			catch (WebException e)
 			{
                 System.Diagnostics.Trace.WriteLine(string.Format("Registration Verify Error: {0}: {1}", localizer.GetFormat("WebError", e.Message), e.ToString()));
-                Invoke(new UpdateDelegate(FormVerifyComplete), new object[] { localizer.GetFormat("WebError", e.Message), false });
+                InvokeIfOpen(new UpdateDelegate(FormVerifyComplete), new object[] { localizer.GetFormat("WebError", e.Message), false });
 			}
 			catch (UnauthorizedAccessException e)
 			{
                 System.Diagnostics.Trace.WriteLine(string.Format("Registration Verify Error: {0}: {1}", "Unauthorized Access: IO access/security error. ERROR: " + e.Message, e.ToString()));
-                Invoke(new UpdateDelegate(FormVerifyComplete), new object[] { "Unauthorized Access: IO access/security error. ERROR: " + e.Message, false });
+                InvokeIfOpen(new UpdateDelegate(FormVerifyComplete), new object[] { "Unauthorized Access: IO access/security error. ERROR: " + e.Message, false });
 			}
 			catch (Exception e)
 			{
                 System.Diagnostics.Trace.WriteLine(string.Format("Registration Verify Error: {0}: {1}", "Unknown Error: " + e.Message, e.ToString()));
-                Invoke(new UpdateDelegate(FormVerifyComplete), new object[] { "Unknown Error: " + e.Message, false });
+                InvokeIfOpen(new UpdateDelegate(FormVerifyComplete), new object[] { "Unknown Error: " + e.Message, false });
 			}
 		}
 
