@@ -455,7 +455,15 @@ namespace SyviNia.Common.Display
 		}
 
 		public void RemovePage(int index) {
+			WizalogPage page = this.pages[index];
 			this.Pages.RemoveAt(index);
+			if (index == this.displayPage) {
+				this.pagePanel.Controls.Remove(page);
+				this.displayPage = -1;
+			} else if (index < this.displayPage) {
+				this.displayPage--;
+			}
+			Invalidate();
 		}
 
 		private void WizalogPageManager_Paint(object sender, PaintEventArgs e) {
