@@ -17,7 +17,7 @@ namespace SyviNia.Common
 			{
 				if (Text.Contains("."))
 				{
-					return double.Parse(Text);
+					return double.Parse(Text, System.Globalization.CultureInfo.InvariantCulture);
 				}
 				else
 				{
@@ -184,10 +184,12 @@ namespace SyviNia.Common
 		// added object doesn't match, an exception is thrown.
 		public int Add(object item)
 		{
-			// Double, IPAddress, Regex and Subnet values are not accepted and throw, so every
+			// Values of any other type are not accepted and throw, so every
 			// value put into a range must already be one of these types.
 			if (item is FilterNode || item is CupTerm || 
 				item is long || item is string || item is DateTime ||
+				item is double || item is IPAddress || item is Regex ||
+				item is Subnet || item is IPv6Subnet ||
 				item is TimeSpan || item is IPv4 || item is IPv4Subnet ||
 				item is CupFunction || item is CupRange || item is bool)
 			{
