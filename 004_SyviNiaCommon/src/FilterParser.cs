@@ -522,7 +522,8 @@ namespace SyviNia.Common
 				}
 				else if (value is int)
 					result = typeof(long);
-				else if (value is long || value is DateTime || value is TimeSpan || value is bool)
+				else if (value is long || value is DateTime || value is TimeSpan || value is bool
+					|| value is double || value is float)
 				{
 				}
 				else if (value is CupRange)
@@ -656,7 +657,7 @@ namespace SyviNia.Common
 				CupRange range = value as CupRange;
 				// The element type is taken from element 0. FilterNode elements after it must have
 				// start and end of that same type.
-				Type t2 = range[0].GetType();
+				Type t2 = Verify(range[0], inputType, binder);
 
 				for (int i = 1; i < range.Count; i++)
 				{
@@ -668,7 +669,7 @@ namespace SyviNia.Common
 						if (t2 != tStart || t2 != tEnd)
 							throw new SemanticException(Strings.Localizer["FunctionParser.RangeContainedMultipleTypes"]);
 					}
-					else if (range[i].GetType() != t2)
+					else if (Verify(range[i], inputType, binder) != t2)
 						throw new SemanticException(Strings.Localizer["FunctionParser.RangeContainedMultipleTypes"]);
 				}
 				return t2.MakeArrayType();
