@@ -212,8 +212,8 @@ namespace SyviNia.Common
 
         /// <summary>
         /// A string status passes if it contains "200", equals "ALLOWED", or contains "Allow"
-        /// without being exactly "Denied". Any other object must be a boxed long, because the cast
-        /// fails for an int.
+        /// without being exactly "Denied". Any other object is converted to a long, so a boxed int
+        /// or long both work.
         /// </summary>
         private static bool StatusCheck(object status)
         {
@@ -225,8 +225,8 @@ namespace SyviNia.Common
                 return false;
             }
 
-            // Unboxing needs the exact type, so a boxed int here throws InvalidCastException.
-            return (long)status == 200;
+            // Converting rather than unboxing accepts any numeric type, such as a boxed int.
+            return Convert.ToInt64(status) == 200;
         }
 
         /// <summary>
@@ -847,6 +847,9 @@ namespace SyviNia.Common
             path = HttpUtility.UrlDecode(path).Trim('"');
             // One more time in case of double encoding
             path = HttpUtility.UrlDecode(path);
+            int queryStart = path.IndexOf('?');
+            if (queryStart > -1)
+                path = path.Substring(0, queryStart);
             // Find the start of the page
             int pageStart = path.LastIndexOf('/');
             // Exit if page not found
@@ -879,10 +882,9 @@ namespace SyviNia.Common
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 for (int i = 0; i < hashBytes.Length; i++)
                 {
-                    // "{0:x}" does not zero-pad, so a byte below 0x10 gives one hex digit. The
-                    // result can be shorter than 32 characters, and different hashes can produce
-                    // the same text.
-                    sb.AppendFormat("{0:x}", hashBytes[i]);
+                    // "{0:x2}" zero-pads each byte to two hex digits, so the result is always
+                    // 32 characters.
+                    sb.AppendFormat("{0:x2}", hashBytes[i]);
                 }
                 return sb.ToString();
             }
@@ -900,7 +902,7 @@ namespace SyviNia.Common
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 for (int i = 0; i < hashBytes.Length; i++)
                 {
-                    sb.AppendFormat("{0:x}", hashBytes[i]);
+                    sb.AppendFormat("{0:x2}", hashBytes[i]);
                 }
                 return sb.ToString();
             }
@@ -933,7 +935,7 @@ namespace SyviNia.Common
 
         /// <summary>
         /// Keeps the scheme and host and drops the query. The path is rebuilt from the first three
-        /// segments, and each segment is given an extra leading "/".
+        /// segments, which already carry their own slashes.
         /// </summary>
         public static string CKTrim(Uri value)
         {
@@ -941,7 +943,7 @@ namespace SyviNia.Common
             builder.Query = "";
             string newPath = "";
             for(int i = 0; i < Math.Min(value.Segments.Length, 3); ++i)
-                newPath += "/" + value.Segments[i];
+                newPath += value.Segments[i];
             builder.Path = newPath;
             return builder.Uri.ToString();
         }
