@@ -251,14 +251,14 @@ namespace SyviNia.Common.Ldap
 
             // Attempt base DN construction
             string[] parts = rootDN.Split(',');
-            // Only the first DC component is used: "OU=x,DC=example,DC=loc" gives root
-            // "DC=example" and basicDN "example". The "DC=" match is case-sensitive.
+            // The DC components from the first one on form root: "OU=x,DC=example,DC=loc" gives
+            // root "DC=example,DC=loc" and basicDN "example". The "DC=" match is case-sensitive.
             for (int i = 0; i < parts.Length; i++)
             {
                 if (parts[i].StartsWith("DC="))
                 {
-                    // Join over a single part just returns that part.
-                    root = string.Join(",", parts[i]);
+                    // Join the remaining parts back into the full DC path.
+                    root = string.Join(",", parts, i, parts.Length - i);
                     basicDN = parts[i].Substring(3);
                     break;
                 }
@@ -274,9 +274,9 @@ namespace SyviNia.Common.Ldap
             // Attempt to switch 'down' into the partition marked by dc=
             try
             {
-                // This searches under the first DC only, e.g.
-                // "CN=Partitions,CN=Configuration,DC=example", and ncname must equal that single
-                // component.
+                // This searches under the full DC path, e.g.
+                // "CN=Partitions,CN=Configuration,DC=example,DC=loc", and ncname must equal that
+                // path.
                 DirectoryEntity[] results = Search(
                     string.Format("CN=Partitions,CN=Configuration,{0}", root),
                     string.Format("(&(nETBIOSName=*)(ncname={0}))", root),
