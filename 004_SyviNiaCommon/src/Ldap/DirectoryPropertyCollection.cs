@@ -96,9 +96,8 @@ namespace SyviNia.Common.Ldap
         /// </summary>
         public bool ContainsKey(string k)
         {
-            // Unlike the indexer, k is not lowercased here, so only an already-lowercase key can
-            // match.
-            return hash.ContainsKey(k);
+            // Like the indexer, k is lowercased here, so the lookup ignores case.
+            return hash.ContainsKey(k.ToLower());
         }
 
         /// <summary>
