@@ -237,12 +237,11 @@ namespace SyviNia.Common.Ldap
                     /// If the line starts with a space, it is a continuation of the previous line.
                     else if (line.StartsWith(" ", StringComparison.Ordinal))
                     {
-                        // Trim removes the fold space, and also any trailing or extra leading
-                        // spaces. Continuations of a skipped "::" value are dropped because no
-                        // property is pending.
+                        // Only the single fold space is removed. Continuations of a skipped "::"
+                        // value are dropped because no property is pending.
                         if (property != null)
                         {
-                            value = value + line.Trim();
+                            value = value + line.Substring(1);
                         }
                     }
 
@@ -308,6 +307,11 @@ namespace SyviNia.Common.Ldap
                                 // Trim removes the space after the colon, along with any trailing
                                 // spaces.
                                 value = parts[1].Trim();
+                            }
+                            else if (parts[0] == "dn")
+                            {
+                                // An encoded DN still ends the previous record.
+                                CommitLdifNode(nodes, ref dn, ref multivalue);
                             }
                         }
                     }
