@@ -140,8 +140,7 @@ namespace SyviNia.Common
 			public void Read(XmlReader reader) {
 				reader.ReadStartElement();
 
-				// Unknown child elements are not skipped here, so an unexpected element would stop
-				// the loop from advancing.
+				// Unknown child elements and other nodes are skipped, so the loop always advances.
 				while(reader.NodeType != XmlNodeType.EndElement) {
 					switch(reader.Name) {
 						case "Everybody": everybody = bool.Parse(reader.ReadElementString("Everybody")); break;
@@ -150,6 +149,7 @@ namespace SyviNia.Common
 						case "SpecificEntities": specificEntities = reader.ReadStringArray("SpecificEntities"); break;
 						case "Managers": managers = bool.Parse(reader.ReadElementString("Managers")); break;
 						case "ManagerLevelRestriction": managerLevelRestriction = int.Parse(reader.ReadElementString("ManagerLevelRestriction")); break;
+						default: reader.Skip(); break;
 					}
 				}
 
@@ -447,13 +447,13 @@ namespace SyviNia.Common
 			}
 
 			/// <summary>
-			/// Assumes the group has a parent; calling this on the root dereferences null.
+			/// The root yields its own name only.
 			/// </summary>
 			public override string DisplayPath {
 				get {
 					string result=Name;
 					Group root=parent;
-					while(root.Parent!=null) {
+					while(root!=null && root.Parent!=null) {
 						result=root.Name+" > "+result;
 						root=root.Parent;
 					}
@@ -745,7 +745,7 @@ namespace SyviNia.Common
 			}
 			/// <summary>
 			/// Walks source children in reverse, finds or creates the matching group by path,
-			/// unions attributes, and recurses only into groups it just created.
+			/// unions attributes, and recurses into each matched or created group.
 			/// </summary>
 			private void Merge(Group targetRoot, Group sourceRoot, Group source, bool overwriteGroupManagers) {
 				for(int i=source.Count-1; i>-1; i--) {
@@ -778,8 +778,8 @@ namespace SyviNia.Common
 
 					if(isNew) {
 						this.Add(target);
-						target.Merge(targetRoot, sourceRoot, node, overwriteGroupManagers);
 					}
+					target.Merge(targetRoot, sourceRoot, node, overwriteGroupManagers);
 				}
 
 				// With overwrite on, any target child whose path is absent from the source root is
@@ -1193,9 +1193,9 @@ namespace SyviNia.Common
 						if(access.Managers) {
 							int manager_levels=access.ManagerLevelRestriction;
 							// Walks up the manager chain through ByQualified; the chain ends when
-							// a manager is empty or unknown, and a restriction of 0 walks it to
-							// the top.
-							for(Person p=(Person)ByQualified(((Person)node).Manager); p!=null && (access.ManagerLevelRestriction==0 || manager_levels>0); p=(Person)ByQualified(p.Manager)) {
+							// a manager is empty, unknown or already listed, and a restriction of
+							// 0 walks it to the top.
+							for(Person p=(Person)ByQualified(((Person)node).Manager); p!=null && !islanded.Contains(p) && (access.ManagerLevelRestriction==0 || manager_levels>0); p=(Person)ByQualified(p.Manager)) {
 								if(!islanded.Contains(p)) islanded.Add(p);
 								if(access.ManagerLevelRestriction != 0) {
 									manager_levels--;
