@@ -330,7 +330,7 @@ namespace SyviNia.Common
 			{
 				// The value comes straight from the parsed filter, so its type must equal the
 				// partition value's type for Equals to match; a long will not equal an int.
-				return this.value.Equals(val);
+				return object.Equals(this.value, val);
 			}
 		}
 
@@ -447,7 +447,7 @@ namespace SyviNia.Common
 					case CupSymbol.GT:
 						// Lower bounds compare with the date only, so a partition keyed at
 						// midnight of the bound's day stays included.
-						return ((DateTime)val) > value.Date;
+						return ((DateTime)val) >= value.Date;
 					case CupSymbol.GE:
 						return ((DateTime)val) >= value.Date;
 				}
