@@ -249,18 +249,24 @@ namespace SyviNia.Common.Queries.Design
 		}
 
 		/// <summary>
-		/// These handlers assume QueryColumn is set before the user edits.
+		/// These handlers do nothing while QueryColumn is null.
 		/// </summary>
 		private void aggregateBox_SelectedIndexChanged(object sender, System.EventArgs e) {
-			queryColumn.Aggregate = (Aggregate)aggregateBox.SelectedIndex;
+			if(queryColumn != null) {
+				queryColumn.Aggregate = (Aggregate)aggregateBox.SelectedIndex;
+			}
 		}
 
 		private void displayBox_TextChanged(object sender, System.EventArgs e) {
-			queryColumn.Display = displayBox.Text;
+			if(queryColumn != null) {
+				queryColumn.Display = displayBox.Text;
+			}
 		}
 
 		private void expressionBox_TextChanged(object sender, System.EventArgs e) {
-			queryColumn.Expression = expressionBox.Text;
+			if(queryColumn != null) {
+				queryColumn.Expression = expressionBox.Text;
+			}
 		}
 	}
 }
