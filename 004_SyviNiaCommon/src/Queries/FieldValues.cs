@@ -37,6 +37,7 @@ namespace SyviNia.Common.Queries
 
 		public FieldValues(System.Xml.XmlReader reader)
 		{
+			values = new object[0];
 			Read(reader);
 		}
 
@@ -71,10 +72,9 @@ namespace SyviNia.Common.Queries
 
 				for (int i = 0; i < values.Length && matches; i++)
 				{
-					// The other side's type decides the test. A string there is compared
-					// case-insensitively against this side's ToString(); anything else uses this
-					// side's Equals.
-					if (other.values[i] is string)
+					// Two strings are compared case-insensitively; any other pair uses this
+					// side's Equals, so the test gives the same answer from either side.
+					if (values[i] is string && other.values[i] is string)
 						matches = values[i].ToString().ToLower().Equals(((string) other.values[i]).ToLower());
 					else
 						matches = values[i].Equals(other.values[i]);
@@ -160,7 +160,10 @@ namespace SyviNia.Common.Queries
 						{
 							reader.ReadStartElement("value");
 							FieldValues fieldValues = new FieldValues();
-							fieldValues.Read(reader);
+							if (reader.IsEmptyElement && reader.Name == "fieldValues")
+								reader.Read();
+							else
+								fieldValues.Read(reader);
 							resultValues.Add(fieldValues);
 							reader.ReadEndElement();
 						}
@@ -216,6 +219,8 @@ namespace SyviNia.Common.Queries
 							}
 						}
 					}
+					else
+						reader.Skip();
 				}
 				reader.ReadEndElement();
 				values = (object[]) resultValues.ToArray(typeof(object));
