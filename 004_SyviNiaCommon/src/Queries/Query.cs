@@ -155,14 +155,13 @@ namespace SyviNia.Common.Queries
                 foreach (var calc in partitions.Values)
                 {
                     totalTime += calc.SumDuration;
-                    count++;
+                    count += calc.Count;
                 }
                 // With no time lines, this returns zero instead of dividing by zero.
                 if (count == 0)
                     return TimeSpan.Zero;
-                // The divisor is the number of time lines, not the number of sessions. So this is
-                // the mean total duration per time line: two lines summing 10 and 20 minutes give
-                // 15 minutes.
+                // The divisor is the number of sessions across all time lines. So this is the mean
+                // duration per session: three sessions summing 30 minutes give 10 minutes.
                 return new TimeSpan(totalTime.Ticks / count);
             }
         }
