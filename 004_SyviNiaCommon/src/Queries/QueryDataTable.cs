@@ -91,6 +91,7 @@ namespace SyviNia.Common.Queries
 			// not copied.
 			QueryDataTable result = (QueryDataTable)base.Clone();
 			result.definition = this.definition;
+			result.members = this.members;
 			return result;
 		}
 
@@ -218,13 +219,18 @@ namespace SyviNia.Common.Queries
 		{
 			this.definition = new QueryDefinition(reader);
 
+			reader.MoveToContent();
+			bool isEmpty = reader.IsEmptyElement;
 			reader.ReadStartElement("originMembers");
 			List<Member> memberList = new List<Member>();
 			// Each GetMember call has to advance past exactly one member element, or this loop
 			// never ends.
-			while (reader.NodeType != XmlNodeType.EndElement)
-				memberList.Add(Member.GetMember(reader));
-			reader.ReadEndElement();
+			if (!isEmpty)
+			{
+				while (reader.NodeType != XmlNodeType.EndElement)
+					memberList.Add(Member.GetMember(reader));
+				reader.ReadEndElement();
+			}
 
 			members = memberList.ToArray();
 		}
