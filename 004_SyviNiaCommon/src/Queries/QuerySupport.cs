@@ -202,11 +202,12 @@ namespace SyviNia.Common.Queries
 			// Precalculate stripped column index
 			int allColumn = -1;
 			// This is an identity map because the output keeps the same column layout as the
-			// input. allColumn is the last IsAll column, or -1 when there is none.
+			// input, except that the stripped column maps to -1 so it takes the int default.
+			// allColumn is the last IsAll column, or -1 when there is none.
 			int[] columnMap = new int[table.Definition.Columns.Count];
 			for (int i = 0; i < columnMap.Length; i++)
 			{
-				columnMap[i] = i;
+				columnMap[i] = i == keyToStrip ? -1 : i;
 				if (table.Definition.Columns[i].IsAll) allColumn = i;
 			}
 			
@@ -225,8 +226,9 @@ namespace SyviNia.Common.Queries
 				// Table does not contain matching row
 				if (target == null)
 				{
-					// ForceRow copies every key value from the source row, so the stripped column
-					// is then reset to 0 to match the int column created above.
+					// ForceRow copies every other key value from the source row and gives the
+					// stripped column the int default; it is then set to 0 to match the int
+					// column created above.
 					whole.Add(newKey, target = ForceRow(removed, row, columnMap, keyIndexes));
 					target[keyToStrip] = 0;
 				}
@@ -305,7 +307,7 @@ namespace SyviNia.Common.Queries
 					{
 						// If several source columns match, the last one wins. If none match, the
 						// value stays -1, the column is not aggregated, and as a key it compares
-						// as "".
+						// as its type default.
 						if(sourceDef.Columns[j].Equals(tcol))
 							columnMap[i] = j;
 					}
@@ -463,10 +465,10 @@ namespace SyviNia.Common.Queries
                 int j = 0;
                 for (; j < keyIndexes.Length; j++)
                 {
-                    // Get current key value - use empty string if mapped value can't be located
+                    // Get current key value - use the column's type default if mapped value can't be located
 					// this will then construct a row that has a blank value for the mapped control,
 					// while still construct a location for additional rows to be added to
-                    if (!existing[keyIndexes[j]].Equals(sourceMap[keyIndexes[j]] == -1 ? "" : sourceRow[sourceMap[keyIndexes[j]]])) break;
+                    if (!existing[keyIndexes[j]].Equals(sourceMap[keyIndexes[j]] == -1 ? DefaultFor(table.Columns[keyIndexes[j]].DataType) : sourceRow[sourceMap[keyIndexes[j]]])) break;
                 }
 
                 // The inner loop ran to the end only if every key column matched.
@@ -506,7 +508,7 @@ namespace SyviNia.Common.Queries
 			}
 			for (int i = 0; i < keyIndexes.Length; i++)
 			{
-				// A key with no source column gets a type default. This must match the "" that
+				// A key with no source column gets a type default. This must match the default that
 				// SearchKey compares against, or later rows would create duplicate rows for the
 				// same key.
 				existing[keyIndexes[i]] = sourceMap[keyIndexes[i]] == -1 ? DefaultFor(targetTable.Columns[keyIndexes[i]].DataType) : sourceRow[sourceMap[keyIndexes[i]]];
