@@ -105,6 +105,9 @@ namespace SyviNia.Common.Queries
 							reader.ReadEndElement();
 							aggregates = aggregateList.ToArray();
 							break;
+						default:
+							reader.Skip();
+							break;
 					}
 				}
 				reader.ReadEndElement();
