@@ -49,7 +49,7 @@ namespace SyviNia.Common.Queries
 		/// <param name="expression">A string containing the result expression hosted in the column.</param>
         /// <param name="type">A data type for for the column.</param>
         public SummaryInfo(Member member, string name, string description, string expression, Type type)
-			: this(member, name, description, expression, type, member.IsAdvanced)
+			: this(member, name, description, expression, type, member == null ? false : member.IsAdvanced)
 		{
 		}
 
@@ -63,7 +63,7 @@ namespace SyviNia.Common.Queries
         /// <param name="type">A data type for for the column.</param>
         /// <param name="imageName">The name of the image for this attribute.</param>
         public SummaryInfo(Member member, string name, string description, string expression, Type type, string imageName)
-            : this(member, name, description, expression, type, member.IsAdvanced, imageName)
+            : this(member, name, description, expression, type, member == null ? false : member.IsAdvanced, imageName)
         {
         }
 
