@@ -99,6 +99,8 @@ namespace SyviNia.Common {
         public void Read(XmlReader reader) {
             Clear();
             if (reader.IsEmptyElement) {
+                entity = reader.GetAttribute("Entity") ?? entity;
+                roleName = reader.GetAttribute("Role") ?? roleName;
                 reader.ReadStartElement("Permissions");
                 XmlPostRead();
                 return;
@@ -163,7 +165,7 @@ namespace SyviNia.Common {
             }
             if (HasPermission("Web Module.Login") && !HasPermission("Web Module")) {
                 permissions.Add("Web Module", permissions["Web Module.Login"]);
-                permissions.Remove("Web Module.View");
+                permissions.Remove("Web Module.Login");
             }
             if (HasPermission("Web Module")) {
                 permissions["Web Module"] = PermissionMode.Allow;
