@@ -293,7 +293,7 @@ namespace SyviNia.Common
 				string s1= x is StringEntry? ((StringEntry)x).Value: (string)x;
 				string s2= y is StringEntry? ((StringEntry)y).Value: (string)y;
 				if (s1!="" && s2!="")
-					return CultureInfo.CurrentCulture.CompareInfo.Compare(s1.Substring(0, 1),  s2.Substring(0, 1));
+					return s1[0].CompareTo(s2[0]);
 				else
 					return CultureInfo.CurrentCulture.CompareInfo.Compare(s1,  s2);
 			}
