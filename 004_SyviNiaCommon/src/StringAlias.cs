@@ -45,11 +45,11 @@ namespace SyviNia.Common
 		}
 
 		/// <summary>
-		/// The unknown argument is accepted but never stored here, so Unknown keeps whatever the
-		/// base class gives it.
+		/// The unknown argument is stored as Unknown after the base class has been set up.
 		/// </summary>
 		public StringAlias(string name, StringAliasEntry unknown, string description, StringAliasEntry[] entries) : base(name, description)
 		{
+			Unknown = unknown;
 			if(entries != null)
 			{
 				for(int i=0;i<entries.Length;i++)
@@ -141,9 +141,8 @@ namespace SyviNia.Common
 										break;
 
 									case "color":
-										// The colour attribute is recognised but its text is
-										// discarded; the entry always ends up with Color.Empty.
-										Unknown.Color = Color.Empty;
+										// The colour attribute is read back from the text Write stores.
+										Unknown.Color = ParseColor(reader.Value);
 										break;
 								}
 							}
@@ -183,7 +182,7 @@ namespace SyviNia.Common
 													break;
 
 												case "color":
-													entry.Color = Color.Empty;
+													entry.Color = ParseColor(reader.Value);
 													break;
 											}
 										}
@@ -202,10 +201,12 @@ namespace SyviNia.Common
 											reader.ReadStartElement("entry");
 											while(reader.NodeType != XmlNodeType.EndElement)
 											{
-												// Any child other than "value" is not consumed, so
-												// the loop would never advance past it.
+												// Any child other than "value" is skipped, so the
+												// loop always advances past it.
 												if(reader.Name == "value")
 													entry.Values.Add(reader.ReadElementString("value"));
+												else
+													reader.Skip();
 											}
 
 											// Sort the collection
@@ -214,6 +215,8 @@ namespace SyviNia.Common
 											reader.ReadEndElement();
 										}
 									}
+									else
+										reader.Skip();
 								}
 
 								reader.ReadEndElement();
@@ -230,6 +233,15 @@ namespace SyviNia.Common
 
 				reader.ReadEndElement();
 			}
+		}
+
+		internal static Color ParseColor(string text)
+		{
+			Match match = Regex.Match(text, @"^Color \[A=(\d+), R=(\d+), G=(\d+), B=(\d+)\]$");
+			if(match.Success)
+				return Color.FromArgb(int.Parse(match.Groups[1].Value), int.Parse(match.Groups[2].Value), int.Parse(match.Groups[3].Value), int.Parse(match.Groups[4].Value));
+			match = Regex.Match(text, @"^Color \[(.+)\]$");
+			return Color.FromName(match.Success ? match.Groups[1].Value : text);
 		}
 
 		public override void Write(XmlWriter writer)
