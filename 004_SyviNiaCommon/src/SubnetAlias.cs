@@ -243,6 +243,8 @@ namespace SyviNia.Common
 											{
 												if(reader.Name == "value")
 													entry.Values.Add(Subnet.Parse(reader.ReadElementString("value")));
+												else
+													reader.Skip();
 											}
 
 											// Sort the collection
@@ -251,6 +253,8 @@ namespace SyviNia.Common
 											reader.ReadEndElement();
 										}
 									}
+									else
+										reader.Skip();
 								}
 
 								reader.ReadEndElement();
