@@ -223,7 +223,7 @@ namespace SyviNia.Controls
 			try
 			{
 				// A direction of 1 sorts ascending; any other value sorts descending.
-				dataSource.Sort	=  string.Format("{0} {1}", dataSource.Table.Columns[e.ColumnIndex].Caption, e.SortDirection == 1 ? "ASC" : "DESC");
+				dataSource.Sort	=  string.Format("{0} {1}", dataSource.Table.Columns[e.ColumnIndex].ColumnName, e.SortDirection == 1 ? "ASC" : "DESC");
 			}
 			finally
 			{
