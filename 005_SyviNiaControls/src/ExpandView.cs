@@ -22,6 +22,8 @@ namespace SyviNia.Controls
 		int hoverIndex = -1;
 		private bool allowSelection = true;
 		private bool boldTitles = true;
+		private Font cachedTitleFont;
+		private Font cachedTitleFontSource;
 		/// <summary>
 		/// While this is above zero, ItemsChanged does nothing, so a batch of edits costs one
 		/// repaint.
@@ -51,6 +53,11 @@ namespace SyviNia.Controls
 			if(disposing && components != null)
 			{
 				components.Dispose();
+			}
+			if(disposing && cachedTitleFont != null)
+			{
+				cachedTitleFont.Dispose();
+				cachedTitleFont = null;
 			}
 			base.Dispose(disposing);
 		}
@@ -153,7 +160,16 @@ namespace SyviNia.Controls
 
 		private Font GetTitleFont()
 		{
-			return this.boldTitles ? new Font(this.Font, FontStyle.Bold) : this.Font;
+			if(!this.boldTitles)
+				return this.Font;
+			if(cachedTitleFont == null || cachedTitleFontSource != this.Font)
+			{
+				if(cachedTitleFont != null)
+					cachedTitleFont.Dispose();
+				cachedTitleFontSource = this.Font;
+				cachedTitleFont = new Font(this.Font, FontStyle.Bold);
+			}
+			return cachedTitleFont;
 		}
 
 		protected override void OnMouseWheel(MouseEventArgs e)
@@ -211,27 +227,31 @@ namespace SyviNia.Controls
 
 		public int GetAllItemsHeight()
 		{
-			Graphics g = this.CreateGraphics();
-			int total = 0;
-			for(int i = 0; i < this.items.Count; i++)
-				total += GetItemHeight(i, g);
-			return total;
+			using(Graphics g = this.CreateGraphics())
+			{
+				int total = 0;
+				for(int i = 0; i < this.items.Count; i++)
+					total += GetItemHeight(i, g);
+				return total;
+			}
 		}
 
 		public int HitTest(int x, int y)
 		{
-			Graphics g = this.CreateGraphics();
-			int top = -scroll.Value;
-			for(int i = 0; i < this.items.Count; i++)
+			using(Graphics g = this.CreateGraphics())
 			{
-				int itemHeight = GetItemHeight(i, g);
-				// A point exactly on a boundary belongs to the upper item. Below the last item the
-				// result is -1, so a click there clears the selection.
-				if(y > top && y <= top + itemHeight)
-					return i;
-				top += itemHeight;
+				int top = -scroll.Value;
+				for(int i = 0; i < this.items.Count; i++)
+				{
+					int itemHeight = GetItemHeight(i, g);
+					// A point exactly on a boundary belongs to the upper item. Below the last item the
+					// result is -1, so a click there clears the selection.
+					if(y > top && y <= top + itemHeight)
+						return i;
+					top += itemHeight;
+				}
+				return -1;
 			}
-			return -1;
 		}
 
 		private void UpdateScroll()
@@ -366,9 +386,9 @@ namespace SyviNia.Controls
 			if(updating <= 0)
 				throw new InvalidOperationException("Update not in progress");
 
-			// Only the outermost EndUpdate repaints. UpdateScroll is not called here.
+			// Only the outermost EndUpdate lays out and repaints.
 			if(--updating == 0)
-				this.Invalidate();
+				ItemsChanged();
 		}
 	}
 
