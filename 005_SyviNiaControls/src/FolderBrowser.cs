@@ -88,7 +88,7 @@ namespace SyviNia.Controls
 				// returns false. We only display folders so either 'd' is length
 				// of an actual path, or 'd' is 0 if the user somehow gets a
 				// partially null typeid and still clicks OK. we don't take any risks.
-				IntPtr buffer = Marshal.AllocHGlobal(MAX_PATH);
+				IntPtr buffer = Marshal.AllocHGlobal(MAX_PATH * Marshal.SystemDefaultCharSize);
 
 				// fill fields
 				bi.pidlRoot = rpPIDL;
