@@ -437,9 +437,9 @@ namespace SyviNia.Controls
 			scalePen.Color = needle;
 			scalePen.Width = 1.8f;
 
-			// The angle in degrees is tempPos*100/max - 140. Zero points at -140, max at -40, and
-			// 50 of 100 at -90 (straight up). Min is not part of this mapping.
-			DrawLine( graph, scalePen, centre, ( float )( ( tempPos * 100 / max - 140 ) * Math.PI / 180 ), ( float )( innerWidth * .5 ), ( float )( outerWidth * .46 ) );
+			// The angle in degrees is (tempPos-min)*100/(max-min) - 140. Min points at -140, max at -40, and
+			// the midpoint at -90 (straight up).
+			DrawLine( graph, scalePen, centre, ( float )( ( ( tempPos - min ) * 100 / ( max - min ) - 140 ) * Math.PI / 180 ), ( float )( innerWidth * .5 ), ( float )( outerWidth * .46 ) );
 				
 			graph.SmoothingMode = SmoothingMode.Default;
 
