@@ -19,7 +19,7 @@ namespace SyviNia.Controls
     protected bool selected;
     private SpyButtonAlignment alignment;
     private ImageList imageList;
-    private int imageIndex;
+    private int imageIndex = -1;
     private Bitmap disabledImage;
     private Image image;
     private int gapSize = 4;
