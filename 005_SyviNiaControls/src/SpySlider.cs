@@ -36,9 +36,10 @@ namespace SyviNia.Controls
       set
       {
         position = value;
-        // An out-of-range value is clamped silently. Setting Value neither repaints nor raises
+        // An out-of-range value is clamped silently. Setting Value repaints but does not raise
         // ValueChanged.
         ValidatePosition();
+        Invalidate();
       }
       get
       {
