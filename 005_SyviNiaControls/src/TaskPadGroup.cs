@@ -40,8 +40,8 @@ namespace SyviNia.Controls
 			// Centres the text vertically in the header; "Wg" measures a full
 			// ascender-to-descender line height, e.g. 22 / 2 - 16 / 2 = 3.
 			int y = headerRect.Height / 2 - (int)(e.Graphics.MeasureString("Wg", Font).Height / 2);
-			Font f = new Font(Font, FontStyle.Bold);
-			e.Graphics.DrawString(this.Text,f, Brushes.White, 10, y);
+			using (Font f = new Font(Font, FontStyle.Bold))
+				e.Graphics.DrawString(this.Text,f, Brushes.White, 10, y);
 		}
 
 		protected virtual Brush GetTextBrush()
