@@ -102,7 +102,7 @@ namespace SyviNia.Controls
 			{
 				// Tick position for hour i; with width 390 over 24 hours, hour 6 lands at 5 + 390
 				// * 6 / 24 = 102.5.
-				float x = 5 + (width) * i / value;
+				float x = 5 + (float)((width) * (i - startTime.TotalHours) / value);
 
 				g.DrawString(i.ToString(), f, SystemBrushes.ControlText,
 					x - g.MeasureString(i.ToString(), f, this.ClientRectangle.Width).Width / 2, 0);
