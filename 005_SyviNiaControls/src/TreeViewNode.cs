@@ -258,8 +258,9 @@ namespace SyviNia.Controls {
 		}
 		public void Insert(int index, TreeViewNode node) {
 			node.parent = this;
+			node.tree = tree;
 			// An index of -1 is taken to mean the front of the list, so nodes given an IndexOf
-			// result of -1 are inserted first. Unlike Add, this does not copy the tree to the new
+			// result of -1 are inserted first. Like Add, this copies the tree to the new
 			// node.
 			if (index == -1)
 				index = 0;
