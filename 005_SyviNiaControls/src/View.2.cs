@@ -714,8 +714,13 @@ namespace SyviNia.Controls
 		protected override void OnInsert(int index, object value)
 		{
 			base.OnInsert (index, value);
-			OnChanged(new ViewColumnChangedEventArgs((ViewColumn)value));
 			((ViewColumn)value).Changed += new ViewColumnChangedEventHandler( ColumnChanged );
+		}
+
+		protected override void OnInsertComplete(int index, object value)
+		{
+			base.OnInsertComplete(index, value);
+			OnChanged(new ViewColumnChangedEventArgs((ViewColumn)value));
 		}
 
 		protected override void OnRemoveComplete(int index, object value)
@@ -806,6 +811,11 @@ namespace SyviNia.Controls
 			ArrayList	indexes		= new ArrayList(GetIndexes());
 
 			indexes.Sort();	
+
+			if (indexes.Count == 0)
+			{
+				return -1;
+			}
 			
 			// This is where the item after the last selected one ends up. For example, selecting
 			// 3, 4 and 7 gives 7 - 3 + 1 = 5, the new index of old item 8.
