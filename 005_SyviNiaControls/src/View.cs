@@ -1367,10 +1367,12 @@ namespace SyviNia.Controls
 
 		protected Size GetCellSize(int column, int row, bool padding)
 		{
-			Graphics graphics = CreateGraphics();
-			// The Graphics and Font created here are passed on and not disposed by this method.
-			Font colFont = new Font(Font.Name, Font.Size, Columns[column].FontStyle);
-			return GetCellSize(column, row, graphics, colFont, padding);
+			// The Graphics and Font created here are disposed once the size has been measured.
+			using (Graphics graphics = CreateGraphics())
+			using (Font colFont = new Font(Font.Name, Font.Size, Columns[column].FontStyle))
+			{
+				return GetCellSize(column, row, graphics, colFont, padding);
+			}
 		}
 
 		protected Size GetCellSize(int column, int row, Graphics graphics, Font colFont, bool padding)
@@ -2305,7 +2307,11 @@ namespace SyviNia.Controls
 			Size dimensions = GetCellSize(column, row, false);
 			int cellX = XByColumn(column);
 			int cellY = YByRow(row);
-			SizeF fontDimensions = this.CreateGraphics().MeasureString("Wg", this.Font);
+			SizeF fontDimensions;
+			using (Graphics fontGraphics = this.CreateGraphics())
+			{
+				fontDimensions = fontGraphics.MeasureString("Wg", this.Font);
+			}
 
 			// With previews, only the first text line counts as content, and the preview text
 			// below it never counts as a link.
@@ -2615,7 +2621,8 @@ namespace SyviNia.Controls
 			{
 				return true;
 			}
-			else if ((key >= Keys.D0 && key <= Keys.D9) || (key >= Keys.A && key <= Keys.Z))
+			else if (((key >= Keys.D0 && key <= Keys.D9) || (key >= Keys.A && key <= Keys.Z)) &&
+				!(key == Keys.A && (keyData & Keys.Control) == Keys.Control && MultiSelect))
 			{
 				SearchByKeyPress((char)key);
 				return true;
