@@ -601,7 +601,7 @@ namespace SyviNia.Database
 			//
 			// ToString()
 			//
-			MethodBuilder methodToString = type.DefineMethod("ToString", MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Virtual, CallingConventions.Standard, typeof(string), Type.EmptyTypes);
+			MethodBuilder methodToString = type.DefineMethod("ToString", MethodAttributes.Public | MethodAttributes.Virtual, CallingConventions.Standard, typeof(string), Type.EmptyTypes);
 
 			ILGenerator methodToStringIL = methodToString.GetILGenerator();
 
