@@ -206,7 +206,7 @@ namespace SyviNia.Database
 
 			// If there is a previous table reader, ensure the position is
 			// incremented correctly...
-			if(currentTable > -1)
+			if(currentTable > -1 && currentTable < readers.Length)
 			{
 				reader			= readers[currentTable];
 				currentStart	= reader.Position;
