@@ -95,6 +95,12 @@ namespace SyviNia.Database
 			/// </summary>
 			public bool MoveNext()
 			{
+				// Past the end of the chain there is nothing left to read
+				if(readerIndex >= chain.readers.Length)
+				{
+					return false;
+				}
+
 				// If the first reader is closed, no move can be made
 				if(chain.readers[readerIndex] == null)
 				{
