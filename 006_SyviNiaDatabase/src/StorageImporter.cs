@@ -85,8 +85,8 @@ namespace SyviNia.Database
 		}
 
 		/// <summary>
-		/// Runs only once; errors are traced, not thrown, and closed is still set, so a failure can
-		/// leave the storage locked.
+		/// Runs only once; errors are traced and rethrown, and the storage is unlocked even if a
+		/// writer fails to close.
 		/// </summary>
 		public void Close()
 		{
@@ -94,17 +94,24 @@ namespace SyviNia.Database
 			{
 				if(!closed)
 				{
-					foreach(TableWriter writer in writers.Values)
+					try
 					{
-						writer.Close();
+						foreach(TableWriter writer in writers.Values)
+						{
+							writer.Close();
+						}
 					}
-
-					storage.Unlock();
+					finally
+					{
+						storage.Unlock();
+						closed = true;
+					}
 				}
 			}
 			catch(Exception e)
 			{
 				System.Diagnostics.Trace.WriteLine("Error while closing StorageImporter: " + e.ToString());
+				throw;
 			}
 			closed = true;
 		}
