@@ -4,19 +4,20 @@ using System.Threading;
 namespace SyviNia.Library
 {
     /// <summary>
-    /// Fixed-size ring shared by one producer and one consumer. A null slot means empty, so a null
-    /// item is never seen as stored.
+    /// Fixed-size ring shared by one producer and one consumer. Each slot carries a flag that marks
+    /// whether it holds an item.
     /// </summary>
     public class Circular<T>
     {
         private T[] items;
+        private bool[] filled;
         private int read;
         private int write;
         private bool abort;
         private TimeSpan delay;
 
         /// <summary>
-        /// Polls every delay until the slot's null state matches empty or Abort is set; it returns
+        /// Polls every delay until the slot's empty state matches empty or Abort is set; it returns
         /// false only after an abort.
         /// </summary>
         private bool Wait(int index, bool empty)
@@ -24,7 +25,7 @@ namespace SyviNia.Library
             bool ready = false;
             while (!ready && !abort)
             {
-                ready = (items[index] == null) == empty;
+                ready = (!filled[index]) == empty;
                 Thread.Sleep(this.delay);
             }
             return ready;
@@ -47,6 +48,7 @@ namespace SyviNia.Library
         public Circular(int size, TimeSpan delay)
         {
             this.items = new T[size];
+            this.filled = new bool[size];
             this.delay = delay;
         }
 
@@ -61,6 +63,7 @@ namespace SyviNia.Library
             if (WriteWait(write))
             {
                 items[write] = value;
+                filled[write] = true;
                 write = (write + 1)%items.Length;
             }
         }
@@ -80,8 +83,9 @@ namespace SyviNia.Library
             if (ReadWait(read))
             {
                 value = items[read];
-                // Clearing the slot is what marks it free for the writer.
+                // Clearing the slot's flag is what marks it free for the writer.
                 items[read] = default(T);
+                filled[read] = false;
                 read = (read + 1)%items.Length;
                 return true;
             }
@@ -91,12 +95,12 @@ namespace SyviNia.Library
 
         public bool Empty()
         {
-            return items[read] == null;
+            return !filled[read];
         }
 
         public bool Full()
         {
-            return items[write] != null;
+            return filled[write];
         }
     }
 }
