@@ -305,6 +305,7 @@ namespace SyviNia.Library.Documents
         public override void Close()
         {
             ClosePage();
+            tocCurrent = null;
 
             // Output Contents
             OpenPage("toc.html");
