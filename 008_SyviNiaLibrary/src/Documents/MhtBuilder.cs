@@ -50,6 +50,22 @@ namespace SyviNia.Library.Documents
             WriteLine(String.Format(text, args));
         }
 
+        private static String GetContentType(String name)
+        {
+            switch (Path.GetExtension(name).ToLowerInvariant())
+            {
+                case ".png": return "image/png";
+                case ".gif": return "image/gif";
+                case ".jpg":
+                case ".jpeg": return "image/jpeg";
+                case ".bmp": return "image/bmp";
+                case ".svg": return "image/svg+xml";
+                case ".css": return "text/css";
+                case ".js": return "application/javascript";
+                default: return "text/html";
+            }
+        }
+
         public void Add(String filename)
         {
             using (FileStream source = File.OpenRead(filename))
@@ -58,8 +74,8 @@ namespace SyviNia.Library.Documents
         public void Add(String name, Stream source)
         {
             WriteLine("--" + boundary);
-            // Every part is labelled text/html, images included.
-            WriteLine("Content-Type: text/html");
+            // Each part is labelled by its file extension; unknown extensions are labelled text/html.
+            WriteLine("Content-Type: {0}", GetContentType(name));
             WriteLine("Content-Transfer-Encoding: base64");
             WriteLine("Content-Location: {0}{1}", pagePath, name);
             WriteLine();
