@@ -94,7 +94,7 @@ namespace SyviNia.Library.Documents
         /// </summary>
         public void CreateDocumentObject(PaperType size, bool landscape, UnitOfMeasure measure)
         {
-            Document = new PdfDocument(PaperType.A4, landscape, measure, filename);
+            Document = new PdfDocument(size, landscape, measure, filename);
             BookmarkRoot = Document.GetBookmarksRoot();
 
             DefaultFonts();
