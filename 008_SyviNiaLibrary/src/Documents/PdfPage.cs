@@ -71,14 +71,21 @@ namespace SyviNia.Library.Documents
 				{
 					StringFormat format = new StringFormat();
 					
-					format.SetMeasurableCharacterRanges(ranges);
-					
-					Region[] regions = graphics.MeasureCharacterRanges(text, font, rect, format);
-					RectangleF[] rectangles = new RectangleF[regions.Length];
+					RectangleF[] rectangles = new RectangleF[ranges.Length];
 
-					for(int i = 0; i < regions.Length; i++)
+					// GDI+ measures at most 32 character ranges per call.
+					for(int j = 0; j < ranges.Length; j += 32)
 					{
-						rectangles[i] = regions[i].GetBounds(graphics);
+						CharacterRange[] batch = new CharacterRange[Math.Min(32, ranges.Length - j)];
+						Array.Copy(ranges, j, batch, 0, batch.Length);
+						format.SetMeasurableCharacterRanges(batch);
+					
+						Region[] regions = graphics.MeasureCharacterRanges(text, font, rect, format);
+
+						for(int i = 0; i < regions.Length; i++)
+						{
+							rectangles[j + i] = regions[i].GetBounds(graphics);
+						}
 					}
 					
 					// Words are grouped into lines by equal top coordinate of their measured
