@@ -77,12 +77,15 @@ namespace SyviNia.Library
             }
             int i = 0;
             // If the old set has more labels than the new one, for example after Max shrinks,
-            // indexing tempLabels past its end fails.
+            // the texts past the new end are dropped.
             foreach (AxisLabel label in AxisLabels)
             {
+                if (i >= tempLabels.Count)
+                    break;
                 tempLabels[i].Text = label.Text;
                 i++;
             }
+            AxisLabels = tempLabels;
             InvalidateOwner();
         }
 
