@@ -243,9 +243,11 @@ namespace SyviNia.Library
 				webAddress.Scheme = uri.Substring(0, start);
 				start += @"://".Length;
 			}
-			// If there is no slash after the host, resourceStart is -1 and Substring throws. Input
-			// must contain a path.
+			// If there is no slash after the host, the rest of the input is the host and the
+			// resource is left empty.
 			int resourceStart = uri.IndexOf('/', start);
+			if (resourceStart == -1)
+				resourceStart = uri.Length;
 			string address = uri.Substring(start, resourceStart - start);
 			int portStart = address.IndexOf(':');
 			if (portStart == -1)
