@@ -97,10 +97,10 @@ namespace SyviNia.Loader.Display {
 				// Check for positions - if they don't already exist
 				// add them to the dropdown lists
 				if (input.DateTime != null) {
-					// Because FindString matches a prefix, a stored format can select a longer
-					// pattern that begins with the same text. Unmatched values are appended so
+					// The stored format must match an entry exactly, including case; an empty
+					// value selects the automatic entry. Unmatched values are appended so
 					// they are kept.
-					location = dateTimeComboBox.FindString(input.DateTime.ToString());
+					location = FindExactOrdinal(dateTimeComboBox, input.DateTime.ToString().Length == 0 ? defaultAutoString : input.DateTime.ToString());
 					if (location > -1) {
 						dateTimeComboBox.SelectedIndex = location;
 					} else {
@@ -121,6 +121,15 @@ namespace SyviNia.Loader.Display {
 				// A deleted input shows its enabled state but cannot change it.
 				enabledCheckBox.Enabled = !input.Deleted;
 			}
+		}
+
+		private int FindExactOrdinal(ComboBox box, string text) {
+			for (int i = 0; i < box.Items.Count; i++) {
+				if (string.Equals(box.Items[i].ToString(), text, StringComparison.Ordinal)) {
+					return i;
+				}
+			}
+			return -1;
 		}
 
 		/// <summary>
