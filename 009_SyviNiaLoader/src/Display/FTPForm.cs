@@ -257,8 +257,8 @@ namespace SyviNia.Loader.Display
     }
 
     /// <summary>
-    /// Returns true on the first difference found. When the stored login is not Windows, the result
-    /// depends only on username and password, so mask, path and sub folder changes are not seen.
+    /// Returns true on the first difference found. When the stored login is not Windows, username
+    /// and password are compared as well as mask, path and sub folder settings.
     /// </summary>
     public override bool CheckForChanges()
     {
@@ -268,8 +268,8 @@ namespace SyviNia.Loader.Display
       if (container.WindowsLogin != windowsRadioButton.Checked)
         return true;
 
-      if (!container.WindowsLogin)
-        return container.Username != usernameTextBox.Text || container.Password != passwordTextBox.Text;
+      if (!container.WindowsLogin && (container.Username != usernameTextBox.Text || container.Password != passwordTextBox.Text))
+        return true;
 
       if (container.Recursive != subFoldersCheckBox.Checked)
         return true;
