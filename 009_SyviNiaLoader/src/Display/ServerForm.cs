@@ -408,8 +408,8 @@ namespace SyviNia.Loader.Display
     }
 
     /// <summary>
-    /// When the stored login is not Windows, the result depends only on username and password, so
-    /// path, filter and port changes are not seen.
+    /// When the stored login is not Windows, username and password are compared as well as path,
+    /// filter and port.
     /// </summary>
     public override bool CheckForChanges()
     {
@@ -420,7 +420,8 @@ namespace SyviNia.Loader.Display
         return true;
 
       if (!server.WindowsLogin)
-        return server.Username != usernameTextBox.Text || server.Password != passwordTextBox.Text;
+        if (server.Username != usernameTextBox.Text || server.Password != passwordTextBox.Text)
+          return true;
 
       string tmp = pathTextBox.Text.Trim();
       if (tmp.EndsWith("\\", StringComparison.Ordinal) && !tmp.EndsWith(":\\", StringComparison.Ordinal))
