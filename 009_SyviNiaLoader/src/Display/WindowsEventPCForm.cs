@@ -219,7 +219,7 @@ namespace SyviNia.Loader.Display
             if (base.CheckForChanges()) return true;
 
             if (serverTextBox.Text != eventPCContainer.InputName) return true;
-            if (domainTextBox.Text != eventPCContainer.Domain) return true;
+            if (domainTextBox.Text != (eventPCContainer.Domain ?? "")) return true;
             if (usernameTextBox.Text != eventPCContainer.Username) return true;
             if (passwordTextBox.Text != eventPCContainer.GetPassword()) return true;
             if (TimeFilter != eventPCContainer.TimeGeneratedFilter) return true;
