@@ -161,6 +161,20 @@ namespace SyviNia.Loader
         {
             _position = 0;
             _bytesUsed = 0;
+            if (_reader != null)
+            {
+                SeekReaderToStart();
+            }
+        }
+
+        /// <summary>
+        /// Moves the open reader back to the first record. Kept apart from Reset, as OpenReader is
+        /// from Open, so that Reset still runs where the event log reader types are missing.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void SeekReaderToStart()
+        {
+            ((EventLogReader)_reader).Seek(SeekOrigin.Begin, 0);
         }
 
         /// <summary>
