@@ -161,12 +161,11 @@ namespace SyviNia.Loader.Formats
                 TimeSpan ts = TimeSpan.Zero;
                 if (timeTaken != "-")
                 {
-                    // Every '.' becomes '0', so "0.002" turns into "00002", which is read as 2
-                    // milliseconds. "1.5" turns into "105", which is read as 105 ms, so the result
-                    // is right only when there are three digits after the point.
-                    timeTaken = timeTaken.Replace('.', '0');
-                    if (!Int64.TryParse(timeTaken, out l)) l = 0;
-                    ts = TimeSpan.FromMilliseconds(l);
+                    // The value is in seconds with a fractional part, so "0.002" is read as 2
+                    // milliseconds and "1.5" as 1500 ms.
+                    decimal seconds;
+                    if (!Decimal.TryParse(timeTaken, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) seconds = 0;
+                    ts = TimeSpan.FromMilliseconds((double)(seconds * 1000));
                 }
                 currentWeb.TimeTaken = ts;
 
