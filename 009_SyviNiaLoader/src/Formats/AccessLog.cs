@@ -198,7 +198,7 @@ namespace SyviNia.Loader.Formats
             TimeSpan offset;
             // The zone "-0400" becomes "-04:00" so TimeSpan can read it. A zone that does not
             // parse keeps the offset from the previous line, because the record object is reused.
-            if (TimeSpan.TryParse(dateTime[1].Insert(3, ":"), out offset))
+            if (TimeSpan.TryParse(dateTime[1].Insert(3, ":").TrimStart('+'), out offset))
                 currentCommon.TimeOffset = offset;
             currentCommon.HttpMethod = "-";
             currentCommon.Site = WebAddress.Invalid;
@@ -253,7 +253,7 @@ namespace SyviNia.Loader.Formats
                 return Issues.AddIssue("DateTime", dateTime[0], line);
             currentCommon.DateTime = dt;
             TimeSpan offset;
-            if (TimeSpan.TryParse(dateTime[1].Insert(3, ":"), out offset))
+            if (TimeSpan.TryParse(dateTime[1].Insert(3, ":").TrimStart('+'), out offset))
                 currentCommon.TimeOffset = offset;
             currentCommon.HttpMethod = "-";
             currentCommon.Site = WebAddress.Invalid;
@@ -301,7 +301,7 @@ namespace SyviNia.Loader.Formats
                 return Issues.AddIssue("DateTime", dateTime[0], line);
             currentCommon.DateTime = dt;
             TimeSpan offset;
-            if (TimeSpan.TryParse(dateTime[1].Insert(3, ":"), out offset))
+            if (TimeSpan.TryParse(dateTime[1].Insert(3, ":").TrimStart('+'), out offset))
                 currentCommon.TimeOffset = offset;
             currentCommon.HttpMethod = "-";
             currentCommon.Site = WebAddress.Invalid;
@@ -355,12 +355,12 @@ namespace SyviNia.Loader.Formats
                 return Issues.AddIssue("DateTime", dateTime[0], line);
             currentIBM.DateTime = dt;
             TimeSpan offset;
-            if (TimeSpan.TryParse(dateTime[1].Insert(3, ":"), out offset))
+            if (TimeSpan.TryParse(dateTime[1].Insert(3, ":").TrimStart('+'), out offset))
                 currentIBM.TimeOffset = offset;
             currentIBM.HttpMethod = "-";
             currentIBM.Site = WebAddress.Invalid;
             currentIBM.HttpVersion = "-";
-            string[] Details = fields[4].Split(' ');
+            string[] Details = fields[5].Split(' ');
             if (Details.Length > 0)
             {
                 currentIBM.HttpMethod = Details[0];
@@ -379,16 +379,16 @@ namespace SyviNia.Loader.Formats
                 }
             }
             int status = 0;
-            int.TryParse(fields[5], out status);
+            int.TryParse(fields[6], out status);
             currentIBM.StatusCode = status;
             long size = 0;
-            long.TryParse(fields[6], out size);
+            long.TryParse(fields[7], out size);
             currentIBM.Size = size;
             size = 0;
-            long.TryParse(fields[7], out size);
-            // 10,000,000 ticks make one second, so the value is taken as whole seconds, not
-            // microseconds: 140804 becomes about 39 hours.
-            currentIBM.Duration = new TimeSpan(size * 10000000);
+            long.TryParse(fields[4], out size);
+            // 10 ticks make one microsecond, so the value is taken as microseconds:
+            // 140804 becomes about 0.14 seconds.
+            currentIBM.Duration = new TimeSpan(size * 10);
             currentIBM.Referrer = WebAddress.None;
             currentIBM.UserAgent = "";
             if (fields.Length != 8)
