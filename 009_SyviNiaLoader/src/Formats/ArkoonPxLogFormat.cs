@@ -163,8 +163,8 @@ namespace SyviNia.Loader.Formats
 		// id_pxLog	arkoon_hostname	ip_client	user	date	request	result_code	site	referer	userAgent	nbbytes		
 		private bool Arkoon2(string line) 
 		{
-			// Tab layout: site and referer are not split out as in the header comment; parts[7] is
-			// read as referer and parts[8] as agent.
+			// Tab layout: columns follow the header comment; parts[8] is read as referer,
+			// parts[9] as agent and parts[10] as size.
 			var parts = line.Split(new string[] { "\t" }, StringSplitOptions.None);
 			
 			int integerResult;
@@ -219,11 +219,11 @@ namespace SyviNia.Loader.Formats
 			current.ResultCode = resultCode;
 			
 			// referer
-			if (!string.IsNullOrEmpty(parts[7]))
+			if (!string.IsNullOrEmpty(parts[8]))
 			{
-				if (!WebAddress.TryParse(parts[7], out site))
+				if (!WebAddress.TryParse(parts[8], out site))
 				{
-					return Issues.AddIssue("Referrer", parts[7], line);
+					return Issues.AddIssue("Referrer", parts[8], line);
 				}
 				current.Referrer = site;
 			}
@@ -234,12 +234,12 @@ namespace SyviNia.Loader.Formats
 			}
 			
 			// userAgent
-			current.UserAgent = parts[8];
+			current.UserAgent = parts[9];
 			
 			// size
-			if (!long.TryParse(parts[9], out longResult))
+			if (!long.TryParse(parts[10], out longResult))
 			{
-				return Issues.AddIssue("Size", parts[9], line);
+				return Issues.AddIssue("Size", parts[10], line);
 			}
 			current.Size = longResult;
 			
