@@ -135,9 +135,8 @@ namespace SyviNia.Loader.Formats
                 if (start <= -1)
                     start = 0;
 
-                // A line that ends with '=' makes newPos + 1 point past the end, and the indexing
-                // throws.
-                if (line[newPos + 1] == '"')
+                // A line that ends with '=' has no value after it, so it is treated as unquoted.
+                if (newPos + 1 < line.Length && line[newPos + 1] == '"')
                 {
                     // find end of element
                     end = line.IndexOf("\" ", newPos, StringComparison.Ordinal);
@@ -173,7 +172,7 @@ namespace SyviNia.Loader.Formats
                 newPos = line.IndexOf('=', end);
                 if (newPos != -1)
                 {
-                    if (line[newPos + 1] == '"')
+                    if (newPos + 1 < line.Length && line[newPos + 1] == '"')
                     {
                         // find start of element
                         start = line.LastIndexOf(' ', newPos) + 1;
@@ -230,7 +229,7 @@ namespace SyviNia.Loader.Formats
         private string AddMessage(string current, string line)
         {
             if (string.IsNullOrEmpty(current))
-                return current;
+                return line;
             return current + " " + line;
         }
 
@@ -277,9 +276,9 @@ namespace SyviNia.Loader.Formats
                 // header fields
                 if (spos == -1)
                 {
-                    // Arguments are passed as (chunk, message), so a chunk with no '=' is returned
-                    // as it is and parsing stops at that chunk.
-                    current.Message = AddMessage(chunks[i], current.Message);
+                    // A chunk with no '=' is appended to the message and parsing stops at that
+                    // chunk.
+                    current.Message = AddMessage(current.Message, chunks[i]);
                     break;
                 }
 
@@ -420,9 +419,9 @@ namespace SyviNia.Loader.Formats
                         current.AkType = data;
                         break;
                     default:
-                        // Unknown keys are not kept as fields; because of the argument order, the
-                        // message becomes that chunk's own text.
-                        current.Message = AddMessage(chunks[i], current.Message);
+                        // Unknown keys are not kept as fields; the chunk's text is appended to the
+                        // message.
+                        current.Message = AddMessage(current.Message, chunks[i]);
                         break;
                 }
             }
