@@ -178,6 +178,10 @@ namespace SyviNia.Loader.Formats
 
 				current.PeerStatus = parts[3].Substring(slashPos2);
 				current.CategoryAction = "";
+				current.User = "";
+				current.PeerHost = "";
+				current.Type = "";
+				current.Categories = LoaderSupport.ExtractStrings("", "");
 			}
 			else
 			{
