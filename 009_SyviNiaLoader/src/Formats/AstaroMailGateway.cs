@@ -175,7 +175,12 @@ namespace SyviNia.Loader.Formats
                 else
                 {
                     int start = line.LastIndexOf("]:", StringComparison.Ordinal);
-                    string port = line.Substring(start + 2, line.IndexOf("F=", StringComparison.Ordinal) - start - 3);
+                    int end = line.IndexOf("F=", StringComparison.Ordinal);
+                    if (end - start - 3 < 0)
+                    {
+                        return Issues.AddIssue("SourcePort", line.Substring(start + 2), line);
+                    }
+                    string port = line.Substring(start + 2, end - start - 3);
                     if(!int.TryParse(port, out value))
                     {
                         return Issues.AddIssue("SourcePort", port, line);
