@@ -25,7 +25,10 @@ namespace SyviNia.Loader.Formats
 		/// </summary>
 		public override bool Open()
 		{
-			base.Open();
+			if (!base.Open())
+			{
+				return false;
+			}
 			current = new AstaroNativeSyslogSchema();
 			return true;
 		}
