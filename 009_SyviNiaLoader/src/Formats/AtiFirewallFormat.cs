@@ -203,7 +203,8 @@ namespace SyviNia.Loader.Formats
 
                 // A lone address, possibly followed by ":", becomes the source only if nothing
                 // else in this token has been used.
-                if (!unusedChunk2 && IPAddress.TryParse(next.Trim(':', ' '), out resultIPSrc))
+                string lone = next.Trim(':', ' ');
+                if (!unusedChunk2 && (lone.IndexOf('.') >= 0 || lone.IndexOf(':') >= 0) && IPAddress.TryParse(lone, out resultIPSrc))
                 {
                     current.Source = resultIPSrc;
                     unusedChunk2 = true;
