@@ -113,9 +113,9 @@ namespace SyviNia.Loader.Formats
 				Service = Data[0].Substring(Data[0].LastIndexOf('\t'));
 				Service = Service.Substring(0, Service.IndexOf('['));
 			} else {
-				string[] frontbit = line.Split(' ');
+				string[] frontbit = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 				string date = String.Format("{0}-{1}-{2} {3}", 
-				                            DateTime.Now.Year, frontbit[0], frontbit[1], frontbit[2]); // no year... yet
+				                            DateTime.Now.Year, frontbit[0], frontbit[1].PadLeft(2, '0'), frontbit[2]); // no year... yet
 				DateTime ddd;
 				if (!LoaderSupport.TryDateTime(date, "yyyy-MMM-dd HH:mm:ss", out ddd))
 					return Issues.AddIssue("Date/Time", date, line);
