@@ -77,12 +77,12 @@ namespace SyviNia.Loader.Formats
 				Service = Data[0].Substring(Data[0].LastIndexOf('\t'));
 				Service = Service.Substring(0, Service.IndexOf('['));
 			} else {
-				string[] frontbit = line.Split(' ');
-				// The date is built from the first three tokens with no year added, yet it is
-				// parsed with a year pattern.
+				string[] frontbit = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				// The date is built from the first three tokens with no year added, and it is
+				// parsed with a matching month, day and time pattern.
 				string date = String.Format("{0} {1} {2}", frontbit[0], frontbit[1], frontbit[2]);
 				DateTime ddd;
-				if (!LoaderSupport.TryDateTime(date, "yyyy-MMM-dd HH:mm:ss", out ddd))
+				if (!LoaderSupport.TryDateTime(date, "MMM d HH:mm:ss", out ddd))
 					return Issues.AddIssue("Date/Time", date, line);
 				current.DateTime = ddd;
 				Service = Data[0].Substring(Data[0].LastIndexOf(' '));
@@ -130,12 +130,12 @@ namespace SyviNia.Loader.Formats
 			
 			current.ActionType = Int32.Parse(bits[15 + plusone]);
 			current.SrcType = Int32.Parse(bits[16 + plusone]);
-			// The rejoin for the bracketed source detail always works on index 17 and ignores
-			// plusone. It also concatenates the parts without spaces.
-			if (bits[17].Contains("(") && !bits[17].Contains(")")) {//join together stuff with a space in between
-				while (!(bits[17].Contains(")"))) {
-					bits[17] += bits[18];
-					bits = LoaderSupport.RemoveAField(bits, 18);
+			// The rejoin for the bracketed source detail works on index 17 plus plusone and
+			// joins the parts with spaces.
+			if (bits[17 + plusone].Contains("(") && !bits[17 + plusone].Contains(")")) {//join together stuff with a space in between
+				while (!(bits[17 + plusone].Contains(")"))) {
+					bits[17 + plusone] += " " + bits[18 + plusone];
+					bits = LoaderSupport.RemoveAField(bits, 18 + plusone);
 				}
 			}
 			current.SrcDetail = bits[17 + plusone].Trim(new char[] {'(', ')', ' '});
