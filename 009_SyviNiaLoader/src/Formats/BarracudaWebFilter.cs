@@ -102,6 +102,10 @@ namespace SyviNia.Loader.Formats
             current.MatchedCategory = new string[] { "" }; // Matched Category - the request URL matched category
             current.UserType = "";                          // User Type - LDAP or Non-LDAP
             current.User = "";                              // User - the username of the user that generated the request. If the user was not logged-in, the source IP address is used as the username.
+            current.Referrer = WebAddress.None;             // Referrer
+            current.ReferrerDomain = "";                    // Referrer Domain
+            current.ReferrerCategory = new string[] { "" }; // Referrer Category
+            current.WSARemoteUserType = "";                 // WSA Remote User Type
         }
 
         protected override bool Parse(string line)
@@ -290,7 +294,7 @@ namespace SyviNia.Loader.Formats
                     else if (tmp.StartsWith("ldap", StringComparison.Ordinal))
                         current.UserType = "LDAP";
                     if (tmp.Contains(":"))
-                        tmp = tmp.Split(':')[1];
+                        tmp = tmp.Split(new char[] { ':' }, 2)[1];
                     else if (tmp == "ANON")
                         tmp = data[2];
                     current.User = tmp.Trim();
