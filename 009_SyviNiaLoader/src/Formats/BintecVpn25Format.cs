@@ -796,7 +796,7 @@ namespace SyviNia.Loader.Formats
 					{
 						long value;
 						if (!long.TryParse(entries[i + 1], out value))
-							return Issues.AddIssue("Duration", entries[i + 1], line);
+							continue;
 						else
 							current.Duration = value;
 
