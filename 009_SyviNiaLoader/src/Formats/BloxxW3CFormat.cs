@@ -84,8 +84,8 @@ namespace SyviNia.Loader.Formats
 			long value;
 			if (src != "-")
 			{
-				// Dots become zeros, so "1.5" is read as 105 milliseconds, not 1.5.
-				src = src.Replace('.', '0');
+				// The dot is removed, so seconds with three decimals such as "1.500" read as 1500 milliseconds.
+				src = src.Replace(".", "");
 				if (!Int64.TryParse(src, out value))
 					value = 0;
 				timeTaken = TimeSpan.FromMilliseconds(value);
