@@ -160,9 +160,8 @@ namespace SyviNia.Loader.Formats
                     current.Status = n;
                 else
                     return Issues.AddIssue("Status", tempStatus, line);
-                // PeerStatus keeps the leading slash, since the substring starts at the second
-                // slash.
-                current.PeerStatus = parts[3].Substring(slashin2);
+                // PeerStatus is the text after the second slash, as in the full layout.
+                current.PeerStatus = parts[3].Substring(slashin2 + 1);
                 current.CategoryAction = "";
             }
             else
