@@ -44,7 +44,7 @@ namespace SyviNia.Loader.Formats
         }
 
         /// <summary>
-        /// Accepts the file when its first line begins with a space; an empty file throws inside
+        /// Accepts the file when its first line begins with a double quote; an empty file throws inside
         /// the try and is reported as an issue.
         /// </summary>
         public override bool Detect()
@@ -54,7 +54,7 @@ namespace SyviNia.Loader.Formats
                 using (StreamReader SR = new StreamReader(GetStream()))
                 {
                     string line = SR.ReadLine();
-                    return (line.StartsWith(" ", StringComparison.Ordinal));
+                    return (line.StartsWith("\"", StringComparison.Ordinal));
                 }
             }
             catch (Exception E)
@@ -161,8 +161,7 @@ namespace SyviNia.Loader.Formats
             Int64 Int64Value;
 
             // Lines with more than eight fields carry both bytes sent and bytes received. Shorter
-            // lines carry only bytes received, and BytesSent then keeps its value from the
-            // previous line.
+            // lines carry only bytes received, and BytesSent is then set to zero.
             if (fields.Length > 8)
             {
                 if (!Int64.TryParse(fields[7].Trim('\"'), out Int64Value))
@@ -184,6 +183,7 @@ namespace SyviNia.Loader.Formats
                     return Issues.AddIssue("Bytes Received", fields[7].Trim('\"'), line);
                 }
                 current.BytesReceived = Int64Value;
+                current.BytesSent = 0;
             }
             current.Size = current.BytesSent + current.BytesReceived;
 
