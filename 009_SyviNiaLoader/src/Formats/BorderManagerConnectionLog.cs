@@ -107,9 +107,11 @@ namespace SyviNia.Loader.Formats
             int splitTime = left.IndexOf(':') + 6;
             string leftTime = left.Substring(0, splitTime);
             string leftAuthent = left.Substring(splitTime + 1);
-            // The log has no year, so 1970 is used only to make the text parse.
+            // The log has no year, so 1970 is used only to make the text parse; the leap year 1972
+            // is used when the date is February 29.
             string fullDateTime = "1970 " + leftTime;
-            if (!TryDateTime(fullDateTime, "yyyy MMM d HH:mm:ss", out resultDateTime))
+            if (!TryDateTime(fullDateTime, "yyyy MMM d HH:mm:ss", out resultDateTime)
+                && !TryDateTime("1972 " + leftTime, "yyyy MMM d HH:mm:ss", out resultDateTime))
                 return Issues.AddIssue("DateTime", fullDateTime, line);
             current.DateTime = resultDateTime;
             string[] parts = leftAuthent.Split(new char[] { ' ' }, 3);
