@@ -109,11 +109,11 @@ namespace SyviNia.Loader.Formats
             // A line holding only a quote is skipped.
             if (line == "\"")
                 return false;
-            // At most six parts, so the whole tail from the URL on stays in parts[5] for
+            // At most seven parts, so the whole tail from the URL on stays in parts[6] for
             // quote-aware splitting.
-            string[] parts = line.Split(new char[] { ' ' }, 6);
-            if (parts.Length < 6)
-                return Issues.AddFieldCountIssue(6, parts.Length, line);
+            string[] parts = line.Split(new char[] { ' ' }, 7);
+            if (parts.Length < 7)
+                return Issues.AddFieldCountIssue(7, parts.Length, line);
             current.User = "";
 
             if (int.TryParse(parts[0], out number))
@@ -130,12 +130,12 @@ namespace SyviNia.Loader.Formats
                 timeOffset = base.Offset;
             current.TimeOffset = timeOffset;
 
-            if (IPAddress.TryParse(parts[3], out resultIP))
+            if (IPAddress.TryParse(parts[4], out resultIP))
                 current.SourceIP = resultIP;
             else
-                return Issues.AddIssue("Source IP", parts[3], line);
-            current.Method = parts[4];
-            parts = LoaderSupport.ExtractQualified(parts[5], " ", '"');
+                return Issues.AddIssue("Source IP", parts[4], line);
+            current.Method = parts[5];
+            parts = LoaderSupport.ExtractQualified(parts[6], " ", '"');
             current.Site = WebAddress.Parse(parts[0].Trim());
             current.HttpVersion = "";
             if (parts.Length > 1)
