@@ -200,7 +200,7 @@ namespace SyviNia.Loader.Formats
                     int year = Char.IsNumber(parts[3], 0) ? Int32.Parse(parts[3]) : DateTime.Now.Year;
                     string fmt = string.Format("{0:d4}-{1:d2}-{2:d2} {3}",
                         year,
-                        Array.IndexOf(CultureInfo.CurrentCulture.DateTimeFormat.AbbreviatedMonthNames, parts[0]) + 1,
+                        Array.IndexOf(CultureInfo.InvariantCulture.DateTimeFormat.AbbreviatedMonthNames, parts[0]) + 1,
                         Int32.Parse(parts[1]),
                         parts[2]);
                     // A failed parse is recorded as an issue but still returns true, leaving the
@@ -236,7 +236,7 @@ namespace SyviNia.Loader.Formats
 
                 // Each marker is found in the text left after the previous one, so the fields must
                 // appear in this order.
-                work = MoveTo(work, "run stats for");
+                work = MoveTo(work, "run stats for,");
                 result.Add(MakeField(work, ':', ','));
 
                 work = MoveTo(work, "src addr=,");
