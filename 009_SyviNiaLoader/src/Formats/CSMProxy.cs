@@ -101,17 +101,19 @@ namespace SyviNia.Loader.Formats
                 return false;
 
             // A quote is opened just before the " [" that starts the date. If " [" is missing,
-            // IndexOf returns -1 and Insert throws.
-            line = line.Insert(line.IndexOf(" [", StringComparison.Ordinal), "\"");
+            // the line is reported as an issue.
+            int dateStart = line.IndexOf(" [", StringComparison.Ordinal);
+            if (dateStart < 0)
+                return Issues.AddIssue("DateTime", line, line);
+            line = line.Insert(dateStart, "\"");
             // A quote is placed after the second space, so the fields before it are closed off and
             // ÜberExtract reads the quoted section as one field.
             line = line.Insert(line.IndexOf(' ', line.IndexOf(' ') + 1) + 1, "\"");
             string[] split = LoaderSupport.ÜberExtract(line, " ");
             if (split.Length != 8)
             {
-                // split[5] is read before the count is checked, so a line with fewer than 6 fields
-                // throws here instead of reporting a field-count issue.
-                if (split[5].StartsWith("HTTP", StringComparison.OrdinalIgnoreCase)) // see if the schema lied about there being quotes
+                // A line with fewer than 6 fields reports a field-count issue.
+                if (split.Length > 5 && split[5].StartsWith("HTTP", StringComparison.OrdinalIgnoreCase)) // see if the schema lied about there being quotes
                 {
                     // Here the HTTP version was split out on its own, so it is joined back onto
                     // the request field and its empty slot is removed.
