@@ -162,7 +162,7 @@ namespace SyviNia.Loader.Formats
             // tab the result is "05/Mar/<current year> 10:22:31".
             datePart = vals[1] + "/" + vals[0] + "/" + currentYear + " " + vals[2];
 
-            if (!LoaderSupport.TryDateTime(datePart, "dd/MMM/yyyy hh:mm:ss", out DateTime datetime))
+            if (!LoaderSupport.TryDateTime(datePart, "dd/MMM/yyyy HH:mm:ss", out DateTime datetime))
             {
                 return Issues.AddIssue("DateTime", datePart, OriginalLogLine);
             }
