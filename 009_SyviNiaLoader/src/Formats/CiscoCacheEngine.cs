@@ -167,9 +167,9 @@ namespace SyviNia.Loader.Formats
                 {
                     return Issues.AddIssue("Status", strTemp, line);
                 }
-                // The peer status keeps its leading slash because the substring starts at the
-                // second separator itself.
-                current.PeerStatus = fields[3].Substring(k);
+                // The peer status is the text after the second separator, without the slash
+                // itself.
+                current.PeerStatus = fields[3].Substring(k + 1);
                 current.CategoryAction = "";
             }
             else
