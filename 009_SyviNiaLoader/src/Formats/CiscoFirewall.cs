@@ -1576,9 +1576,10 @@ namespace SyviNia.Loader.Formats
                 current.DestinationName = ep2[1];
                 port = ep2[2];
                 eStart = port.IndexOf('(');
-                if (eStart > -1 && string.IsNullOrEmpty(current.User))
+                if (eStart > -1)
                 {
-                    current.User = port.Substring(eStart + 1).TrimEnd(')');
+                    if (string.IsNullOrEmpty(current.User))
+                        current.User = port.Substring(eStart + 1).TrimEnd(')');
                     port = port.Substring(0, eStart);
                 }
                 if (!int.TryParse(port, out i))
@@ -2042,7 +2043,7 @@ namespace SyviNia.Loader.Formats
                         // text "18/Oct/2011 01:13:19" when the year is 2011.
                         string[] fs = LoaderSupport.RemoveBlanks(as2.Substring(0, as2.LastIndexOf(' ')).Split(' '));
                         flds = fs[1] + "/" + fs[0] + "/" + defaultYear + " " + fs[2];
-                        if (!LoaderSupport.TryDateTime(flds, "dd/MMM/yyyy hh:mm:ss", out dt))
+                        if (!LoaderSupport.TryDateTime(flds, "dd/MMM/yyyy HH:mm:ss", out dt))
                             return Issues.AddIssue("DateTime", flds, OriginalLogLine);
                     }
                     else
