@@ -90,6 +90,7 @@ namespace SyviNia.Loader.Formats
                         return result;
                     }
                     else if (
+                        columns.Length > 3 &&
                         LoaderSupport.Count(columns[3], ':') == 3 &&
                         TryDateTime(String.Format("{0}-{1}-{2} {3}", columns[2], columns[0], columns[1], columns[3]), "yyyy-MMM-dd HH:mm:ss", out result))
                     {
