@@ -305,7 +305,7 @@ namespace SyviNia.Loader.Formats
                 // Same day join as in the comma form: "2d" plus the next token, then one token is
                 // removed.
                 tokens[14] = tokens[14].Replace('d', '.') + tokens[15];
-                tokens = LoaderSupport.RemoveAField(tokens, 14);
+                tokens = LoaderSupport.RemoveAField(tokens, 15);
             }
             current.Duration = LoaderSupport.ConvertLargeTimeSpan(tokens[14]);
 
