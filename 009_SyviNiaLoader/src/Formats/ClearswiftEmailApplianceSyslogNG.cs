@@ -315,7 +315,7 @@ namespace SyviNia.Loader.Formats {
 
                                     // A second code such as "4.2.0" or "#..." is also skipped, so
                                     // the message starts after it.
-                                    if(char.IsDigit(rsLine[2][0]) || rsLine[2].StartsWith("#", StringComparison.Ordinal)) {
+                                    if(rsLine.Length > 2 && (char.IsDigit(rsLine[2][0]) || rsLine[2].StartsWith("#", StringComparison.Ordinal))) {
                                         current = 3;
                                     }
                                 }
