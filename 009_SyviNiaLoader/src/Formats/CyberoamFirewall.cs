@@ -170,7 +170,7 @@ namespace SyviNia.Loader.Formats {
 
             ipep = new IPEndPoint(IPHelper.Blank, 0);
             LoaderSupport.TryParseIPEndPoint(Field("tran_dst_ip") + ":" + Field("tran_dst_port"), out ipep);
-            current.TransSrc = ipep;
+            current.TransDst = ipep;
 
             return true;
         }
