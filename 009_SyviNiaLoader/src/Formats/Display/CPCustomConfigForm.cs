@@ -358,7 +358,7 @@ namespace SyviNia.Loader.Formats.Display
 				else
 				{
 					// Reading Sample File
-					using ( StreamReader readStream = new StreamReader(LoaderSupport.GetStream(fileName, null)))
+					using ( StreamReader readStream = new StreamReader(LoaderSupport.GetStream(fileName, fw1Custom.SftpOption)))
 					{
 						sampleFileLine = readStream.ReadLine();
 						// The second read replaces the first, so the test uses the file's second
@@ -403,7 +403,8 @@ namespace SyviNia.Loader.Formats.Display
 				return;
 			}
 			CPCustomPickerForm diag = new CPCustomPickerForm(sortedFieldList);
-			diag.SelectedItem=Array.IndexOf(fw1Custom.AllFields,linkedField[selectedLogField]);
+			int currentField = Array.IndexOf(fw1Custom.AllFields,linkedField[selectedLogField]);
+			diag.SelectedItem = currentField == -1 ? -1 : findInList(sortedFieldList,unsortedFieldList[currentField]);
 			if(diag.Execute())
 			{
 				// OK with nothing picked leaves the mapping as it was.
