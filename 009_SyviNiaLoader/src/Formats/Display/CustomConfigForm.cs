@@ -475,7 +475,7 @@ namespace SyviNia.Loader.Formats.Display
 		{
 			Custom.FieldCount = this.fieldCount;
 			Custom.QuoteEncaped = cboxQuotes.Checked;
-			Custom.Delimiter = System.Text.RegularExpressions.Regex.Unescape(txtDelimiter.Text);
+			Custom.Delimiter = UnescapeDelimiter(txtDelimiter.Text);
 			// Starts at 0, so when nothing is mapped, or only field 0 is, the highest assigned
 			// value stays 0.
 			Custom.HighestAssignedValue = 0;
@@ -499,6 +499,18 @@ namespace SyviNia.Loader.Formats.Display
 
 			Custom.LoaderSetup = true;
 			return true;
+		}
+
+		private static string UnescapeDelimiter(string text)
+		{
+			try
+			{
+				return System.Text.RegularExpressions.Regex.Unescape(text);
+			}
+			catch (ArgumentException)
+			{
+				return text;
+			}
 		}
 
 
@@ -534,7 +546,7 @@ namespace SyviNia.Loader.Formats.Display
 				// The current delimiter and quote settings go onto the format before GetFields is
 				// called, so the preview uses what is in the boxes now.
 				Custom.QuoteEncaped = cboxQuotes.Checked;
-				Custom.Delimiter = System.Text.RegularExpressions.Regex.Unescape(txtDelimiter.Text);
+				Custom.Delimiter = UnescapeDelimiter(txtDelimiter.Text);
 
 				try
 				{
