@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.Globalization;
 using SyviNia.Library;
 using SyviNia.Loader.Formats.Schemas;
 using System.Collections;
@@ -368,6 +369,7 @@ namespace SyviNia.Loader.Formats
 						current.Recipient = ""; //empty it as we want the list of people to be the distinct records.
 						return false;
 					}
+					FinishedDuration = TimeSpan.Zero;
 					return true;
 				}
 				#endregion
@@ -895,7 +897,7 @@ namespace SyviNia.Loader.Formats
 				pos += 6;
 				pos2 = line.IndexOf(' ', pos);
 				temp2 = line.Substring(pos, pos2 - pos);
-				if (!float.TryParse(temp2, out tempFloat))
+				if (!float.TryParse(temp2, NumberStyles.Float, CultureInfo.InvariantCulture, out tempFloat))
 				{
 					return Issues.AddIssue("Score", temp2, line);
 				}
@@ -904,7 +906,7 @@ namespace SyviNia.Loader.Formats
 				pos = line.IndexOf("required=", StringComparison.Ordinal) + 9;
 				pos2 = line.IndexOf(' ', pos);
 				temp2 = line.Substring(pos, pos2 - pos);
-				if (!float.TryParse(temp2, out tempFloat))
+				if (!float.TryParse(temp2, NumberStyles.Float, CultureInfo.InvariantCulture, out tempFloat))
 				{
 					return Issues.AddIssue("Required Score", temp2, line);
 				}
