@@ -48,9 +48,10 @@ namespace SyviNia.Loader.Formats
 
         protected override bool Parse(string line)
         {
-            // Fields are indexed 0 to 4 without a count check, so a line with fewer than five
-            // tokens throws.
+            // Fields are indexed 0 to 4, so a line with fewer than five tokens is recorded as an issue.
             string[] fields = line.Split(new char[] { ' ' });
+            if (fields.Length < 5)
+                return Issues.AddFieldCountIssue(5, fields.Length, line);
 
             current.User = fields[0];
 
@@ -64,7 +65,7 @@ namespace SyviNia.Loader.Formats
             // This can results in 'http://http://' addresses.
             // We just hack it out
             if (fields[2].StartsWith("http://http://", StringComparison.Ordinal))
-                fields[2] = "https://" + fields[2].Substring(14).Trim(new char[] { '.', ':', '/', '@' });
+                fields[2] = "http://" + fields[2].Substring(14).Trim(new char[] { '.', ':', '/', '@' });
 
             WebAddress site;
             if (!WebAddress.TryParse(fields[2], out site))
