@@ -553,7 +553,7 @@ namespace SyviNia.Loader.Formats
 				return default(T);
 
 			var d = Reader.GetValue(index);
-			if (d == null)
+			if (d == null || d is DBNull)
 				return default(T);
 
 			// An int asked for as short goes through its text form so that short.Parse can read
