@@ -101,7 +101,7 @@ namespace SyviNia.Loader.Formats
                 int overflow = fields.Length - RequiredFieldCount;
                 for (int i = 0; i < overflow; i++)
                 {
-                    fields[5] = fields[5] + fields[6];
+                    fields[5] = fields[5] + "," + fields[6];
                     fields = LoaderSupport.RemoveAField(fields, 6);
                 }
             }
