@@ -113,11 +113,12 @@ namespace SyviNia.Loader.Formats
 
             string[] fields = LoaderSupport.ExtractQuotes(line, ",");
 
-            // Extra fields are taken to come from unquoted commas in column 9; each extra field is
-            // joined back into it. For example 26 fields means two merges, leaving 24.
-            if (fields.Length > 24)
+            // Extra fields beyond the header's column count (at least 24) are taken to come from
+            // unquoted commas in column 9; each extra field is joined back into it.
+            int expectedFields = Math.Max(24, headerFields.Count);
+            if (fields.Length > expectedFields)
             {
-                int overflow = fields.Length - 24;
+                int overflow = fields.Length - expectedFields;
 
                 for (int i = 0; i < overflow; i++)
                 {
@@ -196,7 +197,7 @@ namespace SyviNia.Loader.Formats
             current.Size = val;
 
             //22
-            current.HTMLRepaired = Field("HTMLRepaired", fields);
+            current.HTMLRepaired = Field("html_repaired", fields);
 
             //23
             current.ActiveXName = Field("activex_name", fields);
@@ -208,7 +209,7 @@ namespace SyviNia.Loader.Formats
             current.ActionGID = Field("action_gid", fields);
 
             //26
-            current.AdminGroup = Field("admin_group", fields);
+            current.AdminGroup = Field("admin_gid", fields);
 
             //29
             current.CacheHit = Field("cache_hit", fields);
