@@ -162,11 +162,11 @@ namespace SyviNia.Loader.Formats
             var syslog = this.OriginalLogLine.Substring(0, this.OriginalLogLine.IndexOf(logEndToken, StringComparison.Ordinal)).Trim();
             var year = syslog.Substring(0, syslog.IndexOf(' ')).Trim();
             var day = syslog.Substring(syslog.LastIndexOf(' ')).Trim();
-            syslog = syslog.Replace(day, "").Trim();
+            syslog = syslog.Substring(0, syslog.LastIndexOf(' ')).Trim();
             var timestamp = syslog.Substring(syslog.LastIndexOf(' ')).Trim();
-            syslog = syslog.Replace(timestamp, "").Trim();
+            syslog = syslog.Substring(0, syslog.LastIndexOf(' ')).Trim();
             var minute = syslog.Substring(syslog.LastIndexOf(' ')).Trim();
-            syslog = syslog.Replace(minute, "").Trim();
+            syslog = syslog.Substring(0, syslog.LastIndexOf(' ')).Trim();
             var monthAbr = syslog.Substring(syslog.LastIndexOf(' ')).Trim();
 
             //Catch tabs instead of spaces
