@@ -174,7 +174,7 @@ namespace SyviNia.Loader.Formats
                     // Every surplus column after "resource" is appended to it with ";". With a
                     // 10-column header and 12 fields, colcnt is 2, so fields index+1 and index+2
                     // are folded in.
-                    if (index > -1 && index + 1 <= extractedFields.Length && extractedFields[index] != "" && extractedFields[index + 1] != "")
+                    if (index > -1 && index + 1 < extractedFields.Length && extractedFields[index] != "" && extractedFields[index + 1] != "")
                     {
                         int colcnt = extractedFields.Length - W3HeaderFields.Length;
                         for (int z = 1; z <= colcnt; z++)
@@ -440,6 +440,11 @@ namespace SyviNia.Loader.Formats
         /// </summary>
         protected override bool Convert(string line)
         {
+            // Each line fills a fresh record. A column that is empty or missing on this line, and
+            // a fallback column tested against the record, then never shows the previous line's
+            // value.
+            current = new CheckPointFWSchema();
+
             #region extract key fields ---------------------
 
             long templongval = 0;
@@ -930,13 +935,13 @@ namespace SyviNia.Loader.Formats
                 current.NegotiationID = this["negotiation id"];
 
             // Record number comes first from "num", then "number", then "record #".
-            if (Has("num"))
+            if (Has("num") && this["num"] != "")
                 current.Num = Int32.Parse(this["num"]);
 
-            if (Has("number") && this["num"] == "")
+            if (Has("number") && this["num"] == "" && this["number"] != "")
                 current.Num = Int32.Parse(this["number"]);
 
-            if (Has("record #") && this["number"] == "" && this["num"] == "")
+            if (Has("record #") && this["number"] == "" && this["num"] == "" && this["record #"] != "")
                 current.Num = Int32.Parse(this["record #"]);
 
             if (Has("orig"))
@@ -1973,7 +1978,14 @@ namespace SyviNia.Loader.Formats
                 current.Protection_Name = this["Protection Name"];
 
             if (Has("Severity") && this["Severity"] != "")
-                current.Severity = Int64.Parse(this["Severity"]);
+                try
+                {
+                    current.Severity = Int64.Parse(this["Severity"]);
+                }
+                catch
+                {
+                    return Issues.AddIssue("Severity", this["Severity"], line);
+                }
 
             if (Has("Confidence Level"))
                 current.Confidence_Level = this["Confidence Level"];
