@@ -76,9 +76,8 @@ namespace SyviNia.Loader.Formats
 
 			string[] lines = line.Split(new char[] {' '}, StringSplitOptions.RemoveEmptyEntries);
 
-			if (lines.Length < 2) return false;
-			// Index 5 is read before any check that there are six tokens, so a short line throws
-			// here.
+			if (lines.Length < 6) return false;
+			// Index 5 is read here, so lines with fewer than six tokens are rejected just above.
 			if (lines[5] == ">daemon") return false;
 
 			// The schema object is reused for every line, so each field is reset to keep values
