@@ -948,7 +948,7 @@ namespace SyviNia.Loader.Formats
             if ( long.TryParse( Field( "used" ), out l ) == false )
                 l = 0;
 
-            currentEvent.Total = l;
+            currentEvent.Used = l;
 
             // The last present alias wins: session_id over sessionid over sn over SN.
             value = Field( "SN" );
