@@ -76,7 +76,10 @@ namespace SyviNia.Loader.Formats
             string packetInfo = line.Substring(0, line.IndexOf("IN=", StringComparison.Ordinal)).Trim();
             // The prefix before IN= names the interface and action and is removed so key=value
             // extraction sees only fields.
-            line = line.Replace(packetInfo, "");
+            if (packetInfo.Length > 0)
+            {
+                line = line.Replace(packetInfo, "");
+            }
             //example:  NEW IN=IN_Blue OUT=
             //Example: DPT= /SYN IN=IN_Blue SRC=192.168.0.12
             if (packetInfo.Contains("NEW"))
@@ -94,7 +97,11 @@ namespace SyviNia.Loader.Formats
                 }
 
                 string[] packetInfoItems = packetInfo.Split(new char[] { breaker }, StringSplitOptions.RemoveEmptyEntries);
-                current.NetworkInterface = packetInfoItems[0].Trim('[', ']');
+                if (packetInfoItems.Length > 0)
+                {
+                    current.NetworkInterface = packetInfoItems[0].Trim('[', ']');
+                }
+
                 if (packetInfoItems.Length > 1)
                 {
                     current.Status = packetInfoItems[1];
@@ -167,7 +174,7 @@ namespace SyviNia.Loader.Formats
 
             current.TcpReserved = res;
 
-            res = Field("ID");
+            res = Field("PACKETID");
             // A packet id may be followed by a fragment flag such as DF, which is split off.
             spaceLocation = res.IndexOf(' ');
             if (spaceLocation > -1)
