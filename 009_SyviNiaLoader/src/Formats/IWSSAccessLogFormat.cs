@@ -81,11 +81,12 @@ namespace SyviNia.Loader.Formats
 			// new record, so it is not wiped.
 			if (newDateTime != "") {
 				DateTime d;
-				if (!TryDateTime(newDateTime, "M/d/yy h:mm:ss tt", out d)) {
-					return Issues.AddIssue("DateTime", newDateTime, line);
+				string heldDateTime = newDateTime;
+				newDateTime = "";
+				if (!TryDateTime(heldDateTime, "M/d/yy h:mm:ss tt", out d)) {
+					return Issues.AddIssue("DateTime", heldDateTime, line);
 				}
 				current.DateTime = d;
-				newDateTime = "";
 			}
 
 			string[] f = line.Split(new char[] {'\t'}, 2);
