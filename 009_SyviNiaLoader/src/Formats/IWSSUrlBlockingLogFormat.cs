@@ -83,7 +83,9 @@ namespace SyviNia.Loader.Formats
 			if (newDateTime != "") {
 				DateTime d;
 				if (!TryDateTime(newDateTime, "M/d/yy h:mm:ss tt", out d)) {
-					return Issues.AddIssue("DateTime", newDateTime, line);
+					string badDateTime = newDateTime;
+					newDateTime = "";
+					return Issues.AddIssue("DateTime", badDateTime, line);
 				}
 				current.DateTime = d;
 				newDateTime = "";
