@@ -57,6 +57,11 @@ namespace SyviNia.Loader.Formats
             }
 
             string[] items = line.Split(' ');
+            if (items.Length < 9)
+            {
+                return Issues.AddFieldCountIssue(9, items.Length, line);
+            }
+
             DateTime xDate;
             if (!LoaderSupport.TryISO8601DateTime(items[0], out xDate))
             {
