@@ -188,8 +188,12 @@ namespace SyviNia.Loader.Formats
                 if (messageRecipients.Count == 0)
                 {
                     // The recipient list is empty here, so the message is finished; the reset
-                    // discards the schema and all SMTP state before the next message starts.
+                    // discards the schema and the message state before the next message starts,
+                    // while the open connection and its connect time are kept.
+                    DateTime connectedAt = current.DateTime;
                     ResetState();
+                    current.DateTime = connectedAt;
+                    isMessageTransmission = true;
                     MultiHits = false; 
                     return false;
                 }
