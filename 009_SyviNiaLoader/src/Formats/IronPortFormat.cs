@@ -620,6 +620,12 @@ namespace SyviNia.Loader.Formats
 									ridCache.Recipient = entry[7].Trim(new char[] { '<', '>' });
 								}
 							}
+							else if (entry[4] == "Message-ID")
+							{
+								// Quotes and angle brackets are trimmed, so the stored ID has no
+								// brackets.
+								current.MessageID = entry[5].Trim(new char[] { '\'', '<', '>' });
+							}
 						}
 					}
 					else
@@ -750,8 +756,8 @@ namespace SyviNia.Loader.Formats
 					// Fetch MID from log
 					string mid = entry[3];
 					// The indexes follow the "Double bounce: MID n To: x RID n with ..." layout.
-					// The error text starts at index 7.
-					string rid = entry[5];
+					// The error text starts at index 9.
+					string rid = entry[7];
 
 					// Fetch MID cache and RID cache chain
 					IronPortMidCache midCache = Get(null, mid);
@@ -763,7 +769,7 @@ namespace SyviNia.Loader.Formats
 						// Assign bounce properties
 						ridCache.Status = "Double bounce";
 						// The error is the text after "with".
-						ridCache.Error = LoaderSupport.Concatenate(entry, 7);
+						ridCache.Error = LoaderSupport.Concatenate(entry, 9);
 					}
 				}
 			}
