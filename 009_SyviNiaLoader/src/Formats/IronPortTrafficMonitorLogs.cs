@@ -111,9 +111,9 @@ namespace SyviNia.Loader.Formats
 			if (fields.Length != 2)
 				return false;
 
-			// The timestamp is expected as day name, month, day, time and year separated by single
-			// spaces, so a double space before a single-digit day shifts the parts.
-			var timestampSlug = fields[0].Split(' ');
+			// The timestamp is expected as day name, month, day, time and year separated by
+			// spaces; runs of spaces, such as before a single-digit day, count as one separator.
+			var timestampSlug = fields[0].Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
 			// signal to skip this line. 
 			if (timestampSlug.Length < 5)
