@@ -286,6 +286,12 @@ namespace SyviNia.Loader.Formats
             {
                 HeaderFieldCount = 0;
                 fieldsHeaderLine = true;
+                suspectIndex = -1;
+                localTimeIndex = -1;
+                rIndex = -1;
+                Field3in1 = -1;
+                DumbUField = -1;
+                fullurl = -1;
                 // A header with no " %" tokens uses full field names, and Convert hands those
                 // lines to Convert2.
                 FullFieldNames = !line.Contains(" %");
