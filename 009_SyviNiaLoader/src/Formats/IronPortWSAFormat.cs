@@ -124,11 +124,10 @@ namespace SyviNia.Loader.Formats
             }
             string[] fields = LoaderSupport.ÜberExtract(line, " ");
 
-            // The check allows 9 or 10 fields, but the indexing of fields[10] and fields[9] below
-            // needs at least 11. Shorter lines throw from here.
-            if (fields.Length < 9)
+            // The indexing of fields[10] and fields[9] below needs at least 11 fields.
+            if (fields.Length < 11)
             {
-                return (Issues.AddFieldCountIssue(9, fields.Length, OriginalLogLine));
+                return (Issues.AddFieldCountIssue(11, fields.Length, OriginalLogLine));
             }
 
             // Removes the doctype fragment split off above so that later fields fall back into
@@ -177,8 +176,7 @@ namespace SyviNia.Loader.Formats
             if (TryDateTime(fields[6], "dd/MMM/yyyy':'HH:mm:ss zzzzz", out tempDate))
             {
                 // Only the user, category, client, site, response code, decision tag and time are
-                // set on this path; other fields of the shared record keep whatever the previous
-                // line left in them.
+                // read on this path; the other fields of the shared record are cleared.
                 return (PolicyChangeParse(fields, tempDate, line));
             }
             if (!LoaderSupport.TryParseUnixTime(fields[0], out tempDate))
@@ -409,12 +407,38 @@ namespace SyviNia.Loader.Formats
             current.CMFCode = "";
             current.DCFCode = "";
             current.TimeOffset = TimeSpan.Zero;
+            current.BytesReceived = 0;
+            current.BytesSent = 0;
 
             return (true);
         }
 
         private bool PolicyChangeParse(string[] fields, DateTime tempDate, string line)
         {
+            current.Duration = TimeSpan.Zero;
+            current.Size = 0;
+            current.HttpRequest = "";
+            current.HttpVersion = "";
+            current.CacheResultCode = "";
+            current.TimeoutCode = "";
+            current.DomainHeirarchy = "";
+            current.MimeType = "";
+            current.CMFCode = "";
+            current.DCFCode = "";
+            current.ERRCode = "";
+            current.ExtraMessage = "";
+            current.TimeOffset = TimeSpan.Zero;
+            current.TimeZoneOffset = "";
+            current.BytesReceived = 0;
+            current.BytesSent = 0;
+            current.CategoryAbb = "";
+            current.WebRepScore = 0;
+            current.DvsScanCode = 0;
+            current.DvsScanVerdict = "";
+            current.Spyname = "";
+            current.TRR = 0;
+            current.SpyID = 0;
+            current.TraceID = 0;
             current.User = fields[0];
             current.Category = fields[1];
             IPAddress tempIP;
@@ -447,7 +471,7 @@ namespace SyviNia.Loader.Formats
             // When fields 10 and 11 match apart from trailing commas, a comma-ended token has been
             // duplicated. Fields ending in ',' at index 9 are removed until index 9 no longer ends
             // in a comma.
-            if (fields[11].Trim(trimend) == fields[10].Trim(trimend))
+            if (fields.Length > 11 && fields[11].Trim(trimend) == fields[10].Trim(trimend))
             {
                 var lfs = new System.Collections.Generic.List<string>(fields);
                 while (lfs[9].EndsWith(",", StringComparison.Ordinal))
@@ -556,10 +580,10 @@ namespace SyviNia.Loader.Formats
             {
                 // Looks for two numeric fields in a row, taken as bytes received then sent. A
                 // field with a backslash and no "://" is taken as a comma-separated group list. An
-                // empty field makes fields[i][0] throw.
+                // empty field is never taken as a number.
                 for (int i = 13; i < fields.Length; i++)
                 {
-                    if (fields.Length >= i + 2 && char.IsDigit(fields[i][0]) && char.IsDigit(fields[i + 1][0]))
+                    if (fields.Length >= i + 2 && char.IsDigit(fields[i].FirstOrDefault()) && char.IsDigit(fields[i + 1].FirstOrDefault()))
                     {
                         if (!long.TryParse(fields[i], out tempLong))
                             tempLong = 0;
@@ -737,6 +761,13 @@ namespace SyviNia.Loader.Formats
                 offs = 3;
             }
             current.Site = WebAddress.None;
+            current.MimeType = "";
+            current.TimeoutCode = "";
+            current.DomainHeirarchy = "";
+            current.ExtraMessage = "";
+            current.TimeOffset = TimeSpan.Zero;
+            current.TimeZoneOffset = "";
+            current.HttpVersion = "";
             string sintdelete = fields[8 + offs];
             if (sintdelete.Contains("-"))
                 sintdelete = sintdelete.Substring(0, sintdelete.IndexOf('-'));
@@ -762,7 +793,7 @@ namespace SyviNia.Loader.Formats
                 {
                     for (int i = 13; i < fields.Length; i++)
                     {
-                        if (fields.Length >= i + 2 && char.IsDigit(fields[i][0]) && char.IsDigit(fields[i + 1][0]))
+                        if (fields.Length >= i + 2 && char.IsDigit(fields[i].FirstOrDefault()) && char.IsDigit(fields[i + 1].FirstOrDefault()))
                         {
                             if (!long.TryParse(fields[i], out tempLong))
                                 tempLong = 0;
@@ -771,7 +802,7 @@ namespace SyviNia.Loader.Formats
                                 tempLong = 0;
                             current.BytesSent = tempLong;
                         }
-                        else if (fields[i].Contains("\\") && fields[i].Contains("://"))
+                        else if (fields[i].Contains("\\") && !fields[i].Contains("://"))
                         {
                             current.Group = fields[i].Trim('"').Split(',');
                         }
@@ -837,7 +868,7 @@ namespace SyviNia.Loader.Formats
                 // group list.
                 for (int i = fields.Length - 3; i < fields.Length; i++)
                 {
-                    if (fields.Length >= i + 2 && char.IsDigit(fields[i][0]) && char.IsDigit(fields[i + 1][0]))
+                    if (fields.Length >= i + 2 && char.IsDigit(fields[i].FirstOrDefault()) && char.IsDigit(fields[i + 1].FirstOrDefault()))
                     {
                         if (!long.TryParse(fields[i], out tempLong))
                             tempLong = 0;
