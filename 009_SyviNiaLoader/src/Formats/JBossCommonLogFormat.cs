@@ -220,10 +220,9 @@ namespace SyviNia.Loader.Formats
                 }
                 else if (index != -1) // indicates a proper CLF. 
                 {
-					// The length passed is index2 - 1, not the request length, so for a long tail
-					// this reaches past the closing quote and the extra text lands in the split
-					// parts.
-					string addCompQuery = logPortion.Substring(index + 2, index2 - 1);
+					// The length passed is the request length, so the text stops just before the
+					// closing quote.
+					string addCompQuery = logPortion.Substring(index + 2, index2 - index - 2);
 					string statCompLen = logPortion.Substring(index2 + 2);
 
 					// Split the components into the method, site and version
