@@ -100,6 +100,10 @@ namespace SyviNia.Loader.Formats
 			// The field holds "source:destination", for example "1234:80". The two ports are kept
 			// here until the source and destination addresses are parsed below.
 			int portBreak = values[srcDestPort].IndexOf(':');
+			if (portBreak < 0)
+			{
+				return Issues.AddIssue("Source Port", values[srcDestPort], line);
+			}
 			string data = values[srcDestPort].Substring(0, portBreak);
 			if (!int.TryParse(data, out srcPort))
 			{
