@@ -118,7 +118,7 @@ namespace SyviNia.Loader.Formats
 				id = lineSections[idValue].Trim(new char[] { '[', ']' });
 				// The user is the text before '(' in the user section, for example
 				// "alice(Users)[Staff]" gives "alice".
-				user = lineSections[userMapValue].Substring(0, lineSections[userMapValue].IndexOf('('));
+				user = lineSections[userMapValue].IndexOf('(') >= 0 ? lineSections[userMapValue].Substring(0, lineSections[userMapValue].IndexOf('(')) : lineSections[userMapValue];
 				ExtractRealmAndRoles(lineSections[userMapValue], ref realm, ref userRoleStr);
 				node = lineSections[4];
 				operation = lineSections[closedOperationValue];
@@ -139,7 +139,7 @@ namespace SyviNia.Loader.Formats
 				if (userMaps.Length == 2)
 				{
 					id = userMaps[0].Trim(new char[] { '[', ']' });
-					user = userMaps[1].Substring(0, userMaps[1].IndexOf('('));
+					user = userMaps[1].IndexOf('(') >= 0 ? userMaps[1].Substring(0, userMaps[1].IndexOf('(')) : userMaps[1];
 				}
 				else if (userMaps[0].StartsWith("[", StringComparison.Ordinal))
 				{
