@@ -76,9 +76,8 @@ namespace SyviNia.Loader.Formats
 				current.DateTime = date;
 
 				Int32 val = 0;
-				// Priority is read from the "sent" field as well as Sent below; both take the same
-				// number when it fits in 32 bits.
-				if (!Int32.TryParse(Field("sent"), out val))
+				// Priority is read from the "pri" field.
+				if (!Int32.TryParse(Field("pri"), out val))
 				{
 					val = 0;
 				}
