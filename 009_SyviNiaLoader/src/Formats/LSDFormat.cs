@@ -57,6 +57,9 @@ namespace SyviNia.Loader.Formats
 			string[] data = line.Split('\t');
 			DateTime dt;
 
+			if (data.Length < 10)
+				return Issues.AddFieldCountIssue(10, data.Length, line);
+
 			string temp = data[0] + " " + data[1];
 			if (!TryDateTime(temp, "yyyy-MM-dd HH:mm:ss", out dt))
 				return Issues.AddIssue("DateTime", temp, line);
