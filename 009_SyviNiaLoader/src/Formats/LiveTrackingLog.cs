@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net;
 using SyviNia.Library;
 using SyviNia.Loader.Formats.Schemas;
@@ -81,9 +82,13 @@ namespace SyviNia.Loader.Formats
 			current.UserIP = ip;
 
 			value = this["time-taken"];
-			// TimeSpan.TryParse reads "00:00:05" as five seconds, but reads a bare "5" as five
-			// days.
-			if (!TimeSpan.TryParse(value, out time))
+			// A bare number such as "5" is read as seconds, as the W3 format gives it; other values
+			// such as "00:00:05" are read by TimeSpan.TryParse.
+			double seconds;
+			if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)
+				&& !double.IsNaN(seconds) && Math.Abs(seconds) < TimeSpan.MaxValue.TotalSeconds)
+				time = TimeSpan.FromSeconds(seconds);
+			else if (!TimeSpan.TryParse(value, out time))
 				return Issues.AddIssue("time-taken", value, line);
 
 			current.Duration = time;
