@@ -280,6 +280,12 @@ namespace SyviNia.Loader.Formats
 				// An end record with no stored begin record is dropped without an issue.
 				if (!table.ContainsKey(entryId))
 					return false;
+				// A begin record that failed before its addresses were read leaves no usable entry.
+				if (table[entryId].SourceAddress == null || table[entryId].DestAddress == null)
+				{
+					table.Remove(entryId);
+					return false;
+				}
 
 				int integervalue;
 				// Session End log (1) only
