@@ -172,7 +172,7 @@ namespace SyviNia.Loader.Formats
 						// " size " is 6 characters. The unquoted number that follows ends at the
 						// next space, which the appended space guarantees. For example, " size
 						// 2048 " gives 2048.
-						start += 7;
+						start += 6;
 						temp =
 							line.Substring(start, line.IndexOf(' ', start) - start);
 						if (!Int64.TryParse(temp, out sizeValue))
@@ -280,7 +280,7 @@ namespace SyviNia.Loader.Formats
 				if (start > -1)
 				{
 					long sizeValue = 0;
-					start += 7;
+					start += 6;
 					temp =
 						line.Substring(start, line.IndexOf(' ', start) - start);
 					if (!Int64.TryParse(temp, out sizeValue))
