@@ -50,9 +50,13 @@ namespace SyviNia.Loader.Formats
 
 		protected override bool Convert(string line)
 		{
-			// ParseExact throws on a date or time that does not match, instead of adding an issue
-			// as the fields below do.
-			current.DateTime = DateTime.ParseExact(string.Format("{0} {1}", this["date"], this["time"]), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+			// A date or time that does not match is reported as an issue,
+			// as the fields below are.
+			string dateText = string.Format("{0} {1}", this["date"], this["time"]);
+			DateTime dateTime;
+			if (!DateTime.TryParseExact(dateText, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out dateTime))
+				return Issues.AddIssue("date", dateText, line);
+			current.DateTime = dateTime;
 			current.User = this["cs-username"];
 
 			string addr = this["cs-uri-stem"];
