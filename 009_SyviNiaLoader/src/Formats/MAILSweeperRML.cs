@@ -8,7 +8,7 @@ namespace SyviNia.Loader.Formats
 {
 	[Serializable]
 	[FormatInfo("MIMESweeper", "MAILSweeper RML", "-")]
-	[FormatSchema(typeof(MAILSweeperSchema))]
+	[FormatSchema(typeof(MAILSweeperRMLSchema))]
 	public class MAILSweeperRML : TextFormat
 	{
 
