@@ -955,7 +955,7 @@ namespace SyviNia.Loader.Formats
                     if (temp.Contains(" : "))
                     {
                         var address = temp.Substring(0, temp.IndexOf(' '));
-                        var portText = temp.Substring(temp.IndexOf(':') + 1).Trim(new char[] { ']', ' ' });
+                        var portText = temp.Substring(temp.IndexOf(':') + 1, temp.IndexOf(']') - temp.IndexOf(':') - 1).Trim(new char[] { ']', ' ' });
                         temp = address + ":" + portText;
                     }
                     else
@@ -1046,7 +1046,7 @@ namespace SyviNia.Loader.Formats
                 }
                 else if (line.Contains(": Sending  <"))
                 {
-                    var temp = line.Substring(line.IndexOf(": Sending ", StringComparison.Ordinal) + 10).Trim(new char[] { '<', '>' });
+                    var temp = line.Substring(line.IndexOf(": Sending ", StringComparison.Ordinal) + 10).Trim(new char[] { ' ', '<', '>' });
                     // A sending line joins the file from "Parsing Message" and the sent name with
                     // "-".
                     if (current.MsgFile != "")
