@@ -21,6 +21,11 @@ namespace SyviNia.Loader.Formats
 		/// </summary>
 		IMDaemonSchema current = null;
 
+		/// <summary>
+		/// Holds the message block record while a size line is the current record.
+		/// </summary>
+		MDaemon2Schema pending = null;
+
 		bool parsingMail;
 		DateTime initialised;
 		DateTime finalised;
@@ -104,6 +109,7 @@ namespace SyviNia.Loader.Formats
 			this.initialised = DateTime.MinValue;
 			this.finalised = DateTime.MinValue;
 			this.recipients.Clear();
+			this.pending = null;
 		}
 
 		/// <summary>
@@ -171,6 +177,11 @@ namespace SyviNia.Loader.Formats
 		/// <param name="line">The log line.</param>
 		protected override bool Parse(string line)
 		{
+			if (this.pending != null)
+			{
+				this.current = this.pending;
+				this.pending = null;
+			}
 			if (line == "")
 				return false;
 			else if (this.MultiHits)
@@ -215,6 +226,8 @@ namespace SyviNia.Loader.Formats
 
 				if (line.Contains(" [Size "))
 				{
+					if (this.parsingMail)
+						this.pending = (MDaemon2Schema)this.current;
 					this.current = new MDaemonSize2Schema();
 					return this.SizeHit(fields, (MDaemonSize2Schema)this.current);
 				}
