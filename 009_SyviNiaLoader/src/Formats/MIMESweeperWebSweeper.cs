@@ -151,7 +151,7 @@ namespace SyviNia.Loader.Formats
 				if (requestfields.Length > 3)
 				{
 					StringBuilder sb = new StringBuilder();
-					sb.Append(requestfields[1]);
+					sb.Append(requestfields[1]).Append(" ");
 					for (int i = 2; i < requestfields.Length; i++)
 					{
 						if (requestfields[i].EndsWith(@"""", StringComparison.Ordinal))
