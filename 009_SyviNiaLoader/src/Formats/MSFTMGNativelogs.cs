@@ -139,13 +139,17 @@ namespace SyviNia.Loader.Formats
             // name and user agent there, which do not parse as a date, so this probe decides the
             // layout.
             if (TryDateTime(fields[1] + " " + fields[2], out fwDateTime))
+            {
+                if (fields.Length < 27)
+                    return Issues.AddFieldCountIssue(27, fields.Length, line);
                 return ParseFire(fwDateTime, fields, line);
+            }
             else
             {
-                // Lines with fewer than 29 fields are reported instead of being parsed as web
+                // Lines with fewer than 55 fields are reported instead of being parsed as web
                 // records.
-                if (fields.Length < 29)
-                    return Issues.AddFieldCountIssue(29, fields.Length, line);
+                if (fields.Length < 55)
+                    return Issues.AddFieldCountIssue(55, fields.Length, line);
                 else
                     return ParseWeb(fields, line);
             }
