@@ -226,9 +226,11 @@ namespace SyviNia.Loader.Formats
                 current.Size = current.BytesSent + current.BytesReceived;
                 #endregion
                 #region Cache Info
-                // Unlike the fields above, cache info has no "-" or TryParse guard. A non-numeric
-                // value throws instead of adding an issue.
-                current.CacheInfo = int.Parse(fields[22]);
+                // Like the fields above, a "-" cache info leaves it as 0, and a non-numeric value
+                // adds an issue.
+                int cacheInfo = 0;
+                if (fields[22] != "-" && !int.TryParse(fields[22], out cacheInfo)) return Issues.AddIssue("Cache Info", fields[22], line);
+                current.CacheInfo = cacheInfo;
                 #endregion
                 return true;
             }
@@ -1047,8 +1049,9 @@ namespace SyviNia.Loader.Formats
 				case "plugin":
 					ConvertCommon(currentWeb, startTimestamp, duration);
 
-					// Plugin lines reuse currentWeb but set no User, so the user from an earlier
-					// web line stays in the record.
+					// Plugin lines reuse currentWeb and set User from their own line, so no user
+					// from an earlier web line stays in the record.
+					currentWeb.User = Field("user");
 					if (!int.TryParse(Field("result"), out resultCode)) resultCode = 0;
 					currentWeb.ResultCode = resultCode;
 
