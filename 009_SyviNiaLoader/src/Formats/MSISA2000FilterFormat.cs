@@ -34,7 +34,7 @@ namespace SyviNia.Loader.Formats {
       }
 
       current.DateTime = date + time.TimeOfDay;
-      return false;
+      return true;
     }
 
     #endregion Parsing Methods
