@@ -49,7 +49,7 @@ namespace SyviNia.Loader.Formats {
       DateTime dt;
       // Date and time are separate columns, joined with a space before parsing.
       if (!LoaderSupport.TryDateTime(fields[4] + " " + fields[5], UserDateTimeFormat, dateFormat, out dt)) {
-        Issues.AddIssue("DateTime", fields[4] + " " + fields[5], line);
+        return Issues.AddIssue("DateTime", fields[4] + " " + fields[5], line);
       }
       current.DateTime = dt;
       current.Service = fields[6];
