@@ -22,6 +22,8 @@ namespace SyviNia.Loader.Formats
 
 		private McAfeeWebShieldSchema current;
 
+		private bool emitted;
+
 		/// <summary>
 		/// Initializes a new instance of the <see cref="McAfeeWebShieldFormat"/> class.
 		/// </summary>
@@ -112,10 +114,16 @@ namespace SyviNia.Loader.Formats
 			{
 				// A blank line ends a block. It is emitted only if a MAIL action line was seen;
 				// otherwise the partial record is discarded.
-				if (this.current.Action != null)
+				if (this.current.Action != null && !this.emitted)
+				{
 					this.MultiHits = true;
-				else
+					this.emitted = true;
+				}
+				else if (this.current.Action == null)
+				{
 					this.current.Clear();
+					this.recipients.Clear();
+				}
 			}
 			else
 			{
@@ -171,6 +179,7 @@ namespace SyviNia.Loader.Formats
 				else
 				{
 					this.current.Clear();
+					this.emitted = false;
 					DateTime dt;
 					if (!LoaderSupport.TryDateTime(line, "ddd MMM dd HH:mm:ss yyyy", out dt))
 						return this.Issues.AddIssue("Date/Time", line, line);
