@@ -86,6 +86,8 @@ namespace SyviNia.Loader.Formats
             // Lines whose first field is shorter than ten characters are skipped.
             if (fields[0].Length < 10)
                 return false;
+            if (fields.Length < 10)
+                return Issues.AddFieldCountIssue(10, fields.Length, line);
 
             current.TimeStamp = fields[1];
 
@@ -117,6 +119,8 @@ namespace SyviNia.Loader.Formats
             else
             {
                 //URL, UrlStem, QueryString, User, Referrer, ...
+                if (fields.Length < 11)
+                    return Issues.AddFieldCountIssue(11, fields.Length, line);
                 if (!address.EndsWith("/", StringComparison.Ordinal))
                     address += "/";
                 address += fields[4];
