@@ -82,10 +82,14 @@ namespace SyviNia.Loader.Formats {
                 current.Protocol = GetString(fields[14]);
                 current.Transport = GetString(fields[15]);
                 current.Operation = GetString(fields[16]);
-                // Column 7 is the referrer; "-" maps to WebAddress.Invalid and any other value is
-                // parsed without a fallback, so a bad one throws.
+                // Column 7 is the referrer; "-" maps to WebAddress.Invalid and any other value that
+                // does not parse is kept prefixed "invalid:".
                 string urlString = GetString(fields[7]);
-                current.Referrer = (urlString == "-") ? WebAddress.Invalid : WebAddress.Parse(urlString);
+                try {
+                    current.Referrer = (urlString == "-") ? WebAddress.Invalid : WebAddress.Parse(urlString);
+                } catch {
+                    current.Referrer = WebAddress.Parse("invalid:" + urlString);
+                }
                 urlString = GetString(fields[17]);
                 // A "-" URL is kept as an explicitly invalid address rather than left unset.
                 if (urlString == "-")
