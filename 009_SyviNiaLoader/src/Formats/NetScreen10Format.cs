@@ -160,7 +160,7 @@ namespace SyviNia.Loader.Formats
             {
                 long duration;
                 if (Int64.TryParse(val, out duration))
-                    current.Duration = LoaderSupport.ConvertMilliToTimeSpan(val);
+                    current.Duration = LoaderSupport.ConvertMilliToTimeSpan((duration * 1000).ToString());
                 s2 = s2.Replace(" duration=" + val, "");
             }
 
