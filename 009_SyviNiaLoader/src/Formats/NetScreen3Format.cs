@@ -279,7 +279,7 @@ namespace SyviNia.Loader.Formats
                 // remove blanks
                 n = LoaderSupport.RemoveBlanks(n);
 
-                if (l[5] != -1)
+                if (l[5] != -1 && (l[3] == -1 || l[5] < l[3]))
                 {
                     // Duration is always two tokens, such as "30 sec", and they are merged into
                     // one field.
@@ -308,6 +308,13 @@ namespace SyviNia.Loader.Formats
                         n[l[3]] = n[l[3]] + " " + n[l[3] + 1];
                         n = LoaderSupport.RemoveAField(n, l[3] + 1);
                     }
+                }
+
+                if (l[5] != -1 && l[3] != -1 && l[3] < l[5])
+                {
+                    // Duration sits right of Application here, so it is merged after the fold above.
+                    n[l[5]] = n[l[5]] + " " + n[l[5] + 1];
+                    n = LoaderSupport.RemoveAField(n, l[5] + 1);
                 }
 
                 // Reason values such as "Close - TCP RST" or "Close - AGE OUT" are rebuilt word by
