@@ -164,14 +164,14 @@ namespace SyviNia.Loader.Formats
             if (deviceName != -1)
             {
                 // The device model is the token just before the first ": ", preceded by a tab or
-                // failing that a space. With neither, start is -1 and the Substring throws.
+                // failing that a space. With neither, the token runs from the start of the line.
                 int start = text.LastIndexOf('\t', deviceName);
                 if (start == -1)
                 {
                     start = text.LastIndexOf(' ', deviceName);
                 }
 
-                current.DeviceModel = text.Substring(start, deviceName - start);
+                current.DeviceModel = text.Substring(start + 1, deviceName - start - 1);
             }
 
             systemExtract = text.IndexOf("system-notification-", StringComparison.Ordinal);
