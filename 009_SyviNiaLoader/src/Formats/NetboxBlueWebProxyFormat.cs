@@ -33,10 +33,10 @@ namespace SyviNia.Loader.Formats {
                 {
                     parts = LoaderSupport.InsertAField(parts, 2, DateTime.Now.Year.ToString());
                 }
-                // The month name is matched against the current culture, so an unknown name gives
+                // The month name is matched against the invariant culture, so an unknown name gives
                 // index -1 and month 0, which fails the exact parse. A non-numeric day throws from
                 // int.Parse.
-                return DateTime.TryParseExact(string.Format("{0:d4}-{1:d2}-{2:d2} {3}", parts[2], Array.IndexOf(CultureInfo.CurrentCulture.DateTimeFormat.AbbreviatedMonthNames, parts[0]) + 1, int.Parse(parts[1]), parts[3]), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out dateTime);
+                return DateTime.TryParseExact(string.Format("{0:d4}-{1:d2}-{2:d2} {3}", parts[2], Array.IndexOf(CultureInfo.InvariantCulture.DateTimeFormat.AbbreviatedMonthNames, parts[0]) + 1, int.Parse(parts[1]), parts[3]), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out dateTime);
             }
 		    dateTime = DateTime.MinValue;
 		    return false;
