@@ -82,7 +82,8 @@ namespace SyviNia.Loader.Formats {
 			// Text between the tag and IN= holds an interface and status prefix; it is removed
 			// from the line before the key values are read.
 			string s2=line.Substring(0,line.IndexOf("IN=", StringComparison.Ordinal)).Trim();
-			line=line.Replace(s2, "");
+			if(s2.Length>0)
+				line=line.Replace(s2, "");
 			
 			IPAddress ipAddressTemp;
 			
@@ -95,7 +96,8 @@ namespace SyviNia.Loader.Formats {
 				if(s2.Contains(":"))
 		            c=':';
 				string[] newparts=s2.Split(new char[]{c}, StringSplitOptions.RemoveEmptyEntries);
-				current.NetworkInterface=newparts[0].Trim(new char[]{'[',']'});
+				if(newparts.Length>0)
+					current.NetworkInterface=newparts[0].Trim(new char[]{'[',']'});
 				if(newparts.Length>1) {
 					current.Status=newparts[1];
 				}
