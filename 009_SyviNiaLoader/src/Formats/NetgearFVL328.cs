@@ -241,7 +241,10 @@ namespace SyviNia.Loader.Formats
                                 sizesplit = space;
 
                             string first2 = second.Substring(0, ipsplit);
-                            string second2 = second.Substring(ipsplit + 1, sizesplit - ipsplit - 1);
+                            string second2 = "";
+
+                            if (ipsplit != sizesplit)
+                                second2 = second.Substring(ipsplit + 1, sizesplit - ipsplit - 1);
 
                             space = second2.IndexOf('[');
 
@@ -250,16 +253,16 @@ namespace SyviNia.Loader.Formats
                             if (space != -1)
                                 second2 = second2.Substring(0, space);
                             
+                            if (!IPAddress.TryParse(first2, out ip))
+                                return Issues.AddIssue("Source IP", first2, line);
+
                             // When the first and last separators coincide there is no port text,
-                            // so the IP parse is skipped and ip keeps the device IP from above.
+                            // so the port is 0.
                             if (ipsplit == sizesplit)
                                 port = 0;
                             else
-                                if (!IPAddress.TryParse(first2, out ip))
-                                    return Issues.AddIssue("Source IP", first2, line);
-
-                            if (!Int32.TryParse(second2, out port))
-                                return Issues.AddIssue("Source Port", second2, line);
+                                if (!Int32.TryParse(second2, out port))
+                                    return Issues.AddIssue("Source Port", second2, line);
 
                             current.SourceIPPort = new IPEndPoint(ip, port);
                             current.SourceLocation = second.Substring(sizesplit + 1);
@@ -298,7 +301,7 @@ namespace SyviNia.Loader.Formats
                             string first2 = second.Substring(0, ipsplit);
                             string second2 = "";
 
-                            // Unlike Source, a destination without a separate port field is kept
+                            // As with Source, a destination without a separate port field is kept
                             // with port 0 instead of failing the port parse.
                             if (ipsplit != sizesplit)
                                 second2 = second.Substring(ipsplit + 1, sizesplit - ipsplit - 1);
