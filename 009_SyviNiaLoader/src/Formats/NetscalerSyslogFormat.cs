@@ -352,7 +352,7 @@ namespace SyviNia.Loader.Formats
 			index = line.IndexOf(" ", StringComparison.Ordinal);
 			DateTime date;
 
-			if (!GetDateTime(line.Substring(0, index), out date))
+			if (!GetDateTime(line.Substring(0, index) + " GMT ", out date))
 				return false;
 
 			currentHTTP.DateTime = date;
@@ -426,7 +426,7 @@ namespace SyviNia.Loader.Formats
 					// '='. The act value is assumed to run to the end of the line.
 					line = line.Replace(" msg=", " msg=\"");
 					index = line.IndexOf(" msg=\"", StringComparison.Ordinal) + 6;
-					index = line.Substring(index, line.IndexOf('=', index) - index).LastIndexOf(' ');
+					index += line.Substring(index, line.IndexOf('=', index) - index).LastIndexOf(' ');
 					line = line.Insert(index, "\"");
 				}
 				if (line.Contains(" act="))
@@ -439,7 +439,7 @@ namespace SyviNia.Loader.Formats
 
 				string source = Field("src").Trim();
 				if (this.Contains("spt"))
-					source = source + " " + Field("spt").Trim();
+					source = source + ":" + Field("spt").Trim();
 				currentAPPFWDData.Source = GetIPEndPoint(source);
 
 				currentAPPFWDData.HttpMethod = Field("method").Trim();
@@ -585,11 +585,11 @@ namespace SyviNia.Loader.Formats
 				tracker = " : GUI";
 
 			DateTime date;
+			Extract(line.Substring(line.IndexOf(" : User ", StringComparison.Ordinal) + 3), "- ", " ");
 			if (!this.GetDateTime(line.Substring(0, line.IndexOf(tracker, StringComparison.Ordinal)), out date))
 				return false;
 
 			currentCMD.DateTime = date;
-			Extract(line.Substring(line.IndexOf(" : User ", StringComparison.Ordinal) + 3), "- ", " ");
 			currentCMD.User = Field("User").Trim();
 			currentCMD.RemoteIP = this.GetIP(Field("Remote_ip").Trim());
 			currentCMD.Command = Field("Command").Trim();
