@@ -177,9 +177,9 @@ namespace SyviNia.Loader.Formats
 
             if (end < start)
             {
-                // Length + 1 makes end - start exceed the string length by one when start is 0. A
-                // line with no space at all would therefore make this Substring throw.
-                end = (line.Length + 1);
+                // With start at 0, end - start is then the whole string length, so a line with no
+                // space at all is taken as a single token.
+                end = line.Length;
             }
 
             list.Add(line.Substring(0, end - start));
@@ -226,7 +226,7 @@ namespace SyviNia.Loader.Formats
 
                         if (end < start)
                         {
-                            end = line.Length;
+                            end = (line[line.Length - 1] == '"' && line.Length - 1 > start) ? line.Length - 1 : line.Length;
                         }
 
                         // start points at the opening quote, so start + 1 skips it and end
