@@ -196,12 +196,11 @@ namespace SyviNia.Loader.Formats
                 }
 
                 // Merges the field after URL into URL until the Direction column holds a "-to-"
-                // value. The lookup check only breaks the loop when the next field maps to a known
-                // threat range and the direction is also already aligned. Otherwise the loop runs
+                // value. The loop breaks as soon as the direction is aligned. Otherwise the loop runs
                 // until URL is the last field.
                 while (index + 1 < fields.Length)
                 {
-                    if (ThreatContentNameLookUpTable(fields[index + 1]) != fields[index + 1] && direction < fields.Length && fields[direction].Contains("-to-"))
+                    if (direction < fields.Length && fields[direction].Contains("-to-"))
                     {
                         break;
                     }
@@ -222,11 +221,11 @@ namespace SyviNia.Loader.Formats
                 // merge happens unless the next field is empty or starts with " like". It then
                 // needs one of these to hold: referer parses as a web address, or referer is blank
                 // while Device Name matches the device seen first, or the three mail columns after
-                // referer are all empty. The GetIndex calls for Device Name, sender, subject and
+                // referer are all empty. The GetIndex calls for sender, subject and
                 // recipient are indexed without a range check.
                 while (index + 1 < fields.Length && !(string.IsNullOrEmpty(fields[index + 1]) || !fields[index + 1].StartsWith(" like") && //Splunk related, incomplete log
                     direction < fields.Length && direction > -1 && (WebAddress.TryParse(fields[direction], out address) || //referer is a WebAddress
-                    (string.IsNullOrEmpty(fields[direction]) && deviceName != ""  && fields[this.GetIndex("Device Name")] == deviceName) || //referer is blank and deviceName isn't
+                    (string.IsNullOrEmpty(fields[direction]) && deviceName != ""  && this.GetIndex("Device Name") > -1 && this.GetIndex("Device Name") < fields.Length && fields[this.GetIndex("Device Name")] == deviceName) || //referer is blank and deviceName isn't
                     (direction + 3 < fields.Length && //Not fixable. Not enough information
                     string.IsNullOrEmpty(fields[this.GetIndex("sender")]) &&
                     string.IsNullOrEmpty(fields[this.GetIndex("subject")]) &&
