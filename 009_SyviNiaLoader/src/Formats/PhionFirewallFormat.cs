@@ -64,9 +64,10 @@ namespace SyviNia.Loader.Formats
         protected override bool Parse(string line)
         {
             // Consecutive spaces collapse, so field positions count only non-empty tokens; a line
-            // with fewer than fourteen tokens throws on the indexing below rather than reporting
-            // an issue.
+            // with fewer than fourteen tokens is reported as an issue.
             string[] values = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (values.Length < 14)
+                return Issues.AddFieldCountIssue(14, values.Length, line);
             // The first four tokens are rejoined as "a-b-c d", so a line starting "2016 05 04
             // 10:11:12" yields "2016-05-04 10:11:12".
             string Date = string.Format("{0}-{1}-{2} {3}", values[0], values[1], values[2], values[3]);
@@ -80,9 +81,10 @@ namespace SyviNia.Loader.Formats
             IPAddress LogIP;
             Int64 LogValue;
 
-            // The action token must contain a slash; without one, action[1] throws instead of
-            // logging an issue.
+            // The action token must contain a slash; without one, an issue is logged.
             string[] action = values[7].Split(new char[] { '/' });
+            if (action.Length < 2)
+                return Issues.AddIssue("HttpResponse", values[7], line);
             current.Action = action[0];
             if (!Int32.TryParse(action[1], out int LogStatus))
                 return Issues.AddIssue("HttpResponse", action[1], line);
