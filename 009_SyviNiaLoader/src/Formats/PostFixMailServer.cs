@@ -256,6 +256,11 @@ namespace SyviNia.Loader.Formats
                             {
                                 table[ID].Recipient.Add(fields[6].Remove(0, 4));
                                 table[ID].Relay = fields[8].Remove(0, 6);
+                                if (fields[9].StartsWith("conn", StringComparison.Ordinal))
+                                {
+                                    table[ID].ConnectionReuse = fields[9].Remove(0, 9);
+                                    fields = LoaderSupport.RemoveAField(fields, 9);
+                                }
                                 table[ID].Delay = LoaderSupport.ConvertSecondsToTimeSpan(fields[9].Remove(0, 6));
                                 if (line.Contains("delays") && line.Contains("dsn"))
                                 {
