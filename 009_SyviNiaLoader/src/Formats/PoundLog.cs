@@ -102,11 +102,11 @@ namespace SyviNia.Loader.Formats
                 // The error line is split on ": "; element zero holds the syslog prefix, whose
                 // first three space-separated tokens are month, day and time.
                 string[] PoundErrorValues = LoaderSupport.ExtractStrings(line, ": ");
-                var LogID = PoundErrorValues[0].Split(' ');
+                var LogID = PoundErrorValues[0].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
                 // The log carries no year, so the current year is assumed; entries from a previous
                 // year get the wrong date.
-                string DateTime = string.Format("{0}-{1}-{2} {3}", System.DateTime.Now.Year, LogID[0], LogID[1], LogID[2]);
+                string DateTime = string.Format("{0}-{1}-{2} {3}", System.DateTime.Now.Year, LogID[0], LogID[1].PadLeft(2, '0'), LogID[2]);
 
                 if (!LoaderSupport.TryDateTime(DateTime, "yyyy-MMM-dd HH:mm:ss", out System.DateTime LogDateTime))
                     return Issues.AddIssue("Date/Time", DateTime, line);
