@@ -48,10 +48,13 @@ namespace SyviNia.Loader.Formats
         protected override bool Parse(string line)
         {
             string[] fields = LoaderSupport.ExtractStrings(line, ",");
-            // A wrong field count is recorded as an issue but the line is still read; fewer than 9
-            // fields then throws when indexed.
+            // A wrong field count is recorded as an issue; a line with fewer than 9 fields is skipped.
             if (fields.Length != 9)
+            {
                 Issues.AddUnsupportedLogLineIssue(line);
+                if (fields.Length < 9)
+                    return false;
+            }
             current.JobOwner = fields[0];
             current.PrinterName = fields[1];
             DateTime dt;
