@@ -129,7 +129,7 @@ namespace SyviNia.Loader.Formats
 
 			// The quotes are two characters apart only when the request is a single character, as
 			// in "-".
-			if (indexOfEndRequest == indexOfStartRequest + 2)
+			if (indexOfEndRequest == indexOfStartRequest + 3)
 			{
 				// Invalid request "-"
 				current.HttpMethod = "";
@@ -154,7 +154,7 @@ namespace SyviNia.Loader.Formats
 			else if (indexOfStartRequest != -1 && indexOfEndRequest != -1)
 			{
 				// Request "METHOD URL HTTP/VERSION"
-				string request = srr.Substring(indexOfStartRequest + 2, indexOfEndRequest - 1);
+				string request = srr.Substring(indexOfStartRequest + 2, indexOfEndRequest - indexOfStartRequest - 2);
 				string extraData = srr.Substring(indexOfEndRequest + 2);
 				span = request.Split(new char[] { ' ' }, 3);
 
