@@ -59,7 +59,8 @@ namespace SyviNia.Loader.Formats
 
 		public override bool Open()
 		{
-			base.Open ();
+			if (!base.Open ())
+				return false;
 			current = new Schemas.R3000Schema();
 			return true;
 		}
