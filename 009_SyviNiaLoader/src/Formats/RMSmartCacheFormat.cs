@@ -87,6 +87,9 @@ namespace SyviNia.Loader.Formats {
 
             // Process Response Code and Status
             int si = fields[2].IndexOf('/');
+            if (si < 0) {
+                return Issues.AddIssue("Status", fields[2], line);
+            }
             // Expects "code/status" and takes the part before the slash as the code.
             current.Code = fields[2].Substring(0, si);
             string statusString = fields[2].Substring(si + 1, fields[2].Length - si - 1);
@@ -117,6 +120,9 @@ namespace SyviNia.Loader.Formats {
 
             // Process Peer Status and Host
             int i = fields[7].IndexOf('/');
+            if (i < 0) {
+                return Issues.AddIssue("PeerStatus", fields[7], line);
+            }
 
             // Expects "status/host" and splits it at the first slash.
             current.PeerStatus = fields[7].Substring(0, i);
