@@ -90,7 +90,13 @@ namespace SyviNia.Loader.Formats
                 this.current.AuthorizationStatus = sc[3];
                 
                 string dateTime = sc[4] + " " + sc[5];
-                this.current.DateTime = DateTime.ParseExact(dateTime, "M/d/yyyy H:mm:ss", CultureInfo.InvariantCulture.DateTimeFormat);
+                DateTime parsedDateTime;
+                if (!DateTime.TryParseExact(dateTime, "M/d/yyyy H:mm:ss", CultureInfo.InvariantCulture.DateTimeFormat, DateTimeStyles.None, out parsedDateTime))
+                {
+                    this.current = null;
+                    return Issues.AddIssue("Date Time", dateTime, line);
+                }
+                this.current.DateTime = parsedDateTime;
                 this.current.Service = sc[6];
                 this.current.Server = sc[7];
                 this.current.ReferringServer = sc[8];
