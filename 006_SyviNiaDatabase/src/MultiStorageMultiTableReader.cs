@@ -159,7 +159,7 @@ namespace SyviNia.Database
 
 			// Before the first call currentStorage is -1, so no reader is read and the loop below
 			// opens storage 0.
-			if (currentStorage > -1)
+			if (currentStorage > -1 && currentStorage < readers.Length)
 			{
 				reader = readers[currentStorage];
 				startPosition = reader.Position;
