@@ -62,6 +62,27 @@ namespace SyviNia.Tests.Charts
         }
 
         [Fact]
+        public void PieReplacedByAShorterSeriesKeepsOnlyTheNewSlices()
+        {
+            PieChart pie = new PieChart();
+            GraphSeries old = new GraphSeries();
+            old.Add(30, Color.Red, "a");
+            old.Add(20, Color.Lime, "b");
+            old.Add(10, Color.Blue, "c");
+            pie.Series.Clear();
+            pie.Series.Add(old);
+            GraphSeries shorter = new GraphSeries();
+            shorter.Add(5, Color.Red, "a");
+            shorter.Add(15, Color.Lime, "b");
+
+            pie.ReplaceSeries(0, shorter);
+
+            Assert.Equal(2, pie.Series[0].Count);
+            Assert.Equal(5f, pie.Series[0][0].Size);
+            Assert.Equal(15f, pie.Series[0][1].Size);
+        }
+
+        [Fact]
         public void VerticalBarsRiseInProportionToTheirValues()
         {
             GraphSeries series = new GraphSeries();
