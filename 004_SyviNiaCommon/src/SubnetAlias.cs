@@ -182,9 +182,8 @@ namespace SyviNia.Common
 										break;
 
 									case "color":
-										// The colour attribute is recognised but discarded, so a
-										// read-back colour is always Color.Empty.
-										Unknown.Color = Color.Empty;
+										// The colour attribute is read back from the text Write stores.
+										Unknown.Color = StringAlias.ParseColor(reader.Value);
 										break;
 								}
 							}
@@ -222,7 +221,7 @@ namespace SyviNia.Common
 													break;
 
 												case "color":
-													entry.Color = Color.Empty;
+													entry.Color = StringAlias.ParseColor(reader.Value);
 													break;
 											}
 										}
