@@ -254,6 +254,10 @@ namespace SyviNia.Common
 				{
 					ilg.Emit(OpCodes.Ldc_I8, (long)value);
 				}
+				else if (value is double)
+				{
+					ilg.Emit(OpCodes.Ldc_R8, (double)value);
+				}
 				else if (value is bool)
 				{
 					if ((bool)value)
