@@ -44,5 +44,35 @@ namespace SyviNia.Tests.Common
             Assert.Equal(2L, alice["Hits"]);
             Assert.Equal(50L, result.Select("User = 'bob'")[0]["Bytes"]);
         }
+
+        [Fact]
+        public void StripKeyMergesRowsThatDifferOnlyInAStringKey()
+        {
+            List<Hit> hits = new List<Hit>
+            {
+                new Hit { User = "alice", Bytes = 100 },
+                new Hit { User = "bob", Bytes = 100 },
+                new Hit { User = "carol", Bytes = 50 },
+            };
+
+            QueryDefinition query = new QueryDefinition(typeof(Hit), new[]
+            {
+                new Column("[Bytes]", "Bytes", Aggregate.None),
+                new Column("[User]", "User", Aggregate.None),
+                new Column(Column.All, "Hits", Aggregate.Count),
+            });
+
+            QueryEngine engine = new QueryEngine(typeof(Hit));
+            engine.Queries.Add(query);
+            engine.Execute(hits.GetEnumerator());
+            QueryDataTable result = engine.GetResults()[0];
+            engine.Close();
+
+            QueryDataTable stripped = QuerySupport.StripKey(result, 1);
+
+            Assert.Equal(2, stripped.Rows.Count);
+            Assert.Equal(2L, stripped.Select("Bytes = 100")[0]["Hits"]);
+            Assert.Equal(1L, stripped.Select("Bytes = 50")[0]["Hits"]);
+        }
     }
 }
