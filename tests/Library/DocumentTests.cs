@@ -74,6 +74,16 @@ namespace SyviNia.Tests.Library
             Assert.Contains("<a href=\"#1.\">1. Traffic</a>", html);
         }
 
+        [Fact]
+        public void FramedHtmlKeepsItsTableOfContents()
+        {
+            string file = Path.Combine(folder, "f.html");
+            Write(new LooseHtmlDocument("Report", file, Path.Combine(folder, "none.css"), null, null), Hosts(2));
+
+            string toc = File.ReadAllText(Path.Combine(folder, "f_files", "toc.html"));
+            Assert.Contains("page1.html\" target=\"wsyReportFrame\">Traffic</a>", toc);
+        }
+
         private static string PdfText(byte[] pdf)
         {
             string raw = Encoding.GetEncoding("iso-8859-1").GetString(pdf);
