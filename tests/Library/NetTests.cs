@@ -50,6 +50,14 @@ namespace SyviNia.Tests.Library
         }
 
         [Fact]
+        public void WebAddressWithoutAPathParses()
+        {
+            WebAddress address = WebAddress.ParseManual("http://www.example.com:8080");
+            Assert.Equal("www.example.com", address.Host);
+            Assert.Equal(8080, address.Port);
+        }
+
+        [Fact]
         public void SubnetsContainTheirAddresses()
         {
             Subnet net = Subnet.Parse("192.168.0.0/16");
