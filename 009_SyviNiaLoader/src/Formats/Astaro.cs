@@ -155,7 +155,7 @@ namespace SyviNia.Loader.Formats
 			current.Site = WebAddress.Parse(parts[6]);
 
 			// 7 field lines carry code/status/peer in parts[3], e.g. TCP_MISS/200/DIRECT gives
-			// code TCP_MISS, status 200, peer status "/DIRECT" with its slash.
+			// code TCP_MISS, status 200, peer status "DIRECT" as in the long layout.
 			if (length == 7)
 			{
 				int slashPos1 = parts[3].IndexOf('/');
@@ -176,7 +176,7 @@ namespace SyviNia.Loader.Formats
 					return Issues.AddIssue("Status", tmpStatus, line);
 				}
 
-				current.PeerStatus = parts[3].Substring(slashPos2);
+				current.PeerStatus = parts[3].Substring(slashPos2 + 1);
 				current.CategoryAction = "";
 				current.User = "";
 				current.PeerHost = "";
