@@ -163,6 +163,10 @@ namespace SyviNia.Loader.Formats
                 // PeerStatus is the text after the second slash, as in the full layout.
                 current.PeerStatus = parts[3].Substring(slashin2 + 1);
                 current.CategoryAction = "";
+                current.User = "";
+                current.PeerHost = "";
+                current.Type = "";
+                current.Categories = LoaderSupport.ExtractStrings("", "");
             }
             else
             {
