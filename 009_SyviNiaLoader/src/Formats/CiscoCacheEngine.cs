@@ -171,6 +171,10 @@ namespace SyviNia.Loader.Formats
                 // itself.
                 current.PeerStatus = fields[3].Substring(k + 1);
                 current.CategoryAction = "";
+                current.User = "";
+                current.PeerHost = "";
+                current.Type = "";
+                current.Categories = LoaderSupport.ExtractStrings("", "");
             }
             else
             {
