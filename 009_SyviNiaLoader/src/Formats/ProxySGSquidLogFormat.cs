@@ -112,7 +112,7 @@ namespace SyviNia.Loader.Formats
 			current.Site = WebAddress.Parse(fields[6]);
 
 			// In the 7-field layout, field 3 holds code, status and peer status separated by '/';
-			// peer status keeps its leading '/'.
+			// peer status is the text after the second '/', as in the longer layout.
 			if (countExtract == 7)
 			{
 				// Parse code and status
@@ -125,7 +125,12 @@ namespace SyviNia.Loader.Formats
 				else if (int.TryParse(st, out int hst))
 					current.Status = hst;
 				else return Issues.AddIssue("Status", st, line);
-				current.PeerStatus = fields[3].Substring(pos2);
+				current.PeerStatus = fields[3].Substring(pos2 + 1);
+				current.CategoryAction = "";
+				current.User = "";
+				current.PeerHost = "";
+				current.Type = "";
+				current.Categories = LoaderSupport.ExtractStrings("", "");
 			}
 			else
 			{
