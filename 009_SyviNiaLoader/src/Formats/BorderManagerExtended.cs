@@ -126,7 +126,7 @@ namespace SyviNia.Loader.Formats
             current.DateTime = resultDateTime;
             // The zone token "-0700]" becomes "-07:00" for TimeSpan.TryParse; if that fails the
             // format's default offset is used.
-            if (!TimeSpan.TryParse(parts[2].Insert(3, ":").TrimEnd(']'), out timeOffset))
+            if (!TimeSpan.TryParse(parts[2].Insert(3, ":").TrimEnd(']').TrimStart('+'), out timeOffset))
                 timeOffset = base.Offset;
             current.TimeOffset = timeOffset;
 
