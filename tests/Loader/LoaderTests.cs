@@ -277,5 +277,20 @@ namespace SyviNia.Tests.Loader
                 Directory.Delete(root, true);
             }
         }
+
+        [Fact]
+        public void IbmHttpServerLineIsReadColumnByColumn()
+        {
+            // LogFormat "%h %l %u %t %D \"%r\" %s %b": the duration in microseconds comes before the request.
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(AccessLog)).Create(), FileInput("Apache", "ibm_ihs.log"));
+
+            IBMIHSSchema line = Assert.IsType<IBMIHSSchema>(Assert.Single(records));
+            Assert.Equal("GET", line.HttpMethod);
+            Assert.Contains("/index.html", line.Site.ToString());
+            Assert.Equal(200, line.StatusCode);
+            Assert.Equal(6062, line.Size);
+            Assert.Equal(TimeSpan.FromTicks(1408040), line.Duration);
+            Assert.Equal(TimeSpan.FromHours(1), line.TimeOffset);
+        }
     }
 }
