@@ -292,5 +292,18 @@ namespace SyviNia.Tests.Loader
             Assert.Equal(TimeSpan.FromTicks(1408040), line.Duration);
             Assert.Equal(TimeSpan.FromHours(1), line.TimeOffset);
         }
+
+        [Fact]
+        public void BorderManagerExtendedLineIsReadPastItsStatusColumn()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(BorderManagerExtended)).Create(), FileInput("Novell BorderManager", "bordermanager_extended.log"));
+
+            NovellBorderManagerExtendedSchema line = Assert.IsType<NovellBorderManagerExtendedSchema>(Assert.Single(records));
+            Assert.Equal(IPAddress.Parse("192.168.1.20"), line.SourceIP);
+            Assert.Equal("GET", line.Method);
+            Assert.Contains("www.example.com/some/path", line.Site.ToString());
+            Assert.Equal("HTTP/1.0", line.HttpVersion);
+            Assert.Equal("Mozilla/1.0 (X11)", line.UserAgent);
+        }
     }
 }
