@@ -122,7 +122,7 @@ namespace SyviNia.Loader.Formats
 
                 for (int i = 0; i < overflow; i++)
                 {
-                    fields[9] = fields[9] + fields[10];
+                    fields[9] = fields[9] + "," + fields[10];
                     fields = LoaderSupport.RemoveAField(fields, 10);
                 }
             }
