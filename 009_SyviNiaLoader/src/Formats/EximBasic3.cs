@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.Globalization;
 using System.Collections;
 using SyviNia.Library;
 using SyviNia.Loader.Formats.Schemas;
@@ -134,7 +135,7 @@ namespace SyviNia.Loader.Formats
 					pos += 6;
 					pos2 = header.IndexOf(' ', pos);
 					temp2 = header.Substring(pos, pos2 - pos);
-					if (!float.TryParse(temp2, out tempFloat))
+					if (!float.TryParse(temp2, NumberStyles.Float, CultureInfo.InvariantCulture, out tempFloat))
 					{
 						return Issues.AddIssue("Score", temp2, line);
 					}
@@ -143,7 +144,7 @@ namespace SyviNia.Loader.Formats
 					pos = header.IndexOf("required=", StringComparison.Ordinal) + 9;
 					pos2 = header.IndexOf(' ', pos);
 					temp2 = header.Substring(pos, pos2 - pos);
-					if (!float.TryParse(temp2, out tempFloat))
+					if (!float.TryParse(temp2, NumberStyles.Float, CultureInfo.InvariantCulture, out tempFloat))
 					{
 						return Issues.AddIssue("Required Score", temp2, line);
 					}
