@@ -87,7 +87,9 @@ namespace SyviNia.Loader.Formats {
 				// The text before "IN=" holds the status and interface, such as "[ 3423.606329]
 				// Shorewall:net2all:DROP:"; it is removed so that only key=value pairs remain.
 				string exPacketSegment = line.Substring(0, line.IndexOf("IN=", StringComparison.Ordinal)).Trim(); //Contains Status information as well as the Network Interface
-				line = line.Replace(exPacketSegment, ""); //Retain the packet-related info
+				if (exPacketSegment.Length > 0) {
+					line = line.Replace(exPacketSegment, ""); //Retain the packet-related info
+				}
 
 				// A "NEW" prefix gives no interface, so the whole prefix is kept as the status.
 				if (exPacketSegment.Contains("NEW")) {
@@ -101,7 +103,9 @@ namespace SyviNia.Loader.Formats {
 						delm = ':';
 					}
 					string[] exSegs = exPacketSegment.Split(new char[] { delm }, StringSplitOptions.RemoveEmptyEntries);
-					current.NetworkInterface = exSegs[0].Trim(new char[] { '[', ']' });
+					if (exSegs.Length > 0) {
+						current.NetworkInterface = exSegs[0].Trim(new char[] { '[', ']' });
+					}
 					if (exSegs.Length > 1) {
 						current.Status = exSegs[1];
 					}
@@ -172,7 +176,7 @@ namespace SyviNia.Loader.Formats {
 				}
 				current.TcpReserved = res;
 
-				string id = Field("ID");
+				string id = Field("PACKETID");
 				// Text after the id, such as "DF", is stored as the fragment flag.
 				ix = id.IndexOf(' ');
 				if (ix > -1) {
