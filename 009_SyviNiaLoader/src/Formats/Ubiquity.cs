@@ -70,7 +70,9 @@ namespace SyviNia.Loader.Formats
 
 			//[2400:243E]  NEW
 			string Kern = line.Substring(0, line.IndexOf("IN=", StringComparison.Ordinal)).Trim();
-			line = line.Replace(Kern, "");
+			if (Kern.Length > 0) {
+				line = line.Replace(Kern, "");
+			}
 			if (Kern.Contains("NEW")) {
 				current.NetworkInterface = "Unknown";
 				current.Status = Kern;
@@ -81,7 +83,9 @@ namespace SyviNia.Loader.Formats
 					splitChar = ':';
 				}
 				string[] Kerns = Kern.Split(new char[] {splitChar}, StringSplitOptions.RemoveEmptyEntries);
-				current.NetworkInterface = Kerns[0].Trim(new char[] {'[', ']'});
+				if (Kerns.Length > 0) {
+					current.NetworkInterface = Kerns[0].Trim(new char[] {'[', ']'});
+				}
 				if (Kerns.Length > 1) {
 					current.Status = Kerns[1];
 				}
@@ -145,7 +149,7 @@ namespace SyviNia.Loader.Formats
 
 			// The quoted PACKETID value holds the ID and an optional flag, e.g. "12345 DF" gives
 			// ID 12345 and flag "DF".
-			r = Field("ID");
+			r = Field("PACKETID");
 			i = r.IndexOf(' ');
 			if (i > -1) {
 				current.FragmentFlag = r.Substring(i).Trim();
