@@ -305,5 +305,35 @@ namespace SyviNia.Tests.Loader
             Assert.Equal("HTTP/1.0", line.HttpVersion);
             Assert.Equal("Mozilla/1.0 (X11)", line.UserAgent);
         }
+
+        [Fact]
+        public void IronPortTrafficMonitorReadsASingleDigitDay()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(IronPortTrafficMonitorLogs)).Create(), FileInput("IronPort", "ironport_traffic.log"));
+
+            IronPortTrafficMonitorLogSchema record = Assert.IsType<IronPortTrafficMonitorLogSchema>(Assert.Single(records));
+            Assert.Equal(new DateTime(2015, 1, 5, 10, 0, 0), record.DateTime);
+        }
+
+        [Fact]
+        public void IPCopReadsAPacketLineWithoutAPrefix()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(IPCop)).Create(), FileInput("IPCop", "ipcop.log"));
+
+            IPCopSchema packet = Assert.IsType<IPCopSchema>(Assert.Single(records));
+            Assert.Equal(new IPEndPoint(IPAddress.Parse("192.168.1.20"), 51000), packet.SourceIPPort);
+            Assert.Equal("54321", packet.PacketID);
+            Assert.Equal("DF", packet.FragmentFlag);
+        }
+
+        [Fact]
+        public void CheckPointLineDoesNotKeepThePreviousLinesUser()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(Firewall1NormalFormat)).Create(), FileInput("Check Point", "checkpoint_fw1.log"));
+
+            Assert.Equal(2, records.Count);
+            Assert.Equal("alice", ((CheckPointFWSchema)records[0]).User);
+            Assert.Equal("", ((CheckPointFWSchema)records[1]).User);
+        }
     }
 }
