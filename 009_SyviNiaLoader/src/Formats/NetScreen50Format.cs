@@ -257,9 +257,9 @@ namespace SyviNia.Loader.Formats
                 long cnv;
                 if (Int64.TryParse(data, out cnv))
                 {
-                    // duration is taken as milliseconds, and it is only set when it parses as a
+                    // duration is taken as seconds, and it is only set when it parses as a
                     // whole number.
-                    current.Duration = LoaderSupport.ConvertMilliToTimeSpan(data);
+                    current.Duration = LoaderSupport.ConvertSecondsToTimeSpan(data);
                 }
                 text = text.Replace(" duration=" + data, "");
             }
