@@ -44,9 +44,9 @@ namespace SyviNia.Loader.Formats
 			current.UserAgent = fields[2];
 			current.AuthorizationStatus = fields[3];
 			DateTime dt;
-			// A bad date is recorded but parsing continues, with dt left as the helper set it.
+			// A bad date is recorded as an issue and the line is rejected.
 			if(!LoaderSupport.TryDateTime(fields[4] + " " + fields[5], UserDateTimeFormat,dateFormat,out dt))
-				Issues.AddIssue ("DateTime",fields[4] + " " + fields[5], line);
+				return Issues.AddIssue ("DateTime",fields[4] + " " + fields[5], line);
 			current.DateTime = dt;
 			current.Service = fields[6];
 			current.Server = fields[7];
