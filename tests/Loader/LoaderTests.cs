@@ -335,5 +335,26 @@ namespace SyviNia.Tests.Loader
             Assert.Equal("alice", ((CheckPointFWSchema)records[0]).User);
             Assert.Equal("", ((CheckPointFWSchema)records[1]).User);
         }
+
+        [Fact]
+        public void NetscalerSslVpnRequestLineIsParsed()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(NetscalerSyslogFormat)).Create(), FileInput("Citrix", "netscaler_syslog.log"));
+
+            NetscalerSyslogHTTPSchema request = Assert.IsType<NetscalerSyslogHTTPSchema>(Assert.Single(records));
+            Assert.Equal(new DateTime(2012, 2, 13, 11, 16, 24), request.DateTime);
+            Assert.Equal("alice", request.User);
+            Assert.Equal("GET", request.HttpMethod);
+            Assert.Contains("intranet.example.com/index.html", request.Site.ToString());
+        }
+
+        [Fact]
+        public void NetScreenDurationIsReadInSeconds()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(NetScreen10Format)).Create(), FileInput("NetScreen", "netscreen10_traffic.log"));
+
+            NetScreen10Schema traffic = Assert.IsType<NetScreen10Schema>(Assert.Single(records));
+            Assert.Equal(TimeSpan.FromSeconds(30), traffic.Duration);
+        }
     }
 }
