@@ -375,8 +375,8 @@ namespace SyviNia.Loader.Formats
 			current.Site = WebAddress.Parse(fields[6]);
 
 			// The short seven-field layout packs code, status and peer status into one token such
-			// as "TCP_MISS/200/DIRECT". Peer status keeps its leading slash because the substring
-			// starts at the second slash.
+			// as "TCP_MISS/200/DIRECT". Peer status is the text after the second slash, as in the
+			// long layout.
 			if(fields.Length == 7)
 			{
                 int slashIndex = fields[3].IndexOf('/');
@@ -389,10 +389,14 @@ namespace SyviNia.Loader.Formats
                 else if (int.TryParse(statusString, out int status)) current.Status = status;
                 else return Issues.AddIssue("Status", statusString, line);
 
-                current.PeerStatus = fields[3].Substring(slashLastIndex);
+                current.PeerStatus = fields[3].Substring(slashLastIndex + 1);
 
 				// after the proxy upgrade, this is gone
 				current.CategoryAction = "";
+				current.User = "";
+				current.PeerHost = "";
+				current.Type = "";
+				current.Categories = LoaderSupport.ExtractStrings("", "");
 			}
 			else
 			{
