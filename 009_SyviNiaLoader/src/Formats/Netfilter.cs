@@ -155,7 +155,7 @@ namespace SyviNia.Loader.Formats {
 				s4=s4.Substring(0,pos);
 			}
 			current.TcpReserved=s4;
-			s4=this.Field("ID");
+			s4=this.Field("PACKETID");
 			pos=s4.IndexOf(' ');
 			if(pos>-1) {
 				current.FragmentFlag=s4.Substring(pos).Trim();
