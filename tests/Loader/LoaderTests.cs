@@ -277,5 +277,84 @@ namespace SyviNia.Tests.Loader
                 Directory.Delete(root, true);
             }
         }
+
+        [Fact]
+        public void IbmHttpServerLineIsReadColumnByColumn()
+        {
+            // LogFormat "%h %l %u %t %D \"%r\" %s %b": the duration in microseconds comes before the request.
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(AccessLog)).Create(), FileInput("Apache", "ibm_ihs.log"));
+
+            IBMIHSSchema line = Assert.IsType<IBMIHSSchema>(Assert.Single(records));
+            Assert.Equal("GET", line.HttpMethod);
+            Assert.Contains("/index.html", line.Site.ToString());
+            Assert.Equal(200, line.StatusCode);
+            Assert.Equal(6062, line.Size);
+            Assert.Equal(TimeSpan.FromTicks(1408040), line.Duration);
+            Assert.Equal(TimeSpan.FromHours(1), line.TimeOffset);
+        }
+
+        [Fact]
+        public void BorderManagerExtendedLineIsReadPastItsStatusColumn()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(BorderManagerExtended)).Create(), FileInput("Novell BorderManager", "bordermanager_extended.log"));
+
+            NovellBorderManagerExtendedSchema line = Assert.IsType<NovellBorderManagerExtendedSchema>(Assert.Single(records));
+            Assert.Equal(IPAddress.Parse("192.168.1.20"), line.SourceIP);
+            Assert.Equal("GET", line.Method);
+            Assert.Contains("www.example.com/some/path", line.Site.ToString());
+            Assert.Equal("HTTP/1.0", line.HttpVersion);
+            Assert.Equal("Mozilla/1.0 (X11)", line.UserAgent);
+        }
+
+        [Fact]
+        public void IronPortTrafficMonitorReadsASingleDigitDay()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(IronPortTrafficMonitorLogs)).Create(), FileInput("IronPort", "ironport_traffic.log"));
+
+            IronPortTrafficMonitorLogSchema record = Assert.IsType<IronPortTrafficMonitorLogSchema>(Assert.Single(records));
+            Assert.Equal(new DateTime(2015, 1, 5, 10, 0, 0), record.DateTime);
+        }
+
+        [Fact]
+        public void IPCopReadsAPacketLineWithoutAPrefix()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(IPCop)).Create(), FileInput("IPCop", "ipcop.log"));
+
+            IPCopSchema packet = Assert.IsType<IPCopSchema>(Assert.Single(records));
+            Assert.Equal(new IPEndPoint(IPAddress.Parse("192.168.1.20"), 51000), packet.SourceIPPort);
+            Assert.Equal("54321", packet.PacketID);
+            Assert.Equal("DF", packet.FragmentFlag);
+        }
+
+        [Fact]
+        public void CheckPointLineDoesNotKeepThePreviousLinesUser()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(Firewall1NormalFormat)).Create(), FileInput("Check Point", "checkpoint_fw1.log"));
+
+            Assert.Equal(2, records.Count);
+            Assert.Equal("alice", ((CheckPointFWSchema)records[0]).User);
+            Assert.Equal("", ((CheckPointFWSchema)records[1]).User);
+        }
+
+        [Fact]
+        public void NetscalerSslVpnRequestLineIsParsed()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(NetscalerSyslogFormat)).Create(), FileInput("Citrix", "netscaler_syslog.log"));
+
+            NetscalerSyslogHTTPSchema request = Assert.IsType<NetscalerSyslogHTTPSchema>(Assert.Single(records));
+            Assert.Equal(new DateTime(2012, 2, 13, 11, 16, 24), request.DateTime);
+            Assert.Equal("alice", request.User);
+            Assert.Equal("GET", request.HttpMethod);
+            Assert.Contains("intranet.example.com/index.html", request.Site.ToString());
+        }
+
+        [Fact]
+        public void NetScreenDurationIsReadInSeconds()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(NetScreen10Format)).Create(), FileInput("NetScreen", "netscreen10_traffic.log"));
+
+            NetScreen10Schema traffic = Assert.IsType<NetScreen10Schema>(Assert.Single(records));
+            Assert.Equal(TimeSpan.FromSeconds(30), traffic.Duration);
+        }
     }
 }

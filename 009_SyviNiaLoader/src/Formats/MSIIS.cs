@@ -226,9 +226,11 @@ namespace SyviNia.Loader.Formats
                 current.Size = current.BytesSent + current.BytesReceived;
                 #endregion
                 #region Cache Info
-                // Unlike the fields above, cache info has no "-" or TryParse guard. A non-numeric
-                // value throws instead of adding an issue.
-                current.CacheInfo = int.Parse(fields[22]);
+                // Like the fields above, a "-" cache info leaves it as 0, and a non-numeric value
+                // adds an issue.
+                int cacheInfo = 0;
+                if (fields[22] != "-" && !int.TryParse(fields[22], out cacheInfo)) return Issues.AddIssue("Cache Info", fields[22], line);
+                current.CacheInfo = cacheInfo;
                 #endregion
                 return true;
             }
@@ -373,8 +375,8 @@ namespace SyviNia.Loader.Formats
 			current.Site = WebAddress.Parse(fields[6]);
 
 			// The short seven-field layout packs code, status and peer status into one token such
-			// as "TCP_MISS/200/DIRECT". Peer status keeps its leading slash because the substring
-			// starts at the second slash.
+			// as "TCP_MISS/200/DIRECT". Peer status is the text after the second slash, as in the
+			// long layout.
 			if(fields.Length == 7)
 			{
                 int slashIndex = fields[3].IndexOf('/');
@@ -387,10 +389,14 @@ namespace SyviNia.Loader.Formats
                 else if (int.TryParse(statusString, out int status)) current.Status = status;
                 else return Issues.AddIssue("Status", statusString, line);
 
-                current.PeerStatus = fields[3].Substring(slashLastIndex);
+                current.PeerStatus = fields[3].Substring(slashLastIndex + 1);
 
 				// after the proxy upgrade, this is gone
 				current.CategoryAction = "";
+				current.User = "";
+				current.PeerHost = "";
+				current.Type = "";
+				current.Categories = LoaderSupport.ExtractStrings("", "");
 			}
 			else
 			{
@@ -1047,8 +1053,9 @@ namespace SyviNia.Loader.Formats
 				case "plugin":
 					ConvertCommon(currentWeb, startTimestamp, duration);
 
-					// Plugin lines reuse currentWeb but set no User, so the user from an earlier
-					// web line stays in the record.
+					// Plugin lines reuse currentWeb and set User from their own line, so no user
+					// from an earlier web line stays in the record.
+					currentWeb.User = Field("user");
 					if (!int.TryParse(Field("result"), out resultCode)) resultCode = 0;
 					currentWeb.ResultCode = resultCode;
 

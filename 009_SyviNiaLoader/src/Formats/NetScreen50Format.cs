@@ -164,14 +164,14 @@ namespace SyviNia.Loader.Formats
             if (deviceName != -1)
             {
                 // The device model is the token just before the first ": ", preceded by a tab or
-                // failing that a space. With neither, start is -1 and the Substring throws.
+                // failing that a space. With neither, the token runs from the start of the line.
                 int start = text.LastIndexOf('\t', deviceName);
                 if (start == -1)
                 {
                     start = text.LastIndexOf(' ', deviceName);
                 }
 
-                current.DeviceModel = text.Substring(start, deviceName - start);
+                current.DeviceModel = text.Substring(start + 1, deviceName - start - 1);
             }
 
             systemExtract = text.IndexOf("system-notification-", StringComparison.Ordinal);
@@ -257,9 +257,9 @@ namespace SyviNia.Loader.Formats
                 long cnv;
                 if (Int64.TryParse(data, out cnv))
                 {
-                    // duration is taken as milliseconds, and it is only set when it parses as a
+                    // duration is taken as seconds, and it is only set when it parses as a
                     // whole number.
-                    current.Duration = LoaderSupport.ConvertMilliToTimeSpan(data);
+                    current.Duration = LoaderSupport.ConvertSecondsToTimeSpan(data);
                 }
                 text = text.Replace(" duration=" + data, "");
             }
