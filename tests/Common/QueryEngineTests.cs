@@ -13,6 +13,16 @@ namespace SyviNia.Tests.Common
             public long Bytes { get; set; }
         }
 
+        static QueryDataTable Run(QueryDefinition query, List<Hit> hits)
+        {
+            QueryEngine engine = new QueryEngine(typeof(Hit));
+            engine.Queries.Add(query);
+            engine.Execute(hits.GetEnumerator());
+            QueryDataTable result = engine.GetResults()[0];
+            engine.Close();
+            return result;
+        }
+
         [Fact]
         public void GroupsFilteredRecordsAndSumsThem()
         {
@@ -32,11 +42,7 @@ namespace SyviNia.Tests.Common
             });
             query.Filter = "[Bytes] > 0";
 
-            QueryEngine engine = new QueryEngine(typeof(Hit));
-            engine.Queries.Add(query);
-            engine.Execute(hits.GetEnumerator());
-            QueryDataTable result = engine.GetResults()[0];
-            engine.Close();
+            QueryDataTable result = Run(query, hits);
 
             Assert.Equal(2, result.Rows.Count);
             DataRow alice = result.Select("User = 'alice'")[0];
@@ -62,11 +68,7 @@ namespace SyviNia.Tests.Common
                 new Column(Column.All, "Hits", Aggregate.Count),
             });
 
-            QueryEngine engine = new QueryEngine(typeof(Hit));
-            engine.Queries.Add(query);
-            engine.Execute(hits.GetEnumerator());
-            QueryDataTable result = engine.GetResults()[0];
-            engine.Close();
+            QueryDataTable result = Run(query, hits);
 
             QueryDataTable stripped = QuerySupport.StripKey(result, 1);
 
