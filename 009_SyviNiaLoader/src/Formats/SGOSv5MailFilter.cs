@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Collections;
+using System.Globalization;
 
 using SyviNia.Loader.Formats.Schemas;
 
@@ -121,9 +122,8 @@ namespace SyviNia.Loader.Formats
 			// Leading and trailing spaces and dots are removed from the recipient.
 			record.Recipient = fields[7].Trim(new char[] {' ', '.'});
 			float scores;
-			// float.TryParse uses the current culture, so the decimal separator it accepts depends
-			// on the machine.
-			if (float.TryParse(fields[9], out scores)) {
+			// The score is read with the invariant culture, so a dot is always the decimal separator.
+			if (float.TryParse(fields[9], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out scores)) {
 				record.Scores = scores;
 			} else {
 				Issues.AddIssue("Score", fields[9], line);
@@ -275,7 +275,7 @@ namespace SyviNia.Loader.Formats
 			// MailFilter differs ... it's missing the score field on some logs
 			if (fields.Length == 10) {
 				float scores;
-				if (float.TryParse(fields[8], out scores)) {
+				if (float.TryParse(fields[8], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out scores)) {
 					record.Scores = scores;
 				} else {
 					Issues.AddIssue("Score", fields[8], line);
