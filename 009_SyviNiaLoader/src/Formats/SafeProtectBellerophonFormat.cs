@@ -170,9 +170,9 @@ namespace SyviNia.Loader.Formats
 						break;
 				}
 
-				// Worked example: "15.2 TB" gives 15.2 * 1024^4 ≈ 16712706209382 bytes. float
-				// keeps only about 7 significant digits, so large values are approximate.
-				return (long)(float.Parse(bits[0]) * size);
+				// Worked example: "15.2 TB" gives 15.2 * 1024^4 ≈ 16712706209382 bytes.
+				// The number is read with the invariant culture, in double precision.
+				return (long)(double.Parse(bits[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture) * size);
 			}
 			else
 			{
