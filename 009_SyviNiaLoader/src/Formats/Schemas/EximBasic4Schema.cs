@@ -68,6 +68,8 @@ namespace SyviNia.Loader.Formats.Schemas
 		{
 			base.CopyTo(destination);
 
+			((EximBasic4Schema) (object) destination).authName = this.authName;
+			((EximBasic4Schema) (object) destination).authID = this.authID;
 			((EximBasic4Schema) (object) destination).senderHostName = this.senderHostName;
 			((EximBasic4Schema) (object) destination).senderHostIP = this.senderHostIP;
 			((EximBasic4Schema) (object) destination).recHostName = this.recHostName;
@@ -83,6 +85,10 @@ namespace SyviNia.Loader.Formats.Schemas
 			((EximBasic4Schema) (object) destination).lastErrorMessage = this.lastErrorMessage;
 			((EximBasic4Schema) (object) destination).LastErrorSentTo = this.LastErrorSentTo;
 			((EximBasic4Schema) (object) destination).tLSCipherSuite = this.tLSCipherSuite;
+			((EximBasic4Schema) (object) destination).scanAction = this.scanAction;
+			((EximBasic4Schema) (object) destination).score = this.score;
+			((EximBasic4Schema) (object) destination).requiredScore = this.requiredScore;
+			((EximBasic4Schema) (object) destination).scannedTime = this.scannedTime;
 		}
 
 		/// <summary>
