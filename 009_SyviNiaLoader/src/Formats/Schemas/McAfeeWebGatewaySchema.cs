@@ -105,9 +105,11 @@ namespace SyviNia.Loader.Formats.Schemas
 			userAgent = "";
 			virusName = "";
 			application = "";
+			policy = "";
 			dstIP = IPAddress.None;
 			referrer = WebAddress.None;
 			httpVersion = "";
+			rule = "";
 			blockReason = "";
 		}
         #endregion
