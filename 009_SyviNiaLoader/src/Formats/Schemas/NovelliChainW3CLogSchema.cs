@@ -56,8 +56,8 @@ namespace SyviNia.Loader.Formats.Schemas
 			// them at IPHelper.Blank.
 			this.xFillProxyIP = IPAddress.Any;
 			this.xOriginIP = IPAddress.Any;
-			// The site field is not reset here, so it keeps whatever value it held before the
-			// call.
+			// The site field is reset the same way as the referrer.
+			this.site = WebAddress.Invalid;
 			this.csBytes = 0;
 		}
 
