@@ -19,9 +19,9 @@ namespace SyviNia.Loader.Formats.Schemas
     {
         private IPAddress clientIP = IPHelper.Blank;
         private string status = "";
-        // Starts at TimeSpan.MinValue, not zero, while TimeTaken is Summable. A record that never
-        // sets it adds a very large negative span to any total.
-        private TimeSpan timeTaken = TimeSpan.MinValue;
+        // Starts at zero, since TimeTaken is Summable. A record that never
+        // sets it adds nothing to any total.
+        private TimeSpan timeTaken = TimeSpan.Zero;
         private string cacheStatus = "";
         private string cached = "";
         private string accessControl = "";
