@@ -104,7 +104,7 @@ namespace SyviNia.Loader.Formats.Schemas
 
 		// Clear resets the listed fields to the same defaults the field initialisers use, so a
 		// record can be reused for the next line. Only the fields assigned here are reset.
-		// SenderHostName and the EmailSchema members keep their values.
+		// The EmailSchema members keep their values.
 		public void Clear()
 		{
 			Service = "";
@@ -112,6 +112,7 @@ namespace SyviNia.Loader.Formats.Schemas
 			Result = "";
 			Status = "";
 			SenderHost = IPHelper.Blank;
+			SenderHostName = "";
 			SSL = false;
 			Size = 0;
 		}
