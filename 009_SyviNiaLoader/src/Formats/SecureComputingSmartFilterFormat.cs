@@ -72,6 +72,8 @@ namespace SyviNia.Loader.Formats
             // fields[5] is the request line, "GET /path HTTP/1.0"; method, target and version end
             // up at indexes 5, 6 and 7.
             string[] firstLine = fields[5].Split(new char[] { ' ' });
+            if (firstLine.Length < 2)
+                return Issues.AddIssue("Request", fields[5], line);
             fields[5] = firstLine[0];
             fields = LoaderSupport.InsertAField(fields, 6, firstLine[1]);
 
