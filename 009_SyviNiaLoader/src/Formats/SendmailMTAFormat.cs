@@ -332,7 +332,7 @@ namespace SyviNia.Loader.Formats
 
                                             // val2[2] must exist here; a status with only a code
                                             // and no further token throws.
-                                            if (char.IsDigit(val2[2][0]) || !time[9].StartsWith("[", StringComparison.Ordinal))
+                                            if (char.IsDigit(val2[2][0]) && !time[9].StartsWith("[", StringComparison.Ordinal))
                                                 x = 3;
                                         }
                                         var sb = new StringBuilder();
