@@ -187,7 +187,7 @@ namespace SyviNia.Loader.Formats
 		{
 			// yyyy-MM-dd HH:mm:ss.fff
 			if (value[4] == '-')
-				return DateTime.TryParseExact(value, "yyyy-MM-dd HH:mm:ss.fff", DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None, out result);
+				return DateTime.TryParseExact(value, "yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture, DateTimeStyles.None, out result);
 			
 			double rawDate;
 			if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture.NumberFormat, out rawDate))
