@@ -71,14 +71,21 @@ namespace SyviNia.Loader.Formats
                     {
                         // Extract the key.
                         name = line.Substring(start, pos - start);
-                        // A line ending in '=' makes the next read go past the end and throw;
-                        // Parse and Detect catch that.
                         pos++;
+                        // A line ending in '=' gives the last key an empty value.
+                        if (pos >= line.Length)
+                        {
+                            start = pos;
+                            break;
+                        }
                         // A quote is starting, so the value is in quotations.
                         if (line[pos] == '"')
                         {
                             inQuotes = true;
                             pos++;
+                            // The value starts after the opening quote and may close at the very next character.
+                            start = pos;
+                            continue;
                         }
                         // A space means no value was given to a key, so the key now has an empty value.
                         else if (line[pos] == ' ')
