@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Collections;
+using System.Globalization;
 
 using SyviNia.Loader.Formats.Schemas;
 
@@ -120,9 +121,9 @@ namespace SyviNia.Loader.Formats
 			// Leading and trailing spaces and dots are removed from the recipient.
 			record.Recipient = fields[6].Trim(new char[] {' ', '.'});
 			float scores;
-			// float.TryParse uses the current culture, so the decimal separator it accepts depends
-			// on the machine.
-			if (float.TryParse(fields[8], out scores)) {
+			// float.TryParse uses the invariant culture, so the decimal separator it accepts does not
+			// depend on the machine.
+			if (float.TryParse(fields[8], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out scores)) {
 				record.Scores = scores;
 			} else {
 				Issues.AddIssue("Score", fields[8], line);
