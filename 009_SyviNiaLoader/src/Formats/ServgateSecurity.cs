@@ -37,7 +37,7 @@ namespace SyviNia.Loader.Formats
 				}
 
 				dataEnd = tagEnd+1;
-				while (dataEnd < message.Length && message[dataEnd] != '=') {
+				while (dataEnd < message.Length && (message[dataEnd] != '=' || lastSpace < tagEnd)) {
 					if (message[dataEnd] == ' ') {
 						lastSpace = dataEnd;
 					}
@@ -50,8 +50,8 @@ namespace SyviNia.Loader.Formats
 				}
 
 				tag = message.Substring(tagStart, (tagEnd - tagStart - 1));
-				// The value ends at the last space before the next '='; without a space in
-				// between, lastSpace is stale and the length is wrong or negative.
+				// The value ends at the last space before the next '='; an '=' with no space
+				// before it in the value is kept as part of the value.
 				value = message.Substring(tagEnd, (lastSpace - tagEnd));
 
 				// Add throws on a repeated tag, so a line with the same tag twice fails here.
