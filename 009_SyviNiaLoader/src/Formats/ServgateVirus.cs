@@ -26,12 +26,21 @@ namespace SyviNia.Loader.Formats
 			record.DisallowedObject = "";
 			record.Status = "";
 			record.Message = "";
-			// Unlike the mail filter parser, a subject containing ", " is not rejoined here and is
-			// split across several entries.
+			// A subject containing ", " is split across several entries and is rejoined below
+			// up to its closing '>'.
 			string[] messageFields = fields[7].Split(new string[] { ", " }, StringSplitOptions.None);
+			string subject = null;
 
 			foreach (string s in messageFields)
 			{
+				if (subject != null) {
+					subject = subject+", "+s;
+					if (s.EndsWith(">", StringComparison.Ordinal)) {
+						record.Subject = subject.Trim(new char[] {'<', '>'});
+						subject = null;
+					}
+					continue;
+				}
 				// Pieces without ": " and unknown tags are both appended to Message, joined by ",
 				// ".
 				int splitPosition = s.IndexOf(": ", StringComparison.Ordinal);
@@ -58,7 +67,11 @@ namespace SyviNia.Loader.Formats
 						case "Subject":
 							// Subject and Attachment are not reset to "" first, so they keep the
 							// schema defaults when their tags are missing.
-							record.Subject = data.Trim(new char[] {'<', '>'});
+							if (data.StartsWith("<", StringComparison.Ordinal) && !data.EndsWith(">", StringComparison.Ordinal)) {
+								subject = data;
+							} else {
+								record.Subject = data.Trim(new char[] {'<', '>'});
+							}
 							break;
 						case "Attachment Name":
 							record.Attachment = data;
@@ -75,6 +88,10 @@ namespace SyviNia.Loader.Formats
 							break;
 					}
 				}
+			}
+
+			if (subject != null) {
+				record.Subject = subject.Trim(new char[] {'<', '>'});
 			}
 
 			record.ID = fields[0];
