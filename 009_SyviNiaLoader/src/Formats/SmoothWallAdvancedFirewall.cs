@@ -103,7 +103,7 @@ namespace SyviNia.Loader.Formats {
             if( !IPAddress.TryParse( tempString, out tempIP ) )
                 return Issues.AddIssue( "SRC", tempString, line );
             tempString = Field( "SPT" );
-            if( !int.TryParse( tempString, out tempInt ) )
+            if( Contains( "SPT" ) && !int.TryParse( tempString, out tempInt ) )
                 return Issues.AddIssue( "SPT", tempString, line );
             current.SourceIPPort = new IPEndPoint( tempIP, tempInt );
             
@@ -111,7 +111,7 @@ namespace SyviNia.Loader.Formats {
             tempInt = 0;
             if( !IPAddress.TryParse( Field( "DST" ), out tempIP ) ) 
                 return Issues.AddIssue( "DST", Field( "DST" ), line );
-            if( !int.TryParse( Field( "DPT" ), out tempInt ) )
+            if( Contains( "DPT" ) && !int.TryParse( Field( "DPT" ), out tempInt ) )
                 return Issues.AddIssue( "DPT", Field( "DPT" ), line );
             current.DestinationIPPort = new IPEndPoint( tempIP, tempInt );
 
