@@ -88,6 +88,13 @@ namespace SyviNia.Loader.Formats {
             // Size is reset here because a line without a LEN value would otherwise keep the
             // previous record's size.
             current.Size = 0; // Needs setting for session log.
+            current.CongestionExperiencedFlag = false; current.DontFragmentFlag = false; current.MoreFragmentsFollowingFlag = false;
+            current.UrgentFlag = false; current.AckFlag = false; current.PushFlag = false; current.ResetFlag = false;
+            current.SynFlag = false; current.FinFlag = false; current.EceFlag = false; current.CwrFlag = false;
+            // Keys a line may lack (TCP, ICMP, fragment and MAC ones) are cleared too.
+            current.ReceivingInterface = ""; current.SendingInterface = ""; current.MAC = ""; current.ToSType = ""; current.ToSPrecedence = "";
+            current.TimeToLive = 0; current.UniqueID = 0; current.FragmentOffset = 0; current.Protocol = ""; current.SequenceNumber = 0;
+            current.SequenceACK = 0; current.RecieveWindow = 0; current.ReservedBits = ""; current.UrgentPointer = 0; current.Type = 0; current.Code = 0;
 
             int tempInt; long tempSize;
             // Addresses and ports are collected while scanning and combined into endpoints at the
@@ -98,8 +105,8 @@ namespace SyviNia.Loader.Formats {
 
             foreach (string s in LoaderSupport.RemoveBlanks(SpecialSpit(body))) {
                 int ie = s.IndexOf('=');
-                // A token without '=' is a flag. Flags are only ever set here and never cleared,
-                // so they stay set on the reused record for later lines.
+                // A token without '=' is a flag. Flags are cleared before the scan, so each line
+                // only reports the flags it carries.
                 if (ie == -1) { //boolean properties
                     switch (s) {
                         case "CE": current.CongestionExperiencedFlag = true; break;
