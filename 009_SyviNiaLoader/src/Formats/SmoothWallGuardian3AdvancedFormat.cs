@@ -421,7 +421,7 @@ namespace SyviNia.Loader.Formats
 			}
 
 			parsestr = line;
-			if (parsestr.Contains(@"username"" : "))
+			if (parsestr.Contains(@"username"" : """) || parsestr.Contains(@"username"" : { """))
 			{
 				// The username may be a plain string or the first key of an object; either way the
 				// text runs to the next quote.
