@@ -32,7 +32,8 @@ namespace SyviNia.Loader.Formats
 		#region Methods
 		public override bool Open()
 		{
-			base.Open();
+			if (!base.Open())
+				return false;
 			logDate = DateTime.MinValue;
 			current = new Schema();
 
