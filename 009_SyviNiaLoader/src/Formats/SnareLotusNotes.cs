@@ -60,6 +60,9 @@ namespace SyviNia.Loader.Formats {
 		protected override bool Parse(string line) {
 			//Syslog-ng message without syslog-ng header
 			string[] lvalT = line.Split(new char[] { '\t' }, StringSplitOptions.RemoveEmptyEntries); //Separate out the snare syslog-ng bit
+			if (lvalT.Length == 0) {
+				return false;
+			}
 			// A tagged line has the message in its third tab field; an untagged line has it in the
 			// first.
 			if (lvalT[0].Contains("NotesLog") == true) { //lvalT[0] is the word 'NotesLog'
