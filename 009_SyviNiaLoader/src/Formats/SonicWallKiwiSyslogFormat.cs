@@ -291,7 +291,7 @@ namespace SyviNia.Loader.Formats
 
             //convert GEO look up time
             dateTime = DateTime.MinValue;
-            if (Contains("geoLookupTimestamp"))
+            if (Contains("geoLookupTimestamp") && Field("geoLookupTimestamp").Length >= 14)
             {
                 url = Field("geoLookupTimestamp");
                 // Each insert shifts later characters by one, which is why the indexes step 4, 7,
@@ -470,7 +470,7 @@ namespace SyviNia.Loader.Formats
 
             if (!int.TryParse(Field("ipspri"), out value))
                 value = 0;
-            current.Spypri = value;
+            current.Ipspri = value;
 
             if (!Contains("rcvd"))
             {
