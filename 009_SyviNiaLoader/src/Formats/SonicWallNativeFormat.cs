@@ -98,7 +98,7 @@ namespace SyviNia.Loader.Formats
 					{
 						if (strings[1].Contains("\t")) {
 							strings = LoaderSupport.InsertAField(strings, 2, strings[1].Substring(strings[1].IndexOf('\t') + 1));
-							strings[1] = strings[1].Remove(strings[1].IndexOf('-'));
+							strings[1] = strings[1].Remove(strings[1].IndexOf('\t')).TrimEnd(new char[] { ' ', '-' });
 						} else if (strings[1].Contains("-Source:")) {
 							strings = LoaderSupport.InsertAField(strings, 2, strings[1].Substring(strings[1].IndexOf('-') + 1));
 							strings[1] = strings[1].Remove(strings[1].IndexOf('-'));
