@@ -176,7 +176,7 @@ namespace SyviNia.Loader.Formats
             if (line.Contains("src_mac"))
             {
                 line = line.Replace("src_mac=", "src_mac=\"");
-                line = line.Replace(" src_ip=", "\" src_ip =");
+                line = line.Replace(" src_ip=", "\" src_ip=");
             }
 
             // The contextmatch, contextprefix and contextsuffix values are quoted but may hold raw
