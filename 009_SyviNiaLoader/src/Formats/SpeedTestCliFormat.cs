@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using SyviNia.Loader.Formats.Schemas;
@@ -78,7 +79,7 @@ namespace SyviNia.Loader.Formats {
 			current.DateTime = dt;
 
 			double dbl = 0;
-			if (double.TryParse(fields[4], out dbl) == false) {
+			if (double.TryParse(fields[4], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dbl) == false) {
 				return Issues.AddIssue("Distance", fields[4], OriginalLogLine);
 			}
 			// Decimal values are truncated toward zero, so a distance of 2363.297 is stored as
@@ -86,19 +87,19 @@ namespace SyviNia.Loader.Formats {
 			current.Distance = (long)dbl;
 
 			dbl = 0;
-			if (double.TryParse(fields[5], out dbl) == false) {
+			if (double.TryParse(fields[5], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dbl) == false) {
 				return Issues.AddIssue("Ping", fields[5], OriginalLogLine);
 			}
 			current.Ping = (long)dbl;
 
 			dbl = 0;
-			if (double.TryParse(fields[6], out dbl) == false) {
+			if (double.TryParse(fields[6], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dbl) == false) {
 				return Issues.AddIssue("Download", fields[6], OriginalLogLine);
 			}
 			current.Download = (long)dbl;
 
 			dbl = 0;
-			if (double.TryParse(fields[7], out dbl) == false) {
+			if (double.TryParse(fields[7], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dbl) == false) {
 				return Issues.AddIssue("Upload", fields[7], OriginalLogLine);
 			}
 			current.Upload = (long)dbl;
