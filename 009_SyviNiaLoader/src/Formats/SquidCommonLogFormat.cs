@@ -170,9 +170,8 @@ namespace SyviNia.Loader.Formats
             }
 			else if (bpos != -1 && epos != -1)
 			{
-				// The length is epos - 1, not the quoted span, so the text can run past the
-				// closing quote; the later branches trim or split that off.
-				string serverField = strRest.Substring(bpos + 2, epos - 1);
+				// The length covers only the quoted span, ending just before the closing quote.
+				string serverField = strRest.Substring(bpos + 2, epos - bpos - 2);
 				string statusField = strRest.Substring(epos + 2);
 				parts = serverField.Split(new[] { ' ' }, 3);
 				if (parts.Length == 1)
@@ -194,7 +193,7 @@ namespace SyviNia.Loader.Formats
                     current.Site = WebAddress.Parse(parts[1]);
                     current.HttpVersion = "";
 					qualLine = parts;
-					parts = parts[2].Split(' ');
+					parts = LoaderSupport.RemoveBlanks(statusField.Split(' '));
 				}
 				else if (parts.Length == 3)
 				{//normal
