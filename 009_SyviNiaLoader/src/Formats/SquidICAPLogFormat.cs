@@ -218,8 +218,9 @@ namespace SyviNia.Loader.Formats
             {
                 strStatus = strStatus.Replace(@" r\nHost:", @"\r\nHost:");
             }
-            // The dictionary is filled in place; it is not cleared here, so keys from earlier
-            // lines can stay in it.
+            // The dictionary is cleared and then filled in place, so only this line's keys are in
+            // it.
+            fieldIndexes.Clear();
             LoaderSupport.ExtractKeyValues(fieldIndexes, strStatus, @"\r\n", ":", '"', '"', false, false);
 
             current.Accept = GetField("Accept");
@@ -304,17 +305,25 @@ namespace SyviNia.Loader.Formats
             current.Icap_Resp_Server = strStatus;
             strStatus = GetField("remote-time");
             strStatus = strStatus.Trim(new char[] { '[', ']' });
-            // A value such as "[12 ms]" gives "12"; missing " ms" throws, since IndexOf gives -1.
-            strStatus = strStatus.Substring(0, strStatus.IndexOf(" ms", StringComparison.Ordinal));
-            if (strStatus == "-")
+            // A value such as "[12 ms]" gives "12"; a value without " ms" is kept as it is.
+            pos = strStatus.IndexOf(" ms", StringComparison.Ordinal);
+            if (pos > -1)
+            {
+                strStatus = strStatus.Substring(0, pos);
+            }
+            if (strStatus == "-" || strStatus == "")
             {
                 strStatus = "0";
             }
             current.Remote_time = LoaderSupport.ConvertMilliToTimeSpan(strStatus);
             strStatus = GetField("icap-time");
             strStatus = strStatus.Trim(new char[] { '[', ']' });
-            strStatus = strStatus.Substring(0, strStatus.IndexOf(" ms", StringComparison.Ordinal));
-            if (strStatus == "-")
+            pos = strStatus.IndexOf(" ms", StringComparison.Ordinal);
+            if (pos > -1)
+            {
+                strStatus = strStatus.Substring(0, pos);
+            }
+            if (strStatus == "-" || strStatus == "")
             {
                 strStatus = "0";
             }
