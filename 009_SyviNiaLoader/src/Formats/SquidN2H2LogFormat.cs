@@ -43,9 +43,13 @@ namespace SyviNia.Loader.Formats
 			// The first space separates the process id from the rest; the rest is then cut at its
 			// last space before the Squid parser sees it.
 			string[] pidtime = line.Split(new char[] { ' ' }, 2);
+			if (pidtime.Length < 2)
+				return base.Parse(line);
 
-			// With no space left in the remainder, pos is -1 and Substring throws.
+			// With no space left in the remainder, pos is -1 and the line goes to the Squid parser as is.
 			int pos = pidtime[1].LastIndexOf(" ");
+			if (pos < 0)
+				return base.Parse(line);
 			string newline = pidtime[1].Substring(0, pos);
 
 			((Schemas.SquidN2H2LogSchema)current).Pid = pidtime[0];
