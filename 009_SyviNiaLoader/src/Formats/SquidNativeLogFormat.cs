@@ -121,7 +121,7 @@ namespace SyviNia.Loader.Formats
 			if (line.StartsWith("pid=", StringComparison.Ordinal))
 			{//http://www.squid-cache.org/mail-archive/squid-dev/200312/att-0160/squid-removal.diff
 				current.Pid = line.Substring(4, line.IndexOf(' ') - 4);
-				return Parse2(line);
+				return Parse2(line.Substring(line.IndexOf(' ') + 1));
 			}
 			string[] logFields = LoaderSupport.ExtractQualified(line, " ", '"');
 			for (int i = 0; i < logFields.Length; i++)
@@ -149,12 +149,12 @@ namespace SyviNia.Loader.Formats
 					surName = logFields[3];
 					logFields = LoaderSupport.RemoveAField(logFields, 3);
 				}
-				// Extra fields come from spaces in the user, joined back into field 6 until ten
+				// Extra fields come from spaces in the user, joined back into field 7 until ten
 				// remain.
 				while (logFields.Length > 10)
 				{// bad user field, combine with preceding user or username with spaces
-					logFields[6] += " " + logFields[7];
-					logFields = LoaderSupport.RemoveAField(logFields, 7);
+					logFields[7] += " " + logFields[8];
+					logFields = LoaderSupport.RemoveAField(logFields, 8);
 				}
 			}
 			if (logFields.Length == 9)
@@ -190,6 +190,7 @@ namespace SyviNia.Loader.Formats
 			}
 			else
 			{
+				current.RemoteHostIP = IPAddress.Any;
 				current.RemoteHostName = logFields[2];
 			}
 			if (surName != "")
@@ -283,6 +284,7 @@ namespace SyviNia.Loader.Formats
 			}
 			else
 			{
+				current.RemoteHostIP = IPAddress.Any;
 				current.RemoteHostName = logFields[2];
 			}
 			long size;
