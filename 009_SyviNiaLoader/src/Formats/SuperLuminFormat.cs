@@ -137,10 +137,12 @@ namespace SyviNia.Loader.Formats {
 			current.ContentType = this["s(Content-Type)"];
 
 			WebAddress address;
-			if (!WebAddress.TryParse(this["c-uri"], out address)) {
+			// Logs without a c-uri column carry the URL in the split c-uri-* columns.
+			string uri = Has("c-uri") ? this["c-uri"] : BuildUri();
+			if (!WebAddress.TryParse(uri, out address)) {
 				// An unparseable URL is kept under an "invalid:" prefix so the raw text still
 				// reaches the report.
-				address = WebAddress.Parse("invalid:" + this["c-uri"]);
+				address = WebAddress.Parse("invalid:" + uri);
 			}
 			current.Site = address;
 
@@ -156,6 +158,24 @@ namespace SyviNia.Loader.Formats {
 			current.Referrer = address;
 			
 			return true; //This line is valid
+		}
+
+		/// <summary>Composes the URL from the split c-uri-* columns.</summary>
+		private string BuildUri() {
+			string uri = this["c-uri-scheme"] + "://" + this["c-uri-host"];
+			string part = this["c-uri-port"];
+			if (!string.IsNullOrEmpty(part) && part != "-") {
+				uri += ":" + part;
+			}
+			part = this["c-uri-path"];
+			if (!string.IsNullOrEmpty(part) && part != "-") {
+				uri += (part.StartsWith("/") ? "" : "/") + part;
+			}
+			part = this["c-uri-query"];
+			if (!string.IsNullOrEmpty(part) && part != "-") {
+				uri += (part.StartsWith("?") ? "" : "?") + part;
+			}
+			return uri;
 		}
 	}
 }
