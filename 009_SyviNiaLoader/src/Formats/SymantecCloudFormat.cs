@@ -82,7 +82,10 @@ namespace SyviNia.Loader.Formats
             // Fix the date as sometimes we get 
             // 2008-09-02 00:05+0800
             if (LoaderSupport.Count(dt, ":") == 1)
-                dt = dt + ":00";
+            {
+                int tz = dt.LastIndexOfAny(new[] { '+', '-' });
+                dt = tz > dt.IndexOf(':') ? dt.Insert(tz, ":00") : dt + ":00";
+            }
 
             DateTime date;
             if (!LoaderSupport.TryDateTime(dt, out date))
