@@ -122,8 +122,8 @@ namespace SyviNia.Loader.Formats
                     current.User = split[2];
                     current.DateTime = date;
                     current.HttpMethod = split[4];
-                    // WebAddress.Parse is used rather than TryParse, so a URL it cannot parse
-                    // throws instead of recording an issue.
+                    // WebAddress.Parse does not throw: a URL it cannot parse is kept as an
+                    // invalid address and the line is still accepted.
                     current.Site = WebAddress.Parse(split[5]);
                     int tmp = 0;
                     // A non-numeric status, or a size of "-", is stored as 0 instead of rejecting
@@ -167,8 +167,11 @@ namespace SyviNia.Loader.Formats
                         current.Site = WebAddress.Parse(split[6]);
                         current.Site.Query = split[4];
                         // Protocol is expected to look like "HTTP/1.1", giving the scheme "HTTP";
-                        // without a '/', IndexOf returns -1 and Substring throws.
-                        current.Site.Scheme = current.Protocol.Substring(0, current.Protocol.IndexOf('/'));
+                        // a protocol without a '/' records an issue.
+                        int idxSlash = current.Protocol.IndexOf('/');
+                        if (idxSlash < 0)
+                            return Issues.AddIssue("Protocol", current.Protocol, line);
+                        current.Site.Scheme = current.Protocol.Substring(0, idxSlash);
                     }
                     else
                     {
