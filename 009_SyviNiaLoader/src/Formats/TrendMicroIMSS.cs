@@ -133,7 +133,7 @@ namespace SyviNia.Loader.Formats
 					// Each line overwrites the timestamp, so the emitted record carries the time
 					// of the last line read for that message.
 					this.table[text].DateTime = dateTime;
-					this.table[text].TimeOffset = LoaderSupport.GetTimeZone(array[0].Substring(num + 1).Replace(":", ""));
+					this.table[text].TimeOffset = LoaderSupport.GetTimeZone(array[0].Substring(num + 3).Replace(":", ""));
 					string[] array2 = LoaderSupport.ExtractStrings(array[2], " ");
 					if (array2[0].StartsWith("Filter", StringComparison.Ordinal))
 					{
@@ -294,13 +294,13 @@ namespace SyviNia.Loader.Formats
                             }
                         case "Message-ID:":
                             {
-                                this.table[text].MessageID = array[1];
+                                this.table[text].MessageID = array2[1];
                                 result = false;
                                 break;
                             }
                         case "Message-Id:":
                             {
-                                this.table[text].MessageID = array[1];
+                                this.table[text].MessageID = array2[1];
                                 result = false;
                                 break;
                             }
@@ -388,6 +388,7 @@ namespace SyviNia.Loader.Formats
 			}
 			else
 			{
+				this.current.Recipient = "";
 				base.MultiHits = false;
 			}
 			this.current.FilterDuration = this.table[key].FilterDuration;
