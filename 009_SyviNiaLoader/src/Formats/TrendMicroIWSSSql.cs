@@ -140,9 +140,14 @@ namespace SyviNia.Loader.Formats
 								invalid = WebAddress.Invalid;
 							}
 							this.accessCurrent.Site = invalid;
-							// int.Parse throws on an empty or non-numeric size instead of
-							// recording an issue.
-							this.accessCurrent.Size = int.Parse(fields[2].ToString());
+							// An empty or non-numeric size is recorded as an issue.
+							long size;
+							if (!long.TryParse(fields[2].ToString(), out size))
+							{
+								result = base.Issues.AddIssue("Size", fields[2].ToString(), null);
+								break;
+							}
+							this.accessCurrent.Size = size;
 							// Database times carry no zone, so the offset is fixed at zero.
 							this.accessCurrent.TimeOffset = TimeSpan.Zero;
 							this.current = this.accessCurrent;
@@ -191,8 +196,14 @@ namespace SyviNia.Loader.Formats
 			case TrendMicroIWSSSql.SchemaType.Performance:
 				this.performanceCurrent.ServerName = fields[0].ToString();
 				this.performanceCurrent.PerfType = fields[2].ToString();
-				// long.Parse throws on a bad value instead of recording an issue.
-				this.performanceCurrent.PerfValue = long.Parse(fields[3].ToString());
+				// A bad value is recorded as an issue.
+				long perfValue;
+				if (!long.TryParse(fields[3].ToString(), out perfValue))
+				{
+					result = base.Issues.AddIssue("PerfValue", fields[3].ToString(), null);
+					break;
+				}
+				this.performanceCurrent.PerfValue = perfValue;
 				this.performanceCurrent.Message = string.Empty;
 				DateTime dateTime2;
 				if (!LoaderSupport.TryDateTime(fields[1].ToString(), base.UserDateTimeFormat, out dateTime2))
