@@ -66,13 +66,13 @@ namespace SyviNia.Loader.Formats
 				// The event type runs from "EVT_" up to the first " tk_", where the key-value
 				// pairs begin.
 				int num = line.IndexOf(" tk_", StringComparison.Ordinal);
-				if (num == -1)
+				if (num == -1 || line.IndexOf("EVT_") == -1)
 				{
 					result = false;
 				}
 				else
 				{
-					// If "EVT_" is absent, startIndex is -1 and Substring throws.
+					// A line without "EVT_" has already been rejected above.
 					int startIndex = line.IndexOf("EVT_");
 					string text = line.Substring(startIndex, num - startIndex);
 					// A type containing "] " is given back its opening bracket so the brackets
