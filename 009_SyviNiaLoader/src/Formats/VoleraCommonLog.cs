@@ -56,6 +56,9 @@ namespace SyviNia.Loader.Formats
 			// At most eight parts, so the last part keeps the site with any spaces.
 			string[] s = line.Split(new char[] {' '}, 8);
 			s = LoaderSupport.RemoveBlanks(s);
+			if (s.Length < 8) {
+				return Issues.AddIssue("Fields", line, line);
+			}
 
 			DateTime d;
 			string dateString = s[0].Trim('[');
@@ -89,7 +92,7 @@ namespace SyviNia.Loader.Formats
 				ConnQuality = aField.Substring(aField.LastIndexOf('('));
 			}
 			current.Site = WebAddress.Parse(aShortSiteName);
-			current.ShortSiteName = ConnQuality;
+			current.ShortSiteName = aShortSiteName;
 			current.Size = 0;
 
 			return true;
