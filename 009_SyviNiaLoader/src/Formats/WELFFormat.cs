@@ -242,7 +242,7 @@ public class WELFFormat : TextFormat
       if (idx == -1)
       {
         // An item with no '=' ends field processing, and nothing after it is read.
-        current.Message = AddMessage(fullstr, current.Message);
+        current.Message = AddMessage(current.Message, fullstr);
         break;
       }
       else
@@ -510,7 +510,7 @@ public class WELFFormat : TextFormat
             current.LogID = templ;
             break;
           default:
-            current.Message = AddMessage(fullstr, current.Message);
+            current.Message = AddMessage(current.Message, fullstr);
             break;
         }
       }
