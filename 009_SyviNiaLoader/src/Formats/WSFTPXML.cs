@@ -171,11 +171,11 @@ namespace SyviNia.Loader.Formats
                 // them fail is the line recorded as an issue.
                 case "log_time":
                     //20060918-14:20:58
-                    if (!LoaderSupport.TryDateTime(s, "yyyyMMdd-hh:mm:ss", out dt))
+                    if (!LoaderSupport.TryDateTime(s, "yyyyMMdd-HH:mm:ss", out dt))
                     {
                         //2006-09-18 14:44:55,889
                         if (!LoaderSupport.TryDateTime(s.Replace('-', ' ').Insert(4, "-").Insert(7, "-"),
-                            "yyyy-MM-dd hh:mm:ss", out dt))
+                            "yyyy-MM-dd HH:mm:ss", out dt))
                         //07-19-2007 05:30:04
                         {
                             if (!LoaderSupport.TryDateTime(s, out dt))
