@@ -67,7 +67,7 @@ namespace SyviNia.Loader.Formats
 			if (entry.Length > 6)
 				while (entry.Length > 6)
 				{
-					entry[3] = entry[3] + entry[4];
+					entry[3] = entry[3] + "," + entry[4];
 					entry = LoaderSupport.RemoveAField(entry, 4);
 				}
 
