@@ -451,7 +451,9 @@ namespace SyviNia.Loader.Formats
                 current.App = atribs["app"];
             }
 
-            if (atribs.ContainsKey("proc_id"))
+            // The schema has no process-id column; the process id fills App only when
+            // the line names no app, so it cannot overwrite the application name.
+            if (atribs.ContainsKey("proc_id") && !atribs.ContainsKey("app"))
             {
                 current.App = atribs["proc_id"];
             }
@@ -4841,7 +4843,10 @@ namespace SyviNia.Loader.Formats
 				// 0.021, which becomes a TimeSpan of 21 ms. Text that does not parse gives zero.
 				temp = atribs["elapsed_time"];
 				//0.021 secondsClient first lookup at local DNSs
-				temp = temp.Substring(0, temp.IndexOf(' '));
+				if (temp.IndexOf(' ') > -1)
+				{
+					temp = temp.Substring(0, temp.IndexOf(' '));
+				}
 				
 				double ela;
 				if(!double.TryParse(temp, out ela))
