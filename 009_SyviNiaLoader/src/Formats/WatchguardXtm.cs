@@ -253,8 +253,9 @@ namespace SyviNia.Loader.Formats
                         {
                             // Offset 8 is the length of msg_id=" and the value ends at the first
                             // quote followed by a space.
-                            msgID = attributes.Substring(8, attributes.IndexOf("\" ", StringComparison.Ordinal) - 8);
-                            attributes = attributes.Substring(attributes.IndexOf("\" ", StringComparison.Ordinal) + 2);
+                            int quote = (attributes + " ").IndexOf("\" ", StringComparison.Ordinal);
+                            msgID = attributes.Substring(8, quote - 8);
+                            attributes = quote + 2 <= attributes.Length ? attributes.Substring(quote + 2) : "";
                         }
 
                         string[] attrib = attributes.Split(' '); // 10.0.0.118:54369 accept:pkt_fwd 3y tcp 203.0.113.138:443
