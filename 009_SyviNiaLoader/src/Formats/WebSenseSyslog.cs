@@ -465,9 +465,9 @@ namespace SyviNia.Loader.Formats
 			line = line.Replace(" cs3Label=", "\" cs3Label=");
 			line = line.Replace(" cs3=", " cs3=\"");
 			line = line.Replace(" cn1Label=", "\" cn1Label=");
-			line = line.Replace(" cn1=", "cn1=\"");
+			line = line.Replace(" cn1=", " cn1=\"");
 			line = line.Replace(" cn2Label=", "\" cn2Label=");
-			line = line.Replace(" cn2=", "cn2=\"");
+			line = line.Replace(" cn2=", " cn2=\"");
 			line = line.Replace(" request=", "\" request=\"");
 			// Closes the quote opened for "request=", which is the last key in the line.
 			line += "\"";
