@@ -48,7 +48,7 @@ namespace SyviNia.Loader.Formats
 			line = line.TrimEnd('"');	//Remove garbage char on end
             line = line.Trim();
             // Remove empty fields / double spaces
-            if (line.Contains("  "))
+            while (line.Contains("  "))
                 line = line.Replace("  ", " ");
 
             // A bare "-" field is quoted so ExtractQuotes keeps it as its own field instead of
