@@ -91,7 +91,7 @@ namespace SyviNia.Loader.Formats
 				current.Site = wa;
 
 				// The file name is the last non-empty segment of the URL path.
-				string[] wparts = parts[5].Split(new[] {'/'}, StringSplitOptions.RemoveEmptyEntries);
+				string[] wparts = parts[5].Trim(new[] {'"'}).Split(new[] {'/'}, StringSplitOptions.RemoveEmptyEntries);
 				current.FileName = wparts[wparts.Length - 1];
 				current.ID = "";
 				current.MediaType = parts[6];
