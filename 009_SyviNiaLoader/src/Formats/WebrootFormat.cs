@@ -16,6 +16,7 @@ namespace SyviNia.Loader.Formats
     public class WebrootFormat : IndexedFormat
     {
         WebrootSchema current;
+        string bridge = "";
 
         public WebrootFormat()
         {
@@ -29,6 +30,7 @@ namespace SyviNia.Loader.Formats
         public override bool Open()
         {
             current = new WebrootSchema();
+            bridge = "";
             return base.Open();
         }
 
@@ -52,9 +54,8 @@ namespace SyviNia.Loader.Formats
             }
 
             string[] fields = LoaderSupport.ExtractQuotes(line, ",");
-            // bridge is a local variable reset on every call, so a line with the wrong field count
-            // always returns false here and never reaches the joining code below.
-            string bridge = "";
+            // bridge keeps a partial line between calls, so a record split across two lines
+            // is joined with the next line before it is parsed.
             long size = 0;
 
             if (fields.Length != RequiredFieldCount)
