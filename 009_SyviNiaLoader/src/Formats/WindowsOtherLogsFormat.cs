@@ -24,6 +24,7 @@ namespace SyviNia.Loader.Formats
         /// </summary>
         private bool noMore = false;
         private bool messageOnNextLine = false;
+        private bool dropMessage = false;
         private int quoteCount = 0;
 
         public override Object Current
@@ -42,6 +43,7 @@ namespace SyviNia.Loader.Formats
 
             noMore = false;
             messageOnNextLine = false;
+            dropMessage = false;
 
             //get the seperator type
             if (ConnectionString.EndsWith(".csv", StringComparison.Ordinal))
@@ -119,7 +121,8 @@ namespace SyviNia.Loader.Formats
             if (messageOnNextLine)
             {
                 //add the line to the current message in queue
-                ((WindowsEventLogs)currentQueue[currentQueue.Count - 1]).Message = ((WindowsEventLogs)currentQueue[currentQueue.Count - 1]).Message + " " + line.Trim(new char[] { '"' });
+                if (!dropMessage)
+                    ((WindowsEventLogs)currentQueue[currentQueue.Count - 1]).Message = ((WindowsEventLogs)currentQueue[currentQueue.Count - 1]).Message + " " + line.Trim(new char[] { '"' });
                 // The running quote total decides when the message ends. It continues while the
                 // line lacks a closing quote or the total is odd; e.g. 3 quotes so far means it is
                 // still open.
@@ -129,6 +132,7 @@ namespace SyviNia.Loader.Formats
             }
 
             quoteCount = 0;
+            dropMessage = false;
 
             //check for header lines
             if (line.StartsWith(@"Level", StringComparison.Ordinal))
@@ -169,7 +173,10 @@ namespace SyviNia.Loader.Formats
 
             DateTime dateTime;
             if (!LoaderSupport.TryDateTime(fields[1], out dateTime))
+            {
+                dropMessage = messageOnNextLine;
                 return Issues.AddIssue("Date Time", fields[1], line);
+            }
             current.DateTime = dateTime;
             current.TimeWritten = dateTime;
 
