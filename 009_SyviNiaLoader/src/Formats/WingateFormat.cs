@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Globalization;
 using SyviNia.Library;
 using SyviNia.Loader.Formats.Schemas;
 
@@ -162,8 +163,10 @@ public class WingateFormat : TextFormat
         // from the cache.
         if (vals[5] == "0" && vals[6] == "0")
         {
-          if (!long.TryParse(vals[9].Trim('s'), out templ))
-            templ = 0;
+          double tempd;
+          if (!double.TryParse(vals[9].Trim('s'), NumberStyles.Float, CultureInfo.InvariantCulture, out tempd))
+            tempd = 0;
+          templ = (long)tempd;
           // TicksPerSecond is 10000000, so 2 s becomes 20000000 ticks.
           c.Duration = new TimeSpan(templ * TimeSpan.TicksPerSecond);
 
