@@ -181,7 +181,8 @@ namespace SyviNia.Loader.Formats
             // the end of the line.
             if (tempS.LastIndexOf('\'') > 0)
             {
-                current.DestNet = tempS.Substring(tempS.LastIndexOf(','), tempS.IndexOf('\'') - tempS.LastIndexOf(','))
+                current.DestNet = tempS.Substring(tempS.LastIndexOf(',', tempS.IndexOf('\'')),
+                                                  tempS.IndexOf('\'') - tempS.LastIndexOf(',', tempS.IndexOf('\'')))
                     .Trim(new[] {',', ' '});
             }
             else
@@ -327,7 +328,10 @@ namespace SyviNia.Loader.Formats
             string tempDate = fields[1].Substring(6, 2) + "/" + fields[1].Substring(4, 2) + "/" + fields[1].Substring(0, 4) + " " +
                               fields[1].Substring(fields[1].IndexOf(' ') + 1);
             DateTime tempD;
-            LoaderSupport.TryDateTime(tempDate, out tempD);
+            if (!LoaderSupport.TryDateTime(tempDate, "dd/MM/yyyy HH:mm:ss", out tempD))
+            {
+                return Issues.AddIssue("DateTime", tempDate, line);
+            }
             current.DateTime = tempD;
             current.Severity = GetDescription.GetSeverity(fields[2]);
             current.Protocol = GetDescription.GetProtocol(fields[3]);
