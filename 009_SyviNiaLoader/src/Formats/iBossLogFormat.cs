@@ -354,10 +354,13 @@ namespace SyviNia.Loader.Formats
                 }
 
                 currentWeb.Avscanned = l;
-                // Key=value URL lines carry no description or group name. They are cleared so
+                // Key=value URL lines carry no description, group name, user or names. They are cleared so
                 // values from an earlier port log line do not leak into this record.
                 currentWeb.Description = "";
                 currentWeb.FilteringGroupName = "";
+                currentWeb.User = "";
+                currentWeb.FirstName = "";
+                currentWeb.LastName = "";
 
                 current = currentWeb;
                 return true;
