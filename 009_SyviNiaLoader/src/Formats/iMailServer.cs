@@ -156,6 +156,10 @@ namespace SyviNia.Loader.Formats
                     {
                         sa[4] = line.Substring(line.IndexOf("POP3D", StringComparison.Ordinal));
                     }
+                    else
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
