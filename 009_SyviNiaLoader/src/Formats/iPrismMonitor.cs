@@ -110,8 +110,8 @@ namespace SyviNia.Loader.Formats
         /// </summary>
         private bool Parse2(string line)
         {
-            // Empty entries are dropped, so an empty column shifts every later index down by one.
-            string[] fields = line.Split(new char[] { '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            // Empty entries are kept, so an empty column does not shift later indexes.
+            string[] fields = line.Split('\t');
             DateTime datetime;
             if (!base.TryDateTime(fields[1], out datetime))
                 return base.Issues.AddIssue("DateTime", fields[1], line);
