@@ -61,12 +61,12 @@ namespace SyviNia.Loader.Formats
                     return base.Issues.AddIssue("DateTime", fields[0], line);
                 }
                 this.current.DateTime = time;
-                // The parse result is ignored. If field 1 is not a valid epoch value, the record
-                // gets the default DateTime.
-                LoaderSupport.TryParseUnixTime(fields[1], out time2);
-                // This overwrites the DateTime set from field 0, so the epoch value in field 1 is
-                // what the record ends up holding.
-                this.current.DateTime = time2;
+                // If field 1 is not a valid epoch value, the record keeps the DateTime from field 0.
+                if (LoaderSupport.TryParseUnixTime(fields[1], out time2))
+                {
+                    // A valid epoch value in field 1 replaces the DateTime set from field 0.
+                    this.current.DateTime = time2;
+                }
                 this.current.Message = fields[2];
                 return true;
             }
