@@ -165,6 +165,7 @@ namespace SyviNia.Loader.Formats
                     currentStandard.RemoteHostIP = tempIP;
                 else
                 {
+                    currentStandard.RemoteHostIP = IPAddress.Any;
                     currentStandard.RemoteHostName = fields[3];
                 }
             }
