@@ -48,9 +48,8 @@ namespace SyviNia.Loader.Formats
 
                     string[] fields2 = fields[1].Split('\t');
 
-                    // Detection accepts 14 or 7 fields only, so a file whose first line is a
-                    // 9-field IM/P2P record is not recognised, although Parse accepts such lines.
-                    if (fields2.Length == 14 || fields2.Length == 7)
+                    // Detection accepts 14, 7 or 9 fields, the same counts that Parse accepts.
+                    if (fields2.Length == 14 || fields2.Length == 7 || fields2.Length == 9)
                         return true;
                     else
                         return false;
