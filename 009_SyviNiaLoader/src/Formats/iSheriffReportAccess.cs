@@ -155,7 +155,7 @@ namespace SyviNia.Loader.Formats
             else if (indexOfHTTPMethod != -1)
             {
                 // Standard Situation
-                string httpInfo = endLine.Substring(indexOfHTTPMethod + 2, lastQuote - 1);
+                string httpInfo = endLine.Substring(indexOfHTTPMethod + 2, lastQuote - indexOfHTTPMethod - 2);
                 string dataInfo = endLine.Substring(lastQuote + 2);
                 // The request splits into at most three parts; one part is a bare URL and two a
                 // method with URL.
