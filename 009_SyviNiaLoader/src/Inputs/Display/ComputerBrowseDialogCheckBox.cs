@@ -159,7 +159,7 @@ namespace SyviNia.Loader.Inputs.Display
                 bool flag = false;
                 foreach (string a in this.checkedList)
                 {
-                    if (a == inputEventContainer.InputName)
+                    if (string.Equals(a, inputEventContainer.InputName, StringComparison.OrdinalIgnoreCase))
                     {
                         flag = true;
                     }
@@ -387,11 +387,14 @@ namespace SyviNia.Loader.Inputs.Display
                 // between stages. The name match ignores case, so differently cased names are not
                 // listed twice.
                 if (this.CheckCancelState()) return;
-                if ((this.networkNode.CaseInsensitiveIndexOfName(name) == -1))
+                this.Invoke((MethodInvoker)delegate
                 {
-                    this.networkNode.Add(name, this.images["Computer"]);
-                    this.inputs.Computers.Add(name);
-                }
+                    if ((this.networkNode.CaseInsensitiveIndexOfName(name) == -1))
+                    {
+                        this.networkNode.Add(name, this.images["Computer"]);
+                        this.inputs.Computers.Add(name);
+                    }
+                });
             }
             // Enumeration reports failure as text rather than throwing. An empty string means
             // nothing to trace.
@@ -409,11 +412,14 @@ namespace SyviNia.Loader.Inputs.Display
             {
                 if (CheckCancelState()) return;
                 hostName = System.Net.Dns.GetHostEntry(ip).HostName;
-                if (networkNode.CaseInsensitiveIndexOfName(hostName) == -1)
+                this.Invoke((MethodInvoker)delegate
                 {
-                    networkNode.Add(hostName, images["Computer"]);
-                    inputs.Computers.Add(hostName);
-                }
+                    if (networkNode.CaseInsensitiveIndexOfName(hostName) == -1)
+                    {
+                        networkNode.Add(hostName, images["Computer"]);
+                        inputs.Computers.Add(hostName);
+                    }
+                });
             }
         }
 
@@ -487,6 +493,7 @@ namespace SyviNia.Loader.Inputs.Display
         private void SearchAgain(int index)
         {
             this.inputs.Computers.Clear();
+            this.checkedList.Clear();
             this.computerTreeView.Clear();
             this.networkNode.Clear();
             this.ProgressPanel.Visible = true;
