@@ -106,7 +106,7 @@ namespace SyviNia.Loader.Inputs.Display {
             this.bw.WorkerSupportsCancellation = true;
             this.bw.DoWork += (o, args) => {
                 // inUse is reset here, on the worker thread, so the completion handler fills the
-                // tree unless the Stop button has already done it.
+                // tree for this run.
                 this.inUse = false;
                 // Each run starts from the caller's list, so computers passed in always appear
                 // even when every lookup finds nothing or fails.
@@ -152,7 +152,7 @@ namespace SyviNia.Loader.Inputs.Display {
             ProgressChangedEventHandler EventController = ((o, args) => {});
             worker.ProgressChanged += EventController;
             BackgroundWorker worker2 = this.bw;
-            // Runs on the UI thread. If the Stop button already called JobDone, inUse is true and
+            // Runs on the UI thread. If JobDone has already run, inUse is true and
             // the tree is not filled twice.
             RunWorkerCompletedEventHandler handler2 = (o, args) => {
                 if (!this.inUse) {
@@ -252,7 +252,8 @@ namespace SyviNia.Loader.Inputs.Display {
         private bool CheckCancelState() {
             // A null worker counts as cancelled; the Stop button nulls bw, so a running lookup
             // sees this and ends at its next check.
-            return ((this.bw == null) || this.bw.CancellationPending);
+            BackgroundWorker worker = this.bw;
+            return ((worker == null) || worker.CancellationPending);
         }
 
         private void JobDone() {
@@ -286,18 +287,12 @@ namespace SyviNia.Loader.Inputs.Display {
             if (this.bw != null) {
                 this.stopButton.Enabled = false;
                 this.stopButton.Text = "Stopping...";
-                // The worker is released and nulled right after the cancel request, and the tree
-                // is filled at once with whatever foundComputers holds, without waiting for the
-                // worker to finish.
+                // The worker is released and nulled right after the cancel request; the completion
+                // handler fills the tree once the worker has finished.
                 this.bw.CancelAsync();
                 if (this.bw != null) {
                     this.bw.Dispose();
                     this.bw = null;
-                }
-                // inUse guards against filling the tree a second time when the completion handler
-                // has already run.
-                if (!this.inUse) {
-                    this.JobDone();
                 }
             }
         }
