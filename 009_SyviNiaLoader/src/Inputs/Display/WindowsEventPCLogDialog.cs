@@ -198,6 +198,7 @@ namespace SyviNia.Loader.Inputs.Display
             this.bw.DoWork += new DoWorkEventHandler(
                     delegate(object o, DoWorkEventArgs args)
                     {
+                        BackgroundWorker worker = (BackgroundWorker)o;
                         this.LastError = "";
                         this.inUse = false;
                         try
@@ -205,7 +206,7 @@ namespace SyviNia.Loader.Inputs.Display
                             EventLogSession session = new EventLogSession(pc, domain, user, pass, SessionAuthentication.Default);
                             List<string> eventList = new List<string>();
 
-                            if (this.CheckCancelState())
+                            if (this.CheckCancelState(worker))
                             {
                                 session.Dispose();
                                 session = null;
@@ -219,7 +220,7 @@ namespace SyviNia.Loader.Inputs.Display
                                 // Cancellation here only marks the result; the name loop keeps
                                 // going, and the check before the size loop is what actually
                                 // returns.
-                                if (this.CheckCancelState())
+                                if (this.CheckCancelState(worker))
                                     args.Cancel = true;
 
                                 eventList.Add(log);
@@ -237,7 +238,7 @@ namespace SyviNia.Loader.Inputs.Display
                             }
 
 
-                            if (this.CheckCancelState())
+                            if (this.CheckCancelState(worker))
                             {
                                 session.Dispose();
                                 session = null;
@@ -250,7 +251,7 @@ namespace SyviNia.Loader.Inputs.Display
                             {
                                 long cnt = 0;
 
-                                if (this.CheckCancelState())
+                                if (this.CheckCancelState(worker))
                                 {
                                     args.Cancel = true;
                                     session.Dispose();
@@ -304,7 +305,7 @@ namespace SyviNia.Loader.Inputs.Display
                             this.LastError = "There was a problem connection, authenticating, or obtaining the event log list. ERROR : " + e.Message;
                         }
                         
-                        if (this.CheckCancelState())
+                        if (this.CheckCancelState(worker))
                             args.Cancel = true;
                     }
                     );
@@ -322,7 +323,7 @@ namespace SyviNia.Loader.Inputs.Display
                     // inUse guards against JobDone running twice: stopButton_Click may already
                     // have called it, and a second call would add every log again as duplicate
                     // nodes.
-                    if (!this.inUse)
+                    if (!this.inUse && (o == this.bw || this.bw == null))
                         this.JobDone();
 
                 });
@@ -384,14 +385,25 @@ namespace SyviNia.Loader.Inputs.Display
         }
 
         /// <summary>
+        /// The given worker counts as cancelled once cancellation is requested or it is no longer
+        /// the dialog's current worker.
+        /// </summary>
+        private bool CheckCancelState(BackgroundWorker worker)
+        {
+            BackgroundWorker current = this.bw;
+            return (current != worker || worker.CancellationPending);
+        }
+
+        /// <summary>
         /// The worker is disposed and nulled right after CancelAsync, so CheckCancelState inside
-        /// the running work sees bw == null and stops at its next check; JobDone then shows
-        /// whatever was collected so far.
+        /// the running work sees it is no longer current and stops at its next check; JobDone then
+        /// shows whatever was collected once the work has ended.
         /// </summary>
         private void stopButton_Click(object sender, EventArgs e)
         {
             if (this.bw != null)
             {
+                BackgroundWorker worker = this.bw;
                 this.stopButton.Enabled = false;
                 this.stopButton.Text = "Stopping...";
                 this.bw.CancelAsync();
@@ -404,7 +416,7 @@ namespace SyviNia.Loader.Inputs.Display
                 }
 
                 // Localized Case
-                if (!this.inUse)
+                if (!this.inUse && !worker.IsBusy)
                     this.JobDone();
             }
         }
