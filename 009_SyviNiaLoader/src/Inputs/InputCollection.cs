@@ -687,7 +687,15 @@ namespace SyviNia.Loader.Inputs
 				{
 					reader.ReadStartElement("input");
 
-					Type type = XmlSupport.GetType(reader.ReadElementString("type"));
+					Type type;
+					try
+					{
+						type = XmlSupport.GetType(reader.ReadElementString("type"));
+					}
+					catch(TypeLoadException)
+					{
+						type = null;
+					}
 					// Entries whose type string cannot be resolved are skipped and not added.
 					if(type!=null)
 					{
@@ -695,6 +703,13 @@ namespace SyviNia.Loader.Inputs
 
 						newInput.Read(reader);
 						Add(newInput);
+					}
+					else
+					{
+						while(reader.NodeType!=XmlNodeType.EndElement && !reader.EOF)
+						{
+							reader.Skip();
+						}
 					}
 					reader.ReadEndElement();
 				}
