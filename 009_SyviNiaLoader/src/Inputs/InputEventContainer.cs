@@ -315,6 +315,7 @@ namespace SyviNia.Loader.Inputs
 							{
 								eventLogs.Add(XmlSupport.ReadIfExists(reader, "EventLog"));
 							}
+							else { reader.Skip(); }
 						}
 						reader.ReadEndElement();
 						break;
@@ -329,6 +330,7 @@ namespace SyviNia.Loader.Inputs
 							{
 								XmlSupport.ReadIfExists(reader, "CurrentEventLog");
 							}
+							else { reader.Skip(); }
 						}
 						reader.ReadEndElement();
 						break;
