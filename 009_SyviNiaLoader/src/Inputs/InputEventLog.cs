@@ -15,10 +15,10 @@ namespace SyviNia.Loader.Inputs {
         }
 
         public override string GetConnectionString() {
-            // Legacy mode depends on the grandparent NtServer, and the legacy URL names the log.
-            // Otherwise only the machine's WMI namespace is returned, because the query picks the
-            // log.
-            if (((NtServer) Parent.Parent).Legacy)
+            // In legacy mode the log sits directly under its NtServer, and the legacy URL names the
+            // log. Otherwise only the machine's WMI namespace is returned, because the query picks
+            // the log.
+            if (Parent is NtServer && ((NtServer) Parent).Legacy)
                 return "ntevent://" + ((NtServer) Parent).Path + "/" + InputName;
             return "\\\\" + Parent.InputName + "\\root\\cimv2";
         }
@@ -34,6 +34,9 @@ namespace SyviNia.Loader.Inputs {
         /// the container or on the NtServer.
         /// </summary>
         public void SetAdditionalFormatValues(Format format) {
+            // A legacy log has no container; its format reads the log by name alone.
+            if (!(Parent is InputEventContainer))
+                return;
             ((WindowsEventFormat) format).Query = ((InputEventContainer) Parent).GetQuery(InputName);
             // For the local machine, inherited login is switched off and a fresh impersonating
             // options object is used in place of stored credentials.
