@@ -78,7 +78,7 @@ namespace SyviNia.Loader {
 		public bool NotFoundIssueExists() {
 			lock(this) {
 				for (int i = Count - 1; i > -1; i--) {
-					if (this[i].Priority==IssuePriority.None) {
+					if (this[i].Priority==IssuePriority.Information) {
 						if (this[i].Message.EndsWith("File not found", StringComparison.Ordinal)) {
 							return true;
 						} else if (this[i].Message.EndsWith("Folder not found", StringComparison.Ordinal)) {
@@ -93,7 +93,7 @@ namespace SyviNia.Loader {
 		public bool RemoveNotFoundIssues() {
 			lock(this) {
 				for (int i = Count - 1; i > -1; i--) {
-					if (this[i].Priority==IssuePriority.None) {
+					if (this[i].Priority==IssuePriority.Information) {
 						if (this[i].Message.EndsWith("File not found", StringComparison.Ordinal)) {
 							RemoveAt(i);
 						} else if (this[i].Message.EndsWith("Folder not found", StringComparison.Ordinal)) {
@@ -112,6 +112,9 @@ namespace SyviNia.Loader {
 			lock(this) {
 				for(int i = 0; i < this.Count; i++) {
 					IssuePriority p = this[i].Priority;
+					if (Severity(p) < Severity(priority)) {
+						continue;
+					}
 
 					switch(p) {
 					case IssuePriority.Fatal:
@@ -140,6 +143,18 @@ namespace SyviNia.Loader {
 			}
 
 			return priority;
+		}
+
+		private static int Severity(IssuePriority p) {
+			switch(p) {
+			case IssuePriority.Fatal: return 6;
+			case IssuePriority.High: return 5;
+			case IssuePriority.Medium: return 4;
+			case IssuePriority.Low: return 3;
+			case IssuePriority.Information: return 2;
+			case IssuePriority.Debug: return 1;
+			default: return 0;
+			}
 		}
 
 		public void AddNotFound(bool file=true) {
