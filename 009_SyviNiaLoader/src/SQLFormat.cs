@@ -119,7 +119,7 @@ namespace SyviNia.Loader
 
                 IDbCommand command = new OleDbCommand("SELECT * FROM " + QuotedTableName(), openConnection);
                 command.CommandTimeout = SQLTimeOut;
-                this.reader = command.ExecuteReader();
+                this.reader = command.ExecuteReader(CommandBehavior.CloseConnection);
                 this.rawFields = new object[reader.FieldCount];
 
                 ThreadTrace.Write("SQLFormat.Open: Data opened for '{0}', returning", this.ConnectionString);
@@ -131,6 +131,7 @@ namespace SyviNia.Loader
             {
                 ThreadTrace.Write("SQLFormat.Open: Error while opening '{0}': {1}", this.ConnectionString, ex.ToString());
                 Issues.AddFatal(Loader.Resources.Strings.Localizer["SQLFormat.ConnectFailed"] + ": " + ex.Message);
+                openConnection.Dispose();
                 eof = false;
             }
 
@@ -267,7 +268,7 @@ namespace SyviNia.Loader
                         // The schema name comes from the DATABASE= entry of the OLE DB string; an
                         // IndexOutOfRange from a missing entry lands in the catch.
                         string database = LoaderSupport.ExtractStrings(this.databaseConnection, "DATABASE=")[1];
-                        command.CommandText = "SHOW TABLE STATUS FROM '" + SqlLiteral(database) + "' LIKE '" + SqlLiteral(tableName) + "'";
+                        command.CommandText = "SHOW TABLE STATUS FROM `" + database.Replace("`", "``") + "` LIKE '" + SqlLiteral(tableName) + "'";
                         using (IDataReader rd = command.ExecuteReader())
                             if (rd.Read())
                             {
@@ -402,36 +403,34 @@ namespace SyviNia.Loader
 
 		/// <summary>
 		/// The reader is closed on a background thread so Close returns at once even when the
-		/// reader is busy; reader is cleared only after that thread finishes.
+		/// reader is busy; reader is cleared at once and the old one is closed on that thread.
 		/// </summary>
 		public override void Close()
 		{
             ThreadTrace.Write("SQLFormat.Close: Closing loader for '{0}'", this.ConnectionString);
 
             ThreadTrace.Write("SQLFormat.Close: Starting reader closing thread for '{0}'", this.ConnectionString);
-            Thread thd = new Thread(new ThreadStart(ReaderClosingThread));
+            IDataReader closingReader = reader;
+            reader = null;
+            this.recordSize = 0;
+            Thread thd = new Thread(new ThreadStart(delegate() { ReaderClosingThread(closingReader); }));
             thd.IsBackground = true; // let the process end and let garbage be collected elsewhere
             thd.Start();
 		}
 
-        void ReaderClosingThread()
+        private void ReaderClosingThread(IDataReader closingReader)
         {
             try
             {
-                if (reader != null)
+                if (closingReader != null)
                 {
-                    // Locks on the reader so the close waits for any other code holding the same
-                    // lock.
-                    lock (reader) // whatever is happening on this reader must stop (abandon current operation)
+                    lock (closingReader)
                     {
-                        reader.Close();
+                        closingReader.Close();
                         ThreadTrace.Write("SQLFormat.Close: Disposing of data reader for '{0}'", this.ConnectionString);
-                        reader.Dispose();
-                        reader = null;
+                        closingReader.Dispose();
                     }
                 }
-
-                this.recordSize = 0;
 
                 ThreadTrace.Write("SQLFormat.Close: Finished reader thread for '{0}'", this.ConnectionString);
                 ThreadTrace.Write("SQLFormat.Close: Closed loader for '{0}'", this.ConnectionString);
