@@ -63,7 +63,7 @@ namespace SyviNia.Loader
 				{
 					// A target beyond Size rewinds to 0 instead of seeking past the end.
 					if (stream != null)
-                        if (value > this.Size)
+                        if (this.Size >= 0 && value > this.Size)
                         {
                             stream.Position = 0;
                         }
