@@ -53,7 +53,7 @@ namespace SyviNia.Loader
         }
 
         /// <summary>
-        /// For non-Unicode encodings, Stream.Position is ahead by the characters still buffered, so
+        /// Stream.Position is ahead by the characters still buffered (two bytes each for UTF-16), so
         /// the reader's private charPos/charLen fields are read to get the true offset. E.g. stream
         /// at 4096, charLen 4096, charPos 100 gives 100. The field names depend on the StreamReader
         /// implementation ("charPos" or "_charPos").
@@ -64,15 +64,14 @@ namespace SyviNia.Loader
             {
                 if (Reader == null || Stream == null || !Stream.CanSeek)
                     return 0;
-                else if (reader.CurrentEncoding is UnicodeEncoding)
-                    return Stream.Position;
                 else
                 {
+                    int width = reader.CurrentEncoding is UnicodeEncoding ? 2 : 1;
                     Type t = this.Reader.GetType();
                     string prefix = t.GetField("charPos", BindingFlags.NonPublic | BindingFlags.Instance) != null ? "" : "_";
                     int pos = (int)t.InvokeMember(prefix + "charPos", BindingFlags.DeclaredOnly | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetField, null, this.Reader, null);
                     int len = (int)t.InvokeMember(prefix + "charLen", BindingFlags.DeclaredOnly | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetField, null, this.Reader, null);
-                    return Stream.Position - len + pos;
+                    return Stream.Position - (long)(len - pos) * width;
                 }
             }
             set
