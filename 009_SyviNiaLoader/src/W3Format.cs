@@ -154,6 +154,7 @@ namespace SyviNia.Loader
         /// </summary>
         protected override bool Parse(string line)
         {
+            if (line == null) return Convert(line);
             if (line.Length < 1) return false;
 
             if (line.StartsWith("#", StringComparison.Ordinal))
