@@ -12,6 +12,7 @@ namespace SyviNia.Reports {
     protected DateRangeCalculator dateRangeCalc;
     protected bool stopped = false;
     protected Analysis analysis;
+    protected bool analysisCreated = false;
     protected long basePosition = 0;
 
     /// <summary>
@@ -55,6 +56,7 @@ namespace SyviNia.Reports {
     public void Run(TemplateSchedule schedule, string paramFilter, string executionFilter) {
       // A new Analysis is made for each run, stamped with the schedule's next execution time.
       this.analysis = new Analysis(schedule.TemplateID, schedule.GetNextExecutionTime(), paramFilter, executionFilter);
+      this.analysisCreated = true;
       this.basePosition = 0;
       passCount = 0;
       recordCount = 0;
@@ -65,6 +67,17 @@ namespace SyviNia.Reports {
       Run(schedule);
       this.paramFilter = "";
       this.executionFilter = "";
+    }
+
+    /// <summary>
+    /// A run started without filters (the schedule's parameterless Execute) gets its own new
+    /// Analysis here, as the filtered Run makes one before calling this.
+    /// </summary>
+    public override void Run(TemplateSchedule schedule) {
+      if (!analysisCreated)
+        this.analysis = new Analysis(schedule.TemplateID, schedule.GetNextExecutionTime(), paramFilter, executionFilter);
+      analysisCreated = false;
+      base.Run(schedule);
     }
 
     public virtual string GetAction() {
