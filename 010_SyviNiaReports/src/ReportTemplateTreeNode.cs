@@ -196,6 +196,7 @@ namespace SyviNia.Reports
 		{
 			ReportTemplateTreeNode node = (ReportTemplateTreeNode)source;
 			name				= node.Name;
+			description			= node.Description;
 			hitFilter			= node.HitFilter==null?null:(FilterDefinition)node.HitFilter.Clone();
 			// The Guid is copied, so the assigned node becomes Equal to the source.
 			id					= new System.Guid(node.ID.ToString());
