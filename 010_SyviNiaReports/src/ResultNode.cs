@@ -120,6 +120,11 @@ namespace SyviNia.Reports
 					switch(reader.Name)
 					{
 						case "Elements":
+							if(reader.IsEmptyElement)
+							{
+								reader.Skip();
+								break;
+							}
 							reader.ReadStartElement("Elements");
 							while(reader.NodeType != XmlNodeType.EndElement)
 							{
@@ -144,6 +149,9 @@ namespace SyviNia.Reports
 													// The inner element reads its own "Element" wrapper,
 													// leaving the reader past it.
 													fanElement = (ResultNodeElement)Activator.CreateInstance(fanToRead, new object[]{reader});
+													break;
+												default:
+													reader.Skip();
 													break;
 											}
 										}
@@ -272,6 +280,9 @@ namespace SyviNia.Reports
                                                     if (nodeType == null)
 														throw new XmlException("Node Type must be declared before node");
                                                     resultSetElements = (ResultNode)Activator.CreateInstance(nodeType, new object[] { reader });
+													break;
+												default:
+													reader.Skip();
 													break;
 											}
 										}
