@@ -71,7 +71,7 @@ namespace SyviNia.Reports
 		}
 	}
 
-	public class SummaryReportTemplates : CollectionBase
+	public class SummaryReportTemplates : System.Collections.CollectionBase
 	{
 		public SummaryReportTemplate this[int index]
 		{
