@@ -81,13 +81,16 @@ namespace SyviNia.Reports
 							reader.ReadStartElement("analysisTemplates");
 							while (reader.NodeType != XmlNodeType.EndElement)
 							{
-								// Only template elements are handled here. Any other child is not
-								// consumed, so the loop would not advance.
+								// Only template elements are handled here. Any other child is
+								// skipped so the loop keeps advancing.
 								switch (reader.Name)
 								{
 									case "analysisTemplate":
 										AnalysisTemplate aTemplate = new AnalysisTemplate(reader);
 										analysisTemplates.Add(aTemplate);
+										break;
+									default:
+										reader.Skip();
 										break;
 								}
 							}
@@ -108,6 +111,9 @@ namespace SyviNia.Reports
 										ComparisonReportTemplate aTemplate = new ComparisonReportTemplate(reader);
 										comparisonReportTemplates.Add(aTemplate);
 										break;
+									default:
+										reader.Skip();
+										break;
 								}
 							}
 							reader.ReadEndElement();
@@ -127,10 +133,16 @@ namespace SyviNia.Reports
 										TrendReportTemplate aTemplate = new TrendReportTemplate(reader);
 										trendReportTemplates.Add(aTemplate);
 										break;
+									default:
+										reader.Skip();
+										break;
 								}
 							}
 							reader.ReadEndElement();
 						}
+						break;
+					default:
+						reader.Skip();
 						break;
 				}
 			}
