@@ -282,11 +282,12 @@ namespace SyviNia.Reports
 							{
 								// A key with no rows adds no clause. If no key matches, the filter
 								// is empty and the element is left unrestricted.
-								if (dict.ContainsKey(parameterKeys[j]))
+								object pkey = parameterKeys[j] is string ? ((string)parameterKeys[j]).ToLower() : parameterKeys[j];
+								if (dict.ContainsKey(pkey))
 								{
 									string paramFilter = string.Format("({0} == {1})", parameterised.Expression,
 										FunctionParser.MakeCorundumLiteral(parameterKeys[j]));
-									QueryDataTable table = QuerySupport.ApplyHaving(dict[parameterKeys[j]],
+									QueryDataTable table = QuerySupport.ApplyHaving(dict[pkey],
 										filtererHavings[etIndex], filtererOrders[etIndex]);
 									// Each matching key adds "(param == key) And <series filter>",
 									// and these clauses are joined with Or.
