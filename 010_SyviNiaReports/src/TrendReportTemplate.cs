@@ -255,10 +255,10 @@ namespace SyviNia.Reports
 			this.globalFilter = (FilterDefinition) trendReportTemplate.GlobalFilter.Clone();
 			
 			// assign the elements
+			this.elements = new TrendReportTemplateElements();
 			foreach ( TrendReportTemplateElement element in trendReportTemplate.Elements )
 			{
-				// Elements are appended, not replaced, so assigning into a non-empty template
-				// keeps its old elements.
+				// Elements replace any the template held before.
 				this.elements.Add( (TrendReportTemplateElement)element.Clone() );
 			}
 
