@@ -546,6 +546,13 @@ namespace SyviNia.Updater
                         throw new InvalidDataException($"Update package entry '{zipEntry.Name}' points outside the extraction location.");
                     }
 
+                    if (zipEntry.IsDirectory)
+                    {
+                        Directory.CreateDirectory(fileLocation);
+                        continue;
+                    }
+                    Directory.CreateDirectory(Path.GetDirectoryName(fileLocation));
+
                     using (Stream zipStream = zipFile.GetInputStream(zipEntry))
                     using (FileStream outStream = File.Create(fileLocation))
                     {
