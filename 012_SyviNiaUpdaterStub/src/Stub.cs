@@ -58,7 +58,7 @@ namespace SyviNia.Updater.Stub
                 using (XmlTextReader reader = new XmlTextReader(Path.Combine(extractLoc, "_update.xml")))
                 {
                     reader.XmlResolver = null;
-                    if (reader.Read() && reader.Name == "update")
+                    if (reader.MoveToContent() == XmlNodeType.Element && reader.Name == "update")
                     {
                         reader.ReadStartElement("update");
                         Dictionary<string, string> parameters = new Dictionary<string, string>();
