@@ -144,6 +144,7 @@ namespace SyviNia.Analyzer
 					{
 						width += this[i].MeasureWidth(g) + 1;
 					}
+					g.Dispose();
 					return width;
 				}
 
@@ -154,33 +155,34 @@ namespace SyviNia.Analyzer
 				/// </summary>
 				private int ElementHit(int x, int y)
 				{
-					Graphics g = header.CreateGraphics();
-
-					if (y < origin.Y || y > origin.Y + height)
+					using (Graphics g = header.CreateGraphics())
 					{
+						if (y < origin.Y || y > origin.Y + height)
+						{
+							return -1;
+						}
+						
+						int left = 0;
+						if (direction == AnalyzerElementDirection.RightToLeft)
+						{
+							left = origin.X - GetElementsWidth();
+						}
+						else
+						{
+							left = origin.X;
+						}
+						for(int i = 0; i < Count; i ++)
+						{
+							AnalyzerHeaderElement element = this[i];
+							int width = element.MeasureWidth(g);
+							if (x >= left && x <= left + width)
+							{
+								return i;
+							}
+							left += width + 1;
+						}
 						return -1;
 					}
-					
-					int left = 0;
-					if (direction == AnalyzerElementDirection.RightToLeft)
-					{
-						left = origin.X - GetElementsWidth();
-					}
-					else
-					{
-						left = origin.X;
-					}
-					for(int i = 0; i < Count; i ++)
-					{
-						AnalyzerHeaderElement element = this[i];
-						int width = element.MeasureWidth(g);
-						if (x >= left && x <= left + width)
-						{
-							return i;
-						}
-						left += width + 1;
-					}
-					return -1;
 				}
 
 				/// <summary>
@@ -189,28 +191,29 @@ namespace SyviNia.Analyzer
 				/// </summary>
 				public Point GetPosition(AnalyzerHeaderButton button)
 				{
-					Graphics g = header.CreateGraphics();
-
-					int left = 0;
-					if (direction == AnalyzerElementDirection.RightToLeft)
+					using (Graphics g = header.CreateGraphics())
 					{
-						left = origin.X - GetElementsWidth();
-					}
-					else
-					{
-						left = origin.X;
-					}
-					for(int i = 0; i < Count; i ++)
-					{
-						AnalyzerHeaderElement element = this[i];
-						if (element == button)
+						int left = 0;
+						if (direction == AnalyzerElementDirection.RightToLeft)
 						{
-							return new Point(left, origin.Y);
+							left = origin.X - GetElementsWidth();
 						}
-						int width = element.MeasureWidth(g);
-						left += width + 1;
+						else
+						{
+							left = origin.X;
+						}
+						for(int i = 0; i < Count; i ++)
+						{
+							AnalyzerHeaderElement element = this[i];
+							if (element == button)
+							{
+								return new Point(left, origin.Y);
+							}
+							int width = element.MeasureWidth(g);
+							left += width + 1;
+						}
+						return new Point(-1,-1);
 					}
-					return new Point(-1,-1);
 				}
 
 
@@ -567,7 +570,10 @@ namespace SyviNia.Analyzer
 					// Right-to-left rows anchor the menu at the button's right edge and open it
 					// leftwards, so it lines up under the button. A button at 285, 20 wide, in a
 					// 22-high row at y 0 gives (305, 23).
-					menu.Show(this, new Point(p.X + button.MeasureWidth(CreateGraphics()), p.Y + list.Height + 1), System.Windows.Forms.ToolStripDropDownDirection.BelowLeft);
+					using (Graphics g = CreateGraphics())
+					{
+						menu.Show(this, new Point(p.X + button.MeasureWidth(g), p.Y + list.Height + 1), System.Windows.Forms.ToolStripDropDownDirection.BelowLeft);
+					}
 				}
 			}
 
