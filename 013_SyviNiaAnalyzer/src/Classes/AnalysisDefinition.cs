@@ -151,9 +151,10 @@ namespace SyviNia.Analyzer.Classes
 
                     reader.MoveToElement();
 
+                    bool emptyCollection = reader.IsEmptyElement;
                     reader.ReadStartElement("analysisDefinitionCollection");
                     ArrayList definitions = new ArrayList();
-                    while (reader.NodeType != XmlNodeType.EndElement)
+                    while (!emptyCollection && reader.NodeType != XmlNodeType.EndElement)
                     {
                         // Each AnalysisDefinition must consume its whole element, or this loop
                         // never reaches the end tag.
@@ -163,7 +164,10 @@ namespace SyviNia.Analyzer.Classes
                     // Hashtable.Add throws if two collections carry the same type.
                     schemaHash.Add(schema, definitions);
 
-                    reader.ReadEndElement();
+                    if (!emptyCollection)
+                    {
+                        reader.ReadEndElement();
+                    }
                 }
                 else
                 {
@@ -293,20 +297,28 @@ namespace SyviNia.Analyzer.Classes
                 reader.ReadStartElement("analysisDefinition");
 
                 ArrayList keysList = new ArrayList();
+                bool emptyKeys = reader.IsEmptyElement;
                 reader.ReadStartElement("summaries");
-                while (reader.NodeType != XmlNodeType.EndElement)
+                while (!emptyKeys && reader.NodeType != XmlNodeType.EndElement)
                 {
                     keysList.Add(new SummaryInfo(reader));
                 }
-                reader.ReadEndElement();
+                if (!emptyKeys)
+                {
+                    reader.ReadEndElement();
+                }
 
                 ArrayList aggregatesList = new ArrayList();
+                bool emptyAggregates = reader.IsEmptyElement;
                 reader.ReadStartElement("aggregates");
-                while (reader.NodeType != XmlNodeType.EndElement)
+                while (!emptyAggregates && reader.NodeType != XmlNodeType.EndElement)
                 {
                     aggregatesList.Add(new AggregateInfo(reader));
                 }
-                reader.ReadEndElement();
+                if (!emptyAggregates)
+                {
+                    reader.ReadEndElement();
+                }
 
                 keys = (SummaryInfo[])keysList.ToArray(typeof(SummaryInfo));
                 aggregates = (AggregateInfo[])aggregatesList.ToArray(typeof(AggregateInfo));
