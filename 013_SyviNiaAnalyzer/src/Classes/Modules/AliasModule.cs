@@ -30,6 +30,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 		private Alias unassignedAlias;
 		internal StringCollection unassigned = new StringCollection();
 		private ArrayList unassigned2 = new ArrayList();
+		private AliasComparer aliasComparer = new AliasComparer();
 		#endregion
 		#region Constructor
 		public AliasModule()
@@ -345,7 +346,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 
 				// The list is sorted before the view count and selection are read, because the
 				// selected index refers to the sorted order.
-				Analyzer.Aliases.Sort(new AliasComparer());
+				Analyzer.Aliases.Sort(aliasComparer);
 
 				aliasForm.aliasView.Count = Analyzer.Aliases.Count;
 				bool validAlias = Analyzer.Aliases.Valid(aliasForm.aliasView.SelectedIndex);
@@ -572,6 +573,8 @@ namespace SyviNia.Analyzer.Classes.Modules
 						}
 						if (entry.Values.Count > 0)
 							writer.WriteLine("\"" + entry.Values[entry.Values.Count - 1].ToString() + "\"");
+						else
+							writer.WriteLine();
 					}
 				}
 			}
@@ -936,7 +939,8 @@ namespace SyviNia.Analyzer.Classes.Modules
 
 		private void AliasView_ColumnClicked(object sender, ViewColumnClickedEventArgs e)
 		{
-			Analyzer.Aliases.Sort(new AliasComparer(e.ColumnIndex, e.SortDirection));
+			aliasComparer = new AliasComparer(e.ColumnIndex, e.SortDirection);
+			Analyzer.Aliases.Sort(aliasComparer);
 		}
 		#endregion
 
