@@ -745,8 +745,7 @@ namespace SyviNia.Analyzer.Classes.Modules
                             // RSS pubDate carries a zone suffix ("+0000" or "-0500") that the
                             // exact format below cannot match, so it is cut off first. The offset
                             // is dropped, not applied, so the parsed time is the feed's local
-                            // wall-clock time. Named zones such as "GMT" are not stripped and make
-                            // ParseExact throw.
+                            // wall-clock time. Named zones such as "GMT" are cut off the same way.
                             if ((index = pubDate.IndexOf(" +", StringComparison.Ordinal)) > -1)
                             {
                                 pubDate = pubDate.Remove(index);
@@ -755,9 +754,13 @@ namespace SyviNia.Analyzer.Classes.Modules
                             {
                                 pubDate = pubDate.Remove(index);
                             }
+                            if ((index = pubDate.LastIndexOf(' ')) > -1 && pubDate.Length > 0 && char.IsLetter(pubDate[pubDate.Length - 1]))
+                            {
+                                pubDate = pubDate.Remove(index);
+                            }
                             // Expects e.g. "Tue, 03 Jun 2008 11:05:30" after trimming; any other
                             // layout throws FormatException out of the constructor.
-                            this.date = DateTime.ParseExact(pubDate, "ddd, dd MMM yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+                            this.date = DateTime.ParseExact(pubDate, "ddd, d MMM yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                             break;
                         default:
                             xml.Skip();
