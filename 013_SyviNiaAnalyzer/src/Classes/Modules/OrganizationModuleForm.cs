@@ -618,8 +618,9 @@ namespace SyviNia.Analyzer.Classes.Modules
 					// Expand known group paths
 
 					TreeViewNode n = organizationTree.Nodes.ByPathExpand(person.GroupPath, true);
-					n.Expanded = true;
-					TreeViewNode match = n.FindName(person.Name);
+					if (n != null)
+						n.Expanded = true;
+					TreeViewNode match = (n != null) ? n.FindName(person.Name) : null;
 					if (match != null)
 					{
 						node = match;
