@@ -130,8 +130,8 @@ namespace SyviNia.Analyzer.Classes.Modules
             }
         }
         /// <summary>
-        /// Looks only at members (the true argument to ByGroupMembership) and direct child group
-        /// names; a match deeper in a nested group is not found, so that group is hidden.
+        /// Looks at members (the true argument to ByGroupMembership) and child group names, and
+        /// searches each child group in turn so a match at any depth keeps the group.
         /// </summary>
         private bool ContainsFilteredNode(Organization.Group group)
         {
@@ -139,7 +139,7 @@ namespace SyviNia.Analyzer.Classes.Modules
                 if (member.Name.ToUpper().Contains(filter)) return true;
 
             foreach (Organization.Group chld in group)
-                if (chld.Name.ToUpper().Contains(filter)) return true;
+                if (chld.Name.ToUpper().Contains(filter) || ContainsFilteredNode(chld)) return true;
 
             return false;
         }
@@ -398,7 +398,7 @@ namespace SyviNia.Analyzer.Classes.Modules
                         // FindUserData skips people already added as managers. Those nodes hold
                         // the Person; the nodes added below hold the GroupManagers entry, so
                         // UserData differs by node.
-                        if ((person != null) && (tree.Nodes.FindUserData(person) == null))
+                        if ((person != null) && (tree.Nodes.FindUserData(person) == null) && !HasManagerNode(person))
                         {
                             if (applyFilter)
                             {
@@ -425,6 +425,17 @@ namespace SyviNia.Analyzer.Classes.Modules
                     }
                 }
             }
+        }
+        private bool HasManagerNode(Organization.Entity person)
+        {
+            for (int i = 0; i < tree.Nodes.Count; i++)
+            {
+                Organization.GroupManagers gm = tree.Nodes[i].UserData as Organization.GroupManagers;
+
+                if ((gm != null) && (org.ByQualified(gm.Manager) == person)) return true;
+            }
+
+            return false;
         }
         private void BuildUngrouped()
         {
