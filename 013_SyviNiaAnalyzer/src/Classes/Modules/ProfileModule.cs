@@ -247,7 +247,7 @@ namespace SyviNia.Analyzer.Classes.Modules
                     // None means the XML "object" question was never asked. That is the case for
                     // "profile", "profiles" and CSV input, so they get their own merge question
                     // here.
-                    if (prompt == DialogResult.None)
+                    if (prompt == DialogResult.None && loaded.Count > 0)
                         clobber2 = Analyzer.Profiles.Count == 0 ? DialogResult.Yes : MessageBox.Show(profileForm, localizer.GetString("MergeProfiles"), localizer.GetString("MergeProfileTitle"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 
 
@@ -281,6 +281,8 @@ namespace SyviNia.Analyzer.Classes.Modules
                 // failure stay in the set.
                 MessageBox.Show(profileForm, localizer.GetFormat("ErrorLoading", e.Message), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
+            if (profileForm.profileView.SelectedIndex >= Analyzer.Profiles.Count)
+                profileForm.profileView.SelectedIndex = Analyzer.Profiles.Count - 1;
             // This runs whether or not loading failed. It re-reads the selection by index, so
             // selected points into the current collection and the buttons match it.
             profileView_SelectionChanged(null, null);
@@ -321,14 +323,13 @@ namespace SyviNia.Analyzer.Classes.Modules
         }
 
         /// <summary>
-        /// The row removed is the one at the view's index. That index is expected to match
-        /// selected.
+        /// The profile removed is selected, found by its position in the collection.
         /// </summary>
         protected internal void DeleteProfile()
         {
             if (selected != null && MessageBox.Show(profileForm, localizer.GetFormat("ConfirmDeleteProfile", selected.Name), localizer["Delete"], MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
-                Analyzer.Profiles.RemoveAt(profileForm.profileView.SelectedIndex);
+                Analyzer.Profiles.RemoveAt(Analyzer.Profiles.IndexOf(selected));
                 Analyzer.CommitProfiles();
                 Analyzer.Dispatcher.Dispatch("ProfilesChanged", this);
                 // This keeps the index in range after removing. Deleting index 2 of 3 leaves 2
@@ -336,7 +337,7 @@ namespace SyviNia.Analyzer.Classes.Modules
                 // means no selection.
                 if (profileForm.profileView.SelectedIndex >= Analyzer.Profiles.Count)
                     profileForm.profileView.SelectedIndex = Analyzer.Profiles.Count - 1;
-                Refresh();
+                profileView_SelectionChanged(null, null);
             }
         }
 
@@ -671,11 +672,9 @@ namespace SyviNia.Analyzer.Classes.Modules
                     // The last piece has no CRLF after it. It is added only if it is not blank and
                     // not already included.
                     if (inputs.Trim() != "" && !selected.IsIncluded(inputs))
-                    {
                         selected.Includes.Add(inputs);
-                        Analyzer.CommitProfiles();
-                        Analyzer.Dispatcher.Dispatch("ProfilesChanged", this);
-                    }
+                    Analyzer.CommitProfiles();
+                    Analyzer.Dispatcher.Dispatch("ProfilesChanged", this);
                     Refresh();
                 }
             }
@@ -700,11 +699,9 @@ namespace SyviNia.Analyzer.Classes.Modules
                     // The last piece has no CRLF after it. It is added only if it is not already
                     // excluded and not blank.
                     if (!selected.IsExcluded(inputs) && inputs.Trim() != "")
-                    {
                         selected.Excludes.Add(inputs);
-                        Analyzer.CommitProfiles();
-                        Analyzer.Dispatcher.Dispatch("ProfilesChanged", this);
-                    }
+                    Analyzer.CommitProfiles();
+                    Analyzer.Dispatcher.Dispatch("ProfilesChanged", this);
                     Refresh();
                 }
             }
