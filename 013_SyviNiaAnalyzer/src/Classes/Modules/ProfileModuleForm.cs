@@ -978,6 +978,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 
 				case "openProfileToolStripMenuItem":
 					module.Load();
+					Analyzer.CommitProfiles();
 					break;
 
 				case "saveAllProfilesToolStripMenuItem":
