@@ -49,11 +49,13 @@ namespace SyviNia.Analyzer.Classes.Modules
 
                 // Returns from the attribute to the element so ReadStartElement can consume it.
                 reader.MoveToElement();
+                bool	isEmpty = reader.IsEmptyElement;
                 reader.ReadStartElement("template");
                 // The concrete type is created by reflection and must have a public constructor
                 // taking an XmlReader; the reader is then positioned inside the template element.
                 template = (Template)Activator.CreateInstance(type, new object[] {reader});
-                reader.ReadEndElement();
+                if (!isEmpty)
+                    reader.ReadEndElement();
             }
         }
 
