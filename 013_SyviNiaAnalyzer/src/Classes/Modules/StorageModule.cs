@@ -1458,9 +1458,17 @@ namespace SyviNia.Analyzer.Classes.Modules
             if( storageForm.inputsTreeView.SelectedNode != null )
             {
                 Input input = (Input)storageForm.inputsTreeView.SelectedNode.UserData;
-                // The issue index in the list view is used on the input's full issue list, so the
-                // two only line up when no filter or grouping removes issues.
-                input.Issues.RemoveAt(storageForm.issuesView.SelectedIndex);
+                // The issue selected in the filtered list view is found in the input's full issue
+                // list and removed from there.
+                Issue selectedIssue = (Issue)filteredIssues[storageForm.issuesView.SelectedIndex];
+                for (int i = 0; i < input.Issues.Count; i++)
+                {
+                    if ((object)input.Issues[i] == (object)selectedIssue)
+                    {
+                        input.Issues.RemoveAt(i);
+                        break;
+                    }
+                }
                 // Dismissing any issue clears the limit flag, so the row is no longer shown in
                 // red.
                 input.IssuesLimitReached = false;
