@@ -487,11 +487,11 @@ namespace SyviNia.Analyzer.Classes.Modules
 
 			for (int j = 0; j < keyColumns.Length; j++)
 			{
-				if (view.Table.Columns[j].DataType == typeof(DateTime))
+				if (view.Table.Columns[keyColumns[j]].DataType == typeof(DateTime))
 				{
 					str.AppendFormat(((DateTime)view[index][keyColumns[j]]).ToShortDateString());
 				}
-				else if (view.Table.Columns[j].DataType == typeof(IPAddress))
+				else if (view.Table.Columns[keyColumns[j]].DataType == typeof(IPAddress))
 				{
 					if (view[index][keyColumns[j]].GetType() == typeof(IPAddress))
 					{
@@ -1031,19 +1031,19 @@ namespace SyviNia.Analyzer.Classes.Modules
 						{
 							if (row[i] is TimeSpan)
 							{
-								destRow[i] = destRow[i] == null ? row[i] : (TimeSpan)destRow[i] + (TimeSpan)row[i];
+								destRow[i] = destRow[i] is DBNull ? row[i] : (TimeSpan)destRow[i] + (TimeSpan)row[i];
 							}
 							else if (row[i] is float)
 							{
-								destRow[i] = destRow[i] == null ? row[i] : (float)destRow[i] + (float)row[i];
+								destRow[i] = destRow[i] is DBNull ? row[i] : (float)destRow[i] + (float)row[i];
 							}
 							else if (row[i] is int)
 							{
-								destRow[i] = destRow[i] == null ? row[i] : (int)destRow[i] + (int)row[i];
+								destRow[i] = destRow[i] is DBNull ? row[i] : (int)destRow[i] + (int)row[i];
 							}
 							else if (row[i] is long)
 							{
-								destRow[i] = destRow[i] == null ? row[i] : (long)destRow[i] + (long)row[i];
+								destRow[i] = destRow[i] is DBNull ? row[i] : (long)destRow[i] + (long)row[i];
 							}
 						}
 						else if (destRow[i] == null)
@@ -1055,12 +1055,13 @@ namespace SyviNia.Analyzer.Classes.Modules
 				else
 				{
 					DataRow destRow = result.NewRow();
+					int k = 0;
 
 					for (int i = 0; i < sourceTable.Columns.Count; i++)
 					{
-						// Only column 0 takes the aliased key; every other column is copied from
-						// the source row as it is.
-						destRow[i] = i == 0 ? aliased_keys[i] : row[i];
+						// Grouped columns take the aliased keys in order; every other column is
+						// copied from the source row as it is.
+						destRow[i] = sourceTable.Definition.Columns[i].Grouped ? aliased_keys[k++] : row[i];
 					}
 
 					result.Rows.Add(destRow);
