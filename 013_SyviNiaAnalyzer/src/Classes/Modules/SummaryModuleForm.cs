@@ -1501,9 +1501,9 @@ namespace SyviNia.Analyzer.Classes.Modules
 				if (module.ActiveSettings != null && module.ActiveSettings.ChartType == ChartType.Pie && view.Count > 25) {
 					Type valueType = view[0][valuesColumn].GetType();
 					if (valueType == typeof(bool) || valueType == typeof(Byte) || valueType == typeof(Char) || valueType == typeof(Decimal) || valueType == typeof(double) || valueType == typeof(Int16) || valueType == typeof(int) || valueType == typeof(long) || valueType == typeof(sbyte) || valueType == typeof(float) || valueType == typeof(UInt16) || valueType == typeof(UInt32) || valueType == typeof(UInt64)) {
-						// The table-wide SUM is cast to long, so a fractional total is truncated
-						// before the plotted sum is subtracted.
-						series.Add(module.Localizer["AllRemainingData"], new PointF(25, (long)current.Compute("SUM([" + current.Columns[valuesColumn].ColumnName + "])", null) - sum));
+						// The table-wide SUM is converted to float before the plotted sum is
+						// subtracted.
+						series.Add(module.Localizer["AllRemainingData"], new PointF(25, Convert.ToSingle(current.Compute("SUM([" + current.Columns[valuesColumn].ColumnName + "])", null)) - sum));
 					}
 				}
 			}
@@ -2793,6 +2793,9 @@ namespace SyviNia.Analyzer.Classes.Modules
 			dialog.Filters = ips.Filters;
 			if (module.ActiveAnalysis != null) {
 				Storage[] storages = Analyzer.Storages.GetByGuid(module.ActiveAnalysis.Storages);
+				if (!CheckStorages(storages)) {
+					return;
+				}
 				string[] results = new string[storages.Length];
 				for (int i = 0; i < storages.Length; i++) {
 					results[i] = storages[i].Location;
