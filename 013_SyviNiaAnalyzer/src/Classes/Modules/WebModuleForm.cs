@@ -410,7 +410,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 
 				var dir = Analyzer.Paths["Reports"] + "\\PENDING\\" + server;
 
-				// When the folder does not exist, the pending labels are left as they were.
+				// When the folder does not exist, the pending labels are hidden.
 				if (Directory.Exists(dir))
 				{
 					// The array is kept in a field so the Review and Upload links work on the same
@@ -437,6 +437,10 @@ namespace SyviNia.Analyzer.Classes.Modules
 					{
 						UpdatePendingUI(false);
 					}
+				}
+				else
+				{
+					UpdatePendingUI(false);
 				}
 			}
 			else
