@@ -75,7 +75,7 @@ namespace SyviNia.Analyzer.Classes
                     {
                         // Looked up by name so that a tag already filled from the collation, or
                         // from an earlier task, is reused rather than added twice.
-                        TreeViewNode tagNode = tree.Nodes.FindName(collationTag);
+                        TreeViewNode tagNode = tree.Nodes.FindName(collationTag == "" ? ReportCollation.NoTag : collationTag);
                         if (tagNode == null)
                         {
                             tagNode = tree.Nodes.Add(collationTag == "" ? ReportCollation.NoTag : collationTag, Icons.Toolbar["Tag"], collationTag);
