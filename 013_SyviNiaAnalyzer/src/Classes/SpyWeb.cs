@@ -86,18 +86,21 @@ namespace SyviNia.Analyzer.Classes
                 switch (reader.Name)
                 {
                     case "summaries":
+                        if (reader.IsEmptyElement) { reader.Read(); break; }
                         reader.ReadStartElement("summaries");
                         while (reader.NodeType != System.Xml.XmlNodeType.EndElement)
                             summaryArray.Add(new Common.Queries.SummaryInfo(reader));
                         reader.ReadEndElement();
                         break;
                     case "aggregates":
+                        if (reader.IsEmptyElement) { reader.Read(); break; }
                         reader.ReadStartElement("aggregates");
                         while (reader.NodeType != System.Xml.XmlNodeType.EndElement)
                             aggregateArray.Add(new Common.Queries.AggregateInfo(reader));
                         reader.ReadEndElement();
                         break;
                     case "fields":
+                        if (reader.IsEmptyElement) { reader.Read(); break; }
                         reader.ReadStartElement("fields");
                         while (reader.NodeType != System.Xml.XmlNodeType.EndElement)
                             fieldArray.Add(new Database.FieldDef(reader));
