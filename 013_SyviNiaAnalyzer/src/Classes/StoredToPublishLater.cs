@@ -78,8 +78,8 @@ namespace SyviNia.Analyzer.Classes
         string subject = reader.ReadElementString("Subject");
         string body = reader.ReadElementString("Body");
         // WriteSettings stores bool.ToString(), which gives "True", so this comparison with
-        // lowercase "true" only succeeds when the file holds lowercase "true".
-        bool notify = reader.ReadElementString("Notify") == "true" ? true : false;
+        // "true" ignores case.
+        bool notify = string.Equals(reader.ReadElementString("Notify"), "true", StringComparison.OrdinalIgnoreCase) ? true : false;
         Access access = new Access(reader);
         reader.ReadEndElement();
         reader.Close();
