@@ -190,9 +190,9 @@ namespace SyviNia.Analyzer.Classes.Tasks {
 						if (chartSetting.ChartType == ChartType.Pie && view.Count > chartSetting.ItemsToChart) {
 							Type type = table.Columns[chartTitle].DataType;
 							if (type == typeof(bool) || type == typeof(byte) || type == typeof(char) || type == typeof(decimal) || type == typeof(double) || type == typeof(short) || type == typeof(int) || type == typeof(long) || type == typeof(sbyte) || type == typeof(float) || type == typeof(ushort) || type == typeof(uint) || type == typeof(ulong)) {
-								// Compute returns the type of the summed column, so this cast
-								// assumes the column's sum comes back as a long.
-								long sum = (long)table.Compute("SUM([" + chartTitle + "])", null);
+								// Compute returns the type of the summed column, so the boxed
+								// sum is converted rather than unboxed.
+								float sum = Convert.ToSingle(table.Compute("SUM([" + chartTitle + "])", null));
 								series.Add(Strings.Localizer["Modules.Summary.AllRemainingData"], new PointF(chartSetting.ItemsToChart, sum - itemsSum));
 							}
 						}
