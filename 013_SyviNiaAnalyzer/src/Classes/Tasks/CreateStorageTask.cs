@@ -244,8 +244,10 @@ namespace SyviNia.Analyzer.Classes.Tasks
 					if (!storage.Exists(t))
 					{
 						Table table = storage.CreateTable(t);
-						// A type that has no entry in partitions gets a null partition.
-						table.Partition = (string[])this.partitions[t];
+						// A type that has no entry in partitions keeps the table's empty partition
+						// list.
+						if (this.partitions != null && this.partitions[t] != null)
+							table.Partition = (string[])this.partitions[t];
 						table.Fields = FieldDef.Build(t, fields);
 					}
 				}
