@@ -340,6 +340,14 @@ namespace SyviNia.Analyzer.Classes.Tasks
         #endregion
 
         #region "Private Functions"
+        private static bool IsEscaped(string text, int index)
+        {
+            int count = 0;
+            for (int i = index - 1; i >= 0 && text[i] == '\\'; i--)
+                count++;
+            return count % 2 == 1;
+        }
+
         /// <summary>
         /// Returns one value per grouping level, or null if any level cannot be resolved. For
         /// root-relative levels, height 0 reads the attribute from the root DN. Height 1 reads the
@@ -406,12 +414,12 @@ namespace SyviNia.Analyzer.Classes.Tasks
                         int totalRelativeRemoved = 0;
                         int start = sub.Length - 1;
                         int end = sub.Length - 1;
-                        // This scans backwards for the Nth comma. The character before a backslash
-                        // is skipped so that escaped commas are not counted. The end marker holds
+                        // This scans backwards for the Nth comma. A comma preceded by an odd number
+                        // of backslashes is escaped and is not counted. The end marker holds
                         // the previous comma, so the value runs up to it.
                         for (; start > 0; start--)
                         {
-                            if (sub[start] == ',')
+                            if (sub[start] == ',' && !IsEscaped(sub, start))
                             {
                                 totalRelativeRemoved++;
                                 if (totalRelativeRemoved == g.RelativeNodeHeight)
@@ -518,7 +526,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                     {
                         var entryFromRoot = entry.DistinguishedName.ToLower().Replace(domainRoot, "").Trim().TrimEnd(',');
                         int start = entryFromRoot.LastIndexOf(match, StringComparison.OrdinalIgnoreCase);
-                        if ((start == -1) || (entryFromRoot.Length < start) || (entryFromRoot.IndexOf('=', start) > -1))
+                        if ((start == -1) || (entryFromRoot.Length < start + match.Length) || (entryFromRoot.IndexOf('=', start + match.Length) > -1))
                             value = "Ungrouped";
                         else
                         {
@@ -538,7 +546,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                         int end = sub.Length - 1;
                         for (; start > 0; start--)
                         {
-                            if (sub[start] == ',')
+                            if (sub[start] == ',' && !IsEscaped(sub, start))
                             {
                                 totalRelativeRemoved++;
                                 if (totalRelativeRemoved == g.RelativeNodeHeight)
