@@ -300,7 +300,14 @@ namespace SyviNia.Analyzer.Classes.Tasks
                             reader.ReadStartElement("GroupingLevels");
                             while (reader.NodeType != XmlNodeType.EndElement)
                             {
-                                grouping.Add(new GroupingLevel(reader));
+                                if (reader.NodeType == XmlNodeType.Element && reader.Name == "Level")
+                                {
+                                    grouping.Add(new GroupingLevel(reader));
+                                }
+                                else
+                                {
+                                    reader.Skip();
+                                }
                             }
                             reader.ReadEndElement();
                         }
@@ -590,8 +597,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
             
             /// <summary>
             /// Does nothing unless the reader is on a "Level" element. Callers loop until they
-            /// reach an end element, so any other child makes the GroupingLevels loop repeat
-            /// forever.
+            /// reach an end element, so they must skip any other child themselves.
             /// </summary>
             public void Read(XmlReader reader)
             {
