@@ -105,7 +105,13 @@ namespace SyviNia.Analyzer.Classes.Tasks
 
         public override void Assign(Task source)
         {
-            passwordOptions = (PasswordGenerator.Options)passwordOptions.Clone();
+            OrganizationPasswordGenerationTask other = (OrganizationPasswordGenerationTask)source;
+            passwordOptions = (PasswordGenerator.Options)other.passwordOptions.Clone();
+
+            passwords = other.passwords == null ? null : new OrganizationPasswordInfo[other.passwords.Length];
+
+            for (int i = 0; passwords != null && i < passwords.Length; i++)
+                passwords[i] = (OrganizationPasswordInfo)other.passwords[i].Clone();
         }
     }
 
