@@ -266,7 +266,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                             {
                               Subnet bSubnet = Subnet.ParseAdvanced(bEntry.Values[b].ToString());
 
-                              if (Subnet.Get(bSubnet.Address, bSubnet.MaskLength).Equals(nA) && aSubnet.MaskLength <= bSubnet.MaskLength)
+                              if (Subnet.Get(bSubnet.Address, aSubnet.MaskLength).Equals(nA) && aSubnet.MaskLength <= bSubnet.MaskLength)
                               {
                                 string desc = "In " + alias.Name + ", " + aEntry.Key + " contains " + strValueA.ToLower() + " and " + bEntry.Key + " contains " + bEntry.Values[b] + ".";
                                 CheckAndAdd(new ProblemAlias(AliasProblemType.Partial, i, valueEntry, checkEntry, strValueA, bEntry.Values[b].ToString(), desc, true, AliasType.Subnet), "In " + alias.Name + ", " + bEntry.Key + " contains " + bEntry.Values[b] + " and " + aEntry.Key + " contains " + strValueA.ToLower() + ".");
