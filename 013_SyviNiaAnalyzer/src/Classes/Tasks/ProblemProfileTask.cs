@@ -82,7 +82,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 
 			// Each check below tests State again, so a stop request skips the remaining checks but
 			// the current profile is still counted.
-			for (int i = 0; i < Analyzer.Profiles.Count; i++)
+			for (int i = profileCount; i < Analyzer.Profiles.Count && State == TaskState.Running; i++)
 			{
 				//check for exact duplicates
 				if (State == TaskState.Running)
