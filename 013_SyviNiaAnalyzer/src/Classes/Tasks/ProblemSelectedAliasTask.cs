@@ -346,7 +346,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                                         {
                                             tempStringLeft = entryRight.Values[l].ToString();
                                             testSubnet = Subnet.ParseAdvanced(tempStringLeft);
-                                            if (Subnet.Get(testSubnet.Address, testSubnet.MaskLength).Equals(tempIPAddress) && subnet.MaskLength <= testSubnet.MaskLength)
+                                            if (Subnet.Get(testSubnet.Address, subnet.MaskLength).Equals(tempIPAddress) && subnet.MaskLength <= testSubnet.MaskLength)
                                             {
                                                 description = "In " + alias.Name + ", " + entryLeft.Key + " contains " + tempStringRight.ToLower()
                                                     + " and " + entryRight.Key + " contains " + tempStringLeft + ".";
