@@ -98,9 +98,10 @@ namespace SyviNia.Analyzer.Classes.Tasks
                     if (Analyzer.Profiles[i].IsIncluded(searchText))                 // check for exact match
                     {
                         notes = "Exact match -- " + Analyzer.Profiles[i].Name + " includes " + searchText + ".";
-                        // IndexOf compares against the stored entry, so this relies on the entry
-                        // matching the lowered text exactly.
-                        l = Analyzer.Profiles[i].Includes.IndexOf(searchText);
+                        // Each stored entry is lowered before comparing it with the lowered text.
+                        for (l = 0; l < Analyzer.Profiles[i].Includes.Count; l++)
+                            if (Analyzer.Profiles[i].Includes[l].ToLower() == searchText)
+                                break;
                         matchList.Add(new MatchProfile(ProfileMatchType.Match_Exact, i,
                             Analyzer.Profiles[i].Includes[l], searchText, notes));
                     }
@@ -145,9 +146,11 @@ namespace SyviNia.Analyzer.Classes.Tasks
                 else                                                                // check for exact match of an excludes param
                 {
                     notes = "Exact exclude match -- " + Analyzer.Profiles[i].Name + " excludes " + searchText + ".";
-                    // The IndexOf lookup assumes the exclude is stored exactly as the lowered
+                    // Each stored exclude is lowered before comparing it with the lowered
                     // search text.
-                    l = Analyzer.Profiles[i].Excludes.IndexOf(searchText);
+                    for (l = 0; l < Analyzer.Profiles[i].Excludes.Count; l++)
+                        if (Analyzer.Profiles[i].Excludes[l].ToLower() == searchText)
+                            break;
                     matchList.Add(new MatchProfile(ProfileMatchType.Matched_Exclude, i,
                         Analyzer.Profiles[i].Excludes[l], searchText, notes));
                 }
