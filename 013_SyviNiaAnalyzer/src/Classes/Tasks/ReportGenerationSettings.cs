@@ -387,16 +387,6 @@ namespace SyviNia.Analyzer.Classes.Tasks {
 			
 			// Each step catches and records its own failure, so a publish error does not stop the
 			// email or the display.
-			if (Publishing()) {
-				try {
-					if (!Publish(document, callingTask)) {
-						callingTask.Synopsis.Add("Failed to publish one or more reports");
-					}
-				} catch(Exception e) {
-					callingTask.Synopsis.Add("Failed to publish report", e);
-				}
-			}
-			
 			if (EmailReport) {
 				try {
 					if (!Email(document, callingTask)) {
@@ -404,6 +394,16 @@ namespace SyviNia.Analyzer.Classes.Tasks {
 					}
 				} catch(Exception e) {
 					callingTask.Synopsis.Add("Failed to email report", e);
+				}
+			}
+			
+			if (Publishing()) {
+				try {
+					if (!Publish(document, callingTask)) {
+						callingTask.Synopsis.Add("Failed to publish one or more reports");
+					}
+				} catch(Exception e) {
+					callingTask.Synopsis.Add("Failed to publish report", e);
 				}
 			}
 
@@ -442,7 +442,11 @@ namespace SyviNia.Analyzer.Classes.Tasks {
 				return true;
 			} else if(displayReport) {
 				// Display the report if it was requested.
-				Process.Start(document.GetFilename());
+				string displayName = document.GetFilename();
+				if (!File.Exists(displayName) && Publishing()) {
+					displayName = Path.Combine(PublishLocation, Path.GetFileName(displayName));
+				}
+				Process.Start(displayName);
 				return true;
 			}
 			return false;
@@ -549,7 +553,7 @@ namespace SyviNia.Analyzer.Classes.Tasks {
 			}
 
 			bool success = true;
-			if (document is MultiDocumentAdapter) {
+			if (document is MultiDocumentAdapter && compressedName == null) {
 				foreach(Document d in((MultiDocumentAdapter)document).Documents) {
 					success &= Email(d, callingTask);
 				}
