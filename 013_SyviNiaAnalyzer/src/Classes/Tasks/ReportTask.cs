@@ -84,7 +84,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 			// describes the settings.
 			if(caption == "Select template")
 			{
-				return "Template: " + templateID.DisplayName + ".";
+				return (templateID != null ? "Template: " + templateID.DisplayName + "." : "Not configured.");
 			}
 			else if(settings.Storages.Count > 0)
 			{
