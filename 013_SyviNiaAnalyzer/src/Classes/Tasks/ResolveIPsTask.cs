@@ -318,7 +318,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 		public override string Description(string caption)
 		{
 			string storageString = "";
-			foreach (string name in storages) {
+			foreach (string name in storages ?? new string[0]) {
 				storageString += ", " + System.IO.Path.GetFileName(name);
 			}
 			storageString = storageString.Trim(new char[] { ',', ' ' });
