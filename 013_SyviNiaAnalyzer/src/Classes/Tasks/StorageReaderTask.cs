@@ -49,13 +49,18 @@ namespace SyviNia.Analyzer.Classes.Tasks
 		public override void Process()
 		{
 			// This picks the first table that has records, skipping suspended-analysis tables; if
-			// none matches, table is null and reading it throws.
+			// none matches, table is null and there is nothing to read.
 			var table = Array.Find(
 				this.storage.GetTables( false ),
 				t => t.Records > 0 && t.OriginType != typeof( SuspendedAnalysisRecord )
 			);
 
 			position = 0;
+			if ( table == null )
+			{
+				size = 0;
+				return;
+			}
 			size = table.Records;
 
 			using ( var reader = this.storage.GetReader( table ) )
