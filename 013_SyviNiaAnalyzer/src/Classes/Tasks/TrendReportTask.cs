@@ -255,7 +255,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 
 			reader.ReadStartElement( "trendReportTask" );
 
-			// Unrecognised child elements match no case and are not consumed.
+			// Unrecognised child elements and other nodes match no case and are skipped.
 			while( reader.NodeType != XmlNodeType.EndElement )
 			{
 				switch( reader.Name )
@@ -265,6 +265,9 @@ namespace SyviNia.Analyzer.Classes.Tasks
 						break;
 					case "reportGenerationSettings":
 						settings = new ReportGenerationSettings( reader );
+						break;
+					default:
+						reader.Skip();
 						break;
 				}
 			}
