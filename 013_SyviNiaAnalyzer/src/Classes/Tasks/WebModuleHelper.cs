@@ -95,7 +95,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 				fn = "GenerateAllManagers(";
 			buffer.Append(fn);
 
-			buffer.Append("Alias(\"Usernames\", " + target + " ))");
+			buffer.Append("Alias(\"" + (subnets ? "Subnets" : "Usernames") + "\", " + target + " ))");
             
 			buffer.Append(')');
 			return buffer.ToString();
