@@ -318,7 +318,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 
 					if (output != null)
 					{
-						output.Schema = this.templateSchema;
+						output.Schema = schema;
 					}
 
 					using (MultiStorageMultiTableReader reader = new MultiStorageMultiTableReader(storages, schema, this.GatherFilter()))
@@ -939,7 +939,9 @@ namespace SyviNia.Analyzer.Classes.Tasks
 						this.executionFilterInstance = executionFilter == "" ? null : (Filter)Activator.CreateInstance(FilterCompiler.Compile (executionFilter, template.Schema));
 						Analysis report = (Analysis)((AnalysisSchedule) this.schedule).Execute("", executionFilter);
 						
-						if (this.ValidateAnalysisNodes(template, report))
+						if (this.State != TaskState.Running) return;
+
+						if (report != null && this.ValidateAnalysisNodes(template, report))
 						{
 							// The distinct split values are read from the first column of the
 							// parameter node's special-case table. Each of them becomes one
@@ -1108,7 +1110,8 @@ namespace SyviNia.Analyzer.Classes.Tasks
 					}
 				}
 
-				return ValidateAnalysisNodes (template, report, child);
+				if (ValidateAnalysisNodes (template, report, child))
+					return true;
 			}
 
 			return false;
