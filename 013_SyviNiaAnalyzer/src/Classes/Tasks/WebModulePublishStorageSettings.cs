@@ -248,6 +248,10 @@ namespace SyviNia.Analyzer.Classes.Tasks
 									filterSettings.Add(schema, def);
 									reader.ReadEndElement();
 								}
+								else
+								{
+									reader.Skip();
+								}
 							}
 							reader.ReadEndElement();
 						}
@@ -309,7 +313,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
 				Notify = this.notify,
 				NotifySubject = this.notifySubject,
 				NotifyBody = this.notifyBody,
-				FilterSettings = this.filterSettings
+				FilterSettings = (System.Collections.Hashtable)this.filterSettings.Clone()
 			};
 			return clone;
 		}
