@@ -115,6 +115,10 @@ namespace SyviNia.Analyzer.Classes
                         TryAgain(caller);
                     }
                 }
+                catch (WebModuleClientException)
+                {
+                    throw;
+                }
                 catch (Exception xe)
                 {
                     Trace.WriteLine("VerifyLogin exception: " + xe.ToString());
