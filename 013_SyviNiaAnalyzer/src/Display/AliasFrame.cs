@@ -559,7 +559,7 @@ namespace SyviNia.Analyzer.Display
 						if(f.Execute(this.FindForm()))
 							((SubnetAliasEntries)this.alias.Entries).Add((SubnetAliasEntry)f.Entry);
 				}
-				this.aliasValues.Count = this.alias.Entries.Count;
+				this.aliasValues.Count = this.alias == null ? 0 : this.alias.Entries.Count;
 			}
 		}
 
