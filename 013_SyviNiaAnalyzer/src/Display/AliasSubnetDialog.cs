@@ -136,9 +136,9 @@ namespace SyviNia.Analyzer.Display
             {
                 IPAddress ip;
 
-                // If the joined text is not a range, it is tried again as a single address. The
-                // result gets a full-length prefix: 32 for IPv4 and 128 for IPv6.
-                if (IPAddress.TryParse(cidrNotation, out ip))
+                // If the joined text is not a range, it is tried again as a single address, without
+                // the trailing separator. The result gets a full-length prefix: 32 for IPv4 and 128 for IPv6.
+                if (IPAddress.TryParse(cidrNotation.TrimEnd('/'), out ip))
                 {
                     this.NewSubnet = new Subnet(ip, ip.AddressFamily == AddressFamily.InterNetworkV6 ? 128 : 32);
                     return true;
