@@ -133,6 +133,7 @@ namespace SyviNia.Analyzer.Display
 
 
 			this.templateNode.ChartSettings.IncludeCharts = true;
+			this.templateNode.ChartSettings.AggregateCharts.Clear();
 
 			if (this.templateNode.QueryDef.Columns[(string)this.sortCombo.SelectedItem].Aggregate !=
 					Aggregate.None)
@@ -199,8 +200,8 @@ namespace SyviNia.Analyzer.Display
 
 		private void RebuildSortCombo()
 		{
-			// The previous choice is kept across rebuilds. IndexOf gives -1 when it is gone, which
-			// leaves nothing selected.
+			// The previous choice is kept across rebuilds. IndexOf gives -1 when it is gone, in
+			// which case the default below is used.
 			object selected = this.sortCombo.SelectedItem;
 
 			this.sortCombo.Items.Clear();
@@ -221,7 +222,7 @@ namespace SyviNia.Analyzer.Display
 				this.sortCombo.Items.Add(aggregateInfo.Name);
 			}
 
-			if (selected != null)
+			if (selected != null && this.sortCombo.Items.IndexOf(selected) >= 0)
 			{
 				this.sortCombo.SelectedIndex = this.sortCombo.Items.IndexOf(selected);
 			}
