@@ -499,6 +499,12 @@ namespace SyviNia.Analyzer.Display
         {
             base.OnValidate(e);
 
+            // The root node edits only its filters, so it has no columns to check.
+            if (this.templateNode.Parent == null)
+            {
+                return;
+            }
+
             // Checks are made on a snapshot of the columns, so the hits column added below does
             // not affect the loops.
             Column[] columnsArray = this.columns.ToArray();
@@ -585,7 +591,7 @@ namespace SyviNia.Analyzer.Display
             e.Item[1] = member.Aggregate.ToString();
             e.Item[2] = member.Expression;
             // Grouped columns show the key icon, and -1 means no image.
-            e.Item.Image = member.Grouped ? Icons.Toolbar["Key"] : -1;
+            e.Item.Image = (member.Grouped && Icons.Toolbar != null) ? Icons.Toolbar["Key"] : -1;
         }
 
         private void columnsView_SelectionChanged(object sender, ViewSelectionChangedEventArgs e)
