@@ -190,9 +190,8 @@ namespace SyviNia.Analyzer.Display
 				e.Append(localizer["RequireName"]);
 				return;
 			}
-			// Only the file-name part is checked, so characters before the last path separator are
-			// never tested here.
-			if (!PathHelper.ValidFilename(Path.GetFileName(name)))
+			// The whole name is checked, including any characters before a path separator.
+			if (!PathHelper.ValidFilename(name))
 			{
 				e.Append(localizer["InvalidChars"]);
 			}
