@@ -515,8 +515,13 @@ namespace SyviNia.Analyzer.Display
 		/// </summary>
 		void EditFilter()
 		{
-			// Relies on a selection: with SelectedIndex at -1 the indexer fails. Edit is disabled
-			// without a selection, but a double-click can still reach this.
+			// Relies on a selection: with SelectedIndex at -1 there is nothing to edit, so it returns.
+			// Edit is disabled without a selection, but a double-click can still reach this.
+			if (criteriaView.SelectedIndex < 0)
+			{
+				return;
+			}
+
 			Criterion criterion				= editFilter.Criteria[criteriaView.SelectedIndex];
 			FilterDialog	dialog			= null;
 	
@@ -584,7 +589,23 @@ namespace SyviNia.Analyzer.Display
 		{
 			if (openDialog.ShowDialog(Analyzer.MainForm) == DialogResult.OK)
 			{
-				editFilter			= XmlSupport.Read(openDialog.FileName, typeof(FilterDefinition)) as FilterDefinition;
+				FilterDefinition opened	= null;
+
+				try
+				{
+					opened			= XmlSupport.Read(openDialog.FileName, typeof(FilterDefinition)) as FilterDefinition;
+				}
+				catch (Exception ex)
+				{
+					MessageBox.Show(ex.Message);
+				}
+
+				if (opened == null)
+				{
+					return;
+				}
+
+				editFilter			= opened;
 				
 				// Remove any filters that don't match the allowed schema
 				CriterionCollection toRemove
