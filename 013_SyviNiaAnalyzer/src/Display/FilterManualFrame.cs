@@ -149,7 +149,7 @@ namespace SyviNia.Analyzer.Display
 												: end >= current.Length ? "" 
 																	 : current.Substring(end));
 			this.expressionBox.Focus();
-			this.expressionBox.SelectionStart = start + text.Length + 2;
+			this.expressionBox.SelectionStart = start + text.Length;
 			// The original selection length is restored after moving the caret.
 			this.expressionBox.SelectionLength = length;
 		}
