@@ -830,6 +830,9 @@ namespace SyviNia.Analyzer.Display
 
 		private void EditValue()
 		{
+			if (valuesView.SelectedIndex < 0)
+				return;
+
 			string entry = values[SelectedValueIndex].Name;
 			if (InputDialog.StringInput(localizer["EditValue"], localizer["EditValuePrompt"], ref entry))
 			{
@@ -872,8 +875,8 @@ namespace SyviNia.Analyzer.Display
 			bw = new BackgroundWorker();
 			bw.WorkerReportsProgress = true;
 
-			// DoWork runs off the UI thread and fills values directly; the view is only refreshed
-			// in RunWorkerCompleted, and the rest of the dialog is disabled meanwhile by
+			// DoWork runs off the UI thread and fills a separate list; values is replaced and the
+			// view refreshed in RunWorkerCompleted, and the rest of the dialog is disabled meanwhile by
 			// ThreadUIEnabling(false).
 			bw.DoWork += (o, args) =>
 			{
@@ -882,13 +885,14 @@ namespace SyviNia.Analyzer.Display
 				// are only replaced when gathering ran to completion.
 				if (!KillThread)
 				{
-					values.Clear();
+					ValueItemCollection gathered = new ValueItemCollection();
 					foreach (string item in knownItems)
 					{
 						if (KillThread)
 							break;
-						values.Add(new ValueItem(item, false));
+						gathered.Add(new ValueItem(item, false));
 					}
+					args.Result = gathered;
 				}
 			};
 
@@ -900,6 +904,8 @@ namespace SyviNia.Analyzer.Display
 			// be touched here.
 			bw.RunWorkerCompleted += (o, args) =>
 			{
+				if (args.Error == null && args.Result != null)
+					values = (ValueItemCollection)args.Result;
 				ThreadUIEnabling(true);
 				KillThread = false;
 				RefreshView();
