@@ -32,6 +32,8 @@ namespace SyviNia.Analyzer.Display
 			InitializeComponent();
 			// Index 0 is Bytes, so by default the typed value is taken as bytes unchanged.
 			SizeComboBox.SelectedIndex = 0;
+			// Index 0 is "less than", so an operator is always selected.
+			valueOpBox.SelectedIndex = 0;
 			ByteSizeMembers = new List<string>();
 			ColumnsList = new List<Column>();
 			UpdateState();
@@ -353,6 +355,8 @@ namespace SyviNia.Analyzer.Display
 					valueOpRadio.Checked = true;
 					valueOpBox.SelectedIndex = (int)value.Op;
 					valueOpValueBox.Text = value.ValueAsString;
+					// The stored value is already in bytes.
+					SizeComboBox.SelectedIndex = 0;
 					SelectColumn(value.Column);
 				}
 			}
