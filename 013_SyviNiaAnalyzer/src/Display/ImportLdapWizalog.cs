@@ -526,6 +526,7 @@ namespace SyviNia.Analyzer.Display
 			this.queryScopeText.Size = new System.Drawing.Size(320, 21);
 			this.queryScopeText.TabIndex = 3;
 			this.queryScopeText.NeedAdapter += new SyviNia.Common.Ldap.Display.LdapControlNeedAdapterEventHandler(this.NeedAdapter);
+			this.queryScopeText.TextChanged += new System.EventHandler(this.queryScopeText_TextChanged);
 			// 
 			// queryScopeRadio
 			// 
@@ -861,8 +862,8 @@ namespace SyviNia.Analyzer.Display
 			prefixDomainCheck.Checked = task.IncludeDomain;
 
 			// Assigning the prefix text runs textPrefix_TextChanged, which rechecks
-			// prefixDomainCheck whenever the text is non-empty, overriding the IncludeDomain value
-			// set just above.
+			// prefixDomainCheck whenever the text is non-empty, so IncludeDomain is applied again
+			// afterwards.
 			textPrefix.Text = "";
 
 			if (!String.IsNullOrEmpty(task.DomainName))
@@ -876,6 +877,8 @@ namespace SyviNia.Analyzer.Display
 				if (!String.IsNullOrEmpty(ud))
 					textPrefix.Text = ud + "\\";
 			}
+
+			prefixDomainCheck.Checked = task.IncludeDomain;
 		}
 
 		/// <summary>
@@ -894,7 +897,7 @@ namespace SyviNia.Analyzer.Display
 				((netwareUsersRadio.Checked) ? "(objectClass=person)" : customLdapText.Text);
 			task.ContainerGroups = treeStructureRadio.Checked;
 
-			if (containerPropertyRadio.Checked)
+			if (task.ContainerGroups && containerPropertyRadio.Checked)
 				task.PropertyName = containerPropertyText.Text;
 			else if (objectPropertyRadio.Checked)
 				task.PropertyName = objectPropertyText.Text;

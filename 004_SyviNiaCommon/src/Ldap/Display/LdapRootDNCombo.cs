@@ -30,6 +30,7 @@ namespace SyviNia.Common.Ldap.Display {
 			this.ldapCombo.Size = new System.Drawing.Size(168, 21);
 			this.ldapCombo.TabIndex = 0;
 			this.ldapCombo.DropDown += new System.EventHandler(this.ldapCombo_DropDown);
+			this.ldapCombo.TextChanged += new System.EventHandler(this.ldapCombo_TextChanged);
 			// 
 			// browseButton
 			// 
@@ -104,6 +105,11 @@ namespace SyviNia.Common.Ldap.Display {
 
         private void ldapCombo_DropDown(object sender, EventArgs e) {
             GatherRootDNs();
+        }
+
+        // Text is the combo's text, so its changes are raised as this control's own.
+        private void ldapCombo_TextChanged(object sender, EventArgs e) {
+            OnTextChanged(e);
         }
 
         private void browseButton_Click(object sender, EventArgs e) {
