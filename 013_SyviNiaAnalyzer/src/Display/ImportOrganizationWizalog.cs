@@ -187,7 +187,8 @@ namespace SyviNia.Analyzer.Display
 			// than the one above; list order is the nesting order.
 			e.Item.Indent = e.Index;
 			e.Item[0] = string.Format("{0} ({1})", grouping[e.Index].Name, grouping[e.Index].Attribute);
-			e.Item.Image = Common.Icons.Toolbar["Department"];
+			if(Common.Icons.Toolbar != null)
+				e.Item.Image = Common.Icons.Toolbar["Department"];
 		}
 
 		private void addGroupingButton_Click(object sender, System.EventArgs e)
