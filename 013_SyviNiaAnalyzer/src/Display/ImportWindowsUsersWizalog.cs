@@ -836,11 +836,12 @@ namespace SyviNia.Analyzer.Display
 				LoadGroups();				
 
 				selectedGroups.Checked = true;
+				AccountInfo info = AccountInfo;
 				foreach (string group in value)
 				{
 					// Names that no longer resolve, or whose group has no members and so is not
 					// listed, are ignored without notice.
-					Group accountGroup = AccountInfo.GetGroup(group);
+					Group accountGroup = info != null ? info.GetGroup(group) : null;
 
 					if (accountGroup != null)
 					{
@@ -1040,9 +1041,11 @@ namespace SyviNia.Analyzer.Display
 				{
 					// Groups with no members are left out, so the indexes in groupsState line up
 					// with the filtered, sorted list and not with AccountInfo.Groups.
-					foreach (Group group in AccountInfo.Groups)
-						if (group.Users.Count > 0)
-							groups.Add(group);
+					AccountInfo info = AccountInfo;
+					if (info != null)
+						foreach (Group group in info.Groups)
+							if (group.Users.Count > 0)
+								groups.Add(group);
 				}
 
 				groups.Sort();
@@ -1072,14 +1075,17 @@ namespace SyviNia.Analyzer.Display
 				// account.
 				if (this.allGroups.Checked || !this.groupsPage.Button.Enabled)
 				{
-					foreach (User user in AccountInfo.Users)
-						users.Add(user.DistinguishedName);
+					AccountInfo info = AccountInfo;
+					if (info != null)
+						foreach (User user in info.Users)
+							users.Add(user.DistinguishedName);
 				}
 				else
 				{
 					// The dictionary removes duplicates, so a user in several ticked groups is
 					// listed once.
 					Dictionary<string, bool> importUsers = new Dictionary<string, bool>();
+					AccountInfo info = AccountInfo;
 
 					for (int i = 0; i < groups.Count; i++)
 					{
@@ -1087,7 +1093,7 @@ namespace SyviNia.Analyzer.Display
 						{
 							foreach (string member in (groups[i] as Group).Users)
 							{
-								if (AccountInfo.GetUser(member) != null)
+								if (info != null && info.GetUser(member) != null)
 									importUsers[member] = true;
 							}
 						}
@@ -1218,6 +1224,7 @@ namespace SyviNia.Analyzer.Display
 
 			// A new group selection changes the users on offer, so the user list is reloaded on
 			// the next visit.
+			this.sourceChanged = true;
 			this.usersChanged = true;
 			this.groupsView.Invalidate();
 		}
