@@ -183,9 +183,9 @@ namespace SyviNia.Analyzer.Display
                 int idx = -1;
                 if (input.DateTime != null)
                 {
-                    // FindString matches by prefix and ignores case, so the first item that starts
-                    // with the stored text is selected.
-                    idx = this.dateTimeComboBox.FindString(input.DateTime.ToString());
+                    // Only an item equal to the stored text, case included, is selected. An empty
+                    // stored format selects the automatic entry.
+                    idx = this.dateTimeComboBox.Items.IndexOf(input.DateTime.ToString() == "" ? defaultAutoString : input.DateTime.ToString());
                     if (idx > -1)
                     {
                         this.dateTimeComboBox.SelectedIndex = idx;
@@ -348,6 +348,8 @@ namespace SyviNia.Analyzer.Display
             try
             {
                 TimeSpan.Parse(timeOffsetComboBox.Text.ToString());
+                if (!timeOffsetComboBox.Text.Contains(":"))
+                    throw new FormatException();
             }
             catch
             {
