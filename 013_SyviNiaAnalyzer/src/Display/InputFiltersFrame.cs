@@ -44,11 +44,14 @@ namespace SyviNia.Analyzer.Display
 
             foreach (Type filterType in this.Schemas)
             {
-                // A null setting is skipped here, so the source keeps whatever entry it already
-                // holds for that type.
+                // A null setting removes whatever entry the source already holds for that type.
                 if (FilterSettings[filterType] != null)
                 {
                     input.FilterExpressions[filterType] = FilterSettings[filterType];
+                }
+                else
+                {
+                    input.FilterExpressions.Remove(filterType);
                 }
             }
             //remove any that were cleared out
