@@ -1496,7 +1496,6 @@ namespace SyviNia.Analyzer.Display
 					this.selectedFormatIndex = -1;
 					if (this.loaderFrame.LoaderFormat != null)
 					{
-						this.formatSelectRadio.Checked = true;
 						for (int i = 0; i < availableFormats.Count; i++)
 						{
 							// The match is on the exact runtime type of the current format object.
@@ -1506,6 +1505,7 @@ namespace SyviNia.Analyzer.Display
 								this.selectedFormatIndex = i;
 							}
 						}
+						this.formatSelectRadio.Checked = true;
 					}
 					else
 					{
@@ -1820,7 +1820,8 @@ namespace SyviNia.Analyzer.Display
 		{
 			this.specificFormatPanel.Enabled = this.formatSelectRadio.Checked;
 			// Auto-detect is represented by a null LoaderFormat. Selecting a specific format
-			// creates a fresh format instance from the chosen FormatInfo.
+			// creates a fresh format instance from the chosen FormatInfo, unless the current
+			// format already has that type.
 			if (this.formatDetectRadio.Checked)
 			{
 				this.loaderFrame.LoaderFormat = null;
@@ -1831,9 +1832,12 @@ namespace SyviNia.Analyzer.Display
 				{
 					this.selectedFormatIndex = 0;
 				}
-				// This indexes availableFormats directly. With an empty format list, index 0 is
-				// out of range.
-				this.loaderFrame.LoaderFormat = this.availableFormats[this.selectedFormatIndex].Create();
+				// This indexes availableFormats directly. With an empty format list, nothing is
+				// created.
+				if (this.selectedFormatIndex < this.availableFormats.Count && (this.loaderFrame.LoaderFormat == null || this.loaderFrame.LoaderFormat.GetType() != this.availableFormats[this.selectedFormatIndex].FormatType))
+				{
+					this.loaderFrame.LoaderFormat = this.availableFormats[this.selectedFormatIndex].Create();
+				}
 			}
 		}
 
