@@ -117,6 +117,7 @@ namespace SyviNia.Analyzer.Display {
 	  /// </summary>
 	  private void UpdateAvailableLoaders() {
 	    System.Collections.ICollection formatsList = Info.GetFormatsList(loaderType);
+	    string previousGroup = LoaderGroup;
 
 	    availableLoaderGroups.Clear();
 	    loaderGroupDescriptions.Clear();
@@ -139,11 +140,12 @@ namespace SyviNia.Analyzer.Display {
 	    // Sorting happens after the descriptions are built, which is harmless because descriptions
 	    // are keyed by name rather than by index.
 	    availableLoaderGroups.Sort();
+	    selectedLoaderGroup = availableLoaderGroups.IndexOf(previousGroup);
 
 	    loaderGroupView.Count = availableLoaderGroups.Count;
 
-	    // An existing selection is kept as an index, so after a reload it may point at a different
-	    // name; the saved option is consulted only when nothing is selected.
+	    // An existing selection is kept by name and re-derived after the reload; the saved option
+	    // is consulted only when nothing is selected.
 	    if ((selectedLoaderGroup == -1) && (Analyzer.Options.Contains("LastLoaderGroup"))) {
 	      selectedLoaderGroup = availableLoaderGroups.IndexOf(Analyzer.Options.GetString("LastLoaderGroup"));
 
