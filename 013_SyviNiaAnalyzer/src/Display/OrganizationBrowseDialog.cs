@@ -182,7 +182,7 @@ namespace SyviNia.Analyzer.Display
 			if ( ( this.flags & OrganizationBrowseFlags.Multiselect ) != OrganizationBrowseFlags.Multiselect )
 			{
 				this.selectedEntities.Clear();
-				if ( this.entityTree.SelectedNode != null )
+				if ( this.entityTree.SelectedNode != null && this.entityTree.SelectedNode.UserData is Entity )
 				{
 					this.selectedEntities.Add( (Entity)this.entityTree.SelectedNode.UserData );
 				}
