@@ -145,7 +145,9 @@ namespace SyviNia.Analyzer.Display
 			if (!splitContainer1.Panel2Collapsed)
 			{
 				this.Width = 760;
+				CheckingAfterBuild = true;
 				RefreshSelectionTree();
+				CheckingAfterBuild = false;
 			}
 			else
 			{
