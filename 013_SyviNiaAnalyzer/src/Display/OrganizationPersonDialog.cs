@@ -103,7 +103,7 @@ namespace SyviNia.Analyzer.Display
 				// on it, the new link would close a loop. The walk ends only when a lookup returns
 				// no Person, so a loop already present in the data keeps it going.
 				for (Person manager = Analyzer.Organization.ByQualified(selectManagerFrame.Entities[0]) as Person;
-					manager != null; manager = Analyzer.Organization.ByQualified(manager.Manager) as Person)
+					manager != null; manager = Analyzer.Organization.ByUnique(manager.Manager) as Person)
 				{
 					if (manager.Qualified == person.Qualified)
 					{
@@ -293,7 +293,7 @@ namespace SyviNia.Analyzer.Display
 					
 					// Assign new manager, and add as a subordinate
 					
-					(otherPerson as Person).Manager = person.DistinguishedName;
+					(otherPerson as Person).Manager = person.UniqueName;
 					person.Subordinates.Add((otherPerson as Person).UniqueName);
 				}
 			}
