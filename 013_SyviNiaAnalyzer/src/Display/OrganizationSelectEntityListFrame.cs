@@ -112,6 +112,9 @@ namespace SyviNia.Analyzer.Display
                         // callers holding the Entities reference.
                         Entities.Remove(item);
                     }
+
+                    RefreshView();
+                    OnSelectionChanged();
                 }
             }
 
