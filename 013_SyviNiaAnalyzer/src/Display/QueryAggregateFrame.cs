@@ -346,8 +346,10 @@ namespace SyviNia.Analyzer.Display
             }
             // Setting the index fires sessionForBox_SelectedIndexChanged, which fills the alias
             // list; if no summary matches, the first one is selected, and with no summaries at all
-            // index 0 is out of range.
-            sessionForBox.SelectedIndex = sessionForIndex;
+            // nothing is selected.
+            if ( sessionForBox.Items.Count > 0 ) {
+                sessionForBox.SelectedIndex = sessionForIndex;
+            }
 
             // update states so we know we can get the remainder of the known
             // column selection data
@@ -405,7 +407,7 @@ namespace SyviNia.Analyzer.Display
             column.Expression = SelectedAggregate == Aggregate.Count && 
                 !checkSessions.Checked ?
                 Column.All :
-                useCustomExpressionBox.Checked ? customExpressionBox.Text : 
+                useCustomExpressionBox.Checked || expressionCombo.SelectedItem == null ? customExpressionBox.Text : 
                 ((AggregateField)expressionCombo.SelectedItem).Expression;
             column.Aggregate = SelectedAggregate;
             column.Session   = checkSessions.Checked;
