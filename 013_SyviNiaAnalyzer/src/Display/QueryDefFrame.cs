@@ -542,7 +542,8 @@ public class QueryDefFrame : Frame
         {
             e.Item[2] = aggrColumns[e.Index].Expression;
         }
-        e.Item.Image = Icons.Toolbar["PageGraph"];
+        if (Icons.Toolbar != null)
+            e.Item.Image = Icons.Toolbar["PageGraph"];
     }
 
     private void columnsView_DoubleClick(object sender, EventArgs e)
@@ -579,6 +580,8 @@ public class QueryDefFrame : Frame
         {
             UpdateGroupColumns();
             UpdateGeneralPage();
+            // Rebuilt once the alias list has been refilled for the selected summary.
+            UpdateGroupColumns();
             wizalog.UpdateSortColumnCombo();
             wizalog.UpdateHavingColumns();
 
