@@ -214,7 +214,7 @@ namespace SyviNia.Analyzer.Display
 		private ToolStripButton collationDeleteButton;
 		private ToolStripButton collationClearButton;
 		private Panel viewPanel;
-		private ReportCollationEntry[] collationEntries;
+		private ReportCollationEntry[] collationEntries = new ReportCollationEntry[0];
 		private ToolStripButton Delete;
 		private Thread repManThread;
 		#endregion
@@ -894,7 +894,7 @@ namespace SyviNia.Analyzer.Display
 
 					if (InputDialog.StringInput(localizer["RenameReport"], localizer["RenameReportPrompt"], ref newName))
 					{
-						File.Move(Path.Combine(directory, ri.Name), Path.Combine(directory, Path.ChangeExtension(newName, extension)));
+						File.Move(Path.Combine(directory, ri.Name), Path.Combine(directory, newName + extension));
 
 						// An HTML page refers to its "_files" folder by name, so the folder is
 						// renamed along with the page, for example from "Q1_files" to "Q2_files".
@@ -939,21 +939,21 @@ namespace SyviNia.Analyzer.Display
 						{
 							ReportInfo r = generatedDocuments[index];
 
-							// The companion folder of an HTML report is removed, with its
-							// contents, before the page itself.
-							if (String.Compare((Path.GetExtension(r.FullPath)), ".html", true) == 0)
-							{
-								string filesDir = Path.Combine(Path.GetDirectoryName(r.FullPath), Path.GetFileNameWithoutExtension(r.Name) + "_files");
-								if (Directory.Exists(filesDir))
-								{
-									Directory.Delete(filesDir, true);
-								}
-							}
-
 							// An IOException on one file is reported, and the loop continues with
 							// the remaining selected files.
 							try
 							{
+								// The companion folder of an HTML report is removed, with its
+								// contents, before the page itself.
+								if (String.Compare((Path.GetExtension(r.FullPath)), ".html", true) == 0)
+								{
+									string filesDir = Path.Combine(Path.GetDirectoryName(r.FullPath), Path.GetFileNameWithoutExtension(r.Name) + "_files");
+									if (Directory.Exists(filesDir))
+									{
+										Directory.Delete(filesDir, true);
+									}
+								}
+
 								File.Delete(r.FullPath);
 							}
 							catch (IOException e)
