@@ -272,6 +272,15 @@ private SyviNia.Controls.ViewColumn sizeColumn;
 			StorageInfo storageInfo = items[e.Index];
 			storageView.Stripe(e, SyviNia.Library.EyeCandy.Colors.Stripe);
 
+			if (storageInfo == null)
+			{
+				e.Item[0] = System.IO.Path.GetFileName(storages[e.Index]);
+				e.Item[1] = "-";
+				e.Item[2] = "-";
+				e.Item.Image = SyviNia.Common.Icons.Toolbar["Storage"];
+				return;
+			}
+
 			e.Item[0] = System.IO.Path.GetFileName(storageInfo.Name);
 			// Records or Size of -1 is shown as a dash rather than a number.
 			e.Item[1] = storageInfo.Records == -1 ? "-" : storageInfo.Records.ToString ("n0");
@@ -547,8 +556,8 @@ private SyviNia.Controls.ViewColumn sizeColumn;
 					storages.Add (storage);
 					this.Storages = (TaskStorages)storages.Clone ();
 				}
-				// In single-select mode the rebuild may leave nothing to clear, but when the
-				// storage already existed other bits stay set unless cleared elsewhere.
+				// Other bits are cleared first so the storage is the only selected entry.
+				selection.SetAll (false);
 				this.SelectedLocations = new string[] {storage} ;
 			}
 		}
