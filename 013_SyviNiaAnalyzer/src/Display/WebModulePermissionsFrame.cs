@@ -71,6 +71,7 @@ namespace SyviNia.Analyzer.Display
 				}
 
 				//recheck for new permssioned entities and ignore non exisitng organizational branches.
+				RefreshView();
 				CheckEntitiesExistance();
 
 				RefreshView();
@@ -159,6 +160,12 @@ namespace SyviNia.Analyzer.Display
 		private void SelectEntity(string entity)
 		{
 			EntityView.SelectItem(currentList.IndexOf(entity));
+		}
+
+		private string QualifiedKey(int index)
+		{
+			Entity entity = Analyzer.Organization.ByQualified(currentList[index]);
+			return entity != null ? entity.Qualified : currentList[index];
 		}
 
 		private void EntityView_NeedData(object sender, ViewNeedDataEventArgs e)
@@ -523,7 +530,7 @@ namespace SyviNia.Analyzer.Display
 						// that role, so rights edited on a named role are not kept once the box
 						// reloads.
 						Permissions roleClone = (Permissions)Analyzer.RolesCollection.Find(role).Permits.Clone();
-						roleClone.Entity = Analyzer.Organization.ByQualified(currentList[EntityView.SelectedIndex]).Qualified;
+						roleClone.Entity = QualifiedKey(EntityView.SelectedIndex);
 						permissionsEditor.Permissions = roleClone;
 						permissions.ByQualified(roleClone.Entity).Assign(roleClone);
 					}
@@ -565,8 +572,8 @@ namespace SyviNia.Analyzer.Display
 
 			try
 			{
-				// When disconnected nothing is sent, yet Modified is still cleared below, so the
-				// edits stay only in the local set.
+				// When disconnected nothing is sent and Modified stays set, so the edits remain
+				// pending in the local set.
 				if (client.Connected)
 				{
 					try
@@ -574,8 +581,9 @@ namespace SyviNia.Analyzer.Display
 						client.Service.UploadPermissions(WebModuleHelper.Upload(client, this.permissions));
 						// The client copy is refreshed only after a successful upload, keeping
 						// Revert's source equal to the last saved state. On failure the error is
-						// shown but Modified is still cleared.
+						// shown and Modified stays set.
 						client.Permissions = (PermissionSet)permissions.Clone();
+						Modified = false;
 					}
 					catch (Exception ex)
 					{
@@ -584,7 +592,6 @@ namespace SyviNia.Analyzer.Display
 					}
 				}
 
-				Modified = false;
 				RefreshView();
 			}
 			finally
@@ -746,7 +753,7 @@ namespace SyviNia.Analyzer.Display
 				else
 				{
 					Permissions clone = (Permissions)Analyzer.RolesCollection.Find(RoleToolStripComboBox.Text).Permits.Clone();
-					clone.Entity = Analyzer.Organization.ByQualified(currentList[EntityView.SelectedIndex]).Qualified;
+					clone.Entity = QualifiedKey(EntityView.SelectedIndex);
 					// Locked rights that the role would change need a password; a refused or
 					// invalid password keeps the current mode and turns the entry "Custom", and a
 					// false result triggers the reload below so the box shows that.
@@ -764,7 +771,7 @@ namespace SyviNia.Analyzer.Display
 				permissionsSet = CheckAllPermissionLock(clone, RoleToolStripComboBox.Text);
 				foreach (int i in EntityView.Selected.GetIndexes())
 				{
-					clone.Entity = Analyzer.Organization.ByQualified(currentList[i]).Qualified;
+					clone.Entity = QualifiedKey(i);
 					permissionsEditor.Permissions = clone;
 					permissions.ByQualified(clone.Entity).Assign(clone);
 				}
