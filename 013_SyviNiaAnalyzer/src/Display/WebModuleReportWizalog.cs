@@ -242,9 +242,8 @@ namespace SyviNia.Analyzer.Display
             selectStorageFrame.SelectedLocations = taskSettings.Storages.ToArray();
 
 			// When not run as a task, a saved template with no saved storages falls back to the
-			// first storage. This assumes storages holds at least one entry, and it throws if the
-			// list is empty.
-			if (!isTask && selectStorageFrame.SelectedLocations.Length == 0 && taskSettings.Template != null)
+			// first storage, when there is one.
+			if (!isTask && selectStorageFrame.SelectedLocations.Length == 0 && taskSettings.Template != null && storages.Count > 0)
                 selectStorageFrame.SelectedLocations = new String[] { storages[0] };
 
             // The template frame's storages must be set before its template, so the template is
@@ -305,6 +304,7 @@ namespace SyviNia.Analyzer.Display
             // The filter frame writes its edits before its Filter is reassigned from taskSettings;
             // reversing the order would drop the edits.
             filterFrame.Commit();
+            taskSettings.Filter = filterFrame.Filter;
             filterFrame.Filter = taskSettings.Filter;
 
             taskSettings.Servers = selectWebModuleFrame.SelectedWebModules;
