@@ -1014,9 +1014,9 @@ namespace SyviNia.Analyzer.Display
 
         public void UpdateFlowState()
         {
-            // While Restore runs, the single-mode box is left visible instead of being hidden like
-            // the others.
-            this.singleGroupBox.Visible = this.restoring;
+            // The single-mode box is hidden like the others, and UpdatePanelState shows it again
+            // when single mode is checked.
+            this.singleGroupBox.Visible = false;
             this.schemaSelectionGroupBox.Visible = false;
             this.specificsFlowLayoutPanel.Visible = false;
             this.perXGroupBox.Visible = false;
@@ -1037,7 +1037,7 @@ namespace SyviNia.Analyzer.Display
         {
             // Returns true only in per-group mode, and only when the selected alias exists and has
             // at least one entry.
-            if (this.perGroupRadioButton.Checked)
+            if (this.perGroupRadioButton.Checked && this.organizationGroupingBox.SelectedIndex > -1)
             {
                 Alias a = Analyzer.Aliases.Find(this.SelectedGroup());
                 if (a != null && a.Entries.Count > 0)
