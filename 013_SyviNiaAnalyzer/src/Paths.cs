@@ -95,7 +95,7 @@ namespace SyviNia.Analyzer
             {
                 reader.ReadStartElement("paths");
 
-                while (reader.NodeType != XmlNodeType.EndElement)
+                while (reader.MoveToContent() != XmlNodeType.EndElement)
                 {
                     string key = "";
 
