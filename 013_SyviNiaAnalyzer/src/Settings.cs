@@ -102,6 +102,10 @@ namespace SyviNia.Analyzer
                                     {
                                         usefulStrings.Add(XmlSupport.ReadIfExists(reader, "entry"));
                                     }
+                                    else
+                                    {
+                                        reader.Skip();
+                                    }
                                 }
 
                                 reader.ReadEndElement();
@@ -234,7 +238,7 @@ namespace SyviNia.Analyzer
 
             writer.WriteStartElement("storages");
 
-            foreach (string storage in storages)
+            foreach (string storage in storages ?? new string[0])
             {
                 XmlSupport.WriteElement(
                     writer, 
@@ -285,7 +289,7 @@ namespace SyviNia.Analyzer
             // The wrapper is always written, even when there are no extensions.
             writer.WriteStartElement("Extensions");
 
-            foreach (Extension extension in Extensions)
+            foreach (Extension extension in Extensions ?? new List<Extension>())
             {
                 extension.Write(writer);
             }
