@@ -93,13 +93,13 @@ namespace SyviNia.Vantage.WebModule.Analysis
 						{
 							// Addition is chosen by the runtime type of the incoming value:
 							// TimeSpan, float, or else long, so any other numeric type will fail
-							// the cast.
+							// the cast. An empty incoming cell adds nothing.
 							if(currentRow[c] is TimeSpan)
-								resolvedRow[c] = resolvedRow[c] == null ? currentRow[c] : (TimeSpan)resolvedRow[c] + (TimeSpan)currentRow[c];
+								resolvedRow[c] = resolvedRow.IsNull(c) ? currentRow[c] : (TimeSpan)resolvedRow[c] + (TimeSpan)currentRow[c];
 							else if(currentRow[c] is float)
-								resolvedRow[c] = resolvedRow[c] == null ? currentRow[c] : (float)resolvedRow[c] + (float)currentRow[c];
-							else
-								resolvedRow[c] = resolvedRow[c] == null ? currentRow[c] : (long)resolvedRow[c] + (long)currentRow[c];
+								resolvedRow[c] = resolvedRow.IsNull(c) ? currentRow[c] : (float)resolvedRow[c] + (float)currentRow[c];
+							else if(!currentRow.IsNull(c))
+								resolvedRow[c] = resolvedRow.IsNull(c) ? currentRow[c] : (long)resolvedRow[c] + (long)currentRow[c];
 						}
 						else if(resolvedRow[c] == null)
 						{
@@ -110,8 +110,9 @@ namespace SyviNia.Vantage.WebModule.Analysis
 				else
 				{
 					DataRow newRow = table.NewRow();
+					int k = 0;
 					for(int c = 0; c < sourceTable.Columns.Count; c++)
-						newRow[c] = c == 0 ? resolvedKey[c] : currentRow[c];
+						newRow[c] = sourceTable.Definition.Columns[c].Grouped ? resolvedKey[k++] : currentRow[c];
 					table.Rows.Add(newRow);
 				}
 			}
