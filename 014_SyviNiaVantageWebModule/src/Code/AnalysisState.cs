@@ -147,13 +147,12 @@ namespace SyviNia.Vantage.WebModule.Code
             StringBuilder name = new StringBuilder();
             for (int j = 0; j < keyColumns.Length; j++)
             {
-                // Type is taken from column j while the value comes from keyColumns[j]; the two
-                // differ when key columns are not the leading ones.
-                if (view.Table.Columns[j].DataType == typeof(DateTime))
+                // Type and value are both taken from column keyColumns[j].
+                if (view.Table.Columns[keyColumns[j]].DataType == typeof(DateTime))
                 {
                     name.AppendFormat(((DateTime)view[index][keyColumns[j]]).ToShortDateString());
                 }
-                else if (view.Table.Columns[j].DataType == typeof(IPAddress))
+                else if (view.Table.Columns[keyColumns[j]].DataType == typeof(IPAddress))
                 {
                     if (view[index][keyColumns[j]].GetType() == typeof(IPAddress))
                         name.Append(IPHelper.SmoothOperator((IPAddress)view[index][keyColumns[j]]));
