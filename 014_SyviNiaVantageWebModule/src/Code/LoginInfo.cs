@@ -141,6 +141,7 @@ namespace SyviNia.Vantage.WebModule.Code
                                     // case-insensitively.
                                     string[] fields = extension.Format(false).Split(new string[] { ", " },
                                                                                     StringSplitOptions.None);
+                                    username = null;
                                     foreach (string field in fields)
                                     {
                                         if (
@@ -148,11 +149,15 @@ namespace SyviNia.Vantage.WebModule.Code
                                                              true, CultureInfo.CurrentCulture))
                                         {
                                             // Only the text between the first and second '=' is
-                                            // kept. If no field matches, username keeps the posted
-                                            // value.
+                                            // kept. If no field matches, sign-in fails.
                                             username = field.Split('=')[1];
                                             break;
                                         }
+                                    }
+                                    if (username == null)
+                                    {
+                                        throw new InvalidOperationException(
+                                            "Certificate extension field was not found. Unable to authenticate");
                                     }
                                 }
                                 else
