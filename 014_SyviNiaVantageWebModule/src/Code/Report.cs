@@ -67,14 +67,16 @@ namespace SyviNia.Vantage.WebModule.Code
 		}
 
 		/// <summary>
-		/// Runs lookup and removal under two separate locks, so another thread can shift the list
-		/// between them.
+		/// Runs lookup and removal under one lock on the list, so no other thread can shift the
+		/// list between them.
 		/// </summary>
 		public void Remove(Guid id)
 		{
-			int index = IndexOf(id);
-			if (index != -1)
-				RemoveAt(index);
+			lock (reports) {
+				int index = IndexOf(id);
+				if (index != -1)
+					RemoveAt(index);
+			}
 		}
 
 		/// <summary>
@@ -825,9 +827,11 @@ namespace SyviNia.Vantage.WebModule.Code
 
 		public void Remove(Guid id)
 		{
-			int index = IndexOf(id);
-			if (index != -1)
-				RemoveAt(index);
+			lock(storages) {
+				int index = IndexOf(id);
+				if (index != -1)
+					RemoveAt(index);
+			}
 		}
 		
 		/// <summary>
