@@ -35,7 +35,10 @@ namespace SyviNia.Vantage.WebModule.Code
 				default:
 					throw new InvalidOperationException("Unrecognised TransferDirection: " + direction.ToString());
 			}
-			activeTransfers.Add(handler.Guid, handler);
+			lock(activeTransfers)
+			{
+				activeTransfers.Add(handler.Guid, handler);
+			}
 			return handler;
 		}
 
@@ -45,7 +48,10 @@ namespace SyviNia.Vantage.WebModule.Code
 			if(handler != null)
 			{
 				handler.Close();
-				activeTransfers.Remove(handler.Guid);
+				lock(activeTransfers)
+				{
+					activeTransfers.Remove(handler.Guid);
+				}
 			}
 			return handler;
 		}
@@ -55,11 +61,14 @@ namespace SyviNia.Vantage.WebModule.Code
 		{
 			get
 			{
-				if(!activeTransfers.ContainsKey(guid))
+				lock(activeTransfers)
 				{
-					return null;
+					if(!activeTransfers.ContainsKey(guid))
+					{
+						return null;
+					}
+					return activeTransfers[guid];
 				}
-				return activeTransfers[guid];
 			}
 		}
 
@@ -121,7 +130,7 @@ namespace SyviNia.Vantage.WebModule.Code
 				{
 					listening = false;
 					dataListener.Stop();
-					if(dataListenerThread != null)
+					if(dataListenerThread != null && dataListenerThread != Thread.CurrentThread)
 					{
 						while(dataListenerThread.IsAlive)
 						{
@@ -154,7 +163,10 @@ namespace SyviNia.Vantage.WebModule.Code
 			catch(Exception e)
 			{
 				VantageWeb.Log(LogLevel.Error, "Error in transfer listen thread: {0}", e.ToString());
-				Close();
+				if(listening)
+				{
+					Close();
+				}
 			}
 		}
 
