@@ -144,7 +144,10 @@ namespace SyviNia.Vantage.WebModule.Code
 			analysis.Guid = Guid.NewGuid();
 			analysis.Schema = root.Schema;
 			analysis.Attribution = owner != null && owner.User != null ? owner.User.Qualified : "";
-			analyses.Add(analysis);
+			lock (analyses)
+			{
+				analyses.Add(analysis);
+			}
 			Commit(analysis, root);
 			return analysis;
 		}
