@@ -274,6 +274,8 @@ namespace SyviNia.Vantage.WebModule.Code
 			// several changes.
 			if (!dirty)
 				return;
+			if (sortColumn > -1)
+				view.Sort = string.Format("{0} {1}", view.Table.Columns[sortColumn].ColumnName, sortDirection == 1 ? "ASC" : "DESC");
 			alteredView = PerformSort(PerformFilter());
 			dirty = false;
 		}
@@ -338,6 +340,9 @@ namespace SyviNia.Vantage.WebModule.Code
 				Array.Sort(sortMap, (a, b) =>
 					{
 						object va = RawValue(a, sortColumn), vb = RawValue(b, sortColumn);
+						bool na = va is DBNull, nb = vb is DBNull;
+						if (na || nb)
+							return (na == nb ? 0 : (na ? -1 : 1)) * sortDirection;
 						if (va.GetType() == typeof(IPAddress))
 						{
 							string vaValue = va.ToString();
