@@ -659,7 +659,7 @@ namespace SyviNia.Vantage.WebModule.Code
                 {
                     WebReportContentInfo info = VantageWeb.Reports.GetReportInfo(report);
                     if (info.TemplateID.Family == template)
-                        if ((info.DateMin >= filterStartDate && info.DateMin <= filterEndDate) || (info.DateMax >= filterStartDate && info.DateMax <= filterEndDate))
+                        if ((info.DateMin >= filterStartDate && info.DateMin <= filterEndDate) || (info.DateMax >= filterStartDate && info.DateMax <= filterEndDate) || (info.DateMin <= filterStartDate && info.DateMax >= filterEndDate))
                             if (orgFilter == "" || report.Attribution == "group:" + orgFilter)
                                 validReports.Add(report);
                 }
