@@ -50,8 +50,9 @@ namespace SyviNia.Vantage.WebModule.Controls
 				int width = Math.Min(1920, (context.Request.Params["w"] != null ? int.Parse(context.Request.Params["w"]) : 600));
 				int height = Math.Min(1080, (context.Request.Params["h"] != null ? int.Parse(context.Request.Params["h"]) : 300));
 
-				Bitmap bitmap = new Bitmap(width, height);
-				Graphics graphics = Graphics.FromImage(bitmap);
+				using(Bitmap bitmap = new Bitmap(width, height))
+				using(Graphics graphics = Graphics.FromImage(bitmap))
+				using(Font axisFont = new Font("Arial", 8)) {
 				graphics.FillRectangle(Brushes.White, 0, 0, bitmap.Width, bitmap.Height);
 				string column = context.Request.Params["col"];
 				// With no col parameter the column the query is ordered by is charted.
@@ -65,8 +66,8 @@ namespace SyviNia.Vantage.WebModule.Controls
 					barDisplay.VerticalAxis.GridColor = Color.LightGray;
 					barDisplay.VerticalAxis.ShowText = true;
 					barDisplay.VerticalAxis.ShowGrid = true;
-					barDisplay.HorizontalAxis.Font = new Font("Arial", 8);
-					barDisplay.VerticalAxis.Font = new Font("Arial", 8);
+					barDisplay.HorizontalAxis.Font = axisFont;
+					barDisplay.VerticalAxis.Font = axisFont;
 					barDisplay.VerticalAxis.FormatLabel += new FormatLabelEventHandler(VerticalAxis_FormatLabel);
 					barDisplay.Series = series;
 					verticalAxisType = webTable.Columns[sortColumn].DataType;
@@ -77,8 +78,8 @@ namespace SyviNia.Vantage.WebModule.Controls
 					barDisplay.HorizontalAxis.GridColor = Color.LightGray;
 					barDisplay.HorizontalAxis.ShowText = true;
 					barDisplay.HorizontalAxis.ShowGrid = true;
-					barDisplay.HorizontalAxis.Font = new Font("Arial", 8);
-					barDisplay.VerticalAxis.Font = new Font("Arial", 8);
+					barDisplay.HorizontalAxis.Font = axisFont;
+					barDisplay.VerticalAxis.Font = axisFont;
 					barDisplay.HorizontalAxis.FormatLabel += new FormatLabelEventHandler(VerticalAxis_FormatLabel);
 					barDisplay.Series = series;
 					verticalAxisType = webTable.Columns[sortColumn].DataType;
@@ -100,6 +101,7 @@ namespace SyviNia.Vantage.WebModule.Controls
 				using(System.IO.MemoryStream fs = new System.IO.MemoryStream()) {
 					bitmap.Save(fs, ImageFormat.Png);
 					fs.WriteTo(context.Response.OutputStream);
+				}
 				}
 			}
 			else {
