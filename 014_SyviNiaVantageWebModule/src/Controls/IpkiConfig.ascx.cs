@@ -89,6 +89,7 @@ namespace SyviNia.Vantage.WebModule.Controls
                 ListItem li = ipkiFieldSelectBox.Items.FindByValue(value);
                 if (li != null)
                 {
+                    ipkiFieldSelectBox.ClearSelection();
                     li.Selected = true;
                     ipkiSelectRadio.Checked = true;
                 }
