@@ -153,6 +153,7 @@ namespace SyviNia.Loader.Formats
             }
             else
             {
+                current.RemoteHostIP = IPAddress.Any;
                 current.RemoteHostName = logFields[2];
             }
             long size;
