@@ -136,6 +136,7 @@ namespace SyviNia.Loader.Formats
             }
             else
             {
+                current.RemoteHostIP = IPAddress.Any;
                 current.RemoteHostName = fields[2];
             }
             if (!long.TryParse(fields[4], out size))
