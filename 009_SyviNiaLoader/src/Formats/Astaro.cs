@@ -140,6 +140,7 @@ namespace SyviNia.Loader.Formats
 				else
 				{
 					// A value that is not an IP is kept as a host name instead of failing.
+					current.RemoteHostIP = IPAddress.Any;
 					current.RemoteHostName = parts[2];
 				}
 			}
