@@ -136,7 +136,10 @@ namespace SyviNia.Loader.Formats
             else if (System.Net.IPAddress.TryParse(parts[2], out iPAddress))
                 current.RemoteHostIP = iPAddress;
             else
+            {
+                current.RemoteHostIP = System.Net.IPAddress.Any;
                 current.RemoteHostName = parts[2];
+            }
 
             if (long.TryParse(parts[4], out l))
                 current.Size = l;
