@@ -97,7 +97,11 @@ namespace SyviNia.Loader.Formats
 				current.RemoteHostIP = IPAddress.Any;
 			else if (IPAddress.TryParse(fields[2], out IPAddress ip))
 				current.RemoteHostIP = ip;
-			else current.RemoteHostName = fields[2];
+			else
+			{
+				current.RemoteHostIP = IPAddress.Any;
+				current.RemoteHostName = fields[2];
+			}
 
 			// Parse size
 			long hr;
