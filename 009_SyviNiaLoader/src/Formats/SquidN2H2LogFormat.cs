@@ -12,7 +12,8 @@ namespace SyviNia.Loader.Formats
 		#region Methods
 		public override bool Open()
 		{
-			base.Open();
+			if (!base.Open())
+				return false;
 			current = new Schemas.SquidN2H2LogSchema();
 			return true;
 		}
