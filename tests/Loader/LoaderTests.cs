@@ -356,5 +356,49 @@ namespace SyviNia.Tests.Loader
             NetScreen10Schema traffic = Assert.IsType<NetScreen10Schema>(Assert.Single(records));
             Assert.Equal(TimeSpan.FromSeconds(30), traffic.Duration);
         }
+
+        [Fact]
+        public void SquidNativeLineWithAHostNameAndASpacedUserIsReadWhole()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(SquidNativeLogFormat)).Create(), FileInput("Squid Proxy", "squid_native_names.log"));
+
+            Assert.Equal(2, records.Count);
+            SquidNativeFormatSchema named = (SquidNativeFormatSchema)records[1];
+            Assert.Equal("client.example.net", named.RemoteHostName);
+            Assert.Equal(IPAddress.Any, named.RemoteHostIP);
+            Assert.Equal("John Smith", named.User);
+            Assert.Equal("http://www.example.com/a.html", named.Site.ToString());
+        }
+
+        [Fact]
+        public void ServgateVirusLinesWithAnEmptyQuotedValueOrATrailingEmptyKeyAreRead()
+        {
+            ServgateVirus format = (ServgateVirus)Info.GetInfo(typeof(ServgateVirus)).Create();
+            List<BaseSchema> records = Load(format, FileInput("ServGate", "servgate_virus.log"));
+
+            Assert.Empty(format.Issues);
+            Assert.Equal(2, records.Count);
+            ServgateVirusSchema first = (ServgateVirusSchema)records[0];
+            Assert.Equal("", first.Recipient);
+            Assert.Equal("Hello, world", first.Subject);
+            Assert.Equal("EICAR", first.VirusName);
+            Assert.Equal(3, first.LogCategory);
+            Assert.Equal("alice@example.com", ((ServgateVirusSchema)records[1]).Recipient);
+        }
+
+        [Fact]
+        public void SmoothWallFirewallLineDoesNotKeepThePreviousLinesFlags()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(SmoothWallFirewall)).Create(), FileInput("SmoothWall", "smoothwall_firewall.log"));
+
+            Assert.Equal(2, records.Count);
+            Assert.True(((SmoothWallFirewallSchema)records[0]).SynFlag);
+            SmoothWallFirewallSchema udp = (SmoothWallFirewallSchema)records[1];
+            Assert.False(udp.SynFlag);
+            Assert.False(udp.DontFragmentFlag);
+            Assert.Equal(0, udp.RecieveWindow);
+            Assert.Equal("", udp.MAC);
+            Assert.Equal(76, udp.Size);
+        }
     }
 }
