@@ -400,5 +400,47 @@ namespace SyviNia.Tests.Loader
             Assert.Equal("", udp.MAC);
             Assert.Equal(76, udp.Size);
         }
+
+        [Fact]
+        public void SuperLuminSiteIsBuiltFromTheSplitUriColumns()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(SuperLuminFormat)).Create(), FileInput("SuperLumin", "superlumin_w3c.log"));
+
+            SuperLuminSchema line = Assert.IsType<SuperLuminSchema>(Assert.Single(records));
+            Assert.Equal("http://www.example.com:8080/docs/page.html?q=1", line.Site.ToString());
+        }
+
+        [Fact]
+        public void TrendMicroImssMessagesKeepTheirOwnOffsetMessageIdAndRecipient()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(TrendMicroIMSS)).Create(), FileInput("Trend Micro", "trendmicro_imss.log"));
+
+            Assert.Equal(2, records.Count);
+            TrendMicroIMSSSchema first = (TrendMicroIMSSSchema)records[0];
+            Assert.Equal(TimeSpan.FromHours(8), first.TimeOffset);
+            Assert.Equal("<m1@example.com>", first.MessageID);
+            Assert.Equal("bob@example.com", first.Recipient);
+            Assert.Equal("", ((TrendMicroIMSSSchema)records[1]).Recipient);
+        }
+
+        [Fact]
+        public void TrusGuardDateIsReadDayFirst()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(AhnLabTrusGuardUTM)).Create(), FileInput("AhnLab", "ahnlab_trusguard.log"));
+
+            Assert.Equal(new DateTime(2013, 5, 21, 0, 5, 51), Assert.Single(records).DateTime);
+        }
+
+        [Fact]
+        public void WebrootRecordSplitAcrossTwoLinesIsJoined()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(WebrootFormat)).Create(), FileInput("Webroot", "webroot.csv"));
+
+            Assert.Equal(2, records.Count);
+            WebrootSchema split = (WebrootSchema)records[0];
+            Assert.Equal("alice smith", split.User);
+            Assert.Contains("www.example.com/index.html", split.Site.ToString());
+            Assert.Equal("bob", ((WebrootSchema)records[1]).User);
+        }
     }
 }
