@@ -265,6 +265,7 @@ namespace SyviNia.Loader.Inputs
                         {
                             if (reader.Name == "EventLog") 
                             { eventLogFilterList.Add(XmlSupport.ReadIfExists(reader, "EventLog")); }
+                            else { reader.Skip(); }
                         }
                         reader.ReadEndElement();
                         break;
