@@ -361,13 +361,16 @@ namespace SyviNia.Loader.Inputs
 						else
 						{
 							reader.ReadStartElement();
-							// Only EventLog elements are read. Any other element inside is never
-							// read past, so the loop would not advance.
+							// Only EventLog elements are read; any other node inside is skipped.
 							while (reader.NodeType != XmlNodeType.EndElement)
 							{
 								if (reader.Name == "EventLog")
 								{
 									eventLogs.Add(reader.ReadIfExists("EventLog"));
+								}
+								else
+								{
+									reader.Skip();
 								}
 							}
 							reader.ReadEndElement();
@@ -396,6 +399,10 @@ namespace SyviNia.Loader.Inputs
 										AddNewContainer(name, true);
 									}
 									reader.ReadEndElement();
+								}
+								else
+								{
+									reader.Skip();
 								}
 							}
 							reader.ReadEndElement();
