@@ -442,5 +442,81 @@ namespace SyviNia.Tests.Loader
             Assert.Contains("www.example.com/index.html", split.Site.ToString());
             Assert.Equal("bob", ((WebrootSchema)records[1]).User);
         }
+
+        [Fact]
+        public void Utf16LogPositionIsTheOffsetOfTheNextUnreadLine()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "utf16-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string[] lines = File.ReadAllLines(Path.Combine(DataFolder, "ncsa_common.log"));
+                File.WriteAllText(Path.Combine(folder, "access.log"), lines[0] + "\n" + lines[2] + "\n", System.Text.Encoding.Unicode);
+                InputContainer container = new InputContainer();
+                container.Path = folder;
+                InputFile input = new InputFile();
+                input.InputName = "access.log";
+                container.Inputs.Add(input);
+                Format format = Info.GetInfo(typeof(NCSACommonLogFormat)).Create();
+                format.ConnectionString = input.GetConnectionString();
+                Assert.True(format.Open());
+                try
+                {
+                    Assert.True(format.More() && format.FoundHit());
+                    // Two bytes of byte order mark, then two bytes for each character of the first line and its end.
+                    Assert.Equal(2 + (lines[0].Length + 1) * 2, format.Position);
+                }
+                finally
+                {
+                    format.Close();
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void SavedInputsSkipAnEntryWhoseTypeIsGone()
+        {
+            InputCollection saved = new InputCollection();
+            foreach (string name in new[] { "old.log", "kept.log" })
+            {
+                InputFile file = new InputFile();
+                file.InputName = name;
+                saved.Add(file);
+            }
+            System.Text.StringBuilder xml = new System.Text.StringBuilder();
+            using (System.Xml.XmlWriter writer = System.Xml.XmlWriter.Create(xml))
+            {
+                saved.Write(writer);
+            }
+            string text = xml.ToString();
+            int first = text.IndexOf("SyviNia.Loader.Inputs.InputFile", StringComparison.Ordinal);
+            text = text.Substring(0, first) + "SyviNia.Loader.Inputs.RemovedInput" + text.Substring(first + "SyviNia.Loader.Inputs.InputFile".Length);
+
+            InputCollection read = new InputCollection();
+            using (System.Xml.XmlReader reader = System.Xml.XmlReader.Create(new StringReader(text)))
+            {
+                reader.MoveToContent();
+                read.Read(reader);
+            }
+
+            Assert.Equal("kept.log", Assert.Single(read.Cast<Input>()).InputName);
+        }
+
+        [Fact]
+        public void LegacyEventLogConnectsToItsServersLog()
+        {
+            NtServer server = new NtServer();
+            server.Path = "logserver";
+            InputEventLog log = new InputEventLog();
+            log.InputName = "System";
+            server.Inputs.Add(log);
+
+            Assert.True(server.Legacy);
+            Assert.Equal("ntevent://logserver/System", log.GetConnectionString());
+        }
     }
 }
