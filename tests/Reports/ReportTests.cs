@@ -100,6 +100,28 @@ namespace SyviNia.Tests.Reports
 		}
 
 		[Fact]
+		public void ScheduleRunWithoutFiltersGivesANewAnalysisEachTime()
+		{
+			Storage storage = CreateFilled();
+			AnalysisTemplateTreeNode root = new AnalysisTemplateTreeNode(null, "root", null, null);
+			AnalysisTemplateTreeNode sites = Node(root, "Site", "[Host]");
+			AnalysisTemplateTreeNode users = Node(sites, "User", "[User]");
+			AnalysisSchedule deep = new AnalysisSchedule("s", new AnalysisTemplate("Sites and users", new Tree(root, typeof(AnalysisTemplateTreeNode)), typeof(WebHit)), folder, "out", false, new[] { storage });
+			AnalysisTemplateTreeNode flatRoot = new AnalysisTemplateTreeNode(null, "root", null, null);
+			AnalysisTemplateTreeNode flatSites = Node(flatRoot, "Site", "[Host]");
+			AnalysisSchedule flat = new AnalysisSchedule("f", new AnalysisTemplate("Sites", new Tree(flatRoot, typeof(AnalysisTemplateTreeNode)), typeof(WebHit)), folder, "out", false, new[] { storage });
+			FieldValues top = new FieldValues(new FieldValues("special_case"));
+
+			Analysis first = (Analysis)flat.Execute();
+			Analysis second = (Analysis)flat.Execute();
+			Analysis byUser = (Analysis)deep.Execute();
+
+			Assert.NotSame(first, second);
+			Assert.Equal(new object[] { "b.com", 250L, 2L, "a.com", 135L, 3L, "c.com", 10L, 1L }, Flatten(Result(second, flatSites, top)));
+			Assert.Equal(new object[] { "alice", 105L, 2L, "bob", 30L, 1L }, Flatten(Result(byUser, users, new FieldValues(new FieldValues("a.com")))));
+		}
+
+		[Fact]
 		public void TrendReportCountsEachHostPerDay()
 		{
 			Storage storage = CreateFilled();
