@@ -38,5 +38,23 @@ namespace SyviNia.Tests.UpdaterStub
             for (int i = 0; i < 50 && !File.Exists(marker); i++) Thread.Sleep(100);
             Assert.True(File.Exists(marker));
         }
+
+        [Fact]
+        public void StubAcceptsAScriptThatStartsWithAnXmlDeclaration()
+        {
+            string extract = Path.Combine(folder, "extract"), app = Path.Combine(folder, "app");
+            Directory.CreateDirectory(extract);
+            Directory.CreateDirectory(app);
+            File.WriteAllText(Path.Combine(app, "data.txt"), "old");
+            File.WriteAllText(Path.Combine(extract, "data.txt"), "new");
+            File.WriteAllText(Path.Combine(extract, "_update.xml"),
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<update><copy source=\"data.txt\" target=\"%target%/data.txt\" /></update>");
+
+            // A refused script ends in an error box, which is closed and noted here.
+            System.Collections.Generic.List<string> shown = SyviNia.Tests.Analyzer.Modal.Answer(() => SyviNia.Updater.Stub.Stub.Main(new[] { extract, app, "/bin/true" }));
+
+            Assert.Empty(shown);
+            Assert.Equal("new", File.ReadAllText(Path.Combine(app, "data.txt")));
+        }
     }
 }
