@@ -280,7 +280,7 @@ namespace SyviNia.Analyzer.Classes.Tasks {
 
 		/// <summary>
 		/// TemplateID and settings are reset first, so elements missing from the XML leave them
-		/// null, and Write then skips them. Unknown child elements are not consumed by this loop.
+		/// null, and Write then skips them. Unknown child elements and other nodes are skipped.
 		/// </summary>
 		public void Read(XmlReader reader) {
 			TemplateID = null;
@@ -297,6 +297,9 @@ namespace SyviNia.Analyzer.Classes.Tasks {
 						break;
 					case "reportGenerationSettings":
 						settings = new ReportGenerationSettings(reader);
+						break;
+					default:
+						reader.Skip();
 						break;
 				}
 			reader.ReadEndElement();
