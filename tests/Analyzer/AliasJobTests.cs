@@ -66,6 +66,29 @@ namespace SyviNia.Tests.Analyzer
 		}
 
 		/// <summary>
+		/// Troubleshoot Aliases finds a subnet that lies inside a wider subnet of another group of a
+		/// subnet alias, in the whole check and in the selected alias's check.
+		/// </summary>
+		[Fact]
+		public void TroubleshootFindsASubnetInsideAWiderOne()
+		{
+			Start();
+			SubnetAlias sites = new SubnetAlias("Sites");
+			sites.Add("Company", "10.0.0.0/8");
+			sites.Add("Branch", "10.1.0.0/16");
+			AnalyzerApp.Aliases.Add(sites);
+			const string overlap = "In Sites, Company contains 10.0.0.0/8 and Branch contains 10.1.0.0/16.";
+
+			SyviNia.Analyzer.Display.TShootAliasForm form = new SyviNia.Analyzer.Display.TShootAliasForm();
+			Assert.True(AnalyzerApp.TaskManager.RunUnthreaded(new ProblemAliasTask(form)));
+			Assert.Equal(overlap, Assert.Single(form.ProblemList).Description);
+
+			form = new SyviNia.Analyzer.Display.TShootAliasForm();
+			Assert.True(AnalyzerApp.TaskManager.RunUnthreaded(new ProblemSelectedAliasTask(form, sites)));
+			Assert.Equal(overlap, Assert.Single(form.ProblemList).Description);
+		}
+
+		/// <summary>
 		/// The CSV import action's dialog keeps the alias, file and overwrite choice the user makes; the
 		/// action then imports with them. An empty file box is refused with the dialog's message.
 		/// </summary>

@@ -109,5 +109,28 @@ namespace SyviNia.Tests.Analyzer
 
 			Assert.Equal("Exact match -- News includes bbc.co.uk.", Assert.Single(form.MatchList).Description);
 		}
+
+		/// <summary>
+		/// Match Profile finds an include and an exclude typed with capitals, as the keyword prompt
+		/// keeps them, for the same address in lower case.
+		/// </summary>
+		[Fact]
+		public void MatcherFindsKeywordsStoredWithCapitals()
+		{
+			TestStorage.StartAnalyzer();
+			AnalyzerApp.Profiles = new ProfileCollection();
+			Profile news = new Profile("News");
+			news.Includes.Add("BBC.co.uk");
+			AnalyzerApp.Profiles.Add(news);
+			Profile sport = new Profile("Sport");
+			sport.Excludes.Add("BBC.co.uk");
+			AnalyzerApp.Profiles.Add(sport);
+			TShootMatchProfileForm form = new TShootMatchProfileForm();
+
+			Assert.True(AnalyzerApp.TaskManager.RunUnthreaded(new SyviNia.Analyzer.Classes.Tasks.ProfileMatcherTask(form, "bbc.co.uk")));
+
+			Assert.Equal(new[] { "Exact match -- News includes bbc.co.uk.", "Exact exclude match -- Sport excludes bbc.co.uk." }, form.MatchList.Select(m => m.Description));
+			Assert.Equal(new[] { "BBC.co.uk", "BBC.co.uk" }, form.MatchList.Select(m => m.Keyword));
+		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using SyviNia.Analyzer.Classes;
 using SyviNia.Analyzer.Classes.Modules;
 using SyviNia.Analyzer.Classes.Tasks;
 using SyviNia.Analyzer;
@@ -92,6 +93,49 @@ namespace SyviNia.Tests.Analyzer
 			TestStorage.Run(import);
 			Assert.True(import.Result == TaskResult.Success, TestStorage.Describe(import));
 			Assert.Equal(3, storage.GetTables(typeof(BaseSchema)).Sum(t => t.Records));
+		}
+
+		/// <summary>
+		/// A create-storage job whose fields were chosen but no partitioning (a saved job writes no
+		/// partitions then) makes and fills the storage.
+		/// </summary>
+		[Fact]
+		public void CreateStorageWithoutPartitionsImportsTheLog()
+		{
+			string root = TestStorage.StartAnalyzer();
+			CreateStorageTask task = TestStorage.SquidImport(Path.Combine(root, "Proxy"));
+			task.Partitions = null;
+			TestStorage.Run(task);
+			Assert.True(task.Result == TaskResult.Success, TestStorage.Describe(task));
+			Assert.Equal(2, Storage.Open(task.Storage).GetTables(typeof(BaseSchema)).Sum(t => t.Records));
+		}
+
+		/// <summary>
+		/// Custom analyses as the analysis wizard saves them to Analyses.xml, one with summaries but
+		/// no aggregates and one with aggregates but no summaries, read back.
+		/// </summary>
+		[Fact]
+		public void CustomAnalysesWithEmptyListsReadBack()
+		{
+			Summaries squid = Summaries.Get(typeof(SquidNativeFormatSchema));
+			AnalysisDefinitionHash saved = new AnalysisDefinitionHash();
+			saved.Add(new AnalysisDefinition("Users", typeof(SquidNativeFormatSchema), new[] { squid.Keys[0] }, new AggregateInfo[0]));
+			saved.Add(new AnalysisDefinition("Totals", typeof(SquidNativeFormatSchema), new SummaryInfo[0], squid.Aggregates));
+
+			AnalysisDefinitionHash read = new AnalysisDefinitionHash();
+			using (MemoryStream file = new MemoryStream())
+			{
+				SyviNia.Library.XmlSupport.Write(file, saved);
+				file.Position = 0;
+				SyviNia.Library.XmlSupport.Read(file, read);
+			}
+
+			AnalysisDefinition[] definitions = read.GetDefinitions(typeof(SquidNativeFormatSchema));
+			Assert.Equal(new[] { "Users", "Totals" }, definitions.Select(d => d.Name));
+			Assert.Equal(squid.Keys[0].Expression, Assert.Single(definitions[0].Keys).Expression);
+			Assert.Empty(definitions[0].Aggregates);
+			Assert.Empty(definitions[1].Keys);
+			Assert.Equal(squid.Aggregates.Length, definitions[1].Aggregates.Length);
 		}
 
 		private class NameDialog : CreateStorageLocation
