@@ -97,9 +97,12 @@ namespace SyviNia.Vantage.WebModule.Code
 
 		public void Remove(Guid id)
 		{
-			int i = IndexOf(id);
-			if(i != -1 )
-				RemoveAt(i);
+			lock(analyses)
+			{
+				int i = IndexOf(id);
+				if(i != -1 )
+					RemoveAt(i);
+			}
 		}
 
 		public void Delete(Guid guid)
