@@ -1,13 +1,18 @@
 using System;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Xml;
 using SyviNia.Common;
+using SyviNia.Common.Queries;
 using SyviNia.Library;
+using SyviNia.Vantage.WebModule.Analysis;
+using SyviNia.Vantage.WebModule.Code;
 using Xunit;
 
 namespace SyviNia.Tests.Web
@@ -194,6 +199,88 @@ namespace SyviNia.Tests.Web
 
 			Assert.Equal("true", Value(Soap("Login", "<username>admin</username><password>secret</password><computer>test</computer>"), "LoginResult"));
 			Assert.Equal("true", Value(Soap("Heartbeat", ""), "HeartbeatResult"));
+		}
+
+		/// <summary>
+		/// A table filtered and sorted at once shows the matching rows in order; a column with
+		/// empty cells sorts with them last when descending.
+		/// </summary>
+		[Fact]
+		public void WebTable_FilterWithSortShowsMatchingRows_EmptyCellsSortLast()
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add("Site", typeof(string));
+			table.Columns.Add("Hits", typeof(long));
+			table.Rows.Add("b.com", 5L);
+			table.Rows.Add("a.com", DBNull.Value);
+			table.Rows.Add("ab.com", 7L);
+			table.Rows.Add("c.com", 1L);
+
+			WebTable filtered = new WebTable(new DataView(table));
+			filtered.Filter = "a";
+			filtered.SortColumn = 0;
+			filtered.SortDirection = 1;
+			Assert.Equal(2, filtered.Count);
+			Assert.Equal("a.com", filtered.Value(0, 0));
+			Assert.Equal("ab.com", filtered.Value(1, 0));
+
+			WebTable byHits = new WebTable(new DataView(table));
+			byHits.SortColumn = 1;
+			byHits.SortDirection = -1;
+			string[] order = new string[byHits.Count];
+			for (int i = 0; i < order.Length; i++)
+				order[i] = (string)byHits.Value(i, 0);
+			Assert.Equal(new[] { "ab.com", "b.com", "c.com", "a.com" }, order);
+		}
+
+		/// <summary>
+		/// A summary whose key column follows a date or total column, with empty totals: the row
+		/// path is named by the key, and the alias view merges the rows per group.
+		/// </summary>
+		[Fact]
+		public void AnalysisTable_KeyAfterOtherColumns_PathNameAndAliasMerge()
+		{
+			QueryDataTable first = new QueryDataTable(new QueryDefinition(typeof(SyviNia.Tests.Reports.WebHit), new[]
+			{
+				new Column("[DateTime]", "First", Aggregate.Min),
+				new Column("[User]", "User", Aggregate.None),
+			}));
+			first.Columns.Add("First", typeof(DateTime));
+			first.Columns.Add("User", typeof(string));
+			first.Rows.Add(new DateTime(2024, 1, 2), "alice");
+			AnalysisRoot root = new AnalysisRoot("Users", typeof(SyviNia.Tests.Reports.WebHit), new Guid[0], "", new SummaryInfo[0], new AggregateInfo[0]);
+			Assert.Equal("alice", new AnalysisState(null, root).BuildPath(root.RootPath, "Users", new DataView(first), new[] { 0 }).Name);
+
+			QueryDataTable bytes = new QueryDataTable(new QueryDefinition(typeof(SyviNia.Tests.Reports.WebHit), new[]
+			{
+				new Column("[Bytes]", "Bytes", Aggregate.Sum),
+				new Column("[User]", "User", Aggregate.None),
+			}));
+			bytes.Columns.Add("Bytes", typeof(long));
+			bytes.Columns.Add("User", typeof(string));
+			bytes.Rows.Add(DBNull.Value, "alice");
+			bytes.Rows.Add(100L, "bob");
+			bytes.Rows.Add(DBNull.Value, "dave");
+			bytes.Rows.Add(50L, "carol");
+			Aliases aliases = new Aliases();
+			aliases.Add(new StringAlias("Departments", null, "", new[]
+			{
+				new StringAliasEntry("Staff", new[] { "alice", "bob", "dave" }),
+				new StringAliasEntry("Sales", "carol"),
+			}));
+			FieldInfo field = typeof(VantageWeb).GetField("aliases", BindingFlags.NonPublic | BindingFlags.Static);
+			field.SetValue(null, aliases);
+			try
+			{
+				AliasedQueryDataTable aliased = AliasedQueryDataTable.Apply("Departments", bytes);
+				Assert.Equal(2, aliased.Rows.Count);
+				Assert.Equal(100L, aliased.Rows.Find("Staff")["Bytes"]);
+				Assert.Equal(50L, aliased.Rows.Find("Sales")["Bytes"]);
+			}
+			finally
+			{
+				field.SetValue(null, null);
+			}
 		}
 
 		/// <summary>
