@@ -132,6 +132,31 @@ namespace SyviNia.Tests.Analyzer
 		}
 
 		/// <summary>
+		/// People without a distinguished name (as a CSV row with an empty DN makes them): Edit Person on Bob with Ann
+		/// as his subordinate makes Bob her manager, by his unique name.
+		/// </summary>
+		[Fact]
+		public void SubordinateGetsItsManagerByUniqueName()
+		{
+			AliasJobTests.Start();
+			Organization.Person ann = new Organization.Person();
+			ann.Name = "Ann Lee";
+			ann.Login = "alee";
+			AnalyzerApp.Organization.Add(ann);
+			Organization.Person bob = new Organization.Person();
+			bob.Name = "Bob Jones";
+			bob.Login = "bjones";
+			AnalyzerApp.Organization.Add(bob);
+
+			Modal.Answer(() => new OrganizationPersonDialog { Person = bob }.Execute(), dialog =>
+			{
+				Modal.Find<OrganizationSelectEntityListFrame>(dialog, "selectSubordinatesFrame").Entities.Add(ann.Qualified);
+				Modal.Click("buttonOk")(dialog);
+			});
+			Assert.Equal("Bob Jones", ann.Manager);
+		}
+
+		/// <summary>
 		/// The settings dialog exports the settings to a zip and imports them back, each reporting
 		/// its end; a zip without settings is refused with the dialog's message.
 		/// </summary>
