@@ -83,6 +83,42 @@ namespace SyviNia.Tests.Analyzer
 			}
 		}
 
+		/// <summary>
+		/// Rename in the report manager to a name with a dot keeps the whole name: the page gets the
+		/// name and its extension, and its companion folder follows it.
+		/// </summary>
+		[Fact]
+		public void ReportManagerRenamesToANameWithADot()
+		{
+			TestStorage.StartAnalyzer();
+			string reports = AnalyzerApp.Paths["Reports"];
+			File.WriteAllText(Path.Combine(reports, "Sites.html"), "<html></html>");
+			Directory.CreateDirectory(Path.Combine(reports, "Sites_files"));
+			AnalyzerApp.CreateModules();
+			AnalyzerForm main = AnalyzerApp.CreateMainForm();
+			try
+			{
+				main.Show();
+				main.ActiveModule = AnalyzerApp.reportModule;
+				ReportManagerFrame manager = (ReportManagerFrame)AnalyzerApp.reportModule.GetModuleForm().Controls.Find("reportManager", true).Single();
+				View list = (View)manager.Controls.Find("generatedReportsView", true).Single();
+				manager.Refresh();
+				Assert.True(Modal.WaitFor(() => list.Count == 1), "the manager lists the report");
+
+				list.SelectItem(0);
+				Modal.Answer(() => Modal.Press(manager.SpyBar.Items["Rename"]), Modal.Type("valueBox", "Sites v1.2"));
+
+				Assert.True(File.Exists(Path.Combine(reports, "Sites v1.2.html")));
+				Assert.True(Directory.Exists(Path.Combine(reports, "Sites v1.2_files")));
+				Assert.False(File.Exists(Path.Combine(reports, "Sites.html")));
+			}
+			finally
+			{
+				main.Close();
+				main.Dispose();
+			}
+		}
+
 		/// <summary>Generate Report with no storage is refused with the module's message, before any wizard.</summary>
 		[Fact]
 		public void GenerateReportWithoutStoragesIsRefused()
