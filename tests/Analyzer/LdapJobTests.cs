@@ -4,9 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using SyviNia.Analyzer.Classes.Tasks;
+using SyviNia.Analyzer.Display;
 using SyviNia.Common;
 using SyviNia.Common.Ldap;
+using SyviNia.Common.Ldap.Display;
 using Xunit;
 using AnalyzerApp = SyviNia.Analyzer.Analyzer;
 
@@ -131,6 +134,30 @@ manager: cn=Alice Smith,ou=Sales,dc=example,dc=loc
 			task.ItemAttributes = new[] { "uid" };
 			Connect(task.Directory, port);
 			return task;
+		}
+
+		/// <summary>
+		/// The import dialog keeps a saved "no domain prefix" beside a saved domain, and stores a search
+		/// root typed into its DN box as the job's root.
+		/// </summary>
+		[Fact]
+		public void LdapDialogKeepsTheDomainChoiceAndTheTypedRoot()
+		{
+			AliasJobTests.Start();
+			ImportLdapTask task = Import(389);
+			task.Directory.RootDN = null;
+			task.IncludeDomain = false;
+			task.DomainName = "CORP\\";
+			using (ImportLdapWizalog dialog = new ImportLdapWizalog { Task = task })
+				Modal.Answer(() => dialog.Execute(), form =>
+				{
+					// The box sits on a page not yet shown, so it is reached as the dialog's field.
+					((LdapRootDNCombo)typeof(ImportLdapWizalog).GetField("queryScopeText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text = "ou=Sales,dc=example,dc=loc";
+					Modal.Later(form, Modal.Click("buttonOk"));
+				});
+
+			Assert.Equal("ou=Sales,dc=example,dc=loc", task.Directory.RootDN);
+			Assert.False(task.IncludeDomain);
 		}
 
 		[Fact]
