@@ -237,6 +237,8 @@ namespace SyviNia.Loader.Display {
 				// The text is checked rather than the selected item, so typed values up to
 				// MaxLength 8 are allowed.
 				TimeSpan.Parse(timeOffsetComboBox.Text.ToString());
+				if (!timeOffsetComboBox.Text.Contains(":"))
+					throw new FormatException();
 				return true;
 			} 
 			catch {
