@@ -111,6 +111,8 @@ namespace SyviNia.Tests.Analyzer
 				Assert.True(File.Exists(Path.Combine(reports, "Sites v1.2.html")));
 				Assert.True(Directory.Exists(Path.Combine(reports, "Sites v1.2_files")));
 				Assert.False(File.Exists(Path.Combine(reports, "Sites.html")));
+				System.Threading.Thread reading = (System.Threading.Thread)typeof(ReportManagerFrame).GetField("repManThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+				Assert.True(Modal.WaitFor(() => !reading.IsAlive && Row(manager, 0) == "Sites v1.2.html"), "the list is read again");
 			}
 			finally
 			{
