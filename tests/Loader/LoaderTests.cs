@@ -356,5 +356,167 @@ namespace SyviNia.Tests.Loader
             NetScreen10Schema traffic = Assert.IsType<NetScreen10Schema>(Assert.Single(records));
             Assert.Equal(TimeSpan.FromSeconds(30), traffic.Duration);
         }
+
+        [Fact]
+        public void SquidNativeLineWithAHostNameAndASpacedUserIsReadWhole()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(SquidNativeLogFormat)).Create(), FileInput("Squid Proxy", "squid_native_names.log"));
+
+            Assert.Equal(2, records.Count);
+            SquidNativeFormatSchema named = (SquidNativeFormatSchema)records[1];
+            Assert.Equal("client.example.net", named.RemoteHostName);
+            Assert.Equal(IPAddress.Any, named.RemoteHostIP);
+            Assert.Equal("John Smith", named.User);
+            Assert.Equal("http://www.example.com/a.html", named.Site.ToString());
+        }
+
+        [Fact]
+        public void ServgateVirusLinesWithAnEmptyQuotedValueOrATrailingEmptyKeyAreRead()
+        {
+            ServgateVirus format = (ServgateVirus)Info.GetInfo(typeof(ServgateVirus)).Create();
+            List<BaseSchema> records = Load(format, FileInput("ServGate", "servgate_virus.log"));
+
+            Assert.Empty(format.Issues);
+            Assert.Equal(2, records.Count);
+            ServgateVirusSchema first = (ServgateVirusSchema)records[0];
+            Assert.Equal("", first.Recipient);
+            Assert.Equal("Hello, world", first.Subject);
+            Assert.Equal("EICAR", first.VirusName);
+            Assert.Equal(3, first.LogCategory);
+            Assert.Equal("alice@example.com", ((ServgateVirusSchema)records[1]).Recipient);
+        }
+
+        [Fact]
+        public void SmoothWallFirewallLineDoesNotKeepThePreviousLinesFlags()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(SmoothWallFirewall)).Create(), FileInput("SmoothWall", "smoothwall_firewall.log"));
+
+            Assert.Equal(2, records.Count);
+            Assert.True(((SmoothWallFirewallSchema)records[0]).SynFlag);
+            SmoothWallFirewallSchema udp = (SmoothWallFirewallSchema)records[1];
+            Assert.False(udp.SynFlag);
+            Assert.False(udp.DontFragmentFlag);
+            Assert.Equal(0, udp.RecieveWindow);
+            Assert.Equal("", udp.MAC);
+            Assert.Equal(76, udp.Size);
+        }
+
+        [Fact]
+        public void SuperLuminSiteIsBuiltFromTheSplitUriColumns()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(SuperLuminFormat)).Create(), FileInput("SuperLumin", "superlumin_w3c.log"));
+
+            SuperLuminSchema line = Assert.IsType<SuperLuminSchema>(Assert.Single(records));
+            Assert.Equal("http://www.example.com:8080/docs/page.html?q=1", line.Site.ToString());
+        }
+
+        [Fact]
+        public void TrendMicroImssMessagesKeepTheirOwnOffsetMessageIdAndRecipient()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(TrendMicroIMSS)).Create(), FileInput("Trend Micro", "trendmicro_imss.log"));
+
+            Assert.Equal(2, records.Count);
+            TrendMicroIMSSSchema first = (TrendMicroIMSSSchema)records[0];
+            Assert.Equal(TimeSpan.FromHours(8), first.TimeOffset);
+            Assert.Equal("<m1@example.com>", first.MessageID);
+            Assert.Equal("bob@example.com", first.Recipient);
+            Assert.Equal("", ((TrendMicroIMSSSchema)records[1]).Recipient);
+        }
+
+        [Fact]
+        public void TrusGuardDateIsReadDayFirst()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(AhnLabTrusGuardUTM)).Create(), FileInput("AhnLab", "ahnlab_trusguard.log"));
+
+            Assert.Equal(new DateTime(2013, 5, 21, 0, 5, 51), Assert.Single(records).DateTime);
+        }
+
+        [Fact]
+        public void WebrootRecordSplitAcrossTwoLinesIsJoined()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(WebrootFormat)).Create(), FileInput("Webroot", "webroot.csv"));
+
+            Assert.Equal(2, records.Count);
+            WebrootSchema split = (WebrootSchema)records[0];
+            Assert.Equal("alice smith", split.User);
+            Assert.Contains("www.example.com/index.html", split.Site.ToString());
+            Assert.Equal("bob", ((WebrootSchema)records[1]).User);
+        }
+
+        [Fact]
+        public void Utf16LogPositionIsTheOffsetOfTheNextUnreadLine()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "utf16-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string[] lines = File.ReadAllLines(Path.Combine(DataFolder, "ncsa_common.log"));
+                File.WriteAllText(Path.Combine(folder, "access.log"), lines[0] + "\n" + lines[2] + "\n", System.Text.Encoding.Unicode);
+                InputContainer container = new InputContainer();
+                container.Path = folder;
+                InputFile input = new InputFile();
+                input.InputName = "access.log";
+                container.Inputs.Add(input);
+                Format format = Info.GetInfo(typeof(NCSACommonLogFormat)).Create();
+                format.ConnectionString = input.GetConnectionString();
+                Assert.True(format.Open());
+                try
+                {
+                    Assert.True(format.More() && format.FoundHit());
+                    // Two bytes of byte order mark, then two bytes for each character of the first line and its end.
+                    Assert.Equal(2 + (lines[0].Length + 1) * 2, format.Position);
+                }
+                finally
+                {
+                    format.Close();
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void SavedInputsSkipAnEntryWhoseTypeIsGone()
+        {
+            InputCollection saved = new InputCollection();
+            foreach (string name in new[] { "old.log", "kept.log" })
+            {
+                InputFile file = new InputFile();
+                file.InputName = name;
+                saved.Add(file);
+            }
+            System.Text.StringBuilder xml = new System.Text.StringBuilder();
+            using (System.Xml.XmlWriter writer = System.Xml.XmlWriter.Create(xml))
+            {
+                saved.Write(writer);
+            }
+            string text = xml.ToString();
+            int first = text.IndexOf("SyviNia.Loader.Inputs.InputFile", StringComparison.Ordinal);
+            text = text.Substring(0, first) + "SyviNia.Loader.Inputs.RemovedInput" + text.Substring(first + "SyviNia.Loader.Inputs.InputFile".Length);
+
+            InputCollection read = new InputCollection();
+            using (System.Xml.XmlReader reader = System.Xml.XmlReader.Create(new StringReader(text)))
+            {
+                reader.MoveToContent();
+                read.Read(reader);
+            }
+
+            Assert.Equal("kept.log", Assert.Single(read.Cast<Input>()).InputName);
+        }
+
+        [Fact]
+        public void LegacyEventLogConnectsToItsServersLog()
+        {
+            NtServer server = new NtServer();
+            server.Path = "logserver";
+            InputEventLog log = new InputEventLog();
+            log.InputName = "System";
+            server.Inputs.Add(log);
+
+            Assert.True(server.Legacy);
+            Assert.Equal("ntevent://logserver/System", log.GetConnectionString());
+        }
     }
 }

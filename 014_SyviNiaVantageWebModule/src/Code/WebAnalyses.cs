@@ -97,9 +97,12 @@ namespace SyviNia.Vantage.WebModule.Code
 
 		public void Remove(Guid id)
 		{
-			int i = IndexOf(id);
-			if(i != -1 )
-				RemoveAt(i);
+			lock(analyses)
+			{
+				int i = IndexOf(id);
+				if(i != -1 )
+					RemoveAt(i);
+			}
 		}
 
 		public void Delete(Guid guid)
@@ -144,7 +147,10 @@ namespace SyviNia.Vantage.WebModule.Code
 			analysis.Guid = Guid.NewGuid();
 			analysis.Schema = root.Schema;
 			analysis.Attribution = owner != null && owner.User != null ? owner.User.Qualified : "";
-			analyses.Add(analysis);
+			lock (analyses)
+			{
+				analyses.Add(analysis);
+			}
 			Commit(analysis, root);
 			return analysis;
 		}
