@@ -59,11 +59,8 @@ namespace SyviNia.Tests.Analyzer
 			AnalyzerForm main = AnalyzerApp.CreateMainForm();
 			try
 			{
-				main.Show();
-				main.ActiveModule = AnalyzerApp.reportModule;
-				ReportManagerFrame manager = (ReportManagerFrame)AnalyzerApp.reportModule.GetModuleForm().Controls.Find("reportManager", true).Single();
-				View list = (View)manager.Controls.Find("generatedReportsView", true).Single();
-				manager.Refresh();
+				View list;
+				ReportManagerFrame manager = ShowReportManager(main, out list);
 				Assert.True(Modal.WaitFor(() => list.Count == 2), "the manager lists both reports");
 				Assert.Equal("2 reports", list.Columns[0].Footer);
 
@@ -84,6 +81,20 @@ namespace SyviNia.Tests.Analyzer
 		}
 
 		/// <summary>
+		/// Shows the main window on the report module and has its report manager read the reports
+		/// folder; gives the manager and its list.
+		/// </summary>
+		private static ReportManagerFrame ShowReportManager(AnalyzerForm main, out View list)
+		{
+			main.Show();
+			main.ActiveModule = AnalyzerApp.reportModule;
+			ReportManagerFrame manager = (ReportManagerFrame)AnalyzerApp.reportModule.GetModuleForm().Controls.Find("reportManager", true).Single();
+			list = (View)manager.Controls.Find("generatedReportsView", true).Single();
+			manager.Refresh();
+			return manager;
+		}
+
+		/// <summary>
 		/// Rename in the report manager to a name with a dot keeps the whole name: the page gets the
 		/// name and its extension, and its companion folder follows it.
 		/// </summary>
@@ -98,11 +109,8 @@ namespace SyviNia.Tests.Analyzer
 			AnalyzerForm main = AnalyzerApp.CreateMainForm();
 			try
 			{
-				main.Show();
-				main.ActiveModule = AnalyzerApp.reportModule;
-				ReportManagerFrame manager = (ReportManagerFrame)AnalyzerApp.reportModule.GetModuleForm().Controls.Find("reportManager", true).Single();
-				View list = (View)manager.Controls.Find("generatedReportsView", true).Single();
-				manager.Refresh();
+				View list;
+				ReportManagerFrame manager = ShowReportManager(main, out list);
 				Assert.True(Modal.WaitFor(() => list.Count == 1), "the manager lists the report");
 
 				list.SelectItem(0);
