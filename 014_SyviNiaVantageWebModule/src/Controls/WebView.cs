@@ -570,7 +570,7 @@ namespace SyviNia.Vantage.WebModule.Controls
                     // off.
                     if (AllowFurtherAnalysis && NeedTrendBool != null && NeedTrendBool(this) && !Columns[0].Name.Equals("-") && colCounter > 0)
                     {
-                        RenderFurtherAnalysis(output, column.Name, Columns[0].RawName, DataType(this, colCounter));
+                        RenderFurtherAnalysis(output, column.Name, Columns[0].RawName, DataType != null ? DataType(this, colCounter) : null);
                     }
                     output.WriteEndTag("th");
                 }
@@ -695,7 +695,7 @@ namespace SyviNia.Vantage.WebModule.Controls
                             catch (Exception ex)
                             {
                                 output.WriteBeginTag("span");
-                                output.WriteAttribute("title", ex.Message);
+                                output.WriteAttribute("title", ex.Message, true);
                                 output.Write(HtmlTextWriter.TagRightChar);
                                 output.Write("Error");
                                 output.WriteEndTag("span");
@@ -721,10 +721,16 @@ namespace SyviNia.Vantage.WebModule.Controls
                                     {
                                         if (colCounter == col)
                                         {
-                                            RenderFurtherAnalysis(output,
-                                                                  NeedData(this, colCounter,
-                                                                           (sorted == null) ? i : sorted[i], i).ToString
-                                                                      (), column.RawName, DataType(this, colCounter));
+                                            try
+                                            {
+                                                RenderFurtherAnalysis(output,
+                                                                      NeedData(this, colCounter,
+                                                                               (sorted == null) ? i : sorted[i], i).ToString
+                                                                          (), column.RawName, DataType(this, colCounter));
+                                            }
+                                            catch (Exception)
+                                            {
+                                            }
                                         }
                                     }
                                 }
@@ -738,12 +744,19 @@ namespace SyviNia.Vantage.WebModule.Controls
                     }
                 }
 
-                // There is no cell above the checkbox column in the footer row.
+                // An empty cell sits below the checkbox column in the footer row.
                 if (NeedFooter != null)
                 {
                     output.WriteBeginTag("tr");
                     output.WriteAttribute("class", "footer");
                     output.Write(HtmlTextWriter.TagRightChar);
+
+                    if (AllowSelection && NeedIdentity != null)
+                    {
+                        output.WriteBeginTag("td");
+                        output.Write(HtmlTextWriter.TagRightChar);
+                        output.WriteEndTag("td");
+                    }
 
                     for (int colCounter = 0; colCounter < Columns.Length; colCounter++)
                     {
