@@ -183,7 +183,7 @@ namespace SyviNia.Vantage.WebModule.Options
 					}
 					break;
 				case 1: return entry.Timestamp.ToString("yyyy-MM-dd HH:mm:ss");
-				case 2: return entry.Message.Replace("___", "<br />");
+				case 2: return HttpUtility.HtmlEncode(entry.Message).Replace("___", "<br />");
 			}
 			return "-";
 		}
