@@ -146,14 +146,17 @@ namespace SyviNia.Vantage.WebModule.Controls
 		{
 			List<string> newSelectedGroups = new List<string>();
 
-			// The path stops at the first list set to "*" or empty, so any choices in deeper lists
-			// are dropped.
+			// The path stops at the first list set to "*" or empty, or at the list that was changed,
+			// so any choices in deeper lists are dropped.
 			for (int i = 0; i < dropdowns.Count; i++)
 			{
 				if ((dropdowns[i].SelectedValue == "") || (dropdowns[i].SelectedValue == "*"))
 					break;
 
 				newSelectedGroups.Add(dropdowns[i].SelectedValue);
+
+				if (dropdowns[i] == sender)
+					break;
 			}
 
 			SelectedPath = newSelectedGroups.ToArray();
