@@ -744,6 +744,7 @@ namespace SyviNia.Vantage.WebModule.Reports {
 
 						filterValue = filterValue.Replace( "\\", "\\\\" );
 					}
+					filterValue = filterValue.Replace( "\"", "\\\"" );
 					//	Alias is the Name in the DB that matches up with our Alias column
 					if( filterName.StartsWith( "Alias", StringComparison.Ordinal ) ) {
 						filter += "(" + filterName + " IN [\"" + filterValue + "\"])";
