@@ -271,6 +271,7 @@ namespace SyviNia.Vantage.WebModule
 
             if (VantageWeb.Templates != null)
             {
+                if (VantageWeb.Templates.analysisTemplates != null)
                 foreach (AnalysisTemplate curTemplate in VantageWeb.Templates.analysisTemplates)
                 {
 
@@ -317,6 +318,8 @@ namespace SyviNia.Vantage.WebModule
 
             Guid reportGuid = Guid.NewGuid();
 
+            VantageWeb.Transfers.WaitFinish(uploadGuid);
+
             File.Move(VantageWeb.Transfers.PathFor(uploadGuid), Path.Combine(VantageWeb.Paths.ReportStorePath, reportGuid.ToString() + ".VantageReport"));
             VantageWeb.Reports.Add(reportGuid, title, type, access, attribution);
 
@@ -339,6 +342,7 @@ namespace SyviNia.Vantage.WebModule
 
             string path = Path.Combine(VantageWeb.Paths.StoragesStorePath, storageGuid.ToString());
             string pathTemp = Path.Combine(VantageWeb.Paths.StoragesStorePath, storageGuid.ToString() + ".VantageStorage");
+            VantageWeb.Transfers.WaitFinish(uploadGuid);
             File.Move(VantageWeb.Transfers.PathFor(uploadGuid), pathTemp);
 
             Directory.CreateDirectory(path);
@@ -910,6 +914,7 @@ namespace SyviNia.Vantage.WebModule
         {
             EnforceLogin();
             EnforceRegistration();
+            EnforcePermission("Options");
 
             VantageWeb.Transfers.WaitFinish(uploadGuid);
             try
@@ -933,6 +938,7 @@ namespace SyviNia.Vantage.WebModule
         {
             EnforceLogin();
             EnforceRegistration();
+            EnforcePermission("Options");
 
             VantageWeb.Transfers.WaitFinish(uploadGuid);
             try
@@ -956,6 +962,7 @@ namespace SyviNia.Vantage.WebModule
         {
             EnforceLogin();
             EnforceRegistration();
+            EnforcePermission("Options");
 
             VantageWeb.Transfers.WaitFinish(uploadGuid);
             try
