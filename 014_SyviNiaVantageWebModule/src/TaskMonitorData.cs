@@ -10,12 +10,12 @@ namespace SyviNia.Vantage.WebModule
     public class TaskMonitorData : IHttpHandler, System.Web.SessionState.IRequiresSessionState
     {
         /// <summary>
-        /// Escapes quotes, backslash-free newlines and carriage returns so values fit inside
+        /// Escapes backslashes, quotes, newlines and carriage returns so values fit inside
         /// single-quoted script literals.
         /// </summary>
         private string Sanitise(string input)
         {
-            return input.Replace("'", "\\'").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r");
+            return input.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r");
         }
 
         public void ProcessRequest(HttpContext context)
@@ -55,8 +55,8 @@ namespace SyviNia.Vantage.WebModule
                 context.Response.Write(string.Format("name: '{0}',", Sanitise(task.Name)));
                 context.Response.Write(string.Format("action: '{0}',", Sanitise(task.Action)));
                 // Progress is a fraction scaled to percent; 0.25 becomes 25. ToString uses the
-                // current culture, so a comma decimal separator would break the literal.
-                context.Response.Write(string.Format("progress: {0},", (task.Progress * 100).ToString()));
+                // invariant culture, so the decimal separator is always a point.
+                context.Response.Write(string.Format("progress: {0},", (task.Progress * 100).ToString(System.Globalization.CultureInfo.InvariantCulture)));
                 context.Response.Write(string.Format("succeeded: {0},", task.Result == WebTaskResult.Success ? "true" : "false"));
                 context.Response.Write(string.Format("failed: {0},", task.Result == WebTaskResult.Failed ? "true" : "false"));
                 context.Response.Write(string.Format("interrupted: {0},", task.Result == WebTaskResult.Interrupted ? "true" : "false"));
