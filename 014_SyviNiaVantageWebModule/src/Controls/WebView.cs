@@ -712,7 +712,7 @@ namespace SyviNia.Vantage.WebModule.Controls
                                     if (!IsTrendWrappedReport && colCounter == 0)
                                     {
                                         RenderFurtherAnalysis(output, "RowNumber: " + i, column.RawName,
-                                                              DataType(this, colCounter));
+                                                              DataType != null ? DataType(this, colCounter) : null);
                                     }
                                 }
                                 else
