@@ -248,6 +248,7 @@ namespace SyviNia.Vantage.WebModule.Controls
                     // Backslashes are doubled so they stay literal inside the quoted value of the
                     // expression.
                     if (value.Contains("\\")) { value = value.Replace("\\", "\\\\"); }
+                    value = value.Replace("\"", "\\\"");
 
                     // The expression shape depends on type. Strings and Alias columns give (Col IN
                     // ["v"]). DateTime and TimeSpan give (Col IN [{v}]). Any other type is written

@@ -223,6 +223,7 @@ namespace SyviNia.Vantage.WebModule.DynamicReports
 					{
 						value = value.Replace(@"\", @"\\");
 					}
+					value = value.Replace("\"", "\\\"");
 
 					if (incExp.StartsWith("Alias", StringComparison.Ordinal))
 					{
