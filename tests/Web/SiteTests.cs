@@ -341,5 +341,18 @@ namespace SyviNia.Tests.Web
 				site.Start();
 			}
 		}
+
+		/// <summary>
+		/// Options > Application Log shows a log-in name as text: a name with a less-than sign in
+		/// it stays whole instead of opening markup.
+		/// </summary>
+		[Fact]
+		public void ApplicationLog_ShowsLogInNameAsText()
+		{
+			Soap("Login", "<username>bob&lt;smith</username><password>wrong</password><computer>test</computer>");
+			string url;
+			LogIn("secret", out url);
+			Assert.Contains("username &#39;bob&lt;smith&#39;", Send("/Options/ViewApplog.aspx", "GET", null, null, null, out url));
+		}
 	}
 }
