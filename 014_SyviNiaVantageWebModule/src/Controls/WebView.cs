@@ -248,6 +248,7 @@ namespace SyviNia.Vantage.WebModule.Controls
                     // Backslashes are doubled so they stay literal inside the quoted value of the
                     // expression.
                     if (value.Contains("\\")) { value = value.Replace("\\", "\\\\"); }
+                    value = value.Replace("\"", "\\\"");
 
                     // The expression shape depends on type. Strings and Alias columns give (Col IN
                     // ["v"]). DateTime and TimeSpan give (Col IN [{v}]). Any other type is written
@@ -570,7 +571,7 @@ namespace SyviNia.Vantage.WebModule.Controls
                     // off.
                     if (AllowFurtherAnalysis && NeedTrendBool != null && NeedTrendBool(this) && !Columns[0].Name.Equals("-") && colCounter > 0)
                     {
-                        RenderFurtherAnalysis(output, column.Name, Columns[0].RawName, DataType(this, colCounter));
+                        RenderFurtherAnalysis(output, column.Name, Columns[0].RawName, DataType != null ? DataType(this, colCounter) : null);
                     }
                     output.WriteEndTag("th");
                 }
@@ -695,7 +696,7 @@ namespace SyviNia.Vantage.WebModule.Controls
                             catch (Exception ex)
                             {
                                 output.WriteBeginTag("span");
-                                output.WriteAttribute("title", ex.Message);
+                                output.WriteAttribute("title", ex.Message, true);
                                 output.Write(HtmlTextWriter.TagRightChar);
                                 output.Write("Error");
                                 output.WriteEndTag("span");
@@ -712,7 +713,7 @@ namespace SyviNia.Vantage.WebModule.Controls
                                     if (!IsTrendWrappedReport && colCounter == 0)
                                     {
                                         RenderFurtherAnalysis(output, "RowNumber: " + i, column.RawName,
-                                                              DataType(this, colCounter));
+                                                              DataType != null ? DataType(this, colCounter) : null);
                                     }
                                 }
                                 else
@@ -721,10 +722,16 @@ namespace SyviNia.Vantage.WebModule.Controls
                                     {
                                         if (colCounter == col)
                                         {
-                                            RenderFurtherAnalysis(output,
-                                                                  NeedData(this, colCounter,
-                                                                           (sorted == null) ? i : sorted[i], i).ToString
-                                                                      (), column.RawName, DataType(this, colCounter));
+                                            try
+                                            {
+                                                RenderFurtherAnalysis(output,
+                                                                      NeedData(this, colCounter,
+                                                                               (sorted == null) ? i : sorted[i], i).ToString
+                                                                          (), column.RawName, DataType(this, colCounter));
+                                            }
+                                            catch (Exception)
+                                            {
+                                            }
                                         }
                                     }
                                 }
@@ -738,12 +745,19 @@ namespace SyviNia.Vantage.WebModule.Controls
                     }
                 }
 
-                // There is no cell above the checkbox column in the footer row.
+                // An empty cell sits below the checkbox column in the footer row.
                 if (NeedFooter != null)
                 {
                     output.WriteBeginTag("tr");
                     output.WriteAttribute("class", "footer");
                     output.Write(HtmlTextWriter.TagRightChar);
+
+                    if (AllowSelection && NeedIdentity != null)
+                    {
+                        output.WriteBeginTag("td");
+                        output.Write(HtmlTextWriter.TagRightChar);
+                        output.WriteEndTag("td");
+                    }
 
                     for (int colCounter = 0; colCounter < Columns.Length; colCounter++)
                     {
