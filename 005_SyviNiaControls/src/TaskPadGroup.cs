@@ -150,7 +150,7 @@ namespace SyviNia.Controls
 			if (!childOrder.ContainsKey(e.Control))
 			{
 				childOrder.Add(e.Control, this.Controls.IndexOf(e.Control));
-				((Control)e.Control).VisibleChanged += new EventHandler(child_VisibleChanged);
+				e.Control.VisibleChanged += new EventHandler(child_VisibleChanged);
 			}
 		}
 

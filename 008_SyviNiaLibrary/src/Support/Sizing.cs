@@ -88,7 +88,7 @@ namespace SyviNia.Library
 		{
 			if (unit == SizeUnits.Auto)
 				return ToSize(value, true) + "B";
-			return FormatNumber(value / MultiplierFor(unit)) + " " + ((SizeUnits)(int)unit == SizeUnits.B ? "B" : prefixes[(int)unit - 1] + "B");
+			return FormatNumber(value / MultiplierFor(unit)) + " " + (unit == SizeUnits.B ? "B" : prefixes[(int)unit - 1] + "B");
 		}
 
 		private static string FormatNumber(double value)
