@@ -144,7 +144,7 @@ namespace SyviNia.Controls
 					IntPtr pidlNew = lParam;
 					if(pidlNew != IntPtr.Zero)
 					{
-						IntPtr pszNewPath = Marshal.AllocHGlobal(260 * Marshal.SystemDefaultCharSize);
+						IntPtr pszNewPath = Marshal.AllocHGlobal(MAX_PATH * Marshal.SystemDefaultCharSize);
 						// Only the success flag is used; the path in the buffer is thrown away.
 						bool validPath = (Win32API.Shell32.SHGetPathFromIDList(pidlNew, pszNewPath) == 1);
 						Marshal.FreeHGlobal(pszNewPath);
