@@ -324,11 +324,11 @@ namespace SyviNia.Controls
             // 
             this.Name = "Speedo";
             this.Size = new System.Drawing.Size(80, 48);
-            this.Paint += new System.Windows.Forms.PaintEventHandler(this.UserControl1_Paint);
+            this.Paint += new System.Windows.Forms.PaintEventHandler(this.Speedo_Paint);
 
 		}
 
-		private void UserControl1_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
+		private void Speedo_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
 			// tempPos is only the drawn value. It is clamped to 5% of the span beyond either end,
 			// so with 0..100 the needle stays within -5..105.
