@@ -93,7 +93,7 @@ namespace SyviNia.Controls {
 		}
 		public int IndexOf(TreeViewNode node) {
 			for(int i = 0; i < Count; i++)
-				if ((object)this[i] == (object)node)
+				if (this[i] == node)
 					return i;
 			return -1;
 		}
