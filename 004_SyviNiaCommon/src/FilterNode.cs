@@ -577,13 +577,13 @@ namespace SyviNia.Common
 
 				if (newRange.Count == 2 && newRange[0] is CupTerm)
 				{
-					object temp = (object)newRange[0];
+					object temp = newRange[0];
 					FixTerm(ref temp);
 					newRange[0] = temp;
 				}
 				if (newRange.Count >= 1 && newRange[newRange.Count - 1] is CupTerm)
 				{
-					object temp = (object)newRange[newRange.Count - 1];
+					object temp = newRange[newRange.Count - 1];
 					FixTerm(ref temp);
 					newRange[newRange.Count - 1] = temp;
 				}
