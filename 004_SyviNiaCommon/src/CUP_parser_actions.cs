@@ -273,7 +273,7 @@ Object n1 = (Object)((Symbol)mStack.elementAt(CUP_parser_top-3)).value;
 int el1left = ((Symbol)mStack.elementAt(CUP_parser_top-1)).left;
 int el1right = ((Symbol)mStack.elementAt(CUP_parser_top-1)).right;
 Object el1 = (Object)((Symbol)mStack.elementAt(CUP_parser_top-1)).value;
-	RESULT = new FilterNode((object)(string)n1, CupSymbol.Function, el1);
+	RESULT = new FilterNode((string)n1, CupSymbol.Function, el1);
   return new Symbol(9, ((Symbol)mStack.elementAt(CUP_parser_top-3)).left, ((Symbol)mStack.elementAt(CUP_parser_top)).right, RESULT);
   
         
