@@ -306,8 +306,7 @@ namespace SyviNia.Common {
             string ssalt = salt.ToString("x16", CultureInfo.InvariantCulture);
             string hash1 = FilterUtils.MD5(username.ToLower(), ssalt);
             string hash2 = FilterUtils.MD5(password, ssalt);
-            string hash3 = FilterUtils.MD5(String.Format("{{*{0}*}}{{*{1}*}}", hash1, hash2), ssalt);
-            return hash3;
+            return FilterUtils.MD5(String.Format("{{*{0}*}}{{*{1}*}}", hash1, hash2), ssalt);
         }
 
         public bool Validate(string username, string password, string hashed) {

@@ -481,8 +481,7 @@ namespace SyviNia.Common.Ldap
                 root = directory;
             }
             // The array is a copy, so callers cannot change Children through it.
-            DirectoryEntity[] results = root.Children.ToArray();
-            return results;
+            return root.Children.ToArray();
         }
 
         /// <summary>
