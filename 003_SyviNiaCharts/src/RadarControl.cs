@@ -634,7 +634,7 @@ namespace SyviNia.Charts
 				// Determine point on graph and onscreen
 				int halfH = this.Height/2;
 				float vScale = Math.Abs(VerticalMax) + Math.Abs(VerticalMin);
-				float offScale = (((float)val-VerticalMin)/vScale) * (float)halfH;
+				float offScale = ((val-VerticalMin)/vScale) * (float)halfH;
 
 				// Assign the appropriate point
 				if(direction == Direction.Up)
@@ -647,7 +647,7 @@ namespace SyviNia.Charts
 				// Determine point on graph and onscreen
 				int halfW = this.Width/2;
 				float hScale = Math.Abs(HorizontalMax) + Math.Abs(HorizontalMin);
-				float offScale = (((float)val-HorizontalMin)/hScale) * (float)halfW;
+				float offScale = ((val-HorizontalMin)/hScale) * (float)halfW;
 
 				// Assign the appropriate point
 				if(direction == Direction.Left)
@@ -744,11 +744,11 @@ namespace SyviNia.Charts
 			int quadrants = (int)Math.Round(((Math.Abs(VerticalMax) + Math.Abs(VerticalMin))/MajorTicks), 0);
 
 			// Draw secular phosphorness pattern
-			int phosphorX = this.Width/2/(int)quadrants;	// quadrant width/height
+			int phosphorX = this.Width/2/quadrants;	// quadrant width/height
 			// With the defaults on a 200×200 control, quadrants is 7, so each ring step is 100 / 7
 			// = 14 px each way (integer division). If the axis range is half of MajorTicks or
 			// less, quadrants rounds to 0 and these divisions throw.
-			int phosphorY = this.Height/2/(int)quadrants;	
+			int phosphorY = this.Height/2/quadrants;	
 
 			// Draw center
 			g.FillRectangle(new SolidBrush(GridColor), 
@@ -759,7 +759,7 @@ namespace SyviNia.Charts
 
 			// Draw a square every (x,y) units to form a cascaded border pattern
 			// in the same color as the regional grid
-			int phosphorOpacity = 255/(int)quadrants;
+			int phosphorOpacity = 255/quadrants;
 			// The brush alpha is 255 / quadrants, which is 36 for 7. The full-size fill and the
 			// loop's rings stack, so the shade deepens towards the centre. The loop stops at
 			// quadrants - 2, so with 7 steps five inner rings are drawn.
@@ -772,7 +772,7 @@ namespace SyviNia.Charts
 				this.Width - 1,
 				this.Height - 1 );
 
-			for (int i = 1; i < (int)quadrants - 1; i++) 
+			for (int i = 1; i < quadrants - 1; i++) 
 			{
 				g.FillRectangle(phosphorBrush,
 					phosphorX*i, 
@@ -813,7 +813,7 @@ namespace SyviNia.Charts
 				this.Height - 1);
 
 			// Draw a rectangle every (x,y) units
-			for (int i = 1; i < (int)quadrants - 1; i++) 
+			for (int i = 1; i < quadrants - 1; i++) 
 			{
 				g.DrawRectangle(new Pen(GridColor, 1F), 
 					phosphorX*i, 

@@ -117,7 +117,7 @@ namespace SyviNia.Charts
             {
                 // xd is the transmitted share in degrees. With 30 transmitted and 10 received it
                 // is 270.
-                float xd = ((float)txd) / (txd + rxd) * 360;
+                float xd = txd / (txd + rxd) * 360;
 
                 // The transmit wedge is centred on 270 degrees, which is the top, and the received
                 // wedge fills the rest of the circle.

@@ -301,7 +301,7 @@ namespace SyviNia.Charts {
         /// height.
         /// </summary>
         private PointF GraphCoordsToControlCoords(GraphPoint gp, int verticalAxisPadding, int horizontalBottom, float height, float width) {
-            return GraphCoordsToControlCoords(gp, new RectangleF(verticalAxisPadding, (int)horizontalBottom - height, width, height));
+            return GraphCoordsToControlCoords(gp, new RectangleF(verticalAxisPadding, horizontalBottom - height, width, height));
         }
 
 
