@@ -155,13 +155,13 @@ namespace SyviNia.Reports
 		public int LevelToInt(ComparisonReportLevel level)
 		{
 			int ilevel = -1;
-			if ((object)level == (object)level1)
+			if (level == level1)
 				return 1;
-			else if ((object)level == (object)level2)
+			else if (level == level2)
 				return 2;
-			else if ((object)level == (object)level3)
+			else if (level == level3)
 				return 3;
-			else if ((object)level == (object)level4)
+			else if (level == level4)
 				return 4;
 			return ilevel;
 		}

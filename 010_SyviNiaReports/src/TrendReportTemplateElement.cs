@@ -1029,7 +1029,7 @@ namespace SyviNia.Reports
 			if( index > -1 && index < this.Count )
 			{
 				ret = true;
-				List[ index ] = (object)element;
+				List[ index ] = element;
 			}
 			return ret;
 		}
