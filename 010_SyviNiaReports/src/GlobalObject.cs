@@ -74,8 +74,7 @@ namespace SyviNia.Reports
 			if( crt != null )
 			{	return crt;}
 
-			Template result = GetTrendReportTemplate( templateID );
-			return result;
+			return GetTrendReportTemplate( templateID );
 		}
 
 		/// <summary>
