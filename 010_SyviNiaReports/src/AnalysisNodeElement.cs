@@ -110,11 +110,11 @@ namespace SyviNia.Reports {
     /// Linear search that returns the first analysis whose TemplateID equals the template's ID, or
     /// null when none matches or the collection is empty.
     /// </summary>
-    public Analysis GetAnalysisForThisAT(AnalysisTemplate argTempalte) {
+    public Analysis GetAnalysisForThisAT(AnalysisTemplate argTemplate) {
       int i = 0;
       Analysis returnValue = null;
       while ((returnValue == null) && (i<List.Count)) {
-        if (this[i].TemplateID.Matches(argTempalte.ID)) {
+        if (this[i].TemplateID.Matches(argTemplate.ID)) {
           returnValue = this[i];
         }
         i++;

@@ -222,7 +222,7 @@ namespace SyviNia.Reports
 		/// Returns true/false to specify whether this template is valid with
 		/// the aliases passed in.
 		/// </summary>
-		public bool Validate( Aliases alises )
+		public bool Validate( Aliases aliases )
 		{
 			bool valid = true;
 			string error = "";
@@ -231,7 +231,7 @@ namespace SyviNia.Reports
 			for ( int i = 0; valid && i < this.Elements.Count; ++i )
 			{
 				string alias = this.Elements[i].AliasName;
-				if ( alias != "" && alises.Find( alias ) == null )
+				if ( alias != "" && aliases.Find( alias ) == null )
 				{
 					valid = false;
 					error = Resources.Strings.Localizer.GetFormat( "TrendReportTemplateElement.TemplateRefersNonExistentAlias", this.ID.DisplayName, alias );
