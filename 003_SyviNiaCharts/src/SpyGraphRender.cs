@@ -271,8 +271,8 @@ namespace SyviNia.Charts {
                                     average = (float)Math.Log(average, ((LogarithmicGraphAxis)VerticalAxis).LogBase);
                                 // ScreenPosition returns a fraction of the plot height, measured
                                 // upward from the bottom edge.
-                                int goto2 = bottom - (int)Math.Round(VerticalAxis.ScreenPosition(average) * tmpGraphHeight);
-                                g.DrawLine(pen, new Point(verticalAxisWidth, goto2), new Point(screenWidth, goto2));
+                                int averageY = bottom - (int)Math.Round(VerticalAxis.ScreenPosition(average) * tmpGraphHeight);
+                                g.DrawLine(pen, new Point(verticalAxisWidth, averageY), new Point(screenWidth, averageY));
                             }
                         }
                     }
