@@ -106,7 +106,7 @@ namespace SyviNia.Charts
     public class HorizontalBarChart : UserControl
     {
         private System.ComponentModel.Container components;
-        protected HorizontalBarBitmap vbb = new HorizontalBarBitmap();
+        protected HorizontalBarBitmap hbb = new HorizontalBarBitmap();
 
         public HorizontalBarChart()
         {
@@ -134,10 +134,10 @@ namespace SyviNia.Charts
             this.Paint += new PaintEventHandler(HorizontalBarChart_Paint);
         }
 
-        public ContinuousGraphAxis HorizontalAxis { get { return vbb.HorizontalAxis; } }
-        public GraphAxis VerticalAxis { get { return vbb.VerticalAxis; } }
+        public ContinuousGraphAxis HorizontalAxis { get { return hbb.HorizontalAxis; } }
+        public GraphAxis VerticalAxis { get { return hbb.VerticalAxis; } }
 
-        public GraphSeries Series { get { return vbb.Series; } set { vbb.Series = value; } }
+        public GraphSeries Series { get { return hbb.Series; } set { hbb.Series = value; } }
 
         /// <summary>
         /// Subscribers format the value-axis labels, because the handler is attached to the
@@ -147,12 +147,12 @@ namespace SyviNia.Charts
         {
             add
             {
-                vbb.HorizontalAxis.FormatLabel += value;
+                hbb.HorizontalAxis.FormatLabel += value;
             }
 
             remove
             {
-                vbb.HorizontalAxis.FormatLabel -= value;
+                hbb.HorizontalAxis.FormatLabel -= value;
             }
         }
 
@@ -161,7 +161,7 @@ namespace SyviNia.Charts
             // Layout reads g.ClipBounds, so clipping to the client area minus DockPadding turns
             // the padding into a margin.
             e.Graphics.SetClip(new Rectangle(this.DockPadding.Left, this.DockPadding.Top, this.Width - this.DockPadding.Left - this.DockPadding.Right, this.Height - this.DockPadding.Top - this.DockPadding.Bottom));
-            vbb.Paint(e.Graphics);
+            hbb.Paint(e.Graphics);
         }
 
         private void HorizontalBarChart_SizeChanged(object sender, EventArgs e)
@@ -170,7 +170,7 @@ namespace SyviNia.Charts
             // bitmap.
             if (this.Size.Height > 0 && this.Size.Width > 0)
             {
-                vbb.Bitmap = new System.Drawing.Bitmap(this.Size.Width, this.Size.Height);
+                hbb.Bitmap = new System.Drawing.Bitmap(this.Size.Width, this.Size.Height);
             }
 
             Invalidate();
