@@ -271,8 +271,8 @@ namespace SyviNia.Charts {
                                     average = (float)Math.Log(average, ((LogarithmicGraphAxis)VerticalAxis).LogBase);
                                 // ScreenPosition returns a fraction of the plot height, measured
                                 // upward from the bottom edge.
-                                int goto2 = bottom - (int)Math.Round(VerticalAxis.ScreenPosition(average) * tmpGraphHeight);
-                                g.DrawLine(pen, new Point(verticalAxisWidth, goto2), new Point(screenWidth, goto2));
+                                int averageY = bottom - (int)Math.Round(VerticalAxis.ScreenPosition(average) * tmpGraphHeight);
+                                g.DrawLine(pen, new Point(verticalAxisWidth, averageY), new Point(screenWidth, averageY));
                             }
                         }
                     }
@@ -301,7 +301,7 @@ namespace SyviNia.Charts {
         /// height.
         /// </summary>
         private PointF GraphCoordsToControlCoords(GraphPoint gp, int verticalAxisPadding, int horizontalBottom, float height, float width) {
-            return GraphCoordsToControlCoords(gp, new RectangleF(verticalAxisPadding, (int)horizontalBottom - height, width, height));
+            return GraphCoordsToControlCoords(gp, new RectangleF(verticalAxisPadding, horizontalBottom - height, width, height));
         }
 
 
