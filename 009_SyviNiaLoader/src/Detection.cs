@@ -26,7 +26,7 @@ namespace SyviNia.Loader {
 			}
 
 			if(vendorFormats.Count == 1) {
-				return (FormatInfo)vendorFormats[0];
+				return vendorFormats[0];
 			}
 
 			foreach(FormatInfo format in vendorFormats) {
@@ -38,7 +38,7 @@ namespace SyviNia.Loader {
 
 				try {
 					if(f.Detect()) {
-						return (FormatInfo)format;
+						return format;
 					}
 				} catch {
 					// Do nothing
