@@ -223,7 +223,7 @@ namespace SyviNia.Loader.Formats
                 // The parsers index into split arrays and substrings without bounds checks. A
                 // malformed line therefore usually ends here as an exception, recorded against the
                 // original log line, rather than as a partial record.
-                Issues.Add(new Issue(e, (object) OriginalLogLine));
+                Issues.Add(new Issue(e, OriginalLogLine));
                 return false;
             }
         }

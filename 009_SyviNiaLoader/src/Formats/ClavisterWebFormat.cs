@@ -106,7 +106,7 @@ System.Net.IPAddress ip;
 			}
 			catch (Exception ex)
 			{
-				this.Issues.Add(new Issue(ex, (object)line));
+				this.Issues.Add(new Issue(ex, line));
 				return false;
 			}
 
