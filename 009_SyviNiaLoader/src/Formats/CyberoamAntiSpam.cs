@@ -65,7 +65,7 @@ namespace SyviNia.Loader.Formats
             line = line.Replace("\"\"", "\"");
 
             // Parsing starts at "date="; a line without that key throws here.
-            Extract(line.Substring(line.IndexOf("date=", StringComparison.Ordinal)), " ", "=", (char)'\0', '\"', false, false);
+            Extract(line.Substring(line.IndexOf("date=", StringComparison.Ordinal)), " ", "=", '\0', '\"', false, false);
 
             string data = Field("date") + " " + Field("time");
             DateTime result = DateTime.MinValue;

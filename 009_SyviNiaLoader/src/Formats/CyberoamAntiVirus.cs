@@ -66,7 +66,7 @@ namespace SyviNia.Loader.Formats
             line = line.Replace("\"\"", "\"");
 
             // A line without "date=" throws, because Substring receives -1.
-            Extract(line.Substring(line.IndexOf("date=", StringComparison.Ordinal)), " ", "=", (char)'\0', '\"', false, false);
+            Extract(line.Substring(line.IndexOf("date=", StringComparison.Ordinal)), " ", "=", '\0', '\"', false, false);
 
             string data = Field("date") + " " + Field("time");
             DateTime result = DateTime.MinValue;

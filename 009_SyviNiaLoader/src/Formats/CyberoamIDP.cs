@@ -70,7 +70,7 @@ namespace SyviNia.Loader.Formats
 
             // Everything before "date=" is skipped, so the key/value pairs start at the date. A
             // line without "date=" makes IndexOf return -1 and Substring throw.
-            Extract(line.Substring(line.IndexOf("date=", StringComparison.Ordinal)), " ", "=", (char)'\0', '\"', false, false);
+            Extract(line.Substring(line.IndexOf("date=", StringComparison.Ordinal)), " ", "=", '\0', '\"', false, false);
 
             string dt = Field("date") + " " + Field("time");
             DateTime result = DateTime.MinValue;
