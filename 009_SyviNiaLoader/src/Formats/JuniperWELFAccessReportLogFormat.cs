@@ -47,8 +47,7 @@ namespace SyviNia.Loader.Formats
 					String line = reader.ReadLine();
 					// Only the first line is checked; an empty file gives a null line, whose
 					// exception is caught and logged as an issue.
-					Boolean result = line.StartsWith("id=", StringComparison.Ordinal);
-					return result;
+					return line.StartsWith("id=", StringComparison.Ordinal);
 				}
 			}
 			catch (Exception e)
