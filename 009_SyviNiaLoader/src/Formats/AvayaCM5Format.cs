@@ -90,7 +90,7 @@ namespace SyviNia.Loader.Formats
             }
             // Duration is in whole seconds; 10,000,000 ticks are one second, so 125 gives 2 min 5
             // s.
-            current.Duration = new TimeSpan((durationNo) * 10000000);
+            current.Duration = new TimeSpan((durationNo) * TimeSpan.TicksPerSecond);
 
             current.CalledNo = called_no;
             current.CallerNo = caller_no;

@@ -169,7 +169,7 @@ namespace SyviNia.Loader.Formats
 					vall = 0;
 				// The value is in milliseconds and one millisecond is 10,000 ticks. So 1500
 				// becomes 15,000,000 ticks, which is 1.5 seconds.
-				currentFirewall.ConnectionTime = new TimeSpan(vall * 10000);
+				currentFirewall.ConnectionTime = new TimeSpan(vall * TimeSpan.TicksPerMillisecond);
 				currentFirewall.DestinationName = this["destination name"];
 				currentFirewall.ClientUserName = this["username"];
 				currentFirewall.UserAgent = this["agent"];
@@ -279,7 +279,7 @@ namespace SyviNia.Loader.Formats
 					ms = 0;
 
 				// Milliseconds to ticks: 250 ms is 2,500,000 ticks.
-				currentWeb.ProcessingTime = new TimeSpan(ms * 10000);
+				currentWeb.ProcessingTime = new TimeSpan(ms * TimeSpan.TicksPerMillisecond);
 
 				vall = 0;
 				if (!long.TryParse(this["cs-bytes"], out vall))
@@ -392,7 +392,7 @@ namespace SyviNia.Loader.Formats
 				// This duration is taken as seconds, because 10,000,000 ticks is one second. For
 				// example, 3 becomes 3 seconds. The value is not in milliseconds as the other
 				// durations are.
-				currentWeb.MalwareInspectionDuration = new TimeSpan(ms * 10000000);
+				currentWeb.MalwareInspectionDuration = new TimeSpan(ms * TimeSpan.TicksPerSecond);
 				s = this["MalwareInspectionThreatLevel"];
 				if (int.TryParse(s, out val))
 					s = MicrosoftFTMGCategoryLookup.TlevelLookup(val);
@@ -626,7 +626,7 @@ namespace SyviNia.Loader.Formats
                 if (d == long.MaxValue)
                     d = 0;
                 // Milliseconds to ticks, as in the text format.
-                currentFirewall.ConnectionTime = new TimeSpan((long)d * 10000);
+                currentFirewall.ConnectionTime = new TimeSpan((long)d * TimeSpan.TicksPerMillisecond);
 				
 				currentFirewall.DestinationName = Get<string>("DestinationName") ?? "";
 				currentFirewall.ClientUserName = Get<string>("ClientUserName") ?? "";
@@ -668,7 +668,7 @@ namespace SyviNia.Loader.Formats
                 var d = (long?)Get<int>("processingtime");
                 if (d == long.MaxValue)
                     d = 0;
-                currentWeb.ProcessingTime = new TimeSpan((long)d * 10000);
+                currentWeb.ProcessingTime = new TimeSpan((long)d * TimeSpan.TicksPerMillisecond);
 				currentWeb.Site = WebAddress.Parse(Get<string>("URI") ?? "");
 				currentWeb.User = Get<string>("ClientUserName") ?? "";
 				currentWeb.ClientIP = IPv6.Convert(Get<Guid>("ClientIP"));
@@ -740,7 +740,7 @@ namespace SyviNia.Loader.Formats
                 if (d == long.MaxValue)
                     d = 0;
                 // Seconds to ticks: 10,000,000 ticks per second.
-                currentWeb.MalwareInspectionDuration = new TimeSpan((long)d * 10000000);
+                currentWeb.MalwareInspectionDuration = new TimeSpan((long)d * TimeSpan.TicksPerSecond);
 				// Each lookup falls back to the raw column text when it throws. A null name
 				// becomes "".
 				try { currentWeb.MalwareInspectionContentDeliveryMethodName = MicrosoftFTMGCategoryLookup.DMethodLookup(Get<short>("MalwareInspectionContentDeliveryMethod")) ?? ""; }

@@ -917,10 +917,10 @@ namespace SyviNia.Loader.Formats
             this.currentAppConUrlFilter.Log_id = tick;
 
             long.TryParse(this.Field("browse_time"), out tick);
-            this.currentAppConUrlFilter.Browse_time = new TimeSpan(tick * 10000000);
+            this.currentAppConUrlFilter.Browse_time = new TimeSpan(tick * TimeSpan.TicksPerSecond);
 
             long.TryParse(this.Field("duration"), out tick);
-            this.currentAppConUrlFilter.Duration = new TimeSpan(tick * 10000000);
+            this.currentAppConUrlFilter.Duration = new TimeSpan(tick * TimeSpan.TicksPerSecond);
 
             IPAddress ip = IPHelper.Blank;
             if (this.Contains("dst") && !IPAddress.TryParse(this.Field("dst"), out ip))

@@ -582,7 +582,7 @@ namespace SyviNia.Loader.Formats
             // duration is read as milliseconds and converted to ticks (10,000 per ms). For
             // example, 1500 gives 1.5 seconds. The multiplication is not checked, so very large
             // values wrap.
-            currentTraffic.Duration = new TimeSpan( t * 10000 );
+            currentTraffic.Duration = new TimeSpan( t * TimeSpan.TicksPerMillisecond );
             currentTraffic.User = Field( "user" );
             currentTraffic.Group = Field( "group" );
 
@@ -987,7 +987,7 @@ namespace SyviNia.Loader.Formats
                 l = 0;
 
             // Milliseconds to ticks, as in the traffic record.
-            currentEvent.Duration = new TimeSpan( l * 10000 );
+            currentEvent.Duration = new TimeSpan( l * TimeSpan.TicksPerMillisecond );
 
             if ( long.TryParse( Field( "sentbyte" ), out l ) == false )
                 l = 0;
