@@ -641,7 +641,7 @@ namespace SyviNia.Loader
 		/// <summary>Reads a port number (0 to 65535).</summary>
 		public static bool TryPort(string text, out long port)
 		{
-			return long.TryParse(text, NumberStyles.Integer, Invariant, out port) && port >= 0 && port <= 65535;
+			return long.TryParse(text, NumberStyles.Integer, Invariant, out port) && port >= IPEndPoint.MinPort && port <= IPEndPoint.MaxPort;
 		}
 
 		/// <summary>Reads an IPv4 address written as one decimal number (most significant byte first).</summary>
