@@ -133,11 +133,7 @@ namespace SyviNia.Loader.Formats
             // int.Parse throws on a non-numeric port, and IPEndPoint throws on a port outside 0 to
             // 65535.
             if (string.IsNullOrEmpty(port) == false && port != "0") { portNumber = int.Parse(port); }
-            IPEndPoint endPoint;
-
-            endPoint = new IPEndPoint(ConvertIP(IP), portNumber);
-            
-            return endPoint;
+            return new IPEndPoint(ConvertIP(IP), portNumber);
         }
 
         private bool parseEvent(string line)
