@@ -398,7 +398,7 @@ namespace SyviNia.Loader.Formats
 					{
 						// Bug in Checkpoint fw-1 means default formats don't comply to the CheckPointFWSchema.
 						// To fix we concatenate all the URI text back into the same field (great success)
-						int zoop;
+						int column;
 						if (loc[36] != -1)
 						{
 							// Merges the next column into this one with ". " and shifts later
@@ -407,9 +407,9 @@ namespace SyviNia.Loader.Formats
 							// 5..9, and column 10 becomes null. Only one extra column is absorbed
 							// here.
 							els[loc[36]] += ". " + els[loc[36] + 1];
-							for (zoop = 1; zoop <= fieldCount - loc[36] - 1; zoop++)
+							for (column = 1; column <= fieldCount - loc[36] - 1; column++)
 							{
-								els[loc[36] + zoop] = els[loc[36] + zoop + 1];
+								els[loc[36] + column] = els[loc[36] + column + 1];
 							}
 							els[els.Length-1] = null;
 						}
@@ -423,19 +423,19 @@ namespace SyviNia.Loader.Formats
 							// is 2, so two columns are joined back into the resource and the last
 							// two slots are nulled.
 							int shift = els.Length -(fieldCount);
-							for (zoop = 1; zoop <= shift; zoop++)
+							for (column = 1; column <= shift; column++)
 							{
-								els[loc[62]] += ";" + els[loc[62] + zoop];
+								els[loc[62]] += ";" + els[loc[62] + column];
 							}
 							
-							for (zoop = 1; zoop <= fieldCount - loc[62] - 1; zoop++)
+							for (column = 1; column <= fieldCount - loc[62] - 1; column++)
 							{
-								els[loc[62] + zoop] = els[loc[62] + zoop + shift];
+								els[loc[62] + column] = els[loc[62] + column + shift];
 							}
 							
-							for (zoop = 1; zoop <= shift; zoop++)
+							for (column = 1; column <= shift; column++)
 							{
-								els[els.Length-zoop] = null;
+								els[els.Length-column] = null;
 							}
 						}
 
