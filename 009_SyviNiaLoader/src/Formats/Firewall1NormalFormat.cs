@@ -526,38 +526,38 @@ namespace SyviNia.Loader.Formats
             // "elapsed" wins over "duration" unless "elapsed" is empty.
             if (Has("elapsed") || Has("duration"))
             {
-                string mminusssec = "";
+                string elapsedText = "";
                 if (Has("elapsed"))
                 {
-                    mminusssec = this["elapsed"];
+                    elapsedText = this["elapsed"];
                 }
-                if (mminusssec == "" && Has("duration"))
+                if (elapsedText == "" && Has("duration"))
                 {
-                    mminusssec = this["duration"];
+                    elapsedText = this["duration"];
                 }
-                if (mminusssec != "")
+                if (elapsedText != "")
                 {
-                    string[] dfake = mminusssec.Split(':');
+                    string[] timeParts = elapsedText.Split(':');
                     int h, m, s;
                     // The h:m:s form is built by hand so hours of 24 or more are accepted. For
                     // example, "30:05:00" becomes 30 hours 5 minutes.
-                    if (dfake.Length == 3 &&
-                        int.TryParse(dfake[0], out h) &&
-                        int.TryParse(dfake[1], out m) &&
-                        int.TryParse(dfake[2], out s))
+                    if (timeParts.Length == 3 &&
+                        int.TryParse(timeParts[0], out h) &&
+                        int.TryParse(timeParts[1], out m) &&
+                        int.TryParse(timeParts[2], out s))
                     {
                         current.Elapsed = new TimeSpan(h, m, s);
                     }
                     else
                     {
                         TimeSpan tsTemp;
-                        if (TimeSpan.TryParse(mminusssec, out tsTemp))
+                        if (TimeSpan.TryParse(elapsedText, out tsTemp))
                         {
                             current.Elapsed = tsTemp;
                         }
                         else
                         {
-                            return Issues.AddIssue("Elapsed", mminusssec, line);
+                            return Issues.AddIssue("Elapsed", elapsedText, line);
                         }
                     }
                 }
@@ -1937,13 +1937,13 @@ namespace SyviNia.Loader.Formats
                 string bstr = this["browse_time"];
                 if (bstr != "")
                 {
-                    string[] dfake = bstr.Split(':');
+                    string[] timeParts = bstr.Split(':');
                     int h, m, s;
 
-                    if (dfake.Length == 3 &&
-                        int.TryParse(dfake[0], out h) &&
-                        int.TryParse(dfake[1], out m) &&
-                        int.TryParse(dfake[2], out s))
+                    if (timeParts.Length == 3 &&
+                        int.TryParse(timeParts[0], out h) &&
+                        int.TryParse(timeParts[1], out m) &&
+                        int.TryParse(timeParts[2], out s))
                     {
                         current.Browse_time = new TimeSpan(h, m, s);
                     }
