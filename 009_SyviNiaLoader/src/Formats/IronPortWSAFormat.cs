@@ -209,10 +209,10 @@ namespace SyviNia.Loader.Formats
             // code "TCP_MISS" and response code 200. With no '/', IndexOf returns -1 and Substring
             // throws.
             current.CacheResultCode = fields[3].Substring(0, fields[3].IndexOf('/'));
-            string stintdelete = fields[3].Substring(fields[3].IndexOf('/') + 1);
-            if (!long.TryParse(stintdelete, out tempLong))
+            string responseCode = fields[3].Substring(fields[3].IndexOf('/') + 1);
+            if (!long.TryParse(responseCode, out tempLong))
             {
-                return (Issues.AddIssue("HTTP Response Code", stintdelete, line));
+                return (Issues.AddIssue("HTTP Response Code", responseCode, line));
             }
             current.HttpResponseCode = tempLong;
             if (!long.TryParse(fields[4], out tempLong))
@@ -685,8 +685,8 @@ namespace SyviNia.Loader.Formats
                 current.CategoryAbb = fields2[0];
                 current.Category = Abbreviations.GetCategory(current.CategoryAbb);
                 float tempFloat;
-                string stintdelete = fields2[1];
-                if (stintdelete == "-" || stintdelete == "ns" || stintdelete == "dns" || stintdelete == "err")
+                string webRepScore = fields2[1];
+                if (webRepScore == "-" || webRepScore == "ns" || webRepScore == "dns" || webRepScore == "err")
                 {
                     tempFloat = 0;
                 }
