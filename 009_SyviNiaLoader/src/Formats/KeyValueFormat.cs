@@ -46,9 +46,9 @@ namespace SyviNia.Loader.Formats
                 temp = fieldIndexes[pair];
                 if (fieldIndexes[pair].Contains("\t"))
                 {
-                    var jam = fieldIndexes[pair].Split('\t').Distinct().ToArray();
+                    var distinctValues = fieldIndexes[pair].Split('\t').Distinct().ToArray();
                     temp = string.Empty;
-                    foreach (var item in jam)
+                    foreach (var item in distinctValues)
                         temp += "\t" + item;
                     // Trimming removes the leading tab added before the first item.
                     temp = temp.Trim('\t');
