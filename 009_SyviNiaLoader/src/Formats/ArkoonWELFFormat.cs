@@ -81,28 +81,28 @@ namespace SyviNia.Loader.Formats
         /// </summary>
         private string StripAngleBrackets(string line)
         {
-            int a1 = line.IndexOf('<');
-            int a2;
-            while (a1 != -1 && a1 + 4 < line.Length)
+            int open = line.IndexOf('<');
+            int close;
+            while (open != -1 && open + 4 < line.Length)
             {
-                a2 = line.IndexOf('>', a1);
+                close = line.IndexOf('>', open);
 
-                if (a2 == -1)
+                if (close == -1)
                 {
                     // invalid, stop processing!
                     return line;
                 }
 
                 // 4 chars in angle brackets? Stop looking for format codes!
-                if (a2 > a1 + 4)
+                if (close > open + 4)
                 {
-                    a1 = line.IndexOf('<', a1 + 1);
+                    open = line.IndexOf('<', open + 1);
                 }
                 else
                 {
                     // remove format code
-                    line = line.Replace(line.Substring(a1, a2 - a1 + 1), "");
-                    a1 = line.IndexOf('<', a1);
+                    line = line.Replace(line.Substring(open, close - open + 1), "");
+                    open = line.IndexOf('<', open);
                 }
             }
             return line;
