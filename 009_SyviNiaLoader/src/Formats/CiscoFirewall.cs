@@ -1983,8 +1983,8 @@ namespace SyviNia.Loader.Formats
             string defaultYear = DateTime.Now.Year.ToString();
             DateTime dt;
             string flds = "";
-            string as1 = "";
-            string as2 = "";
+            string server = "";
+            string header = "";
             string s = "";
             long port;
             int sport;
@@ -1996,8 +1996,8 @@ namespace SyviNia.Loader.Formats
                 flds = line.Substring(0, line.IndexOf(','));
                 if (!LoaderSupport.TryDateTime(flds, out dt))
                     return Issues.AddIssue("DateTime", flds, OriginalLogLine);
-                as2 = data.Substring(0, data.IndexOf(" SFIMS", StringComparison.Ordinal));
-                as1 = as2.Substring(as2.LastIndexOf(',') + 1).Trim();
+                header = data.Substring(0, data.IndexOf(" SFIMS", StringComparison.Ordinal));
+                server = header.Substring(header.LastIndexOf(',') + 1).Trim();
             }
             else
             {
@@ -2020,7 +2020,7 @@ namespace SyviNia.Loader.Formats
                     if (!LoaderSupport.TryISO8601DateTime(flds, out dt))
                         return Issues.AddIssue("DateTime", flds, OriginalLogLine);
                     s = data.Substring(data.IndexOf(' ')).Trim();
-                    as1 = s.Substring(0, s.IndexOf(' ')).Trim();
+                    server = s.Substring(0, s.IndexOf(' ')).Trim();
                     int nIndex = data.IndexOf("%NGIPS", StringComparison.Ordinal);
                     data = data.Substring(nIndex);
                     current.Event = data.Substring(0, data.IndexOf(' ')).Trim(':');
@@ -2031,17 +2031,17 @@ namespace SyviNia.Loader.Formats
                 }
                 else
                 {
-                    as2 = data.Substring(0, data.IndexOf(" SFIMS", StringComparison.Ordinal));
-                    as1 = "";
+                    header = data.Substring(0, data.IndexOf(" SFIMS", StringComparison.Ordinal));
+                    server = "";
                     int i;
-                    if (as2.Contains(" "))
+                    if (header.Contains(" "))
                     {
-                        as1 = as2.Substring(as2.LastIndexOf(' ')).Trim();
+                        server = header.Substring(header.LastIndexOf(' ')).Trim();
                         // The header before " SFIMS" has the form "Mon Day hh:mm:ss host". The
                         // last word becomes the server, and the rest is reordered with the year.
                         // For example, "Oct 18 01:13:19 fw1" gives the server "fw1" and the date
                         // text "18/Oct/2011 01:13:19" when the year is 2011.
-                        string[] fs = LoaderSupport.RemoveBlanks(as2.Substring(0, as2.LastIndexOf(' ')).Split(' '));
+                        string[] fs = LoaderSupport.RemoveBlanks(header.Substring(0, header.LastIndexOf(' ')).Split(' '));
                         flds = fs[1] + "/" + fs[0] + "/" + defaultYear + " " + fs[2];
                         if (!LoaderSupport.TryDateTime(flds, "dd/MMM/yyyy HH:mm:ss", out dt))
                             return Issues.AddIssue("DateTime", flds, OriginalLogLine);
@@ -2050,9 +2050,9 @@ namespace SyviNia.Loader.Formats
                     {
                         // A header with no spaces is taken to be "<digits>" and read as a
                         // Unix-style time by LoaderSupport.TryParseUnixTime.
-                        as2 = as2.Substring(as2.LastIndexOf('<')).Trim('<', '>');
-                        if (!LoaderSupport.TryParseUnixTime(as2, 10000, out dt))
-                            return Issues.AddIssue("DateTime", as2, OriginalLogLine);
+                        header = header.Substring(header.LastIndexOf('<')).Trim('<', '>');
+                        if (!LoaderSupport.TryParseUnixTime(header, 10000, out dt))
+                            return Issues.AddIssue("DateTime", header, OriginalLogLine);
                     }
                     i = data.IndexOf("SFIMS:", StringComparison.Ordinal);
                     if (i == -1)
@@ -2078,7 +2078,7 @@ namespace SyviNia.Loader.Formats
             current.NapPolicy = Field("NAPPolicy");
             current.Policy = Field("Policy");
             current.PrefilterPolicy = Field("Prefilter Policy");
-            current.Server = as1;
+            current.Server = server;
             current.SFIMS = Field("SFIMS");
             current.Site = WebAddress.Parse(Field("URL"));
             current.SSLRuleName = Field("SSL Rule Name");
