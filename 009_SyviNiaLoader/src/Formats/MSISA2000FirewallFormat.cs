@@ -80,7 +80,7 @@ namespace SyviNia.Loader.Formats {
         timeTaken = 0;
       }
       // Milliseconds to ticks: 250 ms becomes 2,500,000 ticks.
-      current.ProcessingTime = new TimeSpan(timeTaken * (long) 10000);
+      current.ProcessingTime = new TimeSpan(timeTaken * 10000);
 
       long bytesSent;
       if (fields[13] == "-") {

@@ -157,7 +157,7 @@ namespace SyviNia.Loader.Formats {
         size = 0;
       }
       // Both connection times are milliseconds converted to ticks, 10,000 per millisecond.
-      current.ConnectionTime = new TimeSpan(size * (long) 10000);
+      current.ConnectionTime = new TimeSpan(size * 10000);
 
       if (fields[19] == "-") {
         size = 0;
@@ -167,7 +167,7 @@ namespace SyviNia.Loader.Formats {
       if (size == long.MaxValue) {
         size = 0;
       }
-      current.ConnectionTimeInter = new TimeSpan(size * (long) 10000);
+      current.ConnectionTimeInter = new TimeSpan(size * 10000);
       current.SourceProxy = fields[20];
       current.DestProxy = fields[21];
       current.SourceName = fields[22];

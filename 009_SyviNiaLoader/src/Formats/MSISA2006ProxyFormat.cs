@@ -89,7 +89,7 @@ namespace SyviNia.Loader.Formats {
       }
       // Processing time is in milliseconds and a millisecond is 10,000 ticks, so 250 becomes
       // 2,500,000 ticks.
-      current.ProcessingTime = new TimeSpan(timeTaken * (long) 10000);
+      current.ProcessingTime = new TimeSpan(timeTaken * 10000);
 
 
       long bytesSent;

@@ -250,7 +250,7 @@ namespace SyviNia.Loader.Formats {
                 processingTime = 0;
             }
             // Multiplying as long avoids overflow. For example, 1500 ms is 15,000,000 ticks.
-            this.current.ProcessingTime = new TimeSpan(processingTime * (long)TimeSpan.TicksPerMillisecond);
+            this.current.ProcessingTime = new TimeSpan(processingTime * TimeSpan.TicksPerMillisecond);
             Int64 dataValue = (Int64)fields[13]; // BytesRecvd
             // Int64.MaxValue marks a missing count and is stored as zero, which keeps Size from
             // overflowing.

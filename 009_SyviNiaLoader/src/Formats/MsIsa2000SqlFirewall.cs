@@ -63,7 +63,7 @@ namespace SyviNia.Loader.Formats {
             if (processingTime == Int32.MaxValue) {
                 processingTime = 0;
             }
-            this.current.ProcessingTime = new TimeSpan(processingTime * (long)TimeSpan.TicksPerMillisecond);
+            this.current.ProcessingTime = new TimeSpan(processingTime * TimeSpan.TicksPerMillisecond);
             // These columns are floating point. The value is unboxed as double first, then
             // truncated to Int64, because casting the boxed value straight to Int64 would throw.
             Int64 dataValue = (Int64)(double)fields[13]; // BytesSent

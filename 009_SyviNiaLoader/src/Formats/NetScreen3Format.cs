@@ -538,7 +538,7 @@ namespace SyviNia.Loader.Formats
 
                 // Size is the sum of both directions. A count that failed to parse contributes
                 // whatever FillEmpty left in it.
-                current.Size = (long)(current.Sent + current.Rcvd);
+                current.Size = current.Sent + current.Rcvd;
 
                 return true;
             }

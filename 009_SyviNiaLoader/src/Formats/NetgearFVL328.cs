@@ -339,7 +339,7 @@ namespace SyviNia.Loader.Formats
             }
             catch (Exception ex)
             {
-                Issues.Add(new Issue(ex, (object)line));
+                Issues.Add(new Issue(ex, line));
                 return false;
             }
         }

@@ -88,7 +88,7 @@ namespace SyviNia.Loader.Formats
             }
             catch (Exception ex)
             {
-                Issues.Add(new Issue(ex, (object)line));
+                Issues.Add(new Issue(ex, line));
                 return false;
             }
         }

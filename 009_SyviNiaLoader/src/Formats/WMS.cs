@@ -130,7 +130,7 @@ namespace SyviNia.Loader.Formats {
 				current.Proxied=(this["s-proxied"]=="1");
 				return true;
 			} catch(Exception e) {
-				Issues.Add(new Issue(e, (object)line));
+				Issues.Add(new Issue(e, line));
 				return false;
 			}
 		}
