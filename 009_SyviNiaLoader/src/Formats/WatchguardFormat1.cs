@@ -66,10 +66,10 @@ namespace SyviNia.Loader.Formats
                 return false;
 
             string[] fields = LoaderSupport.RemoveBlanks(line.Split(' '));
-            if ((fields.Length < 4) || ((fields[3] != "y") && (fields[3] != "n")))
+            if ((fields.Length < 4) || ((fields[Boolean] != "y") && (fields[Boolean] != "n")))
                 return Issues.AddUnsupportedLogLineIssue(line);
 
-            if (fields[3] == "y")
+            if (fields[Boolean] == "y")
             {
                 if (fields.Length > 4)
                 {
@@ -94,19 +94,19 @@ namespace SyviNia.Loader.Formats
             int tmpInt;
 
             // field 0, number
-            if (!int.TryParse(fields[0], out tmpInt))
-                return Issues.AddIssue("Number", fields[0], line);
+            if (!int.TryParse(fields[Number], out tmpInt))
+                return Issues.AddIssue("Number", fields[Number], line);
             current.Number = tmpInt;
 
             // date / time
-            string timestamp = fields[1].Trim() + " " + fields[2].Trim();
+            string timestamp = fields[Date].Trim() + " " + fields[Time].Trim();
             DateTime dt;
             if (!TryDateTime(timestamp, out dt))
                 return Issues.AddIssue("DateTime", timestamp, line);
             current.DateTime = dt;
 
             // Boolean field
-            current.Boolean = fields[3].Trim();
+            current.Boolean = fields[Boolean].Trim();
 
             // message
             var builder = new StringBuilder();
@@ -122,36 +122,36 @@ namespace SyviNia.Loader.Formats
             int tmpInt;
 
             // field 0, number
-            if (!int.TryParse(fields[0], out tmpInt))
-                return Issues.AddIssue("Number", fields[0], line);
+            if (!int.TryParse(fields[Number], out tmpInt))
+                return Issues.AddIssue("Number", fields[Number], line);
             current.Number = tmpInt;
 
             // date / time
-            string timestamp = fields[1].Trim() + " " + fields[2].Trim();
+            string timestamp = fields[Date].Trim() + " " + fields[Time].Trim();
             DateTime dt;
             if (!TryDateTime(timestamp, out dt))
                 return Issues.AddIssue("DateTime", timestamp, line);
             current.DateTime = dt;
 
             // Boolean field
-            current.Boolean = fields[3].Trim();
+            current.Boolean = fields[Boolean].Trim();
 
             // string fields
-            current.Disposition = fields[4].Trim();
-            current.Direction = fields[5].Trim();
-            current.NetworkInterface = fields[6].Trim();
+            current.Disposition = fields[Disposition].Trim();
+            current.Direction = fields[Direction].Trim();
+            current.NetworkInterface = fields[Interface].Trim();
 
             // total packet length
-            timestamp = fields[7];
+            timestamp = fields[TotalPacketLength];
             if (!int.TryParse(timestamp, out tmpInt))
                 return Issues.AddIssue("Total Packet Length", timestamp, line);
             current.TotalPacketLength = tmpInt;
 
             // protocol
-            current.Protocol = fields[8].Trim();
+            current.Protocol = fields[Protocol].Trim();
 
             // IP header length
-            timestamp = fields[9];
+            timestamp = fields[IPHeaderLength];
             if (!int.TryParse(timestamp, out tmpInt))
                 return Issues.AddIssue("IP Header Length", timestamp, line);
             current.IPHeaderLength = tmpInt;
