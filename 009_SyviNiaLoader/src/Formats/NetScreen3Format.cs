@@ -131,66 +131,66 @@ namespace SyviNia.Loader.Formats
         private string[] spliter(string line)
         {
             ArrayList l = new ArrayList();
-            string red = "";
+            string word = "";
 
-            string[] romeo = LoaderSupport.ExtractStrings(line, " ");
-            romeo = LoaderSupport.RemoveBlanks(romeo);
+            string[] words = LoaderSupport.ExtractStrings(line, " ");
+            words = LoaderSupport.RemoveBlanks(words);
 
-            for (int j = 0; j < (romeo.Length); j++)
+            for (int j = 0; j < (words.Length); j++)
             {
-                red = romeo[j].Trim();
-                if (red.Contains("->"))
+                word = words[j].Trim();
+                if (word.Contains("->"))
                 {
-                    foreach (string s in LoaderSupport.ExtractStrings(red, "->"))
+                    foreach (string s in LoaderSupport.ExtractStrings(word, "->"))
                     {
-                        red = s.Trim(new char[] { ' ', '\t' });
-                        if (red != "")
+                        word = s.Trim(new char[] { ' ', '\t' });
+                        if (word != "")
                         {
-                            l.Add(red);
+                            l.Add(word);
                         }
                     }
                 }
-                else if (red.StartsWith("Translated", StringComparison.Ordinal))
+                else if (word.StartsWith("Translated", StringComparison.Ordinal))
                 {
                     // "Translated" may stand alone or be followed by Source or Dest. When it
                     // stands alone the look-ahead is undone, and the word is kept as its own
                     // column.
                     j++;
-                    if (j < romeo.Length)
+                    if (j < words.Length)
                     {
-                        romeo[j] = romeo[j].Trim();
-                        if (romeo[j].StartsWith("Source", StringComparison.Ordinal))
+                        words[j] = words[j].Trim();
+                        if (words[j].StartsWith("Source", StringComparison.Ordinal))
                         {
-                            red = red + " " + romeo[j];
-                            l.Add(red);
+                            word = word + " " + words[j];
+                            l.Add(word);
                         }
-                        else if (romeo[j].StartsWith("Dest", StringComparison.Ordinal))
+                        else if (words[j].StartsWith("Dest", StringComparison.Ordinal))
                         {
-                            red = red + " " + romeo[j];
-                            l.Add(red);
+                            word = word + " " + words[j];
+                            l.Add(word);
                         }
                         else //default condition
                         {
                             j--;
-                            l.Add(red);
+                            l.Add(word);
                         }
                     }
                 }
-                else if (red.Contains("Bytes"))
+                else if (word.Contains("Bytes"))
                 {
                     j++;
-                    if (j < romeo.Length)
+                    if (j < words.Length)
                     {
-                        romeo[j] = romeo[j].Trim();
-                        if (romeo[j].StartsWith("Sent", StringComparison.Ordinal))
+                        words[j] = words[j].Trim();
+                        if (words[j].StartsWith("Sent", StringComparison.Ordinal))
                         {
-                            red = red + " " + romeo[j];
-                            l.Add(red);
+                            word = word + " " + words[j];
+                            l.Add(word);
                         }
-                        else if (romeo[j].StartsWith("Received", StringComparison.Ordinal))
+                        else if (words[j].StartsWith("Received", StringComparison.Ordinal))
                         {
-                            red = red + " " + romeo[j];
-                            l.Add(red);
+                            word = word + " " + words[j];
+                            l.Add(word);
                         }
                         else
                         {
@@ -202,7 +202,7 @@ namespace SyviNia.Loader.Formats
                 }
                 else
                 {
-                    l.Add(red);
+                    l.Add(word);
                 }
 
             }

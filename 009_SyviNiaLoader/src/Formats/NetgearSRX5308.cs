@@ -86,9 +86,9 @@ namespace SyviNia.Loader.Formats
             // Keeps the text from the first "] " onward, including the space, so the " [" search
             // below can find the log-type group.
             tempLine = tempLine.Substring(tempLine.IndexOf("] ", StringComparison.Ordinal) + 1);
-            int CHinLiN = tempLine.IndexOf(" [", StringComparison.Ordinal);
-            if (CHinLiN > -1)
-                tempLine = tempLine.Insert(CHinLiN + 1, "Log_Type=");
+            int bracketIndex = tempLine.IndexOf(" [", StringComparison.Ordinal);
+            if (bracketIndex > -1)
+                tempLine = tempLine.Insert(bracketIndex + 1, "Log_Type=");
             Extract(tempLine, " ", "=", '\0', '"', false, false);
 
             long iout;
