@@ -138,7 +138,7 @@ namespace SyviNia.Loader.Formats
 					return Parse2(line);
 				}
 			}
-			string surName = "";
+			string remoteHostName = "";
 			if (logFields.Length > 10)
 			{// bad client ip address, combine with user or username with spaces
 				long result;
@@ -146,7 +146,7 @@ namespace SyviNia.Loader.Formats
 				// the host name and removed.
 				if (long.TryParse(logFields[5], out result))
 				{
-					surName = logFields[3];
+					remoteHostName = logFields[3];
 					logFields = LoaderSupport.RemoveAField(logFields, 3);
 				}
 				// Extra fields come from spaces in the user, joined back into field 7 until ten
@@ -193,9 +193,9 @@ namespace SyviNia.Loader.Formats
 				current.RemoteHostIP = IPAddress.Any;
 				current.RemoteHostName = logFields[2];
 			}
-			if (surName != "")
+			if (remoteHostName != "")
 			{
-				current.RemoteHostName = surName;
+				current.RemoteHostName = remoteHostName;
 			}
 			long size;
 			if (!long.TryParse(logFields[4], out size))
