@@ -51,10 +51,10 @@ namespace SyviNia.Loader.Formats {
         /// splits on spaces.
         /// </summary>
         private string[] SpecialSpit(string line) {
-            int a = line.IndexOf('[');
-            int b = line.LastIndexOf(']');
+            int start = line.IndexOf('[');
+            int end = line.LastIndexOf(']');
             string temp = line;
-            if (a != -1 && b != -2 && a < b) temp = line.Substring(0, a - 1) + line.Substring(b + 1);
+            if (start != -1 && end != -2 && start < end) temp = line.Substring(0, start - 1) + line.Substring(end + 1);
             return temp.Split(' ');
         }
         

@@ -49,16 +49,16 @@ namespace SyviNia.Loader.Formats
 			}
 
 			current.SetDefaults();
-			string g = " kernel:";
-			int h = line.IndexOf(g);
-			if (h == -1) {
-				g = " Shorewall:";
-				h = line.IndexOf(g);
+			string marker = " kernel:";
+			int index = line.IndexOf(marker);
+			if (index == -1) {
+				marker = " Shorewall:";
+				index = line.IndexOf(marker);
 			}
-			string influenceValue = line.Substring(0, h);
+			string prefix = line.Substring(0, index);
 			//Feb  3 12:26:20
-			line = line.Substring(h + g.Length).Trim();
-			string[] df = influenceValue.Split(new char[] {' '}, StringSplitOptions.RemoveEmptyEntries);
+			line = line.Substring(index + marker.Length).Trim();
+			string[] df = prefix.Split(new char[] {' '}, StringSplitOptions.RemoveEmptyEntries);
 			DateTime dt;
 			// Syslog stamps such as "Feb  3 12:26:20" carry no year, so the current year is
 			// prefixed; logs from earlier years get the wrong year.
@@ -93,15 +93,15 @@ namespace SyviNia.Loader.Formats
 
 			// The first " ID=" (the IP packet ID) is renamed PACKETID and quoted up to PROTO,
 			// because it can be followed by a fragment flag such as "DF".
-			h = line.IndexOf(" ID=");
-			line = LoaderSupport.StringIndexReplacer(line, " ID=", " PACKETID=", h, h + 5);
+			index = line.IndexOf(" ID=");
+			line = LoaderSupport.StringIndexReplacer(line, " ID=", " PACKETID=", index, index + 5);
 			line = line.Replace(" PACKETID=", " PACKETID=\"");
 			line = line.Replace(" PROTO=", "\" PROTO=");
 
 			// The first " LEN=" is the IP length and becomes SIZE; a later LEN (UDP length) keeps
 			// its own name.
-			h = line.IndexOf(" LEN=");
-			line = LoaderSupport.StringIndexReplacer(line, " LEN=", " SIZE=", h, h + 6);
+			index = line.IndexOf(" LEN=");
+			line = LoaderSupport.StringIndexReplacer(line, " LEN=", " SIZE=", index, index + 6);
 			// RES is quoted up to URGP so the TCP flags after it stay in one value.
 			line = line.Replace("RES=", "RES=\"");
 			line = line.Replace(" URGP=", "\" URGP=");
