@@ -1007,17 +1007,17 @@ namespace SyviNia.Loader.Formats
                 return "-";
             }
 
-            int odd = field.LastIndexOf('(');
-            if (odd == -1 || field[0] != '-')
+            int openParen = field.LastIndexOf('(');
+            if (openParen == -1 || field[0] != '-')
             {
                 return field;
             }
 
             // Removes the parentheses and dashes around the id, so "(-9999)" and "(9999)" both
             // read as 9999.
-            var func = field.Substring(odd).Trim(new char[]{'(', ')', '-'});
+            var idText = field.Substring(openParen).Trim(new char[]{'(', ')', '-'});
             long id = 0;
-            if (!long.TryParse(func, out id))
+            if (!long.TryParse(idText, out id))
             {
                 return field;
             }
