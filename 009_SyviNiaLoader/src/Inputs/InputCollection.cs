@@ -101,7 +101,7 @@ namespace SyviNia.Loader.Inputs
 		{
 			for(int i=Count-1;i>-1;i--)
 			{
-				Input testInput=(Input)this[i];
+				Input testInput=this[i];
 
 				if(testInput is InputContainer)
 					if(testInput.Enabled)
