@@ -62,33 +62,33 @@ namespace SyviNia.Loader.Formats.Schemas
 		}
 
 		// The base copies its own fields first. The destination must really be an
-		// EximBasic4Schema: the cast through object compiles for any BaseSchema but throws
+		// EximBasic4Schema: the cast compiles for any BaseSchema but throws
 		// InvalidCastException at run time for any other type.
 		public override void CopyTo(BaseSchema destination)
 		{
 			base.CopyTo(destination);
 
-			((EximBasic4Schema) (object) destination).authName = this.authName;
-			((EximBasic4Schema) (object) destination).authID = this.authID;
-			((EximBasic4Schema) (object) destination).senderHostName = this.senderHostName;
-			((EximBasic4Schema) (object) destination).senderHostIP = this.senderHostIP;
-			((EximBasic4Schema) (object) destination).recHostName = this.recHostName;
-			((EximBasic4Schema) (object) destination).recHostIP = this.recHostIP;
-			((EximBasic4Schema) (object) destination).messageID = this.messageID;
-			((EximBasic4Schema) (object) destination).protocol = this.protocol;
-			((EximBasic4Schema) (object) destination).localBounce = this.localBounce;
-			((EximBasic4Schema) (object) destination).routerName = this.routerName;
-			((EximBasic4Schema) (object) destination).size = this.size;
-			((EximBasic4Schema) (object) destination).transportName = this.transportName;
-			((EximBasic4Schema) (object) destination).user = this.user;
-			((EximBasic4Schema) (object) destination).timeTaken = this.timeTaken;
-			((EximBasic4Schema) (object) destination).lastErrorMessage = this.lastErrorMessage;
-			((EximBasic4Schema) (object) destination).LastErrorSentTo = this.LastErrorSentTo;
-			((EximBasic4Schema) (object) destination).tLSCipherSuite = this.tLSCipherSuite;
-			((EximBasic4Schema) (object) destination).scanAction = this.scanAction;
-			((EximBasic4Schema) (object) destination).score = this.score;
-			((EximBasic4Schema) (object) destination).requiredScore = this.requiredScore;
-			((EximBasic4Schema) (object) destination).scannedTime = this.scannedTime;
+			((EximBasic4Schema) destination).authName = this.authName;
+			((EximBasic4Schema) destination).authID = this.authID;
+			((EximBasic4Schema) destination).senderHostName = this.senderHostName;
+			((EximBasic4Schema) destination).senderHostIP = this.senderHostIP;
+			((EximBasic4Schema) destination).recHostName = this.recHostName;
+			((EximBasic4Schema) destination).recHostIP = this.recHostIP;
+			((EximBasic4Schema) destination).messageID = this.messageID;
+			((EximBasic4Schema) destination).protocol = this.protocol;
+			((EximBasic4Schema) destination).localBounce = this.localBounce;
+			((EximBasic4Schema) destination).routerName = this.routerName;
+			((EximBasic4Schema) destination).size = this.size;
+			((EximBasic4Schema) destination).transportName = this.transportName;
+			((EximBasic4Schema) destination).user = this.user;
+			((EximBasic4Schema) destination).timeTaken = this.timeTaken;
+			((EximBasic4Schema) destination).lastErrorMessage = this.lastErrorMessage;
+			((EximBasic4Schema) destination).LastErrorSentTo = this.LastErrorSentTo;
+			((EximBasic4Schema) destination).tLSCipherSuite = this.tLSCipherSuite;
+			((EximBasic4Schema) destination).scanAction = this.scanAction;
+			((EximBasic4Schema) destination).score = this.score;
+			((EximBasic4Schema) destination).requiredScore = this.requiredScore;
+			((EximBasic4Schema) destination).scannedTime = this.scannedTime;
 		}
 
 		/// <summary>
