@@ -53,8 +53,7 @@ namespace SyviNia.Loader.Formats.Schemas
         /// </summary>
         public int Count()
         {
-            int result = 19;
-            return result;
+            return 19;
         }
    
 		[DisplayName("Next Hop IP")]
