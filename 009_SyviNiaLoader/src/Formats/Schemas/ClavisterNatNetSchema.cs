@@ -64,7 +64,7 @@ namespace SyviNia.Loader.Formats.Schemas
 
         #region Constructors
         /// <summary>
-        /// Creates an empty object of the clavision class
+        /// Creates an empty object of the clone class
         /// </summary>
         public ClavisterNatNetSchema()
         {
@@ -72,25 +72,25 @@ namespace SyviNia.Loader.Formats.Schemas
         #endregion Constructors
 
         /// <summary>
-        /// Clone(clavision) copies the inherited network fields; this method then copies each field
+        /// Clone(clone) copies the inherited network fields; this method then copies each field
         /// declared here, so any new field must be added below or copies will lose it.
         /// </summary>
         public override object Clone()
         {
-            ClavisterNatNetSchema clavision = new ClavisterNatNetSchema();
-            Clone(clavision);
+            ClavisterNatNetSchema clone = new ClavisterNatNetSchema();
+            Clone(clone);
             // Starts as DateTime.MinValue, so a missing gateway time shows as the minimum date.
-            clavision.GWTime = gwTime;
-            clavision.Name = name;
-            clavision.ID = iD;
-            clavision.Event = evnt;
-            clavision.Action = action;
-            clavision.Rule = rule;
-            clavision.Severity = severity;
-            clavision.Category = category;
-            clavision.Protocol = protocol;
-            clavision.Summary = summary;
-            return clavision;
+            clone.GWTime = gwTime;
+            clone.Name = name;
+            clone.ID = iD;
+            clone.Event = evnt;
+            clone.Action = action;
+            clone.Rule = rule;
+            clone.Severity = severity;
+            clone.Category = category;
+            clone.Protocol = protocol;
+            clone.Summary = summary;
+            return clone;
         }
         #region Public properties
 

@@ -53,21 +53,21 @@ namespace SyviNia.Loader.Formats.Schemas
         public override object Clone()
         {
 
-            // Clone(clavision) copies the base record's fields first; only the fields declared
+            // Clone(clone) copies the base record's fields first; only the fields declared
             // here are then set.
-            ClavisterWebSchema clavision = new ClavisterWebSchema();
-            Clone(clavision);
-            clavision.Algname = algname;
-            clavision.Audit = audit;
+            ClavisterWebSchema clone = new ClavisterWebSchema();
+            Clone(clone);
+            clone.Algname = algname;
+            clone.Audit = audit;
             // The categories array is shared with the copy, not duplicated, so changing an element
             // in one record changes it in both.
-            clavision.Categories = categories;
+            clone.Categories = categories;
             // Copies the address reference; both records point at the same IPAddress instance.
-            clavision.Host = host;
+            clone.Host = host;
 
-            clavision.Override = ovride;
+            clone.Override = ovride;
 
-            return clavision;
+            return clone;
         }
 
         /// <summary>
