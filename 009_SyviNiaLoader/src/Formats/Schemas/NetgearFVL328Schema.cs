@@ -42,22 +42,22 @@ namespace SyviNia.Loader.Formats.Schemas
 		/// <returns>The cloned version of this instance</returns>
 		public override object Clone()
 		{
-			NetgearFVL328Schema PRS = new NetgearFVL328Schema();
+			NetgearFVL328Schema clone = new NetgearFVL328Schema();
 			// The base class state is copied before this class's own fields.
-			Clone(PRS);
+			Clone(clone);
 
 			// All seven declared fields are copied. Any new field must also be added here or the
 			// clone will keep its default value.
-			PRS.category = category;
+			clone.category = category;
 			// The clone shares the same IPAddress instance as the original.
-			PRS.deviceIP = deviceIP;
-			PRS.deviceType = deviceType;
-			PRS.action = action;
-			PRS.sourceLocation = sourceLocation;
-			PRS.destinationLocation = destinationLocation;
-			PRS.message = message;
+			clone.deviceIP = deviceIP;
+			clone.deviceType = deviceType;
+			clone.action = action;
+			clone.sourceLocation = sourceLocation;
+			clone.destinationLocation = destinationLocation;
+			clone.message = message;
 
-			return PRS;
+			return clone;
 		}
 
 		/// <summary>

@@ -46,25 +46,25 @@ namespace SyviNia.Loader.Formats.Schemas
 		/// <returns>The cloned version of this instance</returns>
 		public override object Clone()
 		{
-			// Clone(PRS) copies the base NetworkSchema state first. The lines after it copy only
+			// Clone(clone) copies the base NetworkSchema state first. The lines after it copy only
 			// the fields declared in this class.
-			NetgearFVS318Schema PRS = new NetgearFVS318Schema();
-			Clone(PRS);
+			NetgearFVS318Schema clone = new NetgearFVS318Schema();
+			Clone(clone);
 
 			// Every private field must be listed here. A field added to this class but left out of
 			// this list keeps its default value in the clone.
-			PRS.lineSource = lineSource;
-			PRS.lineType = lineType;
+			clone.lineSource = lineSource;
+			clone.lineType = lineType;
 			// The IPAddress reference is shared between the original and the clone, not
 			// duplicated.
-			PRS.deviceIP = deviceIP;
-			PRS.lineNumber = lineNumber;
-			PRS.protocol = protocol;
-			PRS.message = message;
-			PRS.destDomain = destDomain;
-			PRS.sourceDomain = sourceDomain;
+			clone.deviceIP = deviceIP;
+			clone.lineNumber = lineNumber;
+			clone.protocol = protocol;
+			clone.message = message;
+			clone.destDomain = destDomain;
+			clone.sourceDomain = sourceDomain;
 
-			return PRS;
+			return clone;
 		}
 
 

@@ -30,17 +30,17 @@ namespace SyviNia.Loader.Formats.Schemas
 		/// <returns>The cloned version of this instance</returns>
 		public override object Clone()
 		{
-			NetgearSecuritySchema PRS = new NetgearSecuritySchema();
+			NetgearSecuritySchema clone = new NetgearSecuritySchema();
 			// Base class fields are copied first, then this class's four fields. A newly added
 			// field needs its own line below.
-			Clone(PRS);
+			Clone(clone);
 
-			PRS.action = action;
-			PRS.sourceLocation = sourceLocation;
-			PRS.destinationLocation = destinationLocation;
-			PRS.message = message;
+			clone.action = action;
+			clone.sourceLocation = sourceLocation;
+			clone.destinationLocation = destinationLocation;
+			clone.message = message;
 
-			return PRS;
+			return clone;
 		}
 
 		/// <summary>
