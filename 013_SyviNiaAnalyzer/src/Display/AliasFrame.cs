@@ -488,7 +488,7 @@ namespace SyviNia.Analyzer.Display
 			{
 				e.Item[0] = alias.Key;
 				e.Item[1] = alias.ToString();
-				e.Item[2] = ((int)alias.Values.Count).ToString();
+				e.Item[2] = alias.Values.Count.ToString();
 				// In coloured mode each row takes its entry's colour; otherwise even rows are
 				// white and odd rows striped.
 				e.Item.BackColor = (this.Colored ? alias.Color : (e.Index % 2) == 0 ? Color.White : Colors.Stripe);

@@ -678,7 +678,7 @@ namespace SyviNia.Analyzer.Display
 
 			this.allSummaryNames.Sort();
 
-			summariesCount = (int)addedInfos.Count;
+			summariesCount = addedInfos.Count;
 
 			/*
 			 * Set all the check boxes in respect to selected summaries.

@@ -530,7 +530,7 @@ namespace SyviNia.Analyzer.Display
                             task.Definition.RegistrationInfo.Author = usernameBox.Text;
 
                             task.Definition.RegistrationInfo.Source =
-                                    (string)Analyzer.AppStrings.GetString("Name");
+                                    Analyzer.AppStrings.GetString("Name");
 
                             // The job is registered first at the limited run level and then again
                             // at Highest. If the second registration throws, the first one stays

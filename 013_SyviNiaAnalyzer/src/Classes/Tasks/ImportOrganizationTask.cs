@@ -480,7 +480,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                 if (requestEntry == null)
                     return null;
 
-                value = ((string)requestEntry.Properties.AsString(g.Attribute)) ?? "";
+                value = requestEntry.Properties.AsString(g.Attribute) ?? "";
                 if ((value == null) || (value == ""))
                     return null;
 
@@ -610,7 +610,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                         value = "Ungrouped";
                     else
                     {
-                        value = ((string)requestEntry.Properties.AsString(g.Attribute)) ?? "";
+                        value = requestEntry.Properties.AsString(g.Attribute) ?? "";
                     }
                 }
 

@@ -239,7 +239,7 @@ namespace SyviNia.Analyzer.Classes.Tasks
                     relativeUnit = (TimeUnit)Enum.Parse(typeof(TimeUnit), reader.ReadElementString("RelativeUnit"));
                     break;
                 case "RelativeCount":
-                    relativeCount = (int)XmlSupport.ReadInt(reader, "RelativeCount");
+                    relativeCount = XmlSupport.ReadInt(reader, "RelativeCount");
                     break;
                 case "RelativeIncludeCurrent":
                     relativeIncludeCurrent = XmlSupport.ReadBoolean(reader, false);
