@@ -150,7 +150,7 @@ namespace SyviNia.Analyzer.Classes
     {
       // The original name goes into the settings; only the folder name has "/" replaced with "-"
       // so it stays a single path segment.
-      string webmodule2 = webmodule;
+      string originalWebmodule = webmodule;
 
       if (webmodule.Contains(@"/"))
       {
@@ -170,7 +170,7 @@ namespace SyviNia.Analyzer.Classes
       string zipFile = Path.Combine(path, file + ".zip");
       string settingFile = Path.Combine(path, file + ".settings");
 
-      WriteSettings(webmodule2, settingFile, reportType, attributes, subject, body, notify.ToString(), access);
+      WriteSettings(originalWebmodule, settingFile, reportType, attributes, subject, body, notify.ToString(), access);
       WriteReport(report, reportFile);
       ZipIt(zipFile, settingFile, reportFile, path, reportName, report.Title);
     }

@@ -929,7 +929,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 			query.Filter = level.HitFilter.GetExpression();
 
 			string expr = "";
-			Column siliColumn = null;
+			Column levelColumn = null;
 
 			if (Validate(level.SummaryExpression, summaryColumns))
 			{
@@ -950,8 +950,8 @@ namespace SyviNia.Analyzer.Classes.Modules
 					expr += ")";
 				}
 
-				siliColumn = new Column(expr, level.Display);
-				query.Columns.Add(siliColumn);
+				levelColumn = new Column(expr, level.Display);
+				query.Columns.Add(levelColumn);
 
 				foreach (Column col in aggregateColumns)
 				{

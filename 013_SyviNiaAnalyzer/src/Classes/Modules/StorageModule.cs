@@ -1110,9 +1110,9 @@ namespace SyviNia.Analyzer.Classes.Modules
                 // changes it.
                 bool damaged = storage.Damaged;
 
-                StoragePropertiesDialog slistDialog = new StoragePropertiesDialog(storage);
+                StoragePropertiesDialog propertiesDialog = new StoragePropertiesDialog(storage);
 
-                if ( slistDialog.ShowDialog() == DialogResult.OK )
+                if ( propertiesDialog.ShowDialog() == DialogResult.OK )
                     Analyzer.CommitFieldSelections();
 
                 if ( damaged != storage.Damaged )

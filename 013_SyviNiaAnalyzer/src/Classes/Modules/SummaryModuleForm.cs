@@ -2611,10 +2611,10 @@ namespace SyviNia.Analyzer.Classes.Modules
 			if (pieChart.InPie(e.X, e.Y) && pieChart.Series.Count > 0 && pieChart.Series[0].SumY() != 0) {
 				int i = pieChart.GetSliceY(e.X, e.Y);
 				if (i > -1) {
-					double dhadim = (double)(pieChart.Series[0][i].Location.Y / pieChart.Series[0].SumY()) * 100;
-					dhadim = Math.Round(dhadim, 0);
+					double percent = (double)(pieChart.Series[0][i].Location.Y / pieChart.Series[0].SumY()) * 100;
+					percent = Math.Round(percent, 0);
 
-					s = pieChart.Series[0][i].Text + " (" + dhadim.ToString() + "%)";
+					s = pieChart.Series[0][i].Text + " (" + percent.ToString() + "%)";
 				}
 			}
 			toolTip.SetToolTip(pieChart, s);

@@ -356,16 +356,16 @@ namespace SyviNia.Analyzer.Classes.Tasks
 						// Sorting by series column and then Time keeps each series' points in time
 						// order as they are added.
 						dataView.Sort = "Time";
-						string clientColumnDosply = templateElement.SeriesIDColumnDisplay;
+						string seriesColumnDisplay = templateElement.SeriesIDColumnDisplay;
 						string sortString;
-						bool isOrganization = clientColumnDosply.CompareTo(GlobalObject.Organization) == 0;
+						bool isOrganization = seriesColumnDisplay.CompareTo(GlobalObject.Organization) == 0;
 						if( isOrganization )
 						{
 							sortString = "";
 						}
 						else
 						{
-							sortString = clientColumnDosply + ", ";
+							sortString = seriesColumnDisplay + ", ";
 						}
 						dataView.Sort = sortString + "Time";
 
