@@ -29,7 +29,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 		private AliasModuleForm aliasForm;
 		private Alias unassignedAlias;
 		internal StringCollection unassigned = new StringCollection();
-		private ArrayList unassigned2 = new ArrayList();
+		private ArrayList filteredUnassigned = new ArrayList();
 		private AliasComparer aliasComparer = new AliasComparer();
 		#endregion
 		#region Constructor
@@ -98,7 +98,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 			ClearUnassigned();
 			aliasForm.groupsGroup["ShowUnassigned"].Visible = Analyzer.Aliases.Valid(aliasForm.aliasView.SelectedIndex);
 			aliasForm.unassignedSpyBar.Items["RefreshUnassigned"].Visible = Analyzer.Aliases.Valid(aliasForm.aliasView.SelectedIndex);
-			aliasForm.groupsGroup["Resolve"].Visible = Analyzer.Aliases.Valid(aliasForm.aliasView.SelectedIndex) && unassigned2.Count > 0;
+			aliasForm.groupsGroup["Resolve"].Visible = Analyzer.Aliases.Valid(aliasForm.aliasView.SelectedIndex) && filteredUnassigned.Count > 0;
 		}
 
 		private void TaskCompleted(ImportLdapTask task)
@@ -374,7 +374,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 				aliasForm.groupsGroup["ImportFromDomain"].Visible = validAlias;
 				// Resolve is offered only when there are filtered unassigned values to send to the
 				// resolver.
-				aliasForm.groupsGroup["Resolve"].Visible = validAlias && unassigned2.Count > 0;
+				aliasForm.groupsGroup["Resolve"].Visible = validAlias && filteredUnassigned.Count > 0;
 				aliasForm.unassignedSpyBar.Items["RefreshUnassigned"].Visible = validAlias;
 
 				MenuRefresh();
@@ -425,7 +425,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 			if (unassignedAlias != aliasForm.aliasFrame.Alias)
 			{
 				unassigned.Clear();
-				unassigned2.Clear();
+				filteredUnassigned.Clear();
 			}
 			unassignedAlias = aliasForm.aliasFrame.Alias;
 			SetupUnassigned();
@@ -642,7 +642,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 			((View)sender).Stripe(e, EyeCandy.Colors.Stripe);
 			if (e.Index >= 0 && e.Index < unassigned.Count)
 			{
-				e.Item[0] = (string)unassigned2[e.Index];
+				e.Item[0] = (string)filteredUnassigned[e.Index];
 			}
 		}
 
@@ -666,20 +666,20 @@ namespace SyviNia.Analyzer.Classes.Modules
 
 		internal void FindUnassigned(string value)
 		{
-			unassigned2.Clear();
+			filteredUnassigned.Clear();
 			foreach (string unassignedValue in unassigned)
 			{
 				// Case-insensitive substring match, so "ADM" keeps "sysadmin".
 				if (-1 < unassignedValue.IndexOf(value, StringComparison.OrdinalIgnoreCase))
-					unassigned2.Add(unassignedValue);
+					filteredUnassigned.Add(unassignedValue);
 			}
 			SetupUnassigned();
 		}
 
 		internal void ClearUnassigned()
 		{
-			unassigned2.Clear();
-			unassigned2.AddRange(unassigned);
+			filteredUnassigned.Clear();
+			filteredUnassigned.AddRange(unassigned);
 			SetupUnassigned();
 		}
 
@@ -688,12 +688,12 @@ namespace SyviNia.Analyzer.Classes.Modules
 		/// </summary>
 		private void SetupUnassigned()
 		{
-			unassigned2.Sort();
+			filteredUnassigned.Sort();
 			// Walking backwards keeps the lower indices valid while items are removed.
-			for (int i = unassigned2.Count - 1; i > 0; i--)
+			for (int i = filteredUnassigned.Count - 1; i > 0; i--)
 			{
-				if ((string)unassigned2[i] == (string)unassigned2[i - 1])
-					unassigned2.RemoveAt(i);
+				if ((string)filteredUnassigned[i] == (string)filteredUnassigned[i - 1])
+					filteredUnassigned.RemoveAt(i);
 			}
 			UpdateUassignedView();
 		}
@@ -702,8 +702,8 @@ namespace SyviNia.Analyzer.Classes.Modules
 		{
 			// The selection is reset because the indices it held no longer match the rebuilt list.
 			aliasForm.unassignedView.SelectedIndex = -1;
-			aliasForm.unassignedView.Count = unassigned2.Count;
-			aliasForm.unassignedView.Columns[0].Footer = localizer.GetFormat("UnassignedItems", unassigned2.Count.ToString());
+			aliasForm.unassignedView.Count = filteredUnassigned.Count;
+			aliasForm.unassignedView.Columns[0].Footer = localizer.GetFormat("UnassignedItems", filteredUnassigned.Count.ToString());
 		}
 		#endregion
 		#region Resolve Unassigned
@@ -715,7 +715,7 @@ namespace SyviNia.Analyzer.Classes.Modules
 			// Only values that parse as IP addresses are sent, so user names in the list are
 			// ignored.
 			List<IPAddress> addresses = new List<IPAddress>();
-			foreach (object obj in unassigned2)
+			foreach (object obj in filteredUnassigned)
 			{
 				IPAddress address;
 				if (IPAddress.TryParse((string)obj, out address))
@@ -781,8 +781,8 @@ namespace SyviNia.Analyzer.Classes.Modules
 					// Only values that went into the confirmed entry leave the unassigned list.
 					foreach (object value in newEntry.Values)
 					{
-						if (unassigned2.Contains(value))
-							unassigned2.RemoveAt(unassigned2.IndexOf(value));
+						if (filteredUnassigned.Contains(value))
+							filteredUnassigned.RemoveAt(filteredUnassigned.IndexOf(value));
 					}
 
 					aliasForm.aliasFrame.Refresh();
@@ -826,8 +826,8 @@ namespace SyviNia.Analyzer.Classes.Modules
 
 			foreach (string name in names)
 			{
-				if (unassigned2.Contains(name))
-					unassigned2.RemoveAt(unassigned2.IndexOf(name));
+				if (filteredUnassigned.Contains(name))
+					filteredUnassigned.RemoveAt(filteredUnassigned.IndexOf(name));
 			}
 			names.Clear();
 			names = null;
@@ -863,8 +863,8 @@ namespace SyviNia.Analyzer.Classes.Modules
 
 			foreach (string name in names)
 			{
-				if (unassigned2.Contains(name))
-					unassigned2.RemoveAt(unassigned2.IndexOf(name));
+				if (filteredUnassigned.Contains(name))
+					filteredUnassigned.RemoveAt(filteredUnassigned.IndexOf(name));
 			}
 			names.Clear();
 			names = null;
