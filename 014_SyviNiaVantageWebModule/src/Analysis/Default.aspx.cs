@@ -492,8 +492,8 @@ namespace SyviNia.Vantage.WebModule.Analysis
                         template = analysisTemplate;
                     }
                 }
-                CreateTemplateTask cteatetTemplateTask = new CreateTemplateTask(login, this.FilterStartDate, this.FilterEndDate, "", template);
-                SyviNia.Vantage.WebModule.Code.VantageWeb.TaskManager.QueueAndMonitor(Response, Session, cteatetTemplateTask);
+                CreateTemplateTask createTemplateTask = new CreateTemplateTask(login, this.FilterStartDate, this.FilterEndDate, "", template);
+                SyviNia.Vantage.WebModule.Code.VantageWeb.TaskManager.QueueAndMonitor(Response, Session, createTemplateTask);
             }
             else if (this.AnalysisSource.StartsWith("schema:", StringComparison.Ordinal))
             {

@@ -76,13 +76,13 @@ namespace SyviNia.Vantage.WebModule.Code
 					continue;
 				}
            
-				List<object> qq = new List<object>();
-				foreach(object xx in nodes.Table.Keys)
-					qq.Add(xx);
+				List<object> nodeKeys = new List<object>();
+				foreach(object nodeKey in nodes.Table.Keys)
+					nodeKeys.Add(nodeKey);
            
-				foreach(object xx in qq)
+				foreach(object nodeKey in nodeKeys)
 				{
-					AnalysisNode node = (AnalysisNode)nodes.Table[xx];
+					AnalysisNode node = (AnalysisNode)nodes.Table[nodeKey];
 					if(node != null )
 					{
 						QueryDataTable newTable = node.Element.DataTable;
@@ -97,7 +97,7 @@ namespace SyviNia.Vantage.WebModule.Code
 							newTable = QuerySupport.Order(newTable, node.Element.DataTable.Definition.Order);
 						}
 						if(node.Element.DataTable != newTable)
-							nodes.Table[xx] = new AnalysisNode(new AnalysisNodeElement(newTable));
+							nodes.Table[nodeKey] = new AnalysisNode(new AnalysisNodeElement(newTable));
 					}
 				}
 			}

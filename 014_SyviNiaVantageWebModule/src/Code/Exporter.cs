@@ -744,26 +744,26 @@ namespace SyviNia.Vantage.WebModule.Code {
 
                             document.Paragraph(title1 + title3);
                             foreach (object key in keys) {
-                                GraphSeries series5 = (GraphSeries)((Hashtable)generalGraph[key])[aggregateCol.Display];
+                                GraphSeries series = (GraphSeries)((Hashtable)generalGraph[key])[aggregateCol.Display];
                                 // The same minTime and maxTime are used for every key, so each
                                 // separate graph covers the whole range of the element.
-                                FillInMissingTimes(series5, minTime, maxTime, templateElement.TimeGroup, templateElement.TimeUnit, size, color);
+                                FillInMissingTimes(series, minTime, maxTime, templateElement.TimeGroup, templateElement.TimeUnit, size, color);
 
                                 document.BeginSection(key.ToString());
                                 document.Paragraph(string.Format("Trend of {0} by {1} {2} for {3} = {4}",
                                     aggregateCol.Display, templateElement.TimeGroup, templateElement.TimeUnit, templateElement.SeriesIDColumnDisplay, key.ToString()));
 
-                                GraphSeriesCollection meh = new GraphSeriesCollection();
-                                meh.FormatLabel += new FormatLabelEventHandler(gsc_FormatLabel);
-                                meh.Add(series5);
-                                series5.ForeColor = Color.Black;
+                                GraphSeriesCollection keySeries = new GraphSeriesCollection();
+                                keySeries.FormatLabel += new FormatLabelEventHandler(gsc_FormatLabel);
+                                keySeries.Add(series);
+                                series.ForeColor = Color.Black;
                                 // Counts the real series before trend series are added; the trend
                                 // lines are drawn on the chart and then removed so the table shows
                                 // measured data only.
-                                int lengthx = meh.Count;
-                                AddTrendSerieses(templateElement, meh);
+                                int dataSeriesCount = keySeries.Count;
+                                AddTrendSerieses(templateElement, keySeries);
 
-                                spygraph.Series = meh;
+                                spygraph.Series = keySeries;
 
                                 PrepareGraph(spygraph, aggregateCol, templateElement);
 
@@ -778,12 +778,12 @@ namespace SyviNia.Vantage.WebModule.Code {
 
                                 // Strips the trend series added by AddTrendSerieses, working back
                                 // from the end so earlier indexes stay valid.
-                                for (int iii = meh.Count - 1; iii >= lengthx; iii--) {
-                                    meh.RemoveAt(iii);
+                                for (int i = keySeries.Count - 1; i >= dataSeriesCount; i--) {
+                                    keySeries.RemoveAt(i);
                                 }
 
                                 if (aggregateCol.IncludeTable) {
-                                    document.Table(meh,
+                                    document.Table(keySeries,
                                         (templateElement.AliasName == "" || templateElement.AliasName == null) ? templateElement.SeriesIDColumnDisplay : templateElement.AliasName,
                                         templateElement.TimeWrap != long.MaxValue,
                                             templateElement.TimeWrap == long.MaxValue ? TimeSpan.Zero : TimeIndexToSpan(templateElement.TimeWrap, templateElement.TimeUnit),
@@ -798,8 +798,8 @@ namespace SyviNia.Vantage.WebModule.Code {
                             document.Paragraph(string.Format("Trend of {0} by {1} {2} for {3}",
                                 aggregateCol.Display, templateElement.TimeGroup, TrendReportTemplate.GetTimeUnitDisplay(templateElement.TimeUnit), GetSeriesIDTitle(templateElement)));
 
-                            GraphSeriesCollection meh2 = new GraphSeriesCollection();
-                            meh2.FormatLabel += new FormatLabelEventHandler(gsc_FormatLabel);
+                            GraphSeriesCollection allSeries = new GraphSeriesCollection();
+                            allSeries.FormatLabel += new FormatLabelEventHandler(gsc_FormatLabel);
                             foreach (object key in keys) {
                                 GraphSeries series = (GraphSeries)((Hashtable)generalGraph[key])[aggregateCol.Display];
 
@@ -807,22 +807,22 @@ namespace SyviNia.Vantage.WebModule.Code {
 
                                 FillInMissingTimes(series, minTime, maxTime, templateElement.TimeGroup, templateElement.TimeUnit, size, color);
 
-                                meh2.Add(series);
+                                allSeries.Add(series);
                             }
 
                             // Colorise gives each series its own colour, and each point is then
                             // set to that colour, since points were created in the shared default
                             // colour.
-                            meh2.Colorise();
-                            foreach (GraphSeries series in meh2) {
+                            allSeries.Colorise();
+                            foreach (GraphSeries series in allSeries) {
                                 foreach (GraphPoint point in series) {
                                     point.ForeColor = series.ForeColor;
                                 }
                             }
 
-                            int lengthxx = meh2.Count;
-                            AddTrendSerieses(templateElement, meh2);
-                            spygraph.Series = meh2;
+                            int dataSeriesCount = allSeries.Count;
+                            AddTrendSerieses(templateElement, allSeries);
+                            spygraph.Series = allSeries;
 
                             PrepareGraph(spygraph, aggregateCol, templateElement);
 
@@ -837,12 +837,12 @@ namespace SyviNia.Vantage.WebModule.Code {
 
                             // As above, trend series are taken off before the table so only data
                             // series become columns.
-                            for (int iiii = meh2.Count - 1; iiii >= lengthxx; iiii--) {
-                                meh2.RemoveAt(iiii);
+                            for (int i = allSeries.Count - 1; i >= dataSeriesCount; i--) {
+                                allSeries.RemoveAt(i);
                             }
 
                             if (aggregateCol.IncludeTable) {
-                                document.Table(meh2,
+                                document.Table(allSeries,
                                     (templateElement.AliasName == "" || templateElement.AliasName == null) ? templateElement.SeriesIDColumnDisplay : templateElement.AliasName,
                                     templateElement.TimeWrap != long.MaxValue,
                                         templateElement.TimeWrap == long.MaxValue ? TimeSpan.Zero : TimeIndexToSpan(templateElement.TimeWrap, templateElement.TimeUnit),
@@ -996,21 +996,21 @@ namespace SyviNia.Vantage.WebModule.Code {
                 string yColumn = "";
                 float graphedTotal = 0;
                 if (chart.Include) {
-                    string keyColumns2 = "";
+                    string keyNames = "";
                     string[] keys = node.QueryDef.GetKeyDisplayNames();
                     int jj = 0;
                     if (keys.Length > 0) {
                         for (; jj < keys.Length - 1; jj++) {
-                            keyColumns2 = keyColumns2 + keys[jj] + ", ";
+                            keyNames = keyNames + keys[jj] + ", ";
                         }
 
-                        keyColumns2 += keys[jj];
+                        keyNames += keys[jj];
                     }
 
                     yColumn = chart.ChartColumn.Display.Trim();
 
                     document.Paragraph(string.Format("Chart of {0} versus {1}:",
-                        keyColumns2, chart.ChartColumn.Display));
+                        keyNames, chart.ChartColumn.Display));
                     GraphSeries series = new GraphSeries();
 
                     // Only the first ItemsToChart rows of the default view are charted, in the

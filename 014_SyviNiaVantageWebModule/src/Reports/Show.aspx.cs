@@ -986,13 +986,13 @@ namespace SyviNia.Vantage.WebModule.Reports {
 									dataChart.ChartData = null;
 									trendGraph.GraphData = null;
 									if( view is AnalysisReportView ) {
-										AnalysisReportView avalue = (AnalysisReportView)view;
-										if( avalue.Node != null ) {
+										AnalysisReportView analysisReportView = (AnalysisReportView)view;
+										if( analysisReportView.Node != null ) {
 											bool showChart = false;
-											if( avalue.Node.ChartSettings.IncludeCharts ) {
-												foreach( AggregateChart chart in avalue.Node.ChartSettings.AggregateCharts ) {
+											if( analysisReportView.Node.ChartSettings.IncludeCharts ) {
+												foreach( AggregateChart chart in analysisReportView.Node.ChartSettings.AggregateCharts ) {
 													if( chart.Include ) {
-														dataChart.ChartData = new WebChartData( avalue.Node.QueryDef, webTable, ( ( dataView.SortColumn > 0 ) && !( (QueryDataTable)avalue.View.Table ).Definition.Columns[ dataView.SortColumn - 1 ].Grouped ) ? dataView.Columns[ dataView.SortColumn ].Name : chart.ChartColumn.Display, chart.ChartType, (int)chart.ItemsToChart, true );
+														dataChart.ChartData = new WebChartData( analysisReportView.Node.QueryDef, webTable, ( ( dataView.SortColumn > 0 ) && !( (QueryDataTable)analysisReportView.View.Table ).Definition.Columns[ dataView.SortColumn - 1 ].Grouped ) ? dataView.Columns[ dataView.SortColumn ].Name : chart.ChartColumn.Display, chart.ChartType, (int)chart.ItemsToChart, true );
 														showChart = true;
 													}
 												}

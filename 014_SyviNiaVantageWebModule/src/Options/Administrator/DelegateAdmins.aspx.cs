@@ -61,9 +61,9 @@ namespace SyviNia.Vantage.WebModule.Options.Administrator
             }
 
             VantageWeb.Settings.DelegateAdmins.Clear();
-            foreach (string kep in kept)
+            foreach (string name in kept)
             {
-                VantageWeb.Settings.DelegateAdmins.Add(kep.Trim());
+                VantageWeb.Settings.DelegateAdmins.Add(name.Trim());
             }
 
             VantageWeb.CommitGlobalSettings();
