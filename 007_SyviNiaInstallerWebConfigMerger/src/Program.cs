@@ -23,10 +23,10 @@ namespace SyviNia.Installer.WebConfigMerger
 				try
 				{
 					stream = new FileStream(file, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
-					string path2 = Path.GetDirectoryName(file);
-					if (!Directory.Exists(path2))
+					string logFolder = Path.GetDirectoryName(file);
+					if (!Directory.Exists(logFolder))
 					{
-						Directory.CreateDirectory(path2);
+						Directory.CreateDirectory(logFolder);
 					}
 					stream = new FileStream(file, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
 				}

@@ -175,9 +175,9 @@ namespace SyviNia.Updater.Stub
             }
         }
 
-        private static string ApplyVars(string p)
+        private static string ApplyVars(string value)
         {
-            return p.Replace("%target%", AppFolder);
+            return value.Replace("%target%", AppFolder);
         }
 
         private abstract class UpdateAction
