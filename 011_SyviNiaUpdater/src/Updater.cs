@@ -463,7 +463,7 @@ namespace SyviNia.Updater
         {
             try
             {
-                IWin32Window ownerWindow = (searchingForm == null) ? this.ownerWindow : (IWin32Window)searchingForm;
+                IWin32Window ownerWindow = (searchingForm == null) ? this.ownerWindow : searchingForm;
                 if (AvailableForm.Execute(ownerWindow, packageFile))
                 {
                     DownloadAndInstall(packageFile);
