@@ -936,7 +936,7 @@ namespace SyviNia.Vantage.WebModule.Code
             Column queryColumn = queryTable != null ? queryTable.Definition.Columns[column] : null;
 
             if (table.Columns[column].DataType == typeof(TimeSpan))
-                e.Label = VantageWeb.Metrics.ToTime(new TimeSpan((long)(e.Value * 10000000)));
+                e.Label = VantageWeb.Metrics.ToTime(new TimeSpan((long)(e.Value * TimeSpan.TicksPerSecond)));
             else if (queryColumn != null && queryColumn.Cost)
                 e.Label = ((double)e.Value).ToString("C");
             else if (member != null && member.IsByteSize)

@@ -115,7 +115,7 @@ namespace SyviNia.Vantage.WebModule.Controls
 			if(verticalAxisType == typeof(TimeSpan)) {
 				// Axis values for durations are seconds; multiplying by 10,000,000 gives ticks, so
 				// 90 becomes 1 minute 30 seconds.
-				e.Label = VantageWeb.Metrics.ToTime(new TimeSpan((long)(e.Value * 10000000)));
+				e.Label = VantageWeb.Metrics.ToTime(new TimeSpan((long)(e.Value * TimeSpan.TicksPerSecond)));
 			}
 		}
 
@@ -163,7 +163,7 @@ namespace SyviNia.Vantage.WebModule.Controls
 					else if(columnType == typeof(DateTime)) {
 						// Dates plot as whole days since year 1: ticks divided by 864,000,000,000
 						// ticks per day.
-						series.Add(columnName, new PointF(j, (float)(((DateTime)webTable.Value(j, valuesColumn)).Ticks / 864000000000)));
+						series.Add(columnName, new PointF(j, (float)(((DateTime)webTable.Value(j, valuesColumn)).Ticks / TimeSpan.TicksPerDay)));
 					}
 					else {
 						series.Add(columnName + " (Unknown Type)", new PointF(j, 0));
