@@ -287,7 +287,7 @@ namespace SyviNia.Vantage.WebModule.Code {
                 }
             }
             else {
-                e.Label = ((float)e.Value).ToString("n0");
+                e.Label = e.Value.ToString("n0");
             }
         }
 

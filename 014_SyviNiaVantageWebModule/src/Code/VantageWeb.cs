@@ -942,7 +942,7 @@ namespace SyviNia.Vantage.WebModule.Code
             else if (member != null && member.IsByteSize)
                 e.Label = Metrics.ToSize((long)e.Value);
             else
-                e.Label = ((float)e.Value).ToString("n0");
+                e.Label = e.Value.ToString("n0");
         }
 
         public static string Anonymise(object o)
