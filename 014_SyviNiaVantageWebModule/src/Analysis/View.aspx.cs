@@ -225,7 +225,7 @@ namespace SyviNia.Vantage.WebModule.Analysis
 				TreeNode selectNode = root;
 				if(reselectPath != null)
 				{
-					TreeNode testNode = (TreeNode)analysisTree.FindNode(reselectPath);
+					TreeNode testNode = analysisTree.FindNode(reselectPath);
 					if(testNode != null)
 						selectNode = testNode;
 				}
