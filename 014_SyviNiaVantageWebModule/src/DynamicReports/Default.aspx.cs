@@ -1161,9 +1161,9 @@ namespace SyviNia.Vantage.WebModule.DynamicReports
 			{
 				double Sx = 0;
 				double Sy = 0;
-				double Sb = 0;
-				double Sr2 = 0;
-				double Srl = 0;
+				double Sxy = 0;
+				double Sxx = 0;
+				double Syy = 0;
 				int count = 0;
 
 				foreach (GraphPoint gp in series)
@@ -1171,9 +1171,9 @@ namespace SyviNia.Vantage.WebModule.DynamicReports
 					double Xi = gp.Time.Ticks / 1e7;
 					Sx += Xi;
 					Sy += gp.Location.Y;
-					Sb += Xi * gp.Location.Y;
-					Sr2 += Xi * Xi;
-					Srl += gp.Location.Y * gp.Location.Y;
+					Sxy += Xi * gp.Location.Y;
+					Sxx += Xi * Xi;
+					Syy += gp.Location.Y * gp.Location.Y;
 					count++;
 
 					if (minDate > gp.Time)
@@ -1189,7 +1189,7 @@ namespace SyviNia.Vantage.WebModule.DynamicReports
 				// Need at least 2 points to make a trend line.
 				if (count <= 1) break;
 
-				double m = (count * Sb - Sx * Sy) / (count * Sr2 - Sx * Sx);
+				double m = (count * Sxy - Sx * Sy) / (count * Sxx - Sx * Sx);
 				double c = (Sy - m * Sx) / count;
 
 				AddTrendLine(templateElement, result, minDate, maxDate, (float)(m * minDate.Ticks / 1e7 + c), (float)(m * maxDate.Ticks / 1e7 + c), series.ForeColor);
