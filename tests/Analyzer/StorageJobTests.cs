@@ -95,6 +95,44 @@ namespace SyviNia.Tests.Analyzer
 			Assert.Equal(3, storage.GetTables(typeof(BaseSchema)).Sum(t => t.Records));
 		}
 
+		/// <summary>A task that works until it is stopped, holding the task manager's one slot.</summary>
+		private class BusyTask : Task
+		{
+			public override string Name { get { return "Busy"; } }
+			public override void Assign(Task source) { }
+			public override void Open() { }
+			public override void Process() { System.Threading.Thread.Sleep(20); }
+			public override void Close() { }
+		}
+
+		/// <summary>
+		/// The storage module's import of one input or folder, queued behind a running task and
+		/// stopped with the main window's Stop before it ran: the storage is no longer flagged as
+		/// importing, so its actions come back.
+		/// </summary>
+		[Fact]
+		public void StoppedQueuedInputImportsFreeTheStorage()
+		{
+			string root = TestStorage.StartAnalyzer();
+			Storage storage = Storage.Create(Path.Combine(root, "Proxy"));
+			SyviNia.Analyzer.Analyzer.Storages.Add(storage);
+			InputContainer folder = new InputContainer();
+			folder.Path = root;
+			storage.SetMetaData("inputs", new InputCollection { folder });
+			SyviNia.Analyzer.Analyzer.CreateModules();
+			SyviNia.Analyzer.Analyzer.CreateMainForm().Show();
+			foreach (BaseImportTask import in new BaseImportTask[] { new ImportInputTask(storage.Location, folder), new ImportContainerTask(storage.Location, folder) })
+			{
+				SyviNia.Analyzer.Analyzer.TaskManager.Run(new BusyTask());
+				SyviNia.Analyzer.Analyzer.TaskManager.Run(import);
+				Assert.True(storage.Importing);
+				SyviNia.Analyzer.Analyzer.TaskManager.Stop();
+				Assert.True(Modal.WaitFor(() => SyviNia.Analyzer.Analyzer.TaskManager.GetSnapshot().Length == 0));
+				Assert.False(storage.Importing, import.Name);
+			}
+			SyviNia.Analyzer.Analyzer.MainForm.Dispose();
+		}
+
 		/// <summary>
 		/// A create-storage job whose fields were chosen but no partitioning (a saved job writes no
 		/// partitions then) makes and fills the storage.

@@ -1776,8 +1776,8 @@ namespace SyviNia.Analyzer.Classes.Modules
             if ( e.Task is UpdateNtServerInputs || e.Task is ImportNewTask || e.Task is ReloadStorageTask || e.Task is ImportInputTask || e.Task is ImportContainerTask )
             {
                 Storage storage;
-                // Only these task types name a storage; input and container tasks leave storage
-                // null, so their importing flag is not cleared here.
+                // Every one of these task types names its storage, whose importing flag is cleared
+                // here also for a task stopped before it ran (its Close never runs).
                 if ( e.Task is ImportNewTask )
                     storage = Analyzer.Storages[((ImportNewTask)e.Task).Storage];
                 else if ( e.Task is ReloadStorageTask )
@@ -1785,7 +1785,7 @@ namespace SyviNia.Analyzer.Classes.Modules
                 else if ( e.Task is UpdateNtServerInputs )
                     storage = Analyzer.Storages[((UpdateNtServerInputs)e.Task).Storage];
                 else
-                    storage = null;
+                    storage = Analyzer.Storages[((BaseImportTask)e.Task).Storage];
 
                 if ( storage != null )
                 {
