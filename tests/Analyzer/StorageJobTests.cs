@@ -301,6 +301,28 @@ namespace SyviNia.Tests.Analyzer
 		}
 
 		/// <summary>
+		/// The new-analysis wizard opened with a template remembered from the last run, two
+		/// templates offered for the storage's schema: the remembered one is chosen.
+		/// </summary>
+		[Fact]
+		public void NewAnalysisWizardChoosesTheLastTemplate()
+		{
+			CreateStorageTask create;
+			Storage storage = CreateFromFolder(out create);
+			SyviNia.Analyzer.Analyzer.Storages.Add(storage);
+			ReportTaskTests.UsersTemplate();
+			AnalysisTemplate last = ReportTaskTests.UsersTemplate();
+			SyviNia.Analyzer.Analyzer.Options.SetString("AnalysisLastTemplate", last.ID.Family);
+			using (CreateAnalysisWizalog wizard = new CreateAnalysisWizalog(storage))
+			{
+				wizard.Show();
+				System.Windows.Forms.ComboBox templates = (System.Windows.Forms.ComboBox)typeof(CreateAnalysisWizalog)
+					.GetField("templateBox", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(wizard);
+				Assert.Equal(last.ID.Family, ((TemplateID)templates.SelectedItem).Family);
+			}
+		}
+
+		/// <summary>
 		/// The summary module's Aliases group, its window shown: choosing a string alias bound to the
 		/// User summary shows the users by their alias names, with no error.
 		/// </summary>

@@ -1222,7 +1222,8 @@ namespace SyviNia.Analyzer.Display
 					// Now check to see if we should automatically switch back to a manual analysis
 					bool wasManual = manualRadio.Checked;
 
-					// Build the list of templates
+					// Build the list of templates, keeping the chosen one when it is still offered
+					object prevTemplate = templateBox.SelectedItem;
 					templateBox.Items.Clear();
 					// A template is offered when its schema equals the selected schema or is a
 					// base class of it.
@@ -1237,7 +1238,7 @@ namespace SyviNia.Analyzer.Display
 					templateBox.Enabled = templateBox.Items.Count > 0;
 
 					if(templateBox.Enabled)
-						templateBox.SelectedIndex = 0;
+						templateBox.SelectedIndex = prevTemplate == null ? 0 : Math.Max(templateBox.Items.IndexOf(prevTemplate), 0);
 
 					// A template is kept only if the user already had the template radio chosen
 					// and a matching template still exists. Otherwise the choice falls back to ad
