@@ -36,8 +36,9 @@ namespace SyviNia.Charts {
 		private bool showGrid;
 		private GraphSeriesCollection series;
 		/// <summary>
-		/// Runs on redrawThread. It moves each point, and the max, min and average, in steps toward
-		/// the values in passedGSC, then snaps everything to those exact values.
+		/// Runs on the control's own thread, since it calls Refresh and the animating setters. It
+		/// moves each point, and the max, min and average, in steps toward the values in
+		/// passedGSC, then snaps everything to those exact values.
 		/// </summary>
 		internal void ThreadProc() {
 			float maxIncrement = 0; // How much to increment the current max by
@@ -209,8 +210,8 @@ namespace SyviNia.Charts {
 		/// Clean up any resources being used.
 		/// </summary>
 		protected override void Dispose( bool disposing ) {
-			// Joining with a one-second limit gives a running animation time to finish its last
-			// Refresh before the control goes away.
+			// ReplaceSeriesCollection animates on the calling thread, so redrawThread stays null
+			// and the series are always cleared.
 			if( disposing ) {
 				if (redrawThread != null)
 					redrawThread.Join(1000);
@@ -571,8 +572,8 @@ namespace SyviNia.Charts {
 
         public void ReplaceSeriesCollection(GraphSeriesCollection newSeriesCollection, float newMax, float newMin, float newAvg)
         {
-            // Waits for any earlier animation, so only one redraw thread ever changes Series or
-            // the target values at a time.
+            // The animation runs below on the calling thread, so redrawThread stays null and
+            // there is no earlier one to wait for.
             if (redrawThread != null)
                 redrawThread.Join();
 
@@ -582,9 +583,7 @@ namespace SyviNia.Charts {
 			this.newMin		= newMin;
 			this.newAvg		= newAvg;
 
-			redrawThread	= new Thread(new ThreadStart(ThreadProc));
-			redrawThread.Priority = ThreadPriority.AboveNormal;
-			redrawThread.Start();
+			ThreadProc();
         }
 		#endregion
 

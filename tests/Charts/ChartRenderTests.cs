@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
 using SyviNia.Charts;
 using SyviNia.Library;
 using Xunit;
@@ -148,6 +150,36 @@ namespace SyviNia.Tests.Charts
             Assert.True(topX > 0, "the line is drawn");
             Assert.InRange(topX, 100, 200);
             Assert.True(topY < 60, "the peak is near the top: " + topY);
+        }
+
+        [Fact]
+        public void SurfaceReplacedSeriesAnimateOnTheControlsThread()
+        {
+            using (Form form = new Form())
+            {
+                SurfaceChart chart = new SurfaceChart();
+                chart.Size = new Size(100, 100);
+                chart.Series.Add(new GraphSeries());
+                chart.Series[0].Add(new PointF(0, 1));
+                form.Controls.Add(chart);
+                form.Show();
+                Thread ui = Thread.CurrentThread;
+                bool foreign = false;
+                chart.Invalidated += (s, e) => foreign |= Thread.CurrentThread != ui;
+                GraphSeriesCollection next = new GraphSeriesCollection();
+                next.Add(new GraphSeries());
+                next[0].Add(new PointF(0, 50));
+
+                chart.ReplaceSeriesCollection(next, 100, 0, 50);
+
+                // Pumps messages meanwhile, so a redraw asked from another thread can finish.
+                DateTime limit = DateTime.Now.AddSeconds(10);
+                while (chart.Max != 100 && DateTime.Now < limit)
+                    Application.DoEvents();
+                Assert.Equal(100f, chart.Max);
+                Assert.Equal(50f, chart.Series[0][0].Location.Y);
+                Assert.False(foreign, "the chart is redrawn from another thread");
+            }
         }
     }
 }
