@@ -68,7 +68,10 @@ namespace SyviNia.Database
 
 				writer = storage.GetWriter(table);
 				
-				writers.Add(item.GetType(), writer);
+				lock(writers)
+				{
+					writers.Add(item.GetType(), writer);
+				}
 			}
 
 			writer.Write(item, appBlob);
@@ -78,9 +81,13 @@ namespace SyviNia.Database
 
 		public void PurgeWriters()
 		{
-			foreach(TableWriter writer in this.writers.Values)
+			// Another import thread may be adding a writer in Write meanwhile.
+			lock(writers)
 			{
-				writer.PurgeWriters();
+				foreach(TableWriter writer in this.writers.Values)
+				{
+					writer.PurgeWriters();
+				}
 			}
 		}
 

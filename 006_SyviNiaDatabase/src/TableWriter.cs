@@ -312,40 +312,39 @@ namespace SyviNia.Database
 			HashableArray key = GetPartition(item, AppBlob);
 			FilerQueueEntry fqe = null;
 
-			// If we have an existing partition, get the filer
+			// The lookup, the add and the queue edits are made under one lock, so a concurrent
+			// Write or PurgeWriters never sees the key missing twice or the queue half changed.
 			lock(partitions)
 			{
+				// If we have an existing partition, get the filer
 				fqe = (FilerQueueEntry)partitions[key];
-			}
 
-			// The first write to a key looks up or creates the data group on disk and opens a
-			// write filer for it.
-			if(fqe == null)
-			{
-				// Isn't there? Find the information from the index/create the
-				// partition.
-				DataGroup dg = storage.GetDataGroup(table, (object[])key.Values);
-
-				if(dg == null)
+				// The first write to a key looks up or creates the data group on disk and opens a
+				// write filer for it.
+				if(fqe == null)
 				{
-					dg = storage.CreateDataGroup(table, (object[])key.Values);
-				}
+					// Isn't there? Find the information from the index/create the
+					// partition.
+					DataGroup dg = storage.GetDataGroup(table, (object[])key.Values);
 
-				// Create the new FilerQueueEntry
-				fqe = new FilerQueueEntry(key, new Filer(storage, table, dg, FileAccess.Write, StorageOptions.All));
+					if(dg == null)
+					{
+						dg = storage.CreateDataGroup(table, (object[])key.Values);
+					}
 
-				// Add it to the partitions hashtable
-				lock(partitions)
-				{
+					// Create the new FilerQueueEntry
+					fqe = new FilerQueueEntry(key, new Filer(storage, table, dg, FileAccess.Write, StorageOptions.All));
+
+					// Add it to the partitions hashtable
 					partitions.Add(key, fqe);
-				}
 
-				// Add it to the head of the filerQueue
-				filerQueue.Add(fqe);
-			}
-			else
-			{
-				filerQueue.Promote(fqe);
+					// Add it to the head of the filerQueue
+					filerQueue.Add(fqe);
+				}
+				else
+				{
+					filerQueue.Promote(fqe);
+				}
 			}
 
 			// False when the caller has already added the collection's count to table.Records; the

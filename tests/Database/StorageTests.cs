@@ -268,6 +268,55 @@ namespace SyviNia.Tests.Database
 		}
 
 		[Fact]
+		public void SeveralThreadsWriteOneTableIntoNewPartitions()
+		{
+			Storage storage = Storage.Create(folder);
+			Table table = storage.CreateTable(typeof(TestHit));
+			table.Partition = new string[] { "[DateTime.Date]" };
+			Exception[] errors = new Exception[8];
+			using (TableWriter writer = storage.GetWriter(table))
+			{
+				Thread[] threads = new Thread[errors.Length];
+				for (int i = 0; i < threads.Length; i++)
+				{
+					int index = i;
+					threads[i] = new Thread(delegate()
+					{
+						try
+						{
+							// Every thread writes the same days in the same order, so they meet
+							// on each new partition.
+							for (int day = 0; day < 20; day++)
+							{
+								writer.Write(new TestHit
+								{
+									DateTime = new DateTime(2020, 1, 1).AddDays(day),
+									Host = "h",
+									Bytes = index,
+									Client = IPAddress.Parse("10.0.0.1"),
+									Url = WebAddress.Parse("http://h.example/")
+								});
+							}
+						}
+						catch (Exception e)
+						{
+							errors[index] = e;
+						}
+					});
+					threads[i].Start();
+				}
+				foreach (Thread thread in threads)
+				{
+					thread.Join();
+				}
+			}
+			storage.Commit();
+
+			Assert.All(errors, error => Assert.Null(error));
+			Assert.Equal(160, ReadAll(Storage.Open(folder), null).Count);
+		}
+
+		[Fact]
 		public void StreamOfAnotherVersionIsRefusedWithBothVersionsNamed()
 		{
 			CreateFilled();
