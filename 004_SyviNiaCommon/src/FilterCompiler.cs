@@ -539,7 +539,7 @@ namespace SyviNia.Common
 			// companion field, so it must be set here first.
 			currentRangeGuid = Guid.NewGuid().ToString("n");
 			string name = "strings_range" + currentRangeGuid; 
-			FieldBuilder resourceField = type.DefineField(name, typeof(string), FieldAttributes.Private);
+			FieldBuilder resourceField = type.DefineField(name, typeof(string[]), FieldAttributes.Private);
 			List<string> data = new List<string>();
 			for (int cnt = 0; cnt < range.Count; cnt++)
 			{

@@ -49,6 +49,15 @@ namespace SyviNia.Tests.Filter
             Assert.Equal(expected, Run(filter));
         }
 
+        [Fact]
+        public void StringRangeIsKeptInAStringArrayField()
+        {
+            Type type = FilterCompiler.Compile("[User] IN [\"bob\", \"Alice\"]", typeof(Record));
+            FieldInfo range = Array.Find(type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance), f => f.Name.StartsWith("strings_range"));
+            Assert.Equal(typeof(string[]), range.FieldType);
+            Assert.Equal(new[] { "bob", "Alice" }, range.GetValue(Activator.CreateInstance(type)));
+        }
+
         [Theory]
         [InlineData("[User] LIKE \"al*\"", true)]
         [InlineData("[User] LIKE \"b?b\"", false)]
