@@ -18,6 +18,7 @@ namespace SyviNia.Library
         public LogarithmicGraphAxis(object owner, AxisDirection axisDirection)
         {
             Owner = owner;
+            AxisDirection = axisDirection;
             AxisLabels = new AxisLabels();
             ForeColor = Color.Black;
             BackColor = Color.Gray;

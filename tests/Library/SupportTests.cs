@@ -57,6 +57,13 @@ namespace SyviNia.Tests.Library
         }
 
         [Fact]
+        public void LogarithmicAxisKeepsItsDirection()
+        {
+            Assert.Equal(AxisDirection.Vertical, new LogarithmicGraphAxis(null, AxisDirection.Vertical).AxisDirection);
+            Assert.Equal(AxisDirection.Horizontal, new LogarithmicGraphAxis(null, AxisDirection.Horizontal).AxisDirection);
+        }
+
+        [Fact]
         public void PasswordsRoundTrip()
         {
             string encoded = RollingEncryption.Encode("s3cret", CryptoKeys.Common);
