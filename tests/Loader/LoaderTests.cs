@@ -278,6 +278,34 @@ namespace SyviNia.Tests.Loader
             }
         }
 
+        /// <summary>
+        /// Only the file mask of an FTP sub-folder is edited in its panel: the commit counts that
+        /// as a change and resets the folder's inputs, so they are read again under the new mask.
+        /// </summary>
+        [Fact]
+        public void OnlineSubFolderPanelWithOnlyANewMaskResetsItsInputs()
+        {
+            InputOnlineContainer ftp = new InputOnlineContainer();
+            ftp.ConnectionType = "ftp://";
+            ftp.Path = "127.0.0.1/logs";
+            InputOnlineContainer sub = new InputOnlineContainer();
+            sub.Path = "squid";
+            sub.Mask = "*.log";
+            ftp.Inputs.Add(sub);
+            InputFile log = new InputFile();
+            log.InputName = "access.log";
+            log.Position = 500;
+            sub.Inputs.Add(log);
+
+            using (SyviNia.Loader.Display.ParentForm form = sub.Form())
+            {
+                SyviNia.Tests.Analyzer.Modal.Find<System.Windows.Forms.TextBox>(form, "maskTextBox").Text = "access*";
+                Assert.True(form.Commit());
+            }
+            Assert.Equal("access*", sub.Mask);
+            Assert.Equal(0, log.Position);
+        }
+
         [Fact]
         public void IbmHttpServerLineIsReadColumnByColumn()
         {

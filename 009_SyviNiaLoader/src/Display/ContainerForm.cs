@@ -164,12 +164,12 @@ namespace SyviNia.Loader.Display
 
 		public override bool Commit() 
 		{
+			// Taken before the mask and flag are stored, so that an edit of either counts;
+			// AlterInputs receives it only if base.Commit succeeds.
+			bool changed = CheckForChanges();
+
 			folder.Mask = maskTextBox.Text;
 			folder.SaveLiteralMask = saveLiteralMaskBox.Checked;
-
-			// Taken after the mask and flag are stored but before base.Commit; AlterInputs
-			// receives it only if base.Commit succeeds.
-			bool changed = CheckForChanges();
 
 			if (!base.Commit())
 			{
