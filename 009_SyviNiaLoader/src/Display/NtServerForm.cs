@@ -206,17 +206,14 @@ namespace SyviNia.Loader.Display
             if (!base.Commit())
                 return false;
 
-            // The working copy is pushed into the original before validation, so a failed commit
-            // below still leaves the original holding the edited state.
-            OriginalNTContainer.Assign(NTContainer);
-
-            if (OriginalNTContainer.Legacy)
+            // The checks below read and complete the working copy; it is pushed into the
+            // original only once they pass, so a failed commit leaves the original unchanged.
+            if (NTContainer.Legacy)
             {
                 try
                 {
                     // Reading the logs is the reachability check: any exception here rejects the
-                    // commit. Nothing from this dialog is written back to Path, but the working
-                    // copy has already been assigned into the original.
+                    // commit before anything is written to the original.
                     EventLog.GetEventLogs(serverTextBox.Text);
                 }
                 catch
@@ -225,9 +222,7 @@ namespace SyviNia.Loader.Display
                     return false;
                 }
 
-                OriginalNTContainer.Path = serverTextBox.Text;
-
-                return true;
+                NTContainer.Path = serverTextBox.Text;
             }
             else
             {
@@ -241,21 +236,21 @@ namespace SyviNia.Loader.Display
                 {
                     // Local mode adds this machine by name only when it is missing, so repeated
                     // commits do not duplicate it. Computers already in the list stay there.
-                    if (!OriginalNTContainer.Inputs.ContainsLocalMachine())
-                        OriginalNTContainer.AddNewContainer(Environment.MachineName);
+                    if (!NTContainer.Inputs.ContainsLocalMachine())
+                        NTContainer.AddNewContainer(Environment.MachineName);
 
                     // Local access uses impersonation with privileges enabled so management
                     // queries run under the caller's identity.
                     conn.Impersonation = ImpersonationLevel.Impersonate;
                     conn.EnablePrivileges = true;
 
-                    OriginalNTContainer.Options = conn;
+                    NTContainer.Options = conn;
                 }
                 else if (networkRadioButton.Checked)
                 {
                     // Network mode needs at least one computer; a null or empty list blocks the
                     // save.
-                    if ((OriginalNTContainer.Inputs == null) || (OriginalNTContainer.Inputs.Count == 0))
+                    if ((NTContainer.Inputs == null) || (NTContainer.Inputs.Count == 0))
                     {
                         MessageBox.Show("No computers have been selected to perform this action.", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return false;
@@ -263,6 +258,7 @@ namespace SyviNia.Loader.Display
                 }
             }
 
+            OriginalNTContainer.Assign(NTContainer);
             return true;
         }
 
