@@ -206,6 +206,15 @@ namespace SyviNia.Tests.Loader
         }
 
         [Fact]
+        public void UpdateOfAFolderThatIsGoneReportsItNotFound()
+        {
+            InputContainer folder = new InputContainer();
+            folder.Path = Path.Combine(DataFolder, "gone");
+            folder.Update();
+            Assert.Equal("Folder not found", Assert.Single(folder.Issues).Message);
+        }
+
+        [Fact]
         public void EventLogsThatCannotBeReadHereEndInTheirOwnIssues()
         {
             // The event log reader types are missing here (not Windows): each input and format

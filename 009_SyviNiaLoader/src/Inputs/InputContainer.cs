@@ -369,6 +369,10 @@ namespace SyviNia.Loader.Inputs
 				if (this.Enabled)
 				{
 					ThreadTrace.Write("InputContainer.Update: Updating container '{0}'", GetDisplayPath());
+					// Refresh status; done before the search, so a folder it finds missing stays
+					// reported
+					Issues.RemoveNotFoundIssues();
+
 					// Add extra inputs
 					if (GetLatest)
 					{
@@ -379,9 +383,6 @@ namespace SyviNia.Loader.Inputs
 					{
 						ThreadTrace.Write("InputContainer.Update: Container '{0}' will not get latest", GetDisplayPath());
 					}
-
-					// Refresh status
-					Issues.RemoveNotFoundIssues();
 
 					ThreadTrace.Write("InputContainer.Update: Container '{0}' updated", GetDisplayPath());
 				}
