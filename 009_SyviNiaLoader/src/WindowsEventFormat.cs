@@ -329,11 +329,11 @@ namespace SyviNia.Loader
             {
                 this.query = this.query.Replace("<RecordNumber>", this.Position.ToString());
             }
-            else
+            else if (this.query.Contains("> "))
             {
-                // This branch expects the query to end with "> value". If the query has no "> ",
-                // LastIndexOf returns -1 and the +2 makes the substring start at index 1.
-                this.query = this.query.Replace(this.query.Substring(this.query.LastIndexOf("> ", StringComparison.Ordinal) + 2), this.Position.ToString());
+                // Only the text after the last "> " is cut off and replaced, so the same text
+                // earlier in the query stays; a query with no "> " is left as it is.
+                this.query = this.query.Substring(0, this.query.LastIndexOf("> ", StringComparison.Ordinal) + 2) + this.Position.ToString();
             }
             ThreadTrace.Write("WindowsEventFormat.StartImport: Preparing enumeration options for " + this.Log);
             EnumerationOptions options = new EnumerationOptions();

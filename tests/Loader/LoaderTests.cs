@@ -238,6 +238,24 @@ namespace SyviNia.Tests.Loader
         }
 
         /// <summary>
+        /// A WMI event query whose record number was filled in by an earlier run gets the new
+        /// position in place of that number only, not in every place the number's digits occur.
+        /// The WMI reader itself cannot run here, so only the rewritten query is read.
+        /// </summary>
+        [Fact]
+        public void ReopenedWmiEventQueryGetsTheNewPositionOnlyAtItsEnd()
+        {
+            WindowsEventFormat format = new WindowsEventFormat();
+            format.ConnectionString = @"\\127.0.0.1\root\cimv2";
+            format.Query = "SELECT * FROM Win32_NTLogEvent WHERE LogFile = 'System' AND TimeGenerated > '20091030' AND RecordNumber > 0";
+            format.Position = 7;
+            Record.Exception(() => format.Open());
+            format.Close();
+            Assert.Equal("SELECT * FROM Win32_NTLogEvent WHERE LogFile = 'System' AND TimeGenerated > '20091030' AND RecordNumber > 7",
+                typeof(WindowsEventFormat).GetField("query", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(format));
+        }
+
+        /// <summary>
         /// An FTP folder on a pyftpdlib server started here on 127.0.0.1 (Debian python3-pyftpdlib):
         /// its log is listed, measured (an import skips inputs of size 0) and parsed.
         /// </summary>
