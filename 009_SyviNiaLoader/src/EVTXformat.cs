@@ -50,12 +50,12 @@ namespace SyviNia.Loader
                 if (_reader != null)
                 {
                     _hit = ((EventLogReader)_reader).ReadEvent();
-                    // Position counts ReadEvent calls, so the final call that returns null also
-                    // advances it.
-                    _position++;
 
+                    // Position counts the records read, so the final call that returns null does
+                    // not advance it.
                     if (_hit != null)
                     {
+                        _position++;
                         // RecordId is nullable; reading .Value on a record without one throws,
                         // which the general catch below turns into an Issue and a false return.
                         OriginalLogLine = "Log line at record: " + ((EventRecord)_hit).RecordId.Value;

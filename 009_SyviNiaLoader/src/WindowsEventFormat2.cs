@@ -71,12 +71,12 @@ namespace SyviNia.Loader
 				if (this.reader != null)
 				{
 					// More both reads the next event and advances Position, so Position equals the
-					// number of events consumed even when the read returns null at the end.
+					// number of events consumed; the null read at the end does not count.
 					this.hit = this.reader.ReadEvent(this.readerTimeout);
-					this.position++;
 
 					if (this.hit != null) 
 					{
+						this.position++;
                         this.OriginalLogLine = "Log line at record: " + hit.RecordId.Value.ToString();
 					}
 					return this.hit != null;
