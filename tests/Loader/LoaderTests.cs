@@ -206,6 +206,15 @@ namespace SyviNia.Tests.Loader
         }
 
         [Fact]
+        public void UpdateOfAFolderThatIsGoneReportsItNotFound()
+        {
+            InputContainer folder = new InputContainer();
+            folder.Path = Path.Combine(DataFolder, "gone");
+            folder.Update();
+            Assert.Equal("Folder not found", Assert.Single(folder.Issues).Message);
+        }
+
+        [Fact]
         public void EventLogsThatCannotBeReadHereEndInTheirOwnIssues()
         {
             // The event log reader types are missing here (not Windows): each input and format
@@ -226,6 +235,24 @@ namespace SyviNia.Tests.Loader
             computer.InputName = "127.0.0.1";
             computer.AddInputs();
             Assert.StartsWith("Error while updating inputs:", Assert.Single(computer.Issues).Message);
+        }
+
+        /// <summary>
+        /// A WMI event query whose record number was filled in by an earlier run gets the new
+        /// position in place of that number only, not in every place the number's digits occur.
+        /// The WMI reader itself cannot run here, so only the rewritten query is read.
+        /// </summary>
+        [Fact]
+        public void ReopenedWmiEventQueryGetsTheNewPositionOnlyAtItsEnd()
+        {
+            WindowsEventFormat format = new WindowsEventFormat();
+            format.ConnectionString = @"\\127.0.0.1\root\cimv2";
+            format.Query = "SELECT * FROM Win32_NTLogEvent WHERE LogFile = 'System' AND TimeGenerated > '20091030' AND RecordNumber > 0";
+            format.Position = 7;
+            Record.Exception(() => format.Open());
+            format.Close();
+            Assert.Equal("SELECT * FROM Win32_NTLogEvent WHERE LogFile = 'System' AND TimeGenerated > '20091030' AND RecordNumber > 7",
+                typeof(WindowsEventFormat).GetField("query", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(format));
         }
 
         /// <summary>
@@ -276,6 +303,34 @@ namespace SyviNia.Tests.Loader
                 server.WaitForExit(5000);
                 Directory.Delete(root, true);
             }
+        }
+
+        /// <summary>
+        /// Only the file mask of an FTP sub-folder is edited in its panel: the commit counts that
+        /// as a change and resets the folder's inputs, so they are read again under the new mask.
+        /// </summary>
+        [Fact]
+        public void OnlineSubFolderPanelWithOnlyANewMaskResetsItsInputs()
+        {
+            InputOnlineContainer ftp = new InputOnlineContainer();
+            ftp.ConnectionType = "ftp://";
+            ftp.Path = "127.0.0.1/logs";
+            InputOnlineContainer sub = new InputOnlineContainer();
+            sub.Path = "squid";
+            sub.Mask = "*.log";
+            ftp.Inputs.Add(sub);
+            InputFile log = new InputFile();
+            log.InputName = "access.log";
+            log.Position = 500;
+            sub.Inputs.Add(log);
+
+            using (SyviNia.Loader.Display.ParentForm form = sub.Form())
+            {
+                SyviNia.Tests.Analyzer.Modal.Find<System.Windows.Forms.TextBox>(form, "maskTextBox").Text = "access*";
+                Assert.True(form.Commit());
+            }
+            Assert.Equal("access*", sub.Mask);
+            Assert.Equal(0, log.Position);
         }
 
         [Fact]
