@@ -503,7 +503,7 @@ namespace SyviNia.Analyzer.Classes
                     // Pipe access rules exist on Windows only; elsewhere the pipe is a socket file of the user.
                     var sec = Environment.OSVersion.Platform == PlatformID.Win32NT ? new System.IO.Pipes.PipeSecurity() : null;
                     if (sec != null)
-                        sec.AddAccessRule(new System.IO.Pipes.PipeAccessRule(new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null), System.IO.Pipes.PipeAccessRights.FullControl, System.Security.AccessControl.AccessControlType.Allow));
+                        sec.AddAccessRule(new System.IO.Pipes.PipeAccessRule(System.Security.Principal.WindowsIdentity.GetCurrent().User, System.IO.Pipes.PipeAccessRights.FullControl, System.Security.AccessControl.AccessControlType.Allow));
 
                     while (!stopped)
                     {
