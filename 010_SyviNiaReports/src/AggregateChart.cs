@@ -10,6 +10,7 @@ namespace SyviNia.Reports
 	/// <summary>
 	/// Represents an individual Aggregate Chart
 	/// </summary>
+	[Serializable]
 	public class AggregateChart : ICloneable, ISyviNiaXml
 	{
 		bool include;

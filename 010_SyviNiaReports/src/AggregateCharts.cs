@@ -8,6 +8,7 @@ namespace SyviNia.Reports
 	/// <summary>
 	/// Represents a collection of aggregate charts
 	/// </summary>
+	[Serializable]
 	public class AggregateCharts : CollectionBase, ICloneable
 	{
 		public int Add(AggregateChart aggregateChart)

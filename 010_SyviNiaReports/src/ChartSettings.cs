@@ -8,6 +8,7 @@ namespace SyviNia.Reports
 	/// <summary>
 	/// Holds details of a chart 
 	/// </summary>
+	[Serializable]
 	public class ChartSettings : ICloneable, ISyviNiaXml
 	{
 		bool includeCharts;

@@ -42,6 +42,32 @@ namespace SyviNia.Tests.Analyzer
 			Assert.Equal(before + 2, AnalyzerApp.AnalysisTemplates.Count);
 			Assert.Contains(AnalyzerApp.AnalysisTemplates.Cast<Template>(), t => t.DisplayName == added.DisplayName);
 		}
+		/// <summary>
+		/// A template file written by the report module loads back into the templates; a file that
+		/// holds another kind of object is refused before that object is made.
+		/// </summary>
+		[Fact]
+		public void TemplateFileLoadsAndOtherObjectsAreRefused()
+		{
+			string root = TestStorage.StartAnalyzer();
+			AnalyzerApp.CreateModules();
+			AnalysisTemplate template = ReportTaskTests.UsersTemplate();
+			string path = Path.Combine(root, "Users.ntemplate");
+			using (Stream stream = File.Create(path))
+				new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, template);
+			MethodInfo load = AnalyzerApp.reportModule.GetType().GetMethod("Load", BindingFlags.NonPublic | BindingFlags.Instance);
+			int before = AnalyzerApp.AnalysisTemplates.Count;
+
+			load.Invoke(AnalyzerApp.reportModule, new object[] { path });
+			Assert.Equal(before + 1, AnalyzerApp.AnalysisTemplates.Count);
+			Assert.Contains(AnalyzerApp.AnalysisTemplates.Cast<Template>(), t => t.DisplayName == template.DisplayName);
+
+			using (Stream stream = File.Create(path))
+				new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, new Uri("http://127.0.0.1/"));
+			Exception refused = Assert.Throws<TargetInvocationException>(() => load.Invoke(AnalyzerApp.reportModule, new object[] { path })).InnerException;
+			Assert.IsType<System.Runtime.Serialization.SerializationException>(refused);
+		}
+
 			/// <summary>
 		/// The report manager of the report module lists the reports folder with its totals; Delete on
 		/// a selected HTML report, confirmed, removes the page and its companion folder.

@@ -7,6 +7,7 @@ namespace SyviNia.Common.Queries
 	/// <summary>
 	///		Defines the directions that a query result can be ordered by
 	/// </summary>
+	[Serializable]
 	public class QueryOrder : ICloneable, ISyviNiaXml
 	{
 		/// <summary>

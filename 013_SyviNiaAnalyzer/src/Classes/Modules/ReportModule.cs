@@ -556,12 +556,32 @@ namespace SyviNia.Analyzer.Classes.Modules
 		protected override void Load(String fileName)
 		{
 			BinaryFormatter formatter = new BinaryFormatter();
+			formatter.Binder = new TemplateBinder();
 			Stream stream = File.OpenRead(fileName);
 			AnalysisTemplate template = (AnalysisTemplate) formatter.Deserialize( stream );
 			Analyzer.AnalysisTemplates.Add( template );
 			stream.Close();
 
 			Refresh();
+		}
+
+		/// <summary>
+		/// Lets a template file make only the types of this program and the plain framework values,
+		/// lists and type references a template holds; any other type in the file is refused.
+		/// </summary>
+		private sealed class TemplateBinder : System.Runtime.Serialization.SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName, true);
+				Type element = type.IsArray ? type.GetElementType() : type;
+				if (element.Assembly.GetName().Name.StartsWith("SyviNia.") || element.IsValueType
+					|| element == typeof(System.Collections.ArrayList) || element == typeof(System.Collections.Hashtable)
+					|| (element.IsGenericType && element.GetGenericTypeDefinition() == typeof(List<>))
+					|| element.FullName == "System.UnitySerializationHolder")
+					return type;
+				throw new System.Runtime.Serialization.SerializationException("A template file cannot hold the type " + type.FullName + ".");
+			}
 		}
 
 		protected override void Save(String fileName)
