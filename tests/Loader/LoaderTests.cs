@@ -337,6 +337,22 @@ namespace SyviNia.Tests.Loader
         }
 
         [Fact]
+        public void CheckPointCustomLineWithAnEmptyOrDashNumIsReadAsZero()
+        {
+            Firewall1CustomFormat format = new Firewall1CustomFormat();
+            format.LoaderSetup = true;
+            format.QuoteEncaped = false;
+            format.FieldCount = 2;
+            format.AllLocations[Array.IndexOf(format.AllFields, "num")] = 0;
+            format.AllLocations[Array.IndexOf(format.AllFields, "action")] = 1;
+            List<BaseSchema> records = Load(format, FileInput("Check Point", "checkpoint_custom.log"));
+
+            Assert.Empty(format.Issues);
+            Assert.Equal(new[] { 1, 0, 0 }, records.Select(r => ((CheckPointFWSchema)r).Num));
+            Assert.Equal("drop", ((CheckPointFWSchema)records[1]).Action);
+        }
+
+        [Fact]
         public void NetscalerSslVpnRequestLineIsParsed()
         {
             List<BaseSchema> records = Load(Info.GetInfo(typeof(NetscalerSyslogFormat)).Create(), FileInput("Citrix", "netscaler_syslog.log"));

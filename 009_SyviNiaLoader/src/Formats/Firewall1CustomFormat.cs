@@ -756,7 +756,7 @@ namespace SyviNia.Loader.Formats
 			// NEGOTIATION ID
 			if (loc[48] != -1) current.NegotiationID = els[loc[48]];
 			// NUM
-			if (loc[49] != -1) current.Num = int.Parse(els[loc[49]]);
+			if (loc[49] != -1) current.Num = els[loc[49]] == "" ? 0 : int.Parse(els[loc[49]]);
 			// ORIG
 			if (loc[50] != -1) current.Orig = els[loc[50]];
 			// ORIG_FROM
