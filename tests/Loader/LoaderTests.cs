@@ -374,6 +374,15 @@ namespace SyviNia.Tests.Loader
         }
 
         [Fact]
+        public void NetScreen208SessionIdAboveInt32MaxValueIsKept()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(NetScreen208Format)).Create(), FileInput("NetScreen", "netscreen208_traffic.log"));
+
+            NetScreen208Schema traffic = Assert.IsType<NetScreen208Schema>(Assert.Single(records));
+            Assert.Equal(3391536697L, traffic.SessionID);
+        }
+
+        [Fact]
         public void SquidNativeLineWithAHostNameAndASpacedUserIsReadWhole()
         {
             List<BaseSchema> records = Load(Info.GetInfo(typeof(SquidNativeLogFormat)).Create(), FileInput("Squid Proxy", "squid_native_names.log"));

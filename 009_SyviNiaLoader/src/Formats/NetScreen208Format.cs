@@ -147,11 +147,9 @@ namespace SyviNia.Loader.Formats
             if (!Int64.TryParse(Field("rcvd"), out  size))
                 size = 0;
             current.BytesReceived = size;
-            // A session id above Int32.MaxValue, such as 3391536697, fails the parse and is stored
-            // as 0.
-            if (!Int32.TryParse(Field("session_id"), out nbr))
-                nbr = 0;
-            current.SessionID = nbr;
+            if (!Int64.TryParse(Field("session_id"), out  size))
+                size = 0;
+            current.SessionID = size;
             if (!Int32.TryParse(Field("icmp type"), out nbr))
                 nbr = 0;
             current.IcmpType = nbr;

@@ -32,7 +32,7 @@ namespace SyviNia.Loader.Formats.Schemas
 		private long bytesSent;
 		private long bytesReceived;
 		private TimeSpan duration = TimeSpan.Zero;
-		private int sessionID;
+		private long sessionID;
 		/// <summary>
 		/// Translated endpoints start as IPHelper.Blank with port 0 instead of null, so reading
 		/// Address or Port before assignment does not fail. Each record creates its own IPEndPoint,
@@ -192,7 +192,7 @@ namespace SyviNia.Loader.Formats.Schemas
 		[DisplayName("Session ID")]
 		[ImageName("Id")]
 		[Description("The unique identifier of the session.")]
-		public int SessionID
+		public long SessionID
 		{
 			get { return sessionID; }
 			set { sessionID = value; }
