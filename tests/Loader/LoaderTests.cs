@@ -383,6 +383,23 @@ namespace SyviNia.Tests.Loader
         }
 
         [Fact]
+        public void StoneGateCopyToCopiesTheServiceHelperAndTheNetworkFields()
+        {
+            StoneGateSchema source = new StoneGateSchema();
+            source.SrvHelpID = "FTP";
+            source.SourceIPPort = new IPEndPoint(IPAddress.Parse("192.168.1.20"), 51000);
+            source.Size = 1200;
+            StoneGateSchema destination = new StoneGateSchema();
+            destination.SrvHelpID = "SSH";
+
+            source.CopyTo(destination);
+
+            Assert.Equal("FTP", destination.SrvHelpID);
+            Assert.Equal(source.SourceIPPort, destination.SourceIPPort);
+            Assert.Equal(1200, destination.Size);
+        }
+
+        [Fact]
         public void SquidNativeLineWithAHostNameAndASpacedUserIsReadWhole()
         {
             List<BaseSchema> records = Load(Info.GetInfo(typeof(SquidNativeLogFormat)).Create(), FileInput("Squid Proxy", "squid_native_names.log"));

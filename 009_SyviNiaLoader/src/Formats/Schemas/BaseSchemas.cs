@@ -544,6 +544,17 @@ namespace SyviNia.Loader.Formats.Schemas
             cloned.Size = size;
             return cloned;
         }
+
+        /// <summary>
+        /// Copies values into the specified destination.
+        /// </summary>
+        public override void CopyTo(BaseSchema destination)
+        {
+            base.CopyTo(destination);
+            ((NetworkSchema)destination).SourceIPPort = sourceIPPort;
+            ((NetworkSchema)destination).DestinationIPPort = destinationIPPort;
+            ((NetworkSchema)destination).Size = size;
+        }
         #endregion
 	
 	}

@@ -62,8 +62,7 @@ namespace SyviNia.Loader.Formats.Schemas
 		private string unknown3 = "";
 		private string unknown4 = "";
 		/// <summary>
-		/// This starts as null, unlike the other strings, and it is the one field left out of
-		/// CopyTo.
+		/// This starts as null, unlike the other strings.
 		/// </summary>
 		private string srvHelpID;
 		#endregion 
@@ -88,9 +87,9 @@ namespace SyviNia.Loader.Formats.Schemas
 
 		/// <summary>
 		/// The destination must be a StoneGateSchema, or the cast throws. The base fields are
-		/// copied first, then every field of this layout except SrvHelpID and the obsolete
-		/// SrvHelperID. The NatSource and NatDestination references are shared, not duplicated. Add
-		/// a line here for any new property.
+		/// copied first, then every field of this layout except the obsolete SrvHelperID. The
+		/// NatSource and NatDestination references are shared, not duplicated. Add a line here for
+		/// any new property.
 		/// </summary>
 		public override void CopyTo(BaseSchema destination)
 		{
@@ -127,6 +126,7 @@ namespace SyviNia.Loader.Formats.Schemas
 			((StoneGateSchema)destination).Unknown2 = this.Unknown2;
 			((StoneGateSchema)destination).Unknown3 = this.Unknown3;
 			((StoneGateSchema)destination).Unknown4 = this.Unknown4;
+			((StoneGateSchema)destination).SrvHelpID = this.SrvHelpID;
 		}
 
 		[Message()]
@@ -429,10 +429,6 @@ namespace SyviNia.Loader.Formats.Schemas
 			get { return unknown4; }
 			set { unknown4 = value; }
 		}
-		/// <summary>
-		/// Still normalised and shown, but since CopyTo does not copy it, a copied record keeps its
-		/// own value.
-		/// </summary>
 		[Normalised()]
 		[DisplayName("Service Helper ID")]
 		[ImageName("Id")]
