@@ -466,6 +466,17 @@ namespace SyviNia.Tests.Loader
         }
 
         [Fact]
+        public void TrendMicroIwsvaUrlThatDoesNotParseIsKeptAsAnInvalidSite()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(TrendMicroIWSVA)).Create(), FileInput("Trend Micro", "trendmicro_iwsva.log"));
+
+            Assert.Equal(2, records.Count);
+            Assert.Equal("invalid", ((TrendMicroIWSVASchema)records[0]).Site.Scheme);
+            Assert.Equal("http://example..com/index.html", ((TrendMicroIWSVASchema)records[0]).Site.Resource);
+            Assert.Equal("invalid", ((TrendMicroIWSVASchema)records[1]).Site.Scheme);
+        }
+
+        [Fact]
         public void TrusGuardDateIsReadDayFirst()
         {
             List<BaseSchema> records = Load(Info.GetInfo(typeof(AhnLabTrusGuardUTM)).Create(), FileInput("AhnLab", "ahnlab_trusguard.log"));

@@ -142,9 +142,7 @@ namespace SyviNia.Loader.Formats
 							}
 							if (!WebAddress.TryParse(text2, out invalid))
 							{
-								// Unlike the other fallbacks, this one uses "invalid" with no
-								// colon and the throwing Parse.
-								invalid = WebAddress.Parse("invalid" + text2);
+								invalid = WebAddress.Parse("invalid:" + text2);
 							}
 						}
 						this.current.Site = invalid;
