@@ -28,6 +28,30 @@ namespace SyviNia.Loader.Formats.Schemas
             throw new Exception("The method or operation is not implemented.");
         }
 
+        /// <summary>
+        /// Clones the current instance into the specified instance.
+        /// </summary>
+        protected object Clone(CyberoamBaseSchema cloned)
+        {
+            base.Clone(cloned);
+            cloned.timezone = timezone;
+            cloned.deviceName = deviceName;
+            cloned.deviceID = deviceID;
+            cloned.logID = logID;
+            cloned.logType = logType;
+            cloned.logComponent = logComponent;
+            cloned.logSubtype = logSubtype;
+            cloned.username = username;
+            cloned.fwRuleID = fwRuleID;
+            cloned.priority = priority;
+            cloned.protocol = protocol;
+            cloned.deploymentMode = deploymentMode;
+            cloned.status = status;
+            cloned.recvBytes = recvBytes;
+            cloned.sentBytes = sentBytes;
+            return cloned;
+        }
+
         #region Private variables
         // String fields start empty and numeric ones at zero, so a field missing from the syslog
         // line reads as empty or zero, never null.
