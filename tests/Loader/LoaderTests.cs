@@ -365,6 +365,16 @@ namespace SyviNia.Tests.Loader
         }
 
         [Fact]
+        public void NetscalerRequestLineAfterAConnectionLineHasItsOwnTime()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(NetscalerSyslogFormat)).Create(), FileInput("Citrix", "netscaler_tcpconnstat_http.log"));
+
+            Assert.Equal(2, records.Count);
+            Assert.Equal(new DateTime(2012, 2, 13, 9, 0, 0), records[0].DateTime);
+            Assert.Equal(new DateTime(2012, 2, 13, 11, 16, 24), Assert.IsType<NetscalerSyslogHTTPSchema>(records[1]).DateTime);
+        }
+
+        [Fact]
         public void NetScreenDurationIsReadInSeconds()
         {
             List<BaseSchema> records = Load(Info.GetInfo(typeof(NetScreen10Format)).Create(), FileInput("NetScreen", "netscreen10_traffic.log"));

@@ -352,6 +352,8 @@ namespace SyviNia.Loader.Formats
 			index = line.IndexOf(" ", StringComparison.Ordinal);
 			DateTime date;
 
+			// This line has no key/value pairs, so the previous line's Start_time must not be read.
+			fieldIndexes.Clear();
 			if (!GetDateTime(line.Substring(0, index) + " GMT ", out date))
 				return false;
 
