@@ -463,6 +463,16 @@ namespace SyviNia.Tests.Loader
         }
 
         [Fact]
+        public void BlueCoatCustomLineIsReadWithItsDateAndTime()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(BlueCoatProxySGCustomFormat)).Create(), FileInput("BlueCoat", "bluecoat_custom.log"));
+
+            BlueCoatProxySGCustomSchema line = Assert.IsType<BlueCoatProxySGCustomSchema>(Assert.Single(records));
+            Assert.Equal(new DateTime(2024, 3, 5, 10, 15, 1), line.DateTime);
+            Assert.Equal("News/Media", line.Category);
+        }
+
+        [Fact]
         public void TrendMicroImssMessagesKeepTheirOwnOffsetMessageIdAndRecipient()
         {
             List<BaseSchema> records = Load(Info.GetInfo(typeof(TrendMicroIMSS)).Create(), FileInput("Trend Micro", "trendmicro_imss.log"));
@@ -504,6 +514,17 @@ namespace SyviNia.Tests.Loader
             Assert.Equal("alice smith", split.User);
             Assert.Contains("www.example.com/index.html", split.Site.ToString());
             Assert.Equal("bob", ((WebrootSchema)records[1]).User);
+        }
+
+        [Fact]
+        public void UntangleMailLineKeepsItsSmtpMessageEvent()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(UntangleFormat)).Create(), FileInput("Untangle", "untangle_mail.log"));
+
+            UntangleEmailSchema mail = Assert.IsType<UntangleEmailSchema>(Assert.Single(records));
+            Assert.Equal("alice@example.com", mail.Sender);
+            Assert.Equal(1234, mail.SessionID);
+            Assert.Equal("\"messageId\":7,\"timeStamp\":\"2024-03-05 10:15:01\"", mail.SmtpMessageEvent);
         }
 
         [Fact]

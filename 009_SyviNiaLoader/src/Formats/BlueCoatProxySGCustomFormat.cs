@@ -73,12 +73,12 @@ namespace SyviNia.Loader.Formats
             current.User = fields[1];
 
             // fields[2] looks like "[date:time ...": the date is taken from before the first colon
-            // and the time from the third split part, then the two are parsed together.
+            // and the time from after it, then the two are parsed together.
             string[] tmpdt = LoaderSupport.SplitOnFirst(fields[2], ":");
             DateTime DT;
-            if (!DateTime.TryParse(tmpdt[0].TrimStart('[') + " " + tmpdt[2], out DT))
+            if (!DateTime.TryParse(tmpdt[0].TrimStart('[') + " " + tmpdt[1], out DT))
             {
-                return Issues.AddIssue("DateTime", tmpdt[0].TrimStart('[') + " " + tmpdt[2], line);
+                return Issues.AddIssue("DateTime", tmpdt[0].TrimStart('[') + " " + tmpdt[1], line);
             }
             current.DateTime = DT;
 

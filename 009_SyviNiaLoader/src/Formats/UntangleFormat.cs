@@ -96,7 +96,7 @@ namespace SyviNia.Loader.Formats
 			if (line.Contains("\"smtpMessageEvent\":{")) {
 				string[] SMEvent = LoaderSupport.SplitOnFirst(thisLine, "\"smtpMessageEvent\":{");
 				thisLine = SMEvent[0];
-				smtpMessageEvent = SMEvent[2];
+				smtpMessageEvent = SMEvent[1];
 			}
 
 			Extract(thisLine, ",", ":", '"', '"', false, false);
