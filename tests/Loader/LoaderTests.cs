@@ -392,6 +392,22 @@ namespace SyviNia.Tests.Loader
         }
 
         [Fact]
+        public void CheckPointCustomLineWithAnEmptyOrDashNumIsReadAsZero()
+        {
+            Firewall1CustomFormat format = new Firewall1CustomFormat();
+            format.LoaderSetup = true;
+            format.QuoteEncaped = false;
+            format.FieldCount = 2;
+            format.AllLocations[Array.IndexOf(format.AllFields, "num")] = 0;
+            format.AllLocations[Array.IndexOf(format.AllFields, "action")] = 1;
+            List<BaseSchema> records = Load(format, FileInput("Check Point", "checkpoint_custom.log"));
+
+            Assert.Empty(format.Issues);
+            Assert.Equal(new[] { 1, 0, 0 }, records.Select(r => ((CheckPointFWSchema)r).Num));
+            Assert.Equal("drop", ((CheckPointFWSchema)records[1]).Action);
+        }
+
+        [Fact]
         public void NetscalerSslVpnRequestLineIsParsed()
         {
             List<BaseSchema> records = Load(Info.GetInfo(typeof(NetscalerSyslogFormat)).Create(), FileInput("Citrix", "netscaler_syslog.log"));
@@ -404,12 +420,48 @@ namespace SyviNia.Tests.Loader
         }
 
         [Fact]
+        public void NetscalerRequestLineAfterAConnectionLineHasItsOwnTime()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(NetscalerSyslogFormat)).Create(), FileInput("Citrix", "netscaler_tcpconnstat_http.log"));
+
+            Assert.Equal(2, records.Count);
+            Assert.Equal(new DateTime(2012, 2, 13, 9, 0, 0), records[0].DateTime);
+            Assert.Equal(new DateTime(2012, 2, 13, 11, 16, 24), Assert.IsType<NetscalerSyslogHTTPSchema>(records[1]).DateTime);
+        }
+
+        [Fact]
         public void NetScreenDurationIsReadInSeconds()
         {
             List<BaseSchema> records = Load(Info.GetInfo(typeof(NetScreen10Format)).Create(), FileInput("NetScreen", "netscreen10_traffic.log"));
 
             NetScreen10Schema traffic = Assert.IsType<NetScreen10Schema>(Assert.Single(records));
             Assert.Equal(TimeSpan.FromSeconds(30), traffic.Duration);
+        }
+
+        [Fact]
+        public void NetScreen208SessionIdAboveInt32MaxValueIsKept()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(NetScreen208Format)).Create(), FileInput("NetScreen", "netscreen208_traffic.log"));
+
+            NetScreen208Schema traffic = Assert.IsType<NetScreen208Schema>(Assert.Single(records));
+            Assert.Equal(3391536697L, traffic.SessionID);
+        }
+
+        [Fact]
+        public void StoneGateCopyToCopiesTheServiceHelperAndTheNetworkFields()
+        {
+            StoneGateSchema source = new StoneGateSchema();
+            source.SrvHelpID = "FTP";
+            source.SourceIPPort = new IPEndPoint(IPAddress.Parse("192.168.1.20"), 51000);
+            source.Size = 1200;
+            StoneGateSchema destination = new StoneGateSchema();
+            destination.SrvHelpID = "SSH";
+
+            source.CopyTo(destination);
+
+            Assert.Equal("FTP", destination.SrvHelpID);
+            Assert.Equal(source.SourceIPPort, destination.SourceIPPort);
+            Assert.Equal(1200, destination.Size);
         }
 
         [Fact]
@@ -466,6 +518,16 @@ namespace SyviNia.Tests.Loader
         }
 
         [Fact]
+        public void BlueCoatCustomLineIsReadWithItsDateAndTime()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(BlueCoatProxySGCustomFormat)).Create(), FileInput("BlueCoat", "bluecoat_custom.log"));
+
+            BlueCoatProxySGCustomSchema line = Assert.IsType<BlueCoatProxySGCustomSchema>(Assert.Single(records));
+            Assert.Equal(new DateTime(2024, 3, 5, 10, 15, 1), line.DateTime);
+            Assert.Equal("News/Media", line.Category);
+        }
+
+        [Fact]
         public void TrendMicroImssMessagesKeepTheirOwnOffsetMessageIdAndRecipient()
         {
             List<BaseSchema> records = Load(Info.GetInfo(typeof(TrendMicroIMSS)).Create(), FileInput("Trend Micro", "trendmicro_imss.log"));
@@ -476,6 +538,17 @@ namespace SyviNia.Tests.Loader
             Assert.Equal("<m1@example.com>", first.MessageID);
             Assert.Equal("bob@example.com", first.Recipient);
             Assert.Equal("", ((TrendMicroIMSSSchema)records[1]).Recipient);
+        }
+
+        [Fact]
+        public void TrendMicroIwsvaUrlThatDoesNotParseIsKeptAsAnInvalidSite()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(TrendMicroIWSVA)).Create(), FileInput("Trend Micro", "trendmicro_iwsva.log"));
+
+            Assert.Equal(2, records.Count);
+            Assert.Equal("invalid", ((TrendMicroIWSVASchema)records[0]).Site.Scheme);
+            Assert.Equal("http://example..com/index.html", ((TrendMicroIWSVASchema)records[0]).Site.Resource);
+            Assert.Equal("invalid", ((TrendMicroIWSVASchema)records[1]).Site.Scheme);
         }
 
         [Fact]
@@ -496,6 +569,17 @@ namespace SyviNia.Tests.Loader
             Assert.Equal("alice smith", split.User);
             Assert.Contains("www.example.com/index.html", split.Site.ToString());
             Assert.Equal("bob", ((WebrootSchema)records[1]).User);
+        }
+
+        [Fact]
+        public void UntangleMailLineKeepsItsSmtpMessageEvent()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(UntangleFormat)).Create(), FileInput("Untangle", "untangle_mail.log"));
+
+            UntangleEmailSchema mail = Assert.IsType<UntangleEmailSchema>(Assert.Single(records));
+            Assert.Equal("alice@example.com", mail.Sender);
+            Assert.Equal(1234, mail.SessionID);
+            Assert.Equal("\"messageId\":7,\"timeStamp\":\"2024-03-05 10:15:01\"", mail.SmtpMessageEvent);
         }
 
         [Fact]
