@@ -10,9 +10,9 @@ namespace SyviNia.Charts
 {
     /// <summary>
     /// rect and bandwidth are recomputed by the chart on every paint and update. bandwidth is the
-    /// band's height in bandwidth units and is at least 1.
+    /// band's height in bandwidth units and is at least 1. Bands sort by name.
     /// </summary>
-    public class VisualBand
+    public class VisualBand : IComparable
     {
         public string Name;
         public Color Color;
@@ -23,6 +23,11 @@ namespace SyviNia.Charts
         public VisualBand()
         {
             Hits = new VisualHits();
+        }
+
+        public int CompareTo(object obj)
+        {
+            return string.Compare(Name, ((VisualBand)obj).Name);
         }
     }
 
@@ -511,6 +516,9 @@ namespace SyviNia.Charts
             // with top and bandwidth both zero.
             overlaps.Sort(new VisualHit.TopComparer());
             hit.bandwidth = hit.Bandwidth(logarithmic);
+            // The band is at least as high as its hits, as paint makes it, so a band's first hit
+            // or a hit above the band's height does not get a negative top.
+            band.bandwidth = Math.Max(band.bandwidth, hit.bandwidth);
 
             // Find out in terms of what bandwidth we have to divide stuff.
             double barTotal = (overlaps.Count == 1) ? hit.bandwidth : overlaps.PeakBandwidth(logarithmic);

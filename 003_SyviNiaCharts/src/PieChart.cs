@@ -312,13 +312,16 @@ namespace SyviNia.Charts
       #endregion
 
       // Final sizes are set exactly, which removes float drift and any frames the interrupt
-      // skipped.
+      // skipped. Y values, texts and colours are not animated and are copied here.
       int q = 0;
 
       // copy rest of values
       foreach(GraphPoint p in Series[index])
       {
         p.Size = newSeries[q].Size;
+        p.Location = newSeries[q].Location;
+        p.Text = newSeries[q].Text;
+        p.ForeColor = newSeries[q].ForeColor;
         q++;
       }
       Invalidate();

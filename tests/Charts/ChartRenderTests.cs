@@ -85,6 +85,66 @@ namespace SyviNia.Tests.Charts
         }
 
         [Fact]
+        public void PieReplacedWhileSizedByYShowsTheNewValuesTextsAndColours()
+        {
+            PieChart pie = new PieChart();
+            pie.UseY = true;
+            pie.Animated = false;
+            GraphSeries old = new GraphSeries();
+            old.Add(0, Color.Red, "old a", new PointF(0, 60));
+            old.Add(0, Color.Lime, "old b", new PointF(1, 40));
+            pie.Series.Clear();
+            pie.Series.Add(old);
+            GraphSeries next = new GraphSeries();
+            next.Add(0, Color.Blue, "new a", new PointF(0, 10));
+            next.Add(0, Color.Yellow, "new b", new PointF(1, 90));
+
+            pie.ReplaceSeries(0, next);
+
+            Assert.Equal(10f, pie.Series[0][0].Location.Y);
+            Assert.Equal(90f, pie.Series[0][1].Location.Y);
+            Assert.Equal("new b", pie.Series[0][1].Text);
+            Assert.Equal(Color.Blue, pie.Series[0][0].ForeColor);
+        }
+
+        [Fact]
+        public void LiveChartBandsSortByName()
+        {
+            VisualBands bands = new VisualBands();
+            bands.Add("smtp", Color.Red);
+            bands.Add("http", Color.Lime);
+            bands.Add("ftp", Color.Blue);
+
+            bands.Sort();
+
+            Assert.Equal("ftp", bands[0].Name);
+            Assert.Equal("http", bands[1].Name);
+            Assert.Equal("smtp", bands[2].Name);
+        }
+
+        [Fact]
+        public void LiveChartDrawsABandsFirstHitAtFullHeight()
+        {
+            LiveChart chart = new LiveChart();
+            chart.Size = new Size(300, 200);
+            chart.Bands.Add("http", Color.LightGray);
+            VisualHit hit = new VisualHit();
+            hit.Color = Color.Red;
+            hit.Start = DateTime.Now.AddSeconds(-120);
+            hit.End = DateTime.Now.AddSeconds(-60);
+            hit.Size = 60000;
+
+            chart.Add("http", hit);
+
+            // The window ends at the hit's end, so its 60 s fill the right 30 of 300 pixels, and
+            // as the band's only hit it fills the band's height.
+            Bitmap bitmap = Blank(300, 200);
+            chart.DrawToBitmap(bitmap, new Rectangle(0, 0, 300, 200));
+            Assert.True(Near(bitmap.GetPixel(285, 10), Color.Red), "top of the hit: " + bitmap.GetPixel(285, 10));
+            Assert.True(Near(bitmap.GetPixel(285, 150), Color.Red), "bottom of the hit: " + bitmap.GetPixel(285, 150));
+        }
+
+        [Fact]
         public void VerticalBarsRiseInProportionToTheirValues()
         {
             GraphSeries series = new GraphSeries();
