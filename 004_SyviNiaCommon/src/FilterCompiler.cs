@@ -96,12 +96,12 @@ namespace SyviNia.Common
 
 			public static string[] Get(string id)
 			{
-				return data[id];
+				lock (data) return data[id];
 			}
 
 			public static void Set(string id, string[] strings)
 			{
-				data[id] = strings;
+				lock (data) data[id] = strings;
 			}
 
 			#endregion
@@ -1392,14 +1392,8 @@ namespace SyviNia.Common
 							{
 								// Converts a wildcard pattern to a regex: "*" matches any run and
 								// "?" any single character. Example: "*.log" becomes ".*\.log".
-								// Backslashes are escaped first so the escapes added for "." are
-								// not doubled, and "." is escaped before "?" produces new dots.
-								StringBuilder regex = new StringBuilder((string)node.o2);
-								strRegex = regex.Replace(@"\", @"\\")
-									.Replace(".", @"\.")
-									.Replace("?", ".")
-									.Replace("*", ".*")
-									.ToString();
+								// Every other character is escaped first, so it matches itself.
+								strRegex = Regex.Escape((string)node.o2).Replace(@"\*", ".*").Replace(@"\?", ".");
 							}
 							// The regex is constructed once in the filter's constructor, with
 							// Compiled and IgnoreCase. IsMatch is unanchored, so the pattern may
@@ -1431,12 +1425,7 @@ namespace SyviNia.Common
 							}
 							else
 							{
-								StringBuilder regex = new StringBuilder((string)node.o2);
-								strRegex = regex.Replace(@"\", @"\\")
-									.Replace(".", @"\.")
-									.Replace("?", ".")
-									.Replace("*", ".*")
-									.ToString();
+								strRegex = Regex.Escape((string)node.o2).Replace(@"\*", ".*").Replace(@"\?", ".");
 							}
 							cilg.Emit(OpCodes.Ldarg_0);
 							cilg.Emit(OpCodes.Ldstr, activeModule.GetStringConstant(strRegex).Token);

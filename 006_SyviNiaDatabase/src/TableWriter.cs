@@ -348,12 +348,12 @@ namespace SyviNia.Database
 			}
 
 			// False when the caller has already added the collection's count to table.Records; the
-			// data group count is then left unchanged.
+			// data group count is still increased here, since only this path knows the group.
 			if(incRecords)
 			{
 				table.Records++;
-				fqe.Filer.DataGroup.Records++;
 			}
+			fqe.Filer.DataGroup.Records++;
 
 			fqe.HitCountAtLastWrite = hitsWritten++;
 
@@ -422,8 +422,8 @@ namespace SyviNia.Database
 		}
 
 		/// <summary>
-		/// Adds the count to table.Records in one step before writing; data group record counts are
-		/// not increased on this path.
+		/// Adds the count to table.Records in one step before writing; each item still increases
+		/// its data group's record count.
 		/// </summary>
 		public void Write(ICollection items)
 		{

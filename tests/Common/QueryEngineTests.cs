@@ -1,6 +1,10 @@
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
+using System.Text;
+using System.Xml;
 using SyviNia.Common.Queries;
+using SyviNia.Library;
 using Xunit;
 
 namespace SyviNia.Tests.Common
@@ -75,6 +79,25 @@ namespace SyviNia.Tests.Common
             Assert.Equal(2, stripped.Rows.Count);
             Assert.Equal(2L, stripped.Select("Bytes = 100")[0]["Hits"]);
             Assert.Equal(1L, stripped.Select("Bytes = 50")[0]["Hits"]);
+        }
+
+        [Fact]
+        public void TableWithoutDefinitionWritesAndReadsBack()
+        {
+            // A trend report keeps an empty QueryDataTable() for an element without rows.
+            QueryDataTable table = new QueryDataTable();
+            table.Columns.Add("Bytes", typeof(long));
+            table.Rows.Add(5L);
+
+            StringBuilder xml = new StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(xml))
+            {
+                XmlSupport.WriteTable(writer, table);
+            }
+            QueryDataTable read = (QueryDataTable)XmlSupport.ReadTable(XmlReader.Create(new StringReader(xml.ToString())));
+
+            Assert.Null(read.Definition);
+            Assert.Equal(5L, read.Rows[0]["Bytes"]);
         }
     }
 }

@@ -157,6 +157,28 @@ namespace SyviNia.Tests.Database
 		}
 
 		[Fact]
+		public void CollectionWriteCountsRecordsPerDataGroup()
+		{
+			Storage storage = Storage.Create(folder);
+			Table table = storage.CreateTable(typeof(TestHit));
+			table.Partition = new string[] { "[DateTime.Date]" };
+			List<TestHit> hits = new List<TestHit>();
+			for (int i = 0; i < 6; i++)
+			{
+				hits.Add(new TestHit { DateTime = new DateTime(2020, 1, 1 + i % 3), Host = "h", Bytes = i, Client = IPAddress.Parse("10.0.0.1"), Url = WebAddress.Parse("http://h.example/") });
+			}
+			using (TableWriter writer = storage.GetWriter(table))
+			{
+				writer.Write(hits);
+			}
+			storage.Commit();
+
+			Storage reopened = Storage.Open(folder);
+			Assert.Equal(6, reopened.GetTable(typeof(TestHit)).Records);
+			Assert.All(reopened.GetDataGroups(reopened.GetTable(typeof(TestHit))), group => Assert.Equal(2, group.Records));
+		}
+
+		[Fact]
 		public void RewriteKeepsUpdatesAndDeletes()
 		{
 			Storage storage = Storage.Create(folder);

@@ -62,6 +62,9 @@ namespace SyviNia.Tests.Filter
         [InlineData("[User] LIKE \"al*\"", true)]
         [InlineData("[User] LIKE \"b?b\"", false)]
         [InlineData("[User] LIKE /^A.i/", true)]
+        [InlineData("[User] LIKE \"(alice)\"", false)]
+        [InlineData("[User] LIKE \"ali+ce\"", false)]
+        [InlineData("[User] LIKE \"a(l*\"", false)]
         public void LikeGlobAndRegex(string filter, bool expected)
         {
             Assert.Equal(expected, Run(filter));

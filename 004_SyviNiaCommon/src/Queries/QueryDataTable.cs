@@ -31,7 +31,7 @@ namespace SyviNia.Common.Queries
 			: this()
 		{
 			this.definition = definition;
-			// A null definition leaves an empty array, so Write still has something to iterate.
+			// A null definition leaves an empty array; Write then writes nothing.
 			this.members = new Member[0];
 
 			if (definition != null)
@@ -194,6 +194,8 @@ namespace SyviNia.Common.Queries
 
 		public void Write(XmlWriter writer)
 		{
+			// Without a definition nothing is written, which ReadTable skips as empty tableData.
+			if (definition == null) return;
 			definition.Write(writer);
 
 			// A null member is written as an empty member element so that positions stay aligned
