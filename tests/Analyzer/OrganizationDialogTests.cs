@@ -157,6 +157,44 @@ namespace SyviNia.Tests.Analyzer
 		}
 
 		/// <summary>
+		/// Publishing a single report to the managers of one person: the user picks Ann, then Bob, in
+		/// the manager browser; the one manager entity a publish stores is the person picked.
+		/// </summary>
+		[Fact]
+		public void SinglePublishStoresThePickedManagerEntity()
+		{
+			AliasJobTests.Start();
+			Organization.Person ann = new Organization.Person { Name = "Ann Lee", Login = "alee" };
+			Organization.Person bob = new Organization.Person { Name = "Bob Jones", Login = "bjones" };
+			AnalyzerApp.Organization.Add(ann);
+			AnalyzerApp.Organization.Add(bob);
+			WebModulePublishSettings publish = new WebModulePublishSettings();
+			WebModuleSplitPermitFrame frame = new WebModuleSplitPermitFrame { Publish = publish, Access = new Organization.Access() };
+			using (Form host = new Form())
+			{
+				host.Controls.Add(frame);
+				frame.Restore();
+				host.Show();
+				Modal.Find<RadioButton>(frame, "specificAccessRadio").Checked = true;
+				Modal.Find<CheckBox>(frame, "singleManagerCheckBox").Checked = true;
+				OrganizationSelectEntityFrame managers = Modal.Find<OrganizationSelectEntityFrame>(frame, "singleManagerAttributedSelectedEntityFrame");
+
+				Modal.Answer(() => Modal.Find<Button>(managers, "browseButton").PerformClick(), dialog =>
+				{
+					SyviNia.Controls.TreeView tree = (SyviNia.Controls.TreeView)Field(dialog, "entityTree");
+					foreach (Organization.Person person in new[] { ann, bob })
+					{
+						tree.Nodes.Recurse(node => { if (node.UserData == person) tree.SelectedNode = node; });
+						Modal.Find<Button>(dialog, "selectButton").PerformClick();
+					}
+					Modal.Click("buttonOk")(dialog);
+				});
+				frame.Commit();
+			}
+			Assert.Equal(bob.Qualified, publish.Attributed);
+		}
+
+		/// <summary>
 		/// The settings dialog exports the settings to a zip and imports them back, each reporting
 		/// its end; a zip without settings is refused with the dialog's message.
 		/// </summary>

@@ -333,6 +333,34 @@ namespace SyviNia.Tests.Loader
             Assert.Equal(0, log.Position);
         }
 
+        /// <summary>
+        /// The file mask of an FTP sub-folder that has one is cleared in its panel: the panel
+        /// refuses it as an invalid mask and offers "*", so no empty mask reaches the commit.
+        /// </summary>
+        [Fact]
+        public void OnlineSubFolderPanelRefusesAClearedMask()
+        {
+            InputOnlineContainer ftp = new InputOnlineContainer();
+            ftp.ConnectionType = "ftp://";
+            ftp.Path = "127.0.0.1/logs";
+            InputOnlineContainer sub = new InputOnlineContainer();
+            sub.Path = "squid";
+            sub.Mask = "*.log";
+            ftp.Inputs.Add(sub);
+
+            using (SyviNia.Loader.Display.ParentForm form = sub.Form())
+            {
+                System.Windows.Forms.TextBox mask = SyviNia.Tests.Analyzer.Modal.Find<System.Windows.Forms.TextBox>(form, "maskTextBox");
+                mask.Text = "";
+                bool valid = true;
+                List<string> shown = SyviNia.Tests.Analyzer.Modal.Answer(() => valid = form.Validation());
+                Assert.False(valid);
+                Assert.Equal(new[] { "Error: Invalid filemask" }, shown);
+                Assert.Equal("*", mask.Text);
+            }
+            Assert.Equal("*.log", sub.Mask);
+        }
+
         [Fact]
         public void IbmHttpServerLineIsReadColumnByColumn()
         {

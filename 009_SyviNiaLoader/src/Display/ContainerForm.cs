@@ -126,9 +126,9 @@ namespace SyviNia.Loader.Display
 			if (!base.Validation()) 
 				return false;
 
-			// Tests the stored mask, not the text box; on failure the box is reset to "*", a
+			// Tests the mask as typed, which Commit stores; on failure the box is reset to "*", a
 			// match-all mask.
-			if (folder.Mask == "" || folder.Mask == null) 
+			if (maskTextBox.Text == "") 
 			{
 				System.Windows.Forms.MessageBox.Show(Strings.Localizer["ContainerForm.InvalidFileMask"], "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 				maskTextBox.Text = "*";

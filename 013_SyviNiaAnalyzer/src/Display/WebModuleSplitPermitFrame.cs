@@ -303,7 +303,7 @@ namespace SyviNia.Analyzer.Display
 			this.singleManagerAttributedSelectedEntityFrame.BackColor = System.Drawing.Color.Transparent;
 			this.singleManagerAttributedSelectedEntityFrame.Entities = new string[] {
         ""};
-			this.singleManagerAttributedSelectedEntityFrame.Flags = SyviNia.Analyzer.Display.OrganizationBrowseFlags.Multiselect;
+			this.singleManagerAttributedSelectedEntityFrame.Flags = SyviNia.Analyzer.Display.OrganizationBrowseFlags.Normal;
 			this.singleManagerAttributedSelectedEntityFrame.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.singleManagerAttributedSelectedEntityFrame.Location = new System.Drawing.Point(23, 73);
 			this.singleManagerAttributedSelectedEntityFrame.Name = "singleManagerAttributedSelectedEntityFrame";
@@ -1206,9 +1206,8 @@ namespace SyviNia.Analyzer.Display
                 this.access.Everybody = (singleRadioButton.Checked && everybodyRadio.Checked);
                 this.access.Specific = singleSpecificUsersCheckBox.Checked;
                 this.access.SpecificEntities = selectSpecificEntityFrame.Entities;
-                // A manager entity is stored only when the frame holds exactly one entry.
-                // Otherwise an empty string is stored. For example, {"A"} stores "A", and
-                // {"A","B"} stores "".
+                // A manager entity is stored only when the frame holds exactly one entry, which
+                // its single-select browser gives; an empty frame stores "".
                 this.publish.Attributed = this.singleManagerAttributedSelectedEntityFrame.Entities != null && 
                     this.singleManagerAttributedSelectedEntityFrame.Entities.Length == 1 ?
                     this.singleManagerAttributedSelectedEntityFrame.Entities[0] : "";
