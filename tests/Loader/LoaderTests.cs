@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using SyviNia.Common.Queries;
 using SyviNia.Loader;
 using SyviNia.Loader.Formats;
 using SyviNia.Loader.Formats.Schemas;
@@ -405,6 +406,83 @@ namespace SyviNia.Tests.Loader
             Assert.Empty(format.Issues);
             Assert.Equal(new[] { 1, 0, 0 }, records.Select(r => ((CheckPointFWSchema)r).Num));
             Assert.Equal("drop", ((CheckPointFWSchema)records[1]).Action);
+        }
+
+        /// <summary>
+        /// Reads one line as the Check Point custom set-up's test does (Open, then TryParse), with
+        /// the named fields mapped to the columns in order; null when the line is rejected.
+        /// </summary>
+        private static CheckPointFWSchema ReadCheckPointCustomLine(string line, params string[] fields)
+        {
+            Firewall1CustomFormat format = new Firewall1CustomFormat();
+            format.LoaderSetup = true;
+            format.QuoteEncaped = false;
+            format.FieldCount = fields.Length;
+            for (int i = 0; i < fields.Length; i++)
+                format.AllLocations[Array.IndexOf(format.AllFields, fields[i])] = i;
+            format.Open();
+            return format.TryParse(line) ? (CheckPointFWSchema)format.Current : null;
+        }
+
+        [Fact]
+        public void CheckPointCustomLineWithASplitIkeValueKeepsTheResourceAndTheColumnsAfterIt()
+        {
+            CheckPointFWSchema record = ReadCheckPointCustomLine("Main Mode;completion;www.example.com;http;alice", "ike", "resource", "service", "user");
+
+            Assert.Equal("Main Mode. completion", record.IKE);
+            Assert.Equal("http", record.Service);
+            Assert.Equal("alice", record.User);
+        }
+
+        [Fact]
+        public void CheckPointCustomInformationTakesOnlyTheColumnsTheOtherRepairsLeft()
+        {
+            CheckPointFWSchema resource = ReadCheckPointCustomLine("www.example.com/a;b;echo request;http;alice", "resource", "information", "service", "user");
+            Assert.Equal("echo request", resource.Information);
+            Assert.Equal("http", resource.Service);
+            Assert.Equal("alice", resource.User);
+
+            CheckPointFWSchema ike = ReadCheckPointCustomLine("Main Mode;completion;echo;request;http;alice", "ike", "information", "service", "user");
+            Assert.Equal("echo;request", ike.Information);
+            Assert.Equal("http", ike.Service);
+            Assert.Equal("alice", ike.User);
+        }
+
+        [Fact]
+        public void CheckPointCustomInformationWithADelimiterIsRepairedWithoutIkeOrResource()
+        {
+            CheckPointFWSchema record = ReadCheckPointCustomLine("echo;request;http;alice", "information", "service", "user");
+
+            Assert.NotNull(record);
+            Assert.Equal("echo;request", record.Information);
+            Assert.Equal("alice", record.User);
+        }
+
+        [Fact]
+        public void ServUTransferOfAFileOver2GBKeepsItsSize()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(ServUFTPServer)).Create(), FileInput("Serv-U", "servu.log"));
+
+            ServUSchema sent = Assert.IsType<ServUSchema>(Assert.Single(records));
+            Assert.Equal("alice", sent.User);
+            Assert.Equal(3000000000L, sent.Size);
+        }
+
+        [Fact]
+        public void UntangleUserFallbackKeepsOneClientOnDifferentPortsInOneGroup()
+        {
+            SummaryInfo user = Summaries.Get(typeof(UntangleSchema)).Keys.Single(k => k.Description == "A combination of Username and Source IP)");
+            QueryEngine engine = new QueryEngine(typeof(UntangleSchema));
+            engine.Queries.Add(new QueryDefinition(typeof(UntangleSchema), new[] { user.ToColumn(), new Column(Column.All, "Hits", Aggregate.Count) }));
+            engine.Execute(new List<UntangleSchema>
+            {
+                new UntangleSchema { CClient = new IPEndPoint(IPAddress.Parse("192.168.1.20"), 50001) },
+                new UntangleSchema { CClient = new IPEndPoint(IPAddress.Parse("192.168.1.20"), 50002) },
+            }.GetEnumerator());
+            QueryDataTable result = engine.GetResults()[0];
+            engine.Close();
+
+            Assert.Equal(1, result.Rows.Count);
         }
 
         [Fact]

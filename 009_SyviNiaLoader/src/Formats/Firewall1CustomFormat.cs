@@ -391,14 +391,15 @@ namespace SyviNia.Loader.Formats
 			{
 				if (els.Length > fieldCount)
 				{
-					// A line with too many columns is only repaired when the field at index 36 or
-					// 62 is mapped; otherwise it is rejected as a field count issue. The ICMP
-					// information repair below is also reached only through this branch.
-					if (loc[36] != -1 || loc[62] != -1)
+					// A line with too many columns is only repaired when the field at index 36, 62
+					// or 88 is mapped; otherwise it is rejected as a field count issue.
+					if (loc[36] != -1 || loc[62] != -1 || loc[88] != -1)
 					{
 						// Bug in Checkpoint fw-1 means default formats don't comply to the CheckPointFWSchema.
 						// To fix we concatenate all the URI text back into the same field (great success)
 						int column;
+						// Surplus columns not yet absorbed by a repair below.
+						int surplus = els.Length - fieldCount;
 						if (loc[36] != -1)
 						{
 							// Merges the next column into this one with ". " and shifts later
@@ -407,11 +408,12 @@ namespace SyviNia.Loader.Formats
 							// 5..9, and column 10 becomes null. Only one extra column is absorbed
 							// here.
 							els[loc[36]] += ". " + els[loc[36] + 1];
-							for (column = 1; column <= fieldCount - loc[36] - 1; column++)
+							for (column = 1; column <= els.Length - loc[36] - 2; column++)
 							{
 								els[loc[36] + column] = els[loc[36] + column + 1];
 							}
 							els[els.Length-1] = null;
+							surplus--;
 						}
 
 						// The resource field is repaired only when both it and the column after it
@@ -419,10 +421,11 @@ namespace SyviNia.Loader.Formats
 						// and the tail is shifted left by shift columns.
 						if (loc[62] != -1 && els[loc[62]] != "" && els[loc[62] + 1] != "")
 						{
-							// Number of surplus columns. With 12 columns and fieldCount 10, shift
-							// is 2, so two columns are joined back into the resource and the last
-							// two slots are nulled.
-							int shift = els.Length -(fieldCount);
+							// Number of surplus columns left. With 12 columns, fieldCount 10 and
+							// no IKE repair, shift is 2, so two columns are joined back into the
+							// resource and the last two slots are nulled.
+							int shift = surplus;
+							surplus = 0;
 							for (column = 1; column <= shift; column++)
 							{
 								els[loc[62]] += ";" + els[loc[62] + column];
@@ -442,10 +445,9 @@ namespace SyviNia.Loader.Formats
 						// Some ICMP Information fields have semi-colons as part of the information data.
 						if (loc[88] != -1 && els[loc[88]] != "")
 						{
-							// Uses the same arithmetic as the resource repair, but els.Length is
-							// unchanged by the earlier repairs, so shift still counts every
-							// surplus column, including any already absorbed above.
-							int shift = els.Length -(fieldCount);
+							// Uses the same arithmetic as the resource repair, on the surplus
+							// columns the repairs above have not absorbed.
+							int shift = surplus;
 							for (int i = 1; i <= shift; i++)
 							{
 								els[loc[88]] += ";" + els[loc[88] + i];

@@ -163,10 +163,10 @@ namespace SyviNia.Loader.Formats {
 				current.ServerName = table[fields[5]].ServerName;
 			}
 
-			int size;
+			long size;
 			if (fields[13] == "-") {
 				size = 0;
-			} else if (!int.TryParse(fields[13].Replace("\u00A0", ""), out size)) { // \u00A0 = &nbsp;
+			} else if (!long.TryParse(fields[13].Replace("\u00A0", ""), out size)) { // \u00A0 = &nbsp;
 				return Issues.AddIssue("Size", fields[13], line);
 			}
 			current.Size = size;

@@ -74,8 +74,8 @@ namespace SyviNia.Loader.Inputs
 					nameParameter.Value = "[dbo].[" + InputName + "]";
 					command.Parameters.Add(nameParameter);
 					command.Connection = conn;
-					// As in the database check, errors here leave count at zero and end as "Input
-					// does not exist."
+					// Errors here cannot tell whether the table exists, so it is taken as existing and
+					// the format's own open reports the failure.
 					try
 					{
 						conn.Open();
@@ -85,6 +85,7 @@ namespace SyviNia.Loader.Inputs
 					{
 						// User is has no access to database, can't check, 
 						// probably still exists.
+						count = 1;
 					}
 				}
 			}

@@ -25,10 +25,7 @@ namespace SyviNia.Loader.Formats.Schemas
 		private int localPort = 0;
 		private string filename = "";
 		private string filePath = "";
-		/// <summary>
-		/// This is an int byte count, so a file over int.MaxValue (about 2 GB) does not fit.
-		/// </summary>
-		private int size = 0;
+		private long size = 0;
 		/// <summary>
 		/// pathFile holds the full path including the filename, while filePath holds only the
 		/// directory; the two are set separately.
@@ -187,7 +184,7 @@ namespace SyviNia.Loader.Formats.Schemas
 		[Summable]
 		[Basic]
         [ByteSize]
-        public int Size
+        public long Size
 		{
 			get
 			{

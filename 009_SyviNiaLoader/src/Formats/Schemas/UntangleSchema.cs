@@ -7,13 +7,11 @@ using SyviNia.Common;
 namespace SyviNia.Loader.Formats.Schemas
 {
     /// <summary>
-    /// Layout for Untangle web records. The fallback summary uses CClient.ToString, which renders
-    /// address and port together, so the same client on different ports can land in different
-    /// groups.
+    /// Layout for Untangle web records.
     /// </summary>
     [Serializable]
 	[DisplayName("Untangle Web")]
-    [FallbackSummary("User", "A combination of Username and Source IP)", new string[] { "[User]", "[CClient.ToString]" })]
+    [FallbackSummary("User", "A combination of Username and Source IP)", new string[] { "[User]", "[CClient.Address.ToString]" })]
     public class UntangleSchema : WebSchema
 	{
 		private string protocolName = "";
