@@ -10,7 +10,9 @@ using System.Web;
 using System.Xml;
 using SyviNia.Common;
 using SyviNia.Common.Queries;
+using SyviNia.Database;
 using SyviNia.Library;
+using SyviNia.Reports;
 using SyviNia.Vantage.WebModule.Analysis;
 using SyviNia.Vantage.WebModule.Code;
 using Xunit;
@@ -281,6 +283,100 @@ namespace SyviNia.Tests.Web
 			{
 				field.SetValue(null, null);
 			}
+		}
+
+		/// <summary>
+		/// A template analysis made for 1-2 January from a template whose root keeps hits over 10
+		/// bytes: the saved analysis's filter keeps only the hit that passes both.
+		/// </summary>
+		[Fact]
+		public void CreateTemplateTask_SavedFilterKeepsDateRangeAndTemplateFilter()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "vantage-task-" + Guid.NewGuid().ToString("N"));
+			Guid guid = Guid.NewGuid();
+			Storage storage = Storage.Create(Path.Combine(data, "Storages", guid.ToString()));
+			storage.CreateTable(typeof(SyviNia.Tests.Reports.WebHit));
+			using (StorageImporter importer = storage.GetImporter())
+				foreach (int[] hit in new[] { new[] { 1, 100 }, new[] { 1, 5 }, new[] { 3, 100 } })
+					importer.Write(new SyviNia.Tests.Reports.WebHit { DateTime = new DateTime(2020, 1, hit[0], 10, 0, 0), Host = "a.com", User = "alice", Bytes = hit[1] });
+			storage.Commit();
+			Directory.CreateDirectory(Path.Combine(data, "Analyses"));
+
+			Type paths = typeof(VantageWeb).Assembly.GetType("SyviNia.Vantage.WebModule.Code.VantagePaths");
+			object dataPaths = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(paths);
+			paths.GetField("dataPath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dataPaths, data);
+			WebStorages storages = new WebStorages();
+			storages.Add("hits", guid, new[] { typeof(SyviNia.Tests.Reports.WebHit) }, new DateTime(2020, 1, 1), new DateTime(2020, 1, 3), new Organization.Access(), "");
+			string[] names = { "paths", "settings", "storages", "analyses" };
+			object[] values = { dataPaths, new Settings(), storages, new WebAnalyses() };
+			object[] saved = new object[names.Length];
+			for (int i = 0; i < names.Length; i++)
+			{
+				FieldInfo field = typeof(VantageWeb).GetField(names[i], BindingFlags.NonPublic | BindingFlags.Static);
+				saved[i] = field.GetValue(null);
+				field.SetValue(null, values[i]);
+			}
+			try
+			{
+				LoginInfo admin = (LoginInfo)typeof(LoginInfo).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string) }, null).Invoke(new object[] { "admin" });
+				typeof(LoginInfo).GetField("isAdmin", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(admin, true);
+				AnalysisTemplateTreeNode root = new AnalysisTemplateTreeNode(null, "root", null, new FilterDefinition("[Bytes] > 10"));
+				new AnalysisTemplateTreeNode(root, "Hosts", new QueryDefinition(typeof(SyviNia.Tests.Reports.WebHit), new[]
+				{
+					new Column("[Host]", "Host", Aggregate.None),
+					new Column(Column.All, "Hits", Aggregate.Count),
+				}), new FilterDefinition());
+				AnalysisTemplate template = new AnalysisTemplate("Hosts", new Tree(root, typeof(AnalysisTemplateTreeNode)), typeof(SyviNia.Tests.Reports.WebHit));
+
+				new CreateTemplateTask(admin, new DateTime(2020, 1, 1), new DateTime(2020, 1, 2), "", template).Process();
+
+				AnalysisRoot analysis = (AnalysisRoot)XmlSupport.Read(Directory.GetFiles(Path.Combine(data, "Analyses"))[0], typeof(AnalysisRoot));
+				int kept = 0;
+				using (MultiStorageMultiTableReader reader = new MultiStorageMultiTableReader(new[] { storage }, typeof(SyviNia.Tests.Reports.WebHit), analysis.Filter))
+					while (reader.MoveNext())
+						kept++;
+				Assert.Equal(1, kept);
+			}
+			finally
+			{
+				for (int i = 0; i < names.Length; i++)
+					typeof(VantageWeb).GetField(names[i], BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, saved[i]);
+				Directory.Delete(data, true);
+			}
+		}
+
+		/// <summary>
+		/// Options > Users: a group's Report permission set to Deny and saved with "Apply to
+		/// children" holds for the group, and a person in a subgroup who allowed it before now
+		/// inherits the Deny.
+		/// </summary>
+		[Fact]
+		public void UsersPage_SavedPermissionHoldsForGroupAndItsChildren()
+		{
+			Organization organization = new Organization();
+			organization.Add(new Organization.Person { Name = "carol", GroupPath = new[] { "Staff", "Team" } });
+			XmlSupport.Write(site.DataFile("Vantage Web Module.Organization"), organization);
+			PermissionSet permissions = new PermissionSet();
+			permissions.ByQualified("person:carol")["Report"] = PermissionMode.Allow;
+			XmlSupport.Write(site.DataFile("Vantage Web Module.Permissions"), permissions);
+			site.Restart();
+			string url;
+			LogIn("secret", out url);
+			string page = Send("/Options/Users.aspx", "GET", null, null, null, out url);
+			Func<string, string> select = node => Send("/Options/Users.aspx", "POST", "application/x-www-form-urlencoded", HiddenFields(page)
+				.Replace("__EVENTTARGET=&", "__EVENTTARGET=ctl00%24ContentPlaceHolder1%24usersTree&").Replace("__EVENTARGUMENT=&", "__EVENTARGUMENT=sel%7C" + node + "&").ToString(), null, out url);
+
+			page = select("0");
+			StringBuilder form = HiddenFields(page);
+			foreach (Match m in Regex.Matches(page, "name=\"([^\"]+)\" value=\"(PermissionRadio\\d+)\" checked"))
+				form.Append(HttpUtility.UrlEncode(m.Groups[1].Value)).Append('=').Append(m.Groups[1].Value.EndsWith("$Report") ? "PermissionRadio15" : m.Groups[2].Value).Append('&');
+			form.Append("ctl00%24ContentPlaceHolder1%24childInheritBox=on&ctl00%24ContentPlaceHolder1%24saveButton=Save");
+			page = Send("/Options/Users.aspx", "POST", "application/x-www-form-urlencoded", form.ToString(), null, out url);
+			Assert.Contains("value=\"PermissionRadio15\" checked=\"checked\"", page);
+
+			page = select("0_0_0");
+			Assert.Contains(">carol<", page);
+			Assert.Contains("value=\"PermissionRadio15\" checked=\"checked\"", page);
 		}
 
 		/// <summary>

@@ -149,7 +149,7 @@ namespace SyviNia.Vantage.WebModule.Code
 					if (Active && stt != null)
 					{
 						// Set up analysis.
-						AnalysisRoot result = new AnalysisRoot(template.ID.DisplayName, template.Schema, guids, FunctionParser.AddFiltersStrings(template.Root.GetFilterExpression(), filter, JoinOperator.Or), roots, sums);
+						AnalysisRoot result = new AnalysisRoot(template.ID.DisplayName, template.Schema, guids, FunctionParser.AddFiltersStrings(template.Root.GetFilterExpression(), filter, JoinOperator.And), roots, sums);
 
 						// Generate complete analysis structure.
 						PopulateFromAnalysisResult(result, result.RootPath, template.Root, (SyviNia.Reports.Analysis)stt, null);

@@ -258,12 +258,38 @@ namespace SyviNia.Vantage.WebModule.Options
                 user.AdditionalAttributes.AddRange(associatedNamesBox.Text.Trim().Split(new string[] { "\r\n" }, StringSplitOptions.None));
             }
 
+            // Each permission takes the mode of its checked radio; the permissions are then the
+            // entity's own ("Custom", as the service's Set...Permissions make them), not a role's.
+            Permissions permissions = VantageWeb.Permissions.ByEntity(entity);
+            permissions.RoleName = "Custom";
+            foreach (string perm in radioMap.Keys)
+                foreach (Controls.PermissionRadio radio in radioMap[perm])
+                    if (radio.Checked)
+                        permissions[perm] = radio.Mode;
+
             if (childInheritBox.Checked)
+            {
+                // The groups and people below the group drop their own modes for these
+                // permissions, so they inherit the group's.
+                foreach (string qualified in VantageWeb.Permissions.Entities)
+                {
+                    Entity child = VantageWeb.Organization.ByQualified(qualified);
+                    string[] childPath = child is Person ? ((Person)child).GroupPath : child is Group ? ((Group)child).Path : null;
+                    if (entity is Group && child != entity && SyviNia.Library.StringArrayComparer.IsEqualPartial(((Group)entity).Path, childPath))
+                    {
+                        Permissions childPermissions = VantageWeb.Permissions.ByQualified(qualified);
+                        childPermissions.RoleName = "Custom";
+                        foreach (string perm in radioMap.Keys)
+                            childPermissions[perm] = PermissionMode.Inherit;
+                    }
+                }
                 childInheritBox.Checked = false;
+            }
 
             // Invalidate the map before committing so lookups reflect the edited attributes.
             VantageWeb.Organization.InvalidateMap();
             VantageWeb.CommitOrganization();
+            VantageWeb.CommitPermissions();
         }
 
         protected void editManagerButton_Click(object sender, EventArgs e)
