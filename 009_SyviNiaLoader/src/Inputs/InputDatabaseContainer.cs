@@ -93,8 +93,8 @@ namespace SyviNia.Loader.Inputs
 					nameParameter.Value = (object)Path ?? DBNull.Value;
 					command.Parameters.Add(nameParameter);
 					command.Connection = conn;
-					// Failures inside this block are swallowed and leave count at zero, so a user
-					// who cannot query sys.databases still ends up with "Input does not exist."
+					// Failures inside this block cannot tell whether the database exists, so it is
+					// taken as existing, as for a table.
 					try
 					{
 						conn.Open();
@@ -104,6 +104,7 @@ namespace SyviNia.Loader.Inputs
 					{
 						// User is has no access to database, can't check, 
 						// probably still exists.
+						count = 1;
 					}
 				}
 			}

@@ -748,7 +748,7 @@ namespace SyviNia.Analyzer.Display
 			this.singleManagerAttributedSelectedEntityFrame.BackColor = System.Drawing.Color.Transparent;
 			this.singleManagerAttributedSelectedEntityFrame.Entities = new string[] {
         ""};
-			this.singleManagerAttributedSelectedEntityFrame.Flags = SyviNia.Analyzer.Display.OrganizationBrowseFlags.Multiselect;
+			this.singleManagerAttributedSelectedEntityFrame.Flags = SyviNia.Analyzer.Display.OrganizationBrowseFlags.Normal;
 			this.singleManagerAttributedSelectedEntityFrame.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.singleManagerAttributedSelectedEntityFrame.Location = new System.Drawing.Point(23, 87);
 			this.singleManagerAttributedSelectedEntityFrame.Name = "singleManagerAttributedSelectedEntityFrame";
