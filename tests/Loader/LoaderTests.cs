@@ -536,6 +536,49 @@ namespace SyviNia.Tests.Loader
         }
 
         [Fact]
+        public void NetscalerFirewallAlertsAfterAConnectionLineHaveTheirOwnTime()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(NetscalerSyslogFormat)).Create(), FileInput("Citrix", "netscaler_tcpconnstat_appfw.log"));
+
+            Assert.Equal(3, records.Count);
+            Assert.Equal(new DateTime(2012, 2, 13, 11, 20, 0), Assert.IsType<NetscalerSyslogAPPFWDSchema>(records[1]).DateTime);
+            Assert.Equal(new DateTime(2012, 2, 13, 11, 21, 0), Assert.IsType<NetscalerSyslogAPPFWDSchema>(records[2]).DateTime);
+        }
+
+        [Fact]
+        public void JuniperSAVpnSessionWithANonNumericPortIsKept()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(JuniperSASeriesFormat)).Create(), FileInput("Juniper", "juniper_sa_vpn.log"));
+
+            Assert.Equal(2, records.Count);
+            JuniperSASeriesVPNSessionSchema session = Assert.IsType<JuniperSASeriesVPNSessionSchema>(records[0]);
+            Assert.Equal(new DateTime(2012, 3, 4, 10, 0, 0), session.DateTime);
+            Assert.Equal(0, session.Port);
+            Assert.Equal(150, session.Size);
+            Assert.Equal(15, Assert.IsType<JuniperSASeriesVPNSessionSchema>(records[1]).Size);
+        }
+
+        [Fact]
+        public void NetbankAmountsKeepTheirCents()
+        {
+            List<BaseSchema> records = Load(new NetbankFormat(), FileInput("Netbank", "netbank.csv"));
+
+            Assert.Equal(2, records.Count);
+            Assert.Equal(123456.78, ((NetbankSchema)records[0]).Credit);
+            Assert.Equal(223456.68, ((NetbankSchema)records[1]).Balance);
+        }
+
+        [Fact]
+        public void WatchguardSmtpProxyKeepsSenderAndRecipients()
+        {
+            List<BaseSchema> records = Load(Info.GetInfo(typeof(WatchguardXmlFormat)).Create(), FileInput("Watchguard", "watchguard_smtp.xml"));
+
+            WatchguardProxySMTPReqSchema request = Assert.IsType<WatchguardProxySMTPReqSchema>(Assert.Single(records));
+            Assert.Equal("alice@example.com", request.Sender);
+            Assert.Equal("bob@example.com", request.Recipients);
+        }
+
+        [Fact]
         public void NetScreenDurationIsReadInSeconds()
         {
             List<BaseSchema> records = Load(Info.GetInfo(typeof(NetScreen10Format)).Create(), FileInput("NetScreen", "netscreen10_traffic.log"));

@@ -274,9 +274,9 @@ namespace SyviNia.Loader.Formats
 				vpnSessionSchema.Realm = realm;
 				vpnSessionSchema.Node = node;
 				vpnSessionSchema.SourceIP = sourceIP;
-				// The port comes from the fifth token. A non-numeric value throws here instead of
-				// being reported as an issue.
-				vpnSessionSchema.Port = vpnTokens.Length >= 5 ? int.Parse(vpnTokens[4]) : 0;
+				// The port comes from the fifth token; a missing or non-numeric one gives 0.
+				int port;
+				vpnSessionSchema.Port = vpnTokens.Length >= 5 && int.TryParse(vpnTokens[4], out port) ? port : 0;
 				cacheVPN[sourceIP] = vpnSessionSchema;
 				return returnedOnceUsed;
 			}
@@ -308,7 +308,8 @@ namespace SyviNia.Loader.Formats
 					currentVPN.Realm = realm;
 					currentVPN.Node = node;
 					currentVPN.SourceIP = sourceIP;
-					currentVPN.Port = vpnTokens.Length >= 6 ? int.Parse(vpnTokens[5]) : 0;
+					int port;
+					currentVPN.Port = vpnTokens.Length >= 6 && int.TryParse(vpnTokens[5], out port) ? port : 0;
 				}
 
 				long valueParsed;

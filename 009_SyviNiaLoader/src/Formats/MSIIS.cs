@@ -1190,16 +1190,16 @@ namespace SyviNia.Loader.Formats
             // issue.
             current.DateTime = DateTime.ParseExact(fields[0], "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 			current.Message = fields[1];
-			float amount = 0.00F;
+			double amount = 0.00;
 			// An empty debit or credit means 0, but the balance must always be present and
 			// numeric.
-			if (fields[2] != "" && !float.TryParse(fields[2], out amount)) return Issues.AddIssue("Debit", fields[2], line);
+			if (fields[2] != "" && !double.TryParse(fields[2], out amount)) return Issues.AddIssue("Debit", fields[2], line);
 			current.Debit = amount;
-			amount = 0.00F;
-			if (fields[3] != "" && !float.TryParse(fields[3], out amount)) return Issues.AddIssue("Credit", fields[3], line);
+			amount = 0.00;
+			if (fields[3] != "" && !double.TryParse(fields[3], out amount)) return Issues.AddIssue("Credit", fields[3], line);
 			current.Credit = amount;
-			amount = 0.00F;
-			if (!float.TryParse(fields[4], out amount)) return Issues.AddIssue("Balance", fields[4], line);
+			amount = 0.00;
+			if (!double.TryParse(fields[4], out amount)) return Issues.AddIssue("Balance", fields[4], line);
 			current.Balance = amount;
 			return true;
 		}

@@ -404,6 +404,11 @@ namespace SyviNia.Loader.Formats
 				index = line.IndexOf("|APPFW|", StringComparison.Ordinal);
 
 			DateTime date;
+			// The date reads the last Extract's fields: this line's own (cs5 holds a key/value
+			// alert's year), never the previous line's Start_time or cs5.
+			fieldIndexes.Clear();
+			if (line.Contains("src="))
+				Extract(line.Substring(line.IndexOf("src", StringComparison.Ordinal)), " ", "=");
 			if (!GetDateTime(line.Substring(0, index), out date))
 				return false;
 			currentAPPFWDData.DateTime = date;

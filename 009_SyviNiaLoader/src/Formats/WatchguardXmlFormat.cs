@@ -2811,13 +2811,13 @@ namespace SyviNia.Loader.Formats
             if (atribs.ContainsKey("recipients"))
             {
                 // recipients
-                current.Rule_name = atribs["recipients"];
+                current.Recipients = atribs["recipients"];
             }
 
             if (atribs.ContainsKey("sender"))
             {
                 // sender
-                current.Rule_name = atribs["sender"];
+                current.Sender = atribs["sender"];
             }
 
             if (atribs.ContainsKey("recv"))

@@ -14,12 +14,11 @@ namespace SyviNia.Loader.Formats.Schemas
     public class NetbankSchema : MessageSchema
     {
         /// <summary>
-        /// Amounts are single-precision floats. About seven significant digits survive, so an
-        /// amount such as 123456.78 can lose its cents, and summed totals can drift.
+        /// Amounts are doubles, so an amount such as 123456.78 keeps its cents.
         /// </summary>
-        private float debit = 0;
-        private float credit = 0;
-        private float balance = 0;
+        private double debit = 0;
+        private double credit = 0;
+        private double balance = 0;
 
         public NetbankSchema() { }
 
@@ -38,7 +37,7 @@ namespace SyviNia.Loader.Formats.Schemas
         [BasicAttribute]
         [CurrencyAttribute]
         [SummableAttribute]
-        public float Debit
+        public double Debit
         {
             get { return this.debit; }
             set { this.debit = value; }
@@ -50,7 +49,7 @@ namespace SyviNia.Loader.Formats.Schemas
         [BasicAttribute]
         [CurrencyAttribute]
         [SummableAttribute]
-        public float Credit
+        public double Credit
         {
             get { return this.credit; }
             set { this.credit = value; }
@@ -62,7 +61,7 @@ namespace SyviNia.Loader.Formats.Schemas
         [BasicAttribute]
         [CurrencyAttribute]
         [SummableAttribute]
-        public float Balance
+        public double Balance
         {
             get { return this.balance; }
             set { this.balance = value; }

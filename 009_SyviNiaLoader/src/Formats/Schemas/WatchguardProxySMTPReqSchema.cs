@@ -47,5 +47,23 @@ namespace SyviNia.Loader.Formats.Schemas
 			get { return this.sent; }
 			set { this.sent = value; }
 		}
+
+		private string sender = "";
+		[Basic, Normalised]
+		[ImageName("Sender")]
+		public string Sender
+		{
+			get { return sender; }
+			set { sender = value; }
+		}
+
+		private string recipients = "";
+		[Basic, Normalised]
+		[ImageName("Recipient")]
+		public string Recipients
+		{
+			get { return recipients; }
+			set { recipients = value; }
+		}
 	}
 }
